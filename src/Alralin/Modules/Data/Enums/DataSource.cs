@@ -1,0 +1,12 @@
+namespace Alralin.Modules.Data.Enums
+{
+    /// <summary>
+    /// None is zero, the value when no data source has been chosen.
+    /// </summary>
+    public enum DataSource
+    {
+        None = 0,
+        Mock = 1,
+        Mage = 2,
+    }
+}

@@ -1,0 +1,11 @@
+namespace Alralin.Modules.StaticData.Data
+{
+    /// <summary>
+    /// Daily mission kind; Pickup pairs with IUserMission.IsPickup.
+    /// </summary>
+    public enum MissionDailyType
+    {
+        Normal,
+        Pickup,
+    }
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+using Battle.Action.Task;
+using Battle.Ability.Task;
+using SimpleJson2;
+
+namespace Battle
+{
+    /// <summary>
+    /// Action for invoking an intercept card. Every phase returns true, so it ends in one pass.
+    /// </summary>
+    public class BattleActionInterceptInvoke : BaseBattleAction
+    {
+        public BattleActionInterceptInvoke(Battle.Server.ActionInfoInterceptInvoke info)
+        {
+        }
+
+        protected override bool Entry()
+        {
+            return true;
+        }
+
+        protected override bool Exec()
+        {
+            return true;
+        }
+
+        protected override bool Leave()
+        {
+            return true;
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using Message;
+using UnityEngine;
+using static Const;
+
+namespace Battle.Replay
+{
+    /// <summary>
+    /// Empty component with no behaviour of its own.
+    /// </summary>
+    public class ReplayCardDetailController : MonoBehaviour
+    {
+    }
+}

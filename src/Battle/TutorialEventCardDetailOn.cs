@@ -1,0 +1,83 @@
+namespace Battle
+{
+	using Battle.Server;
+
+	/// <summary>
+	/// Tutorial step that shows guide text and unlocks card detail for the player.
+	/// </summary>
+	public class TutorialEventCardDetailOn : BaseBattleAction
+	{
+		private enum EDirectionState
+		{
+			Start,
+
+			Actis,
+
+			End,
+		}
+		private EDirectionState m_DirectionState;
+		private TutorialDefine.BaseEventInfo m_Event;
+
+		public TutorialEventCardDetailOn( TutorialDefine.BaseEventInfo e)
+		{
+			m_Event = e;
+		}
+
+		protected override bool Entry()
+		{
+			return true;
+		}
+
+		protected override bool Exec()
+		{
+			// Once the battle has ended the step finishes at once.
+			if ( BattleServer.Instance. BattleInfo. ProgressInfo. GameState == EGamePhase. End)
+			{
+				return true;
+			}
+
+			return Direction();
+		}
+
+		protected override bool Leave()
+		{
+			if ( m_Event.CursorClear)
+			{
+				TutorialController.Instance. HideCursor();
+			}
+			return true;
+		}
+
+		private bool Direction()
+		{
+			switch ( m_DirectionState)
+			{
+				case EDirectionState.Start :
+				{
+					// Last argument: show the text window only when there is text.
+					TutorialController.Instance. SetActis( m_Event. Text, m_Event. PrevTextClear, m_Event. Text != string. Empty);
+
+					// Stays unlocked after this step ends; a later off or close step locks it
+					// again.
+					FunctionLockController.Instance. CardDetail = true;
+					m_DirectionState = EDirectionState.Actis;
+					break;
+				}
+				case EDirectionState.Actis :
+				{
+					if ( TutorialController.Instance. IsEnd())
+					{
+						m_DirectionState = EDirectionState.End;
+					}
+					break;
+				}
+				case EDirectionState.End :
+				{
+					return true;
+				}
+			}
+
+			return false;
+		}
+	}
+}

@@ -1,0 +1,80 @@
+using Battle.Server;
+using Alralin.Modules.StaticData.Types;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Battle
+{
+    /// <summary>
+    /// Text-only step: no input lock and no cursor, so End has nothing to release.
+    /// </summary>
+    public class TutorialEventEmphasisIntercept : BaseBattleAction
+    {
+        private enum EDirectionState
+        {
+            Start,
+            Actis,
+            End,
+        }
+
+        private EDirectionState m_DirectionState = EDirectionState.Start;
+        private TutorialDefine.BaseEventInfo m_Event = null;
+
+        public TutorialEventEmphasisIntercept(TutorialDefine.BaseEventInfo e)
+        {
+            m_Event = e;
+        }
+
+        protected override bool Entry()
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// A match already over on the first call ends the step before any text is shown.
+        /// </summary>
+        protected override bool Exec()
+        {
+            //ゲーム終了時は強制的に完了
+            if (BattleServer.Instance.BattleInfo.ProgressInfo.GameState == EGamePhase.End) return true;
+
+            //演出
+            return Direction();
+        }
+
+        protected override bool Leave()
+        {
+            // This can still hide a cursor left up by an earlier step, since only CursorClear is
+            // checked.
+            if (m_Event.CursorClear)
+            {
+                SingletonMonoBehaviour<TutorialController>.Instance.HideCursor();
+            }
+            return true;
+        }
+
+        private bool Direction()
+        {
+            switch (m_DirectionState)
+            {
+                case EDirectionState.Start:
+                    {
+                        SingletonMonoBehaviour<TutorialController>.Instance.SetActis(m_Event.Text, m_Event.PrevTextClear);
+                        m_DirectionState = EDirectionState.Actis;
+                    }
+                    break;
+                case EDirectionState.Actis:
+                    {
+                        // Seeing IsEnd only moves to End; true is returned on the following call.
+                        if (SingletonMonoBehaviour<TutorialController>.Instance.IsEnd()) m_DirectionState = EDirectionState.End;
+                    }
+                    break;
+                case EDirectionState.End:
+                    {
+                        return true;
+                    }
+            }
+            return false;
+        }
+    }
+}

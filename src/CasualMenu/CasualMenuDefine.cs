@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace CasualMenu
+{
+	/// <summary>
+	/// Empty holder for casual menu constants.
+	/// </summary>
+	public class CasualMenuDefine
+	{
+	}
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+using General.WWWManager;
+using UnityEngine.UI;
+
+public class DebugUseServer : MonoBehaviour
+{
+    [SerializeField]
+    [Tooltip("使用サーバー名テキスト")]
+    private Text m_text;
+
+    /// <summary>
+    /// The object hides itself as soon as it starts.
+    /// </summary>
+    void Start ()
+    {
+        gameObject.SetActive(false);
+		gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Debugs
+{
+    /// <summary>
+    /// ユニットのクロックアップ
+    /// </summary>
+    public class ClickUnitClockUpController : MonoBehaviour
+    {
+    } // class ClickUnitClockUpController
+} // namespace Debugs

@@ -1,0 +1,9 @@
+namespace Shop
+{
+    /// <summary>
+    /// カードパックのカテゴリー
+    /// </summary>
+    public class ShopCategoryControllerCardPack : ShopCategoryControllerBase
+    {
+    }
+}

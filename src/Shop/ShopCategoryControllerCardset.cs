@@ -1,0 +1,9 @@
+namespace Shop
+{
+    /// <summary>
+    /// カードセットのカテゴリー
+    /// </summary>
+    public class ShopCategoryControllerCardset : ShopCategoryControllerBase
+    {
+    }
+}

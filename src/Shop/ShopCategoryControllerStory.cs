@@ -1,0 +1,9 @@
+namespace Shop
+{
+    /// <summary>
+    /// ストーリーのカテゴリー
+    /// </summary>
+    public class ShopCategoryControllerStory : ShopCategoryControllerBase
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Shop
+{
+    /// <summary>
+    /// カードセットの商品詳細
+    /// </summary>
+    public class ShopDetailCardset : ShopDetailBase
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Shop
+{
+    /// <summary>
+    /// カード商品リスト
+    /// </summary>
+    public class ShopListCardset : ShopListBase
+    {
+    }
+}

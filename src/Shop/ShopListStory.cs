@@ -1,0 +1,10 @@
+namespace Shop
+{
+    /// <summary>
+    /// サブストーリー商品リスト
+    /// </summary>
+    public class ShopListStory : ShopListBase
+    {
+
+    }
+}

@@ -1,0 +1,9 @@
+namespace Shop
+{
+    /// <summary>
+    /// カードセットの商品ボタン
+    /// </summary>
+    public class ShopProductButtonCardSet : ShopProductButtonBase
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Shop
+{
+    /// <summary>
+    /// ストーリーの商品ボタン
+    /// </summary>
+    public class ShopProductButtonStory : ShopProductButtonBase
+    {
+
+    }
+}
