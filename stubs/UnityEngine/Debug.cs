@@ -1,0 +1,82 @@
+// Stand-in for UnityEngine.Debug and its logger (Unity engine): messages go to the console and to
+// Application.logMessageReceived, as the player's log does.
+using System;
+
+namespace UnityEngine
+{
+	public enum LogType
+	{
+		Error = 0,
+		Assert = 1,
+		Warning = 2,
+		Log = 3,
+		Exception = 4
+	}
+
+	public interface ILogger
+	{
+		bool logEnabled { get; set; }
+	}
+
+	public class Logger : ILogger
+	{
+		public bool logEnabled { get; set; } = true;
+	}
+
+	public static class Debug
+	{
+		private static readonly Logger s_Logger = new Logger();
+
+		public static ILogger logger { get { return s_Logger; } }
+
+		public static ILogger unityLogger { get { return s_Logger; } }
+
+		/// <summary>A development build, as in the editor: logging stays on.</summary>
+		public static bool isDebugBuild { get { return true; } }
+
+		public static void Log(object message) { Write(LogType.Log, message); }
+
+		public static void Log(object message, Object context) { Write(LogType.Log, message); }
+
+		public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
+
+		public static void LogWarning(object message) { Write(LogType.Warning, message); }
+
+		public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
+
+		public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
+
+		public static void LogError(object message) { Write(LogType.Error, message); }
+
+		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
+
+		public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
+
+		public static void LogException(Exception exception) { LogException(exception, null); }
+
+		public static void LogException(Exception exception, Object context)
+		{
+			if (!s_Logger.logEnabled) return;
+			Console.WriteLine(exception);
+			Application.RaiseLog(exception.GetType().Name + ": " + exception.Message, exception.StackTrace, LogType.Exception);
+		}
+
+		public static void Assert(bool condition)
+		{
+			if (!condition) Write(LogType.Assert, "Assertion failed");
+		}
+
+		public static void Assert(bool condition, object message)
+		{
+			if (!condition) Write(LogType.Assert, message);
+		}
+
+		private static void Write(LogType type, object message)
+		{
+			if (!s_Logger.logEnabled) return;
+			string text = message == null ? "Null" : message.ToString();
+			Console.WriteLine(type == LogType.Log ? text : type + ": " + text);
+			Application.RaiseLog(text, string.Empty, type);
+		}
+	}
+}

@@ -1,0 +1,71 @@
+// Stand-in for UnityEngine.Resources and TextAsset (Unity engine). Text assets are read from the
+// game's Resources folder, copied beside the program; any other asset is a blank placeholder.
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+
+namespace UnityEngine
+{
+	public class TextAsset : Object
+	{
+		private readonly byte[] m_Bytes;
+
+		public TextAsset() : this(string.Empty) { }
+
+		public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text); }
+
+		internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
+
+		public string text
+		{
+			get
+			{
+				int skip = m_Bytes.Length >= 3 && m_Bytes[0] == 0xEF && m_Bytes[1] == 0xBB && m_Bytes[2] == 0xBF ? 3 : 0;
+				return Encoding.UTF8.GetString(m_Bytes, skip, m_Bytes.Length - skip);
+			}
+		}
+
+		public byte[] bytes { get { return m_Bytes; } }
+	}
+
+	public static class Resources
+	{
+		public static string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
+
+		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+
+		public static Object Load(string path) { return Load(path, typeof(Object)); }
+
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			string file = Find(path);
+			if (typeof(TextAsset).IsAssignableFrom(systemTypeInstance) || (systemTypeInstance == typeof(Object) && file != null))
+			{
+				if (file == null) return null;
+				TextAsset asset = new TextAsset(File.ReadAllBytes(file));
+				asset.name = Path.GetFileNameWithoutExtension(file);
+				return asset;
+			}
+			return Placeholder(path, systemTypeInstance);
+		}
+
+		internal static Object Placeholder(string path, Type type)
+		{
+			string name = Path.GetFileName(path);
+			if (type == typeof(GameObject) || type == typeof(Object)) return new GameObject(name, true);
+			if (typeof(Component).IsAssignableFrom(type)) return new GameObject(name, true).AddComponent(type);
+			Object o = (Object)Activator.CreateInstance(type, true);
+			o.name = name;
+			return o;
+		}
+
+		private static string Find(string path)
+		{
+			string dir = Path.Combine(Root, Path.GetDirectoryName(path) ?? string.Empty);
+			if (!Directory.Exists(dir)) return null;
+			string name = Path.GetFileName(path);
+			return Directory.GetFiles(dir).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == name);
+		}
+	}
+}
