@@ -41,6 +41,8 @@ namespace UnityEngine
 
 		public static int targetFrameRate { get; set; } = -1;
 
+		public static SystemLanguage systemLanguage { get { return SystemLanguage.Japanese; } }
+
 		public static string persistentDataPath { get { return Folder("persistent"); } }
 
 		public static string temporaryCachePath { get { return Folder("cache"); } }

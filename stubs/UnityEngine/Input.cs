@@ -1,8 +1,83 @@
-// Stand-in for UnityEngine.Input (Unity engine): a device with no touches, keys or mouse presses.
+// Stand-in for UnityEngine.Input, Touch and KeyCode (Unity engine): a device with no touches, keys or
+// mouse presses; the mouse rests at the origin.
 namespace UnityEngine
 {
+	public enum TouchPhase
+	{
+		Began = 0,
+		Moved = 1,
+		Stationary = 2,
+		Ended = 3,
+		Canceled = 4
+	}
+
+	public struct Touch
+	{
+		public int fingerId { get; set; }
+		public Vector2 position { get; set; }
+		public Vector2 deltaPosition { get; set; }
+		public float deltaTime { get; set; }
+		public int tapCount { get; set; }
+		public TouchPhase phase { get; set; }
+	}
+
+	public enum KeyCode
+	{
+		None = 0,
+		Backspace = 8,
+		Tab = 9,
+		Return = 13,
+		Escape = 27,
+		Space = 32,
+		Alpha0 = 48,
+		Alpha1 = 49,
+		Alpha2 = 50,
+		Alpha3 = 51,
+		A = 97,
+		B = 98,
+		C = 99,
+		D = 100,
+		E = 101,
+		I = 105,
+		Q = 113,
+		R = 114,
+		S = 115,
+		W = 119,
+		F1 = 282,
+		F2 = 283,
+		F3 = 284,
+		RightShift = 303,
+		LeftShift = 304
+	}
+
 	public static class Input
 	{
 		public static bool multiTouchEnabled { get; set; } = true;
+
+		public static bool simulateMouseWithTouches { get; set; } = true;
+
+		public static int touchCount { get { return 0; } }
+
+		public static Touch[] touches { get { return new Touch[0]; } }
+
+		public static Vector3 mousePosition { get { return Vector3.zero; } }
+
+		public static bool anyKey { get { return false; } }
+
+		public static bool anyKeyDown { get { return false; } }
+
+		public static Touch GetTouch(int index) { throw new System.ArgumentException("Index out of bounds."); }
+
+		public static bool GetKey(KeyCode key) { return false; }
+
+		public static bool GetKeyDown(KeyCode key) { return false; }
+
+		public static bool GetKeyUp(KeyCode key) { return false; }
+
+		public static bool GetMouseButton(int button) { return false; }
+
+		public static bool GetMouseButtonDown(int button) { return false; }
+
+		public static bool GetMouseButtonUp(int button) { return false; }
 	}
 }

@@ -18,7 +18,9 @@ namespace UnityEngine
 			set { m_Name = value; }
 		}
 
-		internal int GetInstanceID() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
+		public HideFlags hideFlags { get; set; }
+
+		public int GetInstanceID() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 

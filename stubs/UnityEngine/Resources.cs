@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Resources and TextAsset (Unity engine). Text assets are read from the
+// Stand-in for UnityEngine.Resources, ResourceRequest and TextAsset (Unity engine). Text assets are read from the
 // game's Resources folder, copied beside the program; any other asset is a blank placeholder.
 using System;
 using System.IO;
@@ -29,6 +29,15 @@ namespace UnityEngine
 		public byte[] bytes { get { return m_Bytes; } }
 	}
 
+	public class ResourceRequest : AsyncOperation
+	{
+		private readonly Object m_Asset;
+
+		internal ResourceRequest(Object asset) { m_Asset = asset; }
+
+		public Object asset { get { return m_Asset; } }
+	}
+
 	public static class Resources
 	{
 		public static string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
@@ -49,6 +58,26 @@ namespace UnityEngine
 			}
 			return Placeholder(path, systemTypeInstance);
 		}
+
+		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
+
+		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
+
+		public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest(Load(path, type)); }
+
+		/// <summary>Text assets: every file of the folder; other assets: one placeholder named after the path.</summary>
+		public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
+
+		public static Object[] LoadAll(string path, Type systemTypeInstance)
+		{
+			if (!typeof(TextAsset).IsAssignableFrom(systemTypeInstance)) return new[] { Placeholder(path, systemTypeInstance) };
+			string dir = Path.Combine(Root, path);
+			if (!Directory.Exists(dir)) return new Object[0];
+			return Directory.GetFiles(dir).OrderBy(f => f, StringComparer.Ordinal)
+				.Select(f => (Object)new TextAsset(File.ReadAllBytes(f)) { name = Path.GetFileNameWithoutExtension(f) }).ToArray();
+		}
+
+		public static void UnloadUnusedAssets() { }
 
 		internal static Object Placeholder(string path, Type type)
 		{

@@ -52,6 +52,19 @@ namespace UnityEngine.SceneManagement
 			return op;
 		}
 
+		/// <summary>Unloads an additive scene: nothing of it is kept, so only the log tells of it.</summary>
+		public static bool UnloadScene(string sceneName)
+		{
+			Debug.Log("UnloadScene: " + sceneName);
+			return true;
+		}
+
+		public static AsyncOperation UnloadSceneAsync(string sceneName)
+		{
+			UnloadScene(sceneName);
+			return new AsyncOperation();
+		}
+
 		internal static void LoadPending()
 		{
 			foreach (KeyValuePair<string, LoadSceneMode> load in s_Pending.ToArray())

@@ -1,0 +1,163 @@
+// Stand-in for UnityEngine.Animator (Unity engine) and its state and clip info. There is no animation
+// graph: Play records the state, which then runs for a fixed length of game time, so
+// GetCurrentAnimatorStateInfo(...).normalizedTime passes 1 (the state has finished) a few frames
+// later. Update(deltaTime) moves the clock on at once; parameters and triggers are only kept.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class RuntimeAnimatorController : Object
+	{
+		public AnimationClip[] animationClips { get { return new AnimationClip[0]; } }
+	}
+
+	public class AnimationClip : Object
+	{
+		public float frameRate { get; set; } = 30f;
+
+		public float length { get { return Animator.StateLength; } }
+	}
+
+	public struct AnimatorClipInfo
+	{
+		private readonly AnimationClip m_Clip;
+
+		internal AnimatorClipInfo(AnimationClip clip) { m_Clip = clip; }
+
+		public AnimationClip clip { get { return m_Clip; } }
+
+		public float weight { get { return 1f; } }
+	}
+
+	public struct AnimatorStateInfo
+	{
+		private readonly int m_Hash;
+		private readonly float m_NormalizedTime;
+
+		internal AnimatorStateInfo(int hash, float normalizedTime) { m_Hash = hash; m_NormalizedTime = normalizedTime; }
+
+		public int shortNameHash { get { return m_Hash; } }
+		public int fullPathHash { get { return m_Hash; } }
+		public int nameHash { get { return m_Hash; } }
+		public float normalizedTime { get { return m_NormalizedTime; } }
+		public float length { get { return Animator.StateLength; } }
+		public float speed { get { return 1f; } }
+		public bool loop { get { return false; } }
+
+		public bool IsName(string name) { return Animator.StringToHash(name) == m_Hash; }
+
+		public bool IsTag(string tag) { return false; }
+	}
+
+	public class Animator : Behaviour
+	{
+		/// <summary>How long every state plays, in seconds of game time.</summary>
+		internal const float StateLength = 1f / 3f;
+
+		private readonly Dictionary<int, object> m_Parameters = new Dictionary<int, object>();
+		private int m_State;
+		private float m_Start = Time.time;
+		private float m_Offset;
+		private float m_Advanced;
+
+		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+
+		public float speed { get; set; } = 1f;
+
+		public int layerCount { get { return 1; } }
+
+		public bool isInitialized { get { return true; } }
+
+		/// <summary>The last trigger set (there is no graph to follow it through).</summary>
+		public int lastTrigger { get; private set; }
+
+		public static int StringToHash(string name)
+		{
+			unchecked
+			{
+				int h = (int)2166136261;
+				foreach (char c in name ?? string.Empty) h = (h ^ c) * 16777619;
+				return h;
+			}
+		}
+
+		public void Play(string stateName) { Play(StringToHash(stateName), -1, float.NegativeInfinity); }
+
+		public void Play(string stateName, int layer) { Play(StringToHash(stateName), layer, float.NegativeInfinity); }
+
+		public void Play(string stateName, int layer, float normalizedTime) { Play(StringToHash(stateName), layer, normalizedTime); }
+
+		public void Play(int stateNameHash) { Play(stateNameHash, -1, float.NegativeInfinity); }
+
+		public void Play(int stateNameHash, int layer) { Play(stateNameHash, layer, float.NegativeInfinity); }
+
+		/// <summary>A state already playing goes on unless a time is given, as in Unity.</summary>
+		public void Play(int stateNameHash, int layer, float normalizedTime)
+		{
+			if (stateNameHash == m_State && float.IsNegativeInfinity(normalizedTime)) return;
+			m_State = stateNameHash;
+			Restart(float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime);
+		}
+
+		public void CrossFade(string stateName, float normalizedTransitionDuration) { Play(stateName, -1, 0f); }
+
+		public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
+
+		/// <summary>A trigger moves the graph to a new state: its clock starts again.</summary>
+		public void SetTrigger(int id)
+		{
+			lastTrigger = id;
+			Restart(0f);
+		}
+
+		public void ResetTrigger(string name) { }
+
+		public void ResetTrigger(int id) { }
+
+		public void SetFloat(string name, float value) { m_Parameters[StringToHash(name)] = value; }
+
+		public void SetFloat(int id, float value) { m_Parameters[id] = value; }
+
+		public float GetFloat(string name) { return Get<float>(StringToHash(name)); }
+
+		public void SetBool(string name, bool value) { m_Parameters[StringToHash(name)] = value; }
+
+		public bool GetBool(string name) { return Get<bool>(StringToHash(name)); }
+
+		public void SetInteger(string name, int value) { m_Parameters[StringToHash(name)] = value; }
+
+		public int GetInteger(string name) { return Get<int>(StringToHash(name)); }
+
+		private T Get<T>(int id)
+		{
+			object v;
+			return m_Parameters.TryGetValue(id, out v) && v is T ? (T)v : default(T);
+		}
+
+		/// <summary>Moves the clock on by deltaTime at once (Update(0) only applies a pending Play).</summary>
+		public void Update(float deltaTime) { m_Advanced += deltaTime * speed; }
+
+		public void Rebind() { m_State = 0; Restart(0f); }
+
+		public void Stop() { }
+
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+		{
+			float t = m_Offset + ((Time.time - m_Start) * speed + m_Advanced) / StateLength;
+			return new AnimatorStateInfo(m_State, t);
+		}
+
+		public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
+		{
+			if (runtimeAnimatorController == null) return new AnimatorClipInfo[0];
+			return new[] { new AnimatorClipInfo(new AnimationClip()) };
+		}
+
+		private void Restart(float normalizedTime)
+		{
+			m_Start = Time.time;
+			m_Offset = normalizedTime;
+			m_Advanced = 0f;
+		}
+	}
+}

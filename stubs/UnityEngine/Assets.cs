@@ -1,0 +1,75 @@
+// Stand-in for Unity's asset and download types (Unity engine): AudioClip, ScriptableObject,
+// AssetBundle and its manifest, Caching and WWW. There is no network: a WWW finishes at once with an
+// error; an asset bundle holds blank placeholders.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public sealed class AudioClip : Object
+	{
+		public float length { get { return 0f; } }
+	}
+
+	public class ScriptableObject : Object
+	{
+		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
+
+		public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
+	}
+
+	public sealed class AssetBundle : Object
+	{
+		public bool isStreamedSceneAssetBundle { get; internal set; }
+
+		public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
+
+		public Object LoadAsset(string name, Type type) { return Resources.Placeholder(name, type); }
+
+		public string[] GetAllAssetNames() { return new string[0]; }
+
+		public string[] GetAllScenePaths() { return new string[0]; }
+
+		public void Unload(bool unloadAllLoadedObjects) { m_Destroyed = true; }
+	}
+
+	/// <summary>The list of bundles and their dependencies: empty, as no bundle was built.</summary>
+	public sealed class AssetBundleManifest : Object
+	{
+		public string[] GetAllAssetBundles() { return new string[0]; }
+
+		public string[] GetAllDependencies(string assetBundleName) { return new string[0]; }
+
+		public string[] GetDirectDependencies(string assetBundleName) { return new string[0]; }
+	}
+
+	public static class Caching
+	{
+		public static bool CleanCache() { return true; }
+	}
+
+	/// <summary>A download that never reaches a network: done at once, with an error.</summary>
+	public class WWW : CustomYieldInstruction, IDisposable
+	{
+		public WWW(string url) { this.url = url; }
+
+		public WWW(string url, byte[] postData) : this(url) { }
+
+		public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url) { }
+
+		public string url { get; private set; }
+		public bool isDone { get { return true; } }
+		public float progress { get { return 1f; } }
+		public string error { get { return "Cannot connect to destination host"; } }
+		public string text { get { return string.Empty; } }
+		public byte[] bytes { get { return new byte[0]; } }
+		public Texture2D texture { get { return new Texture2D(2, 2); } }
+		public Dictionary<string, string> responseHeaders { get { return new Dictionary<string, string>(); } }
+
+		public override bool keepWaiting { get { return false; } }
+
+		public void Dispose() { }
+
+		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
+	}
+}

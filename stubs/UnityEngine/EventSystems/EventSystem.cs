@@ -1,0 +1,122 @@
+// Stand-in for UnityEngine.EventSystems.EventSystem, UIBehaviour and EventTrigger (Unity engine).
+// Nothing is drawn, so a raycast hits nothing; the selection is kept as set.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+
+namespace UnityEngine.EventSystems
+{
+	public abstract class UIBehaviour : MonoBehaviour
+	{
+		protected virtual void Awake() { }
+
+		protected virtual void OnEnable() { }
+
+		protected virtual void Start() { }
+
+		protected virtual void OnDisable() { }
+
+		protected virtual void OnDestroy() { }
+
+		public virtual bool IsActive() { return isActiveAndEnabled; }
+
+		protected virtual void OnRectTransformDimensionsChange() { }
+
+		protected virtual void OnTransformParentChanged() { }
+
+		protected virtual void OnCanvasGroupChanged() { }
+
+		public bool IsDestroyed() { return this == null; }
+	}
+
+	public class EventSystem : UIBehaviour
+	{
+		private static readonly List<EventSystem> s_Systems = new List<EventSystem>();
+
+		public static EventSystem current
+		{
+			get { return s_Systems.Count > 0 ? s_Systems[s_Systems.Count - 1] : null; }
+			set { s_Systems.Remove(value); if (value != null) s_Systems.Add(value); }
+		}
+
+		public GameObject currentSelectedGameObject { get; private set; }
+
+		public bool sendNavigationEvents { get; set; } = true;
+
+		public int pixelDragThreshold { get; set; } = 10;
+
+		public bool alreadySelecting { get { return false; } }
+
+		public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
+
+		public void SetSelectedGameObject(GameObject selected, BaseEventData pointer) { currentSelectedGameObject = selected; }
+
+		/// <summary>Nothing is rendered, so no graphic lies under a point: the list stays empty.</summary>
+		public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { raycastResults.Clear(); }
+
+		public bool IsPointerOverGameObject() { return false; }
+
+		public bool IsPointerOverGameObject(int pointerId) { return false; }
+
+		protected override void OnEnable() { current = this; }
+
+		protected override void OnDisable() { s_Systems.Remove(this); }
+	}
+
+	public enum EventTriggerType
+	{
+		PointerEnter = 0,
+		PointerExit = 1,
+		PointerDown = 2,
+		PointerUp = 3,
+		PointerClick = 4,
+		Drag = 5,
+		Drop = 6,
+		Scroll = 7,
+		UpdateSelected = 8,
+		Select = 9,
+		Deselect = 10,
+		Move = 11,
+		InitializePotentialDrag = 12,
+		BeginDrag = 13,
+		EndDrag = 14,
+		Submit = 15,
+		Cancel = 16
+	}
+
+	public class EventTrigger : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, IPointerUpHandler
+	{
+		[Serializable]
+		public class TriggerEvent : UnityEvent<BaseEventData> { }
+
+		[Serializable]
+		public class Entry
+		{
+			public EventTriggerType eventID = EventTriggerType.PointerClick;
+			public TriggerEvent callback = new TriggerEvent();
+		}
+
+		[SerializeField]
+		private List<Entry> m_Delegates;
+
+		public List<Entry> triggers
+		{
+			get { if (m_Delegates == null) m_Delegates = new List<Entry>(); return m_Delegates; }
+			set { m_Delegates = value; }
+		}
+
+		private void Execute(EventTriggerType id, BaseEventData eventData)
+		{
+			foreach (Entry e in triggers.ToArray())
+			{
+				if (e.eventID == id && e.callback != null) e.callback.Invoke(eventData);
+			}
+		}
+
+		public virtual void OnPointerClick(PointerEventData eventData) { Execute(EventTriggerType.PointerClick, eventData); }
+
+		public virtual void OnPointerDown(PointerEventData eventData) { Execute(EventTriggerType.PointerDown, eventData); }
+
+		public virtual void OnPointerUp(PointerEventData eventData) { Execute(EventTriggerType.PointerUp, eventData); }
+	}
+}

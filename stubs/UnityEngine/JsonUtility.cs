@@ -1,0 +1,68 @@
+// Stand-in for UnityEngine.JsonUtility (Unity engine), handed on to Newtonsoft.Json with Unity's rules:
+// public fields and [SerializeField] fields are written and read, properties are not; a missing
+// field keeps its value.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
+
+namespace UnityEngine
+{
+	public static class JsonUtility
+	{
+		private sealed class FieldsOnly : DefaultContractResolver
+		{
+			protected override List<MemberInfo> GetSerializableMembers(Type objectType)
+			{
+				List<MemberInfo> members = new List<MemberInfo>();
+				for (Type t = objectType; t != null && t != typeof(object); t = t.BaseType)
+				{
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						if (f.IsInitOnly || f.IsNotSerialized) continue;
+						if (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) members.Insert(0, f);
+					}
+				}
+				return members;
+			}
+
+			protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
+			{
+				JsonProperty p = base.CreateProperty(member, memberSerialization);
+				p.Readable = true;
+				p.Writable = true;
+				return p;
+			}
+		}
+
+		private static readonly JsonSerializerSettings s_Settings = new JsonSerializerSettings
+		{
+			ContractResolver = new FieldsOnly(),
+			ObjectCreationHandling = ObjectCreationHandling.Replace,
+			NullValueHandling = NullValueHandling.Include
+		};
+
+		public static string ToJson(object obj) { return ToJson(obj, false); }
+
+		public static string ToJson(object obj, bool prettyPrint)
+		{
+			if (obj == null) return string.Empty;
+			return JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, s_Settings);
+		}
+
+		public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
+
+		public static object FromJson(string json, Type type)
+		{
+			if (string.IsNullOrEmpty(json)) return type.IsValueType ? Activator.CreateInstance(type) : null;
+			return JsonConvert.DeserializeObject(json, type, s_Settings);
+		}
+
+		public static void FromJsonOverwrite(string json, object objectToOverwrite)
+		{
+			JsonConvert.PopulateObject(json, objectToOverwrite, s_Settings);
+		}
+	}
+}

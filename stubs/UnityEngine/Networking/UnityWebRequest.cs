@@ -1,0 +1,26 @@
+// Stand-in for UnityEngine.Networking.UnityWebRequest (Unity engine): a request that never reaches a
+// network; sending it finishes at once with an error.
+namespace UnityEngine.Networking
+{
+	public class UnityWebRequest : System.IDisposable
+	{
+		public UnityWebRequest(string url) { this.url = url; }
+
+		public string url { get; set; }
+		public bool isDone { get; private set; }
+		public string error { get; private set; }
+		public bool isNetworkError { get { return error != null; } }
+		public long responseCode { get { return 0; } }
+
+		public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri); }
+
+		public AsyncOperation SendWebRequest()
+		{
+			isDone = true;
+			error = "Cannot connect to destination host";
+			return new AsyncOperation();
+		}
+
+		public void Dispose() { }
+	}
+}

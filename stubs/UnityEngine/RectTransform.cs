@@ -1,0 +1,130 @@
+// Stand-in for UnityEngine.RectTransform, Rect and RectOffset (Unity engine). The anchored position
+// is the local position; the rect is the size around the pivot. No layout is computed.
+using System;
+
+namespace UnityEngine
+{
+	public sealed class RectTransform : Transform
+	{
+		public enum Axis
+		{
+			Horizontal = 0,
+			Vertical = 1
+		}
+
+		public enum Edge
+		{
+			Left = 0,
+			Right = 1,
+			Top = 2,
+			Bottom = 3
+		}
+
+		public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
+		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
+		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
+		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
+
+		public Vector2 anchoredPosition
+		{
+			get { return localPosition; }
+			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
+		}
+
+		public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
+
+		public Vector2 offsetMin
+		{
+			get { return anchoredPosition - Vector2.Scale(sizeDelta, pivot); }
+			set { Vector2 d = value - offsetMin; sizeDelta -= d; anchoredPosition += Vector2.Scale(d, Vector2.one - pivot); }
+		}
+
+		public Vector2 offsetMax
+		{
+			get { return anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot); }
+			set { Vector2 d = value - offsetMax; sizeDelta += d; anchoredPosition += Vector2.Scale(d, pivot); }
+		}
+
+		public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
+
+		public void SetSizeWithCurrentAnchors(Axis axis, float size)
+		{
+			Vector2 s = sizeDelta;
+			if (axis == Axis.Horizontal) s.x = size; else s.y = size;
+			sizeDelta = s;
+		}
+
+		public void GetWorldCorners(Vector3[] fourCornersArray)
+		{
+			Rect r = rect;
+			Vector3 p = position;
+			fourCornersArray[0] = p + new Vector3(r.xMin, r.yMin);
+			fourCornersArray[1] = p + new Vector3(r.xMin, r.yMax);
+			fourCornersArray[2] = p + new Vector3(r.xMax, r.yMax);
+			fourCornersArray[3] = p + new Vector3(r.xMax, r.yMin);
+		}
+
+		internal override void CopyFrom(Transform source)
+		{
+			base.CopyFrom(source);
+			RectTransform rt = source as RectTransform;
+			if (rt == null) return;
+			sizeDelta = rt.sizeDelta;
+			pivot = rt.pivot;
+			anchorMin = rt.anchorMin;
+			anchorMax = rt.anchorMax;
+		}
+	}
+
+	public struct Rect
+	{
+		public float x;
+		public float y;
+		public float width;
+		public float height;
+
+		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+
+		public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
+
+		public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
+
+		public Vector2 position { get { return new Vector2(x, y); } set { x = value.x; y = value.y; } }
+		public Vector2 size { get { return new Vector2(width, height); } set { width = value.x; height = value.y; } }
+		public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
+		public Vector2 min { get { return new Vector2(xMin, yMin); } }
+		public Vector2 max { get { return new Vector2(xMax, yMax); } }
+		public float xMin { get { return x; } }
+		public float yMin { get { return y; } }
+		public float xMax { get { return x + width; } }
+		public float yMax { get { return y + height; } }
+
+		public bool Contains(Vector2 point) { return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax; }
+
+		public bool Contains(Vector3 point) { return Contains((Vector2)point); }
+
+		public bool Overlaps(Rect other) { return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax; }
+
+		public static bool operator ==(Rect a, Rect b) { return a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height; }
+		public static bool operator !=(Rect a, Rect b) { return !(a == b); }
+
+		public override bool Equals(object other) { return other is Rect && this == (Rect)other; }
+		public override int GetHashCode() { return x.GetHashCode() ^ (width.GetHashCode() << 2) ^ (y.GetHashCode() >> 2) ^ (height.GetHashCode() >> 1); }
+		public override string ToString() { return string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height); }
+	}
+
+	[Serializable]
+	public class RectOffset
+	{
+		public RectOffset() { }
+
+		public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
+
+		public int left { get; set; }
+		public int right { get; set; }
+		public int top { get; set; }
+		public int bottom { get; set; }
+		public int horizontal { get { return left + right; } }
+		public int vertical { get { return top + bottom; } }
+	}
+}

@@ -1,0 +1,295 @@
+// Stand-in for Unity's rendering types (Unity engine): Camera, Canvas, CanvasGroup, renderers,
+// Material, Shader, Mesh, Texture, Sprite, Font and ParticleSystem. Nothing is drawn; they keep the
+// values set on them. A camera maps screen points to world points as an orthographic view would.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+
+	public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
+
+	public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2, DeferredShading = 3 }
+
+	public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
+
+	public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
+
+	public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
+
+	public enum HorizontalWrapMode { Wrap = 0, Overflow = 1 }
+
+	public enum VerticalWrapMode { Truncate = 0, Overflow = 1 }
+
+	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
+
+	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
+
+	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+
+	public sealed class Camera : Behaviour
+	{
+		public static Camera main
+		{
+			get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera")); }
+		}
+
+		public float orthographicSize { get; set; } = 5f;
+		public bool orthographic { get; set; }
+		public float fieldOfView { get; set; } = 60f;
+		public float nearClipPlane { get; set; } = 0.3f;
+		public float farClipPlane { get; set; } = 1000f;
+		public float depth { get; set; }
+		public int cullingMask { get; set; } = -1;
+		public Color backgroundColor { get; set; }
+		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
+		public DepthTextureMode depthTextureMode { get; set; }
+		public RenderingPath renderingPath { get; set; } = RenderingPath.UsePlayerSettings;
+		public bool useOcclusionCulling { get; set; } = true;
+		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
+		public float aspect { get { return (float)Screen.width / Screen.height; } set { } }
+		public int pixelWidth { get { return Screen.width; } }
+		public int pixelHeight { get { return Screen.height; } }
+
+		private float UnitsPerPixel { get { return 2f * orthographicSize / Screen.height; } }
+
+		public Vector3 ScreenToWorldPoint(Vector3 position)
+		{
+			Vector3 c = transform.position;
+			float u = UnitsPerPixel;
+			return new Vector3(c.x + (position.x - Screen.width / 2f) * u, c.y + (position.y - Screen.height / 2f) * u, c.z + position.z);
+		}
+
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			Vector3 c = transform.position;
+			float u = UnitsPerPixel;
+			return new Vector3((position.x - c.x) / u + Screen.width / 2f, (position.y - c.y) / u + Screen.height / 2f, position.z - c.z);
+		}
+
+		public Vector3 ScreenToViewportPoint(Vector3 position) { return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z); }
+
+		public Ray ScreenPointToRay(Vector3 position) { return new Ray(ScreenToWorldPoint(position), Vector3.forward); }
+	}
+
+	public sealed class Canvas : Behaviour
+	{
+		public RenderMode renderMode { get; set; }
+		public Camera worldCamera { get; set; }
+		public float planeDistance { get; set; } = 100f;
+		public int sortingOrder { get; set; }
+		public string sortingLayerName { get; set; } = "Default";
+		public bool overrideSorting { get; set; }
+		public float scaleFactor { get; set; } = 1f;
+		public bool isRootCanvas { get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; } }
+	}
+
+	public sealed class CanvasGroup : Behaviour
+	{
+		public float alpha { get; set; } = 1f;
+		public bool interactable { get; set; } = true;
+		public bool blocksRaycasts { get; set; } = true;
+		public bool ignoreParentGroups { get; set; }
+	}
+
+	public class Renderer : Component
+	{
+		private Material[] m_Materials = { new Material((Shader)null) };
+
+		public bool enabled { get; set; } = true;
+		public int sortingOrder { get; set; }
+		public string sortingLayerName { get; set; } = "Default";
+		public bool isVisible { get { return false; } }
+
+		public Material sharedMaterial { get { return m_Materials.Length > 0 ? m_Materials[0] : null; } set { m_Materials = new[] { value }; } }
+		public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
+		public Material[] sharedMaterials { get { return m_Materials.ToArray(); } set { m_Materials = value.ToArray(); } }
+		public Material[] materials { get { return sharedMaterials; } set { sharedMaterials = value; } }
+	}
+
+	public class MeshRenderer : Renderer { }
+
+	public class SkinnedMeshRenderer : Renderer
+	{
+		public Mesh sharedMesh { get; set; }
+	}
+
+	public sealed class SpriteRenderer : Renderer
+	{
+		public Sprite sprite { get; set; }
+		public Color color { get; set; } = Color.white;
+		public bool flipX { get; set; }
+		public bool flipY { get; set; }
+	}
+
+	public sealed class MeshFilter : Component
+	{
+		private Mesh m_Mesh;
+
+		public Mesh mesh { get { if (m_Mesh == null) m_Mesh = new Mesh(); return m_Mesh; } set { m_Mesh = value; } }
+		public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; } }
+	}
+
+	public sealed class Mesh : Object
+	{
+		public Vector3[] vertices { get; set; } = new Vector3[0];
+		public Vector3[] normals { get; set; } = new Vector3[0];
+		public Vector2[] uv { get; set; } = new Vector2[0];
+		public Color[] colors { get; set; } = new Color[0];
+		public int[] triangles { get; set; } = new int[0];
+
+		public void Clear()
+		{
+			vertices = new Vector3[0];
+			normals = new Vector3[0];
+			uv = new Vector2[0];
+			colors = new Color[0];
+			triangles = new int[0];
+		}
+
+		public void RecalculateBounds() { }
+
+		public void RecalculateNormals() { }
+	}
+
+	public sealed class Shader : Object
+	{
+		private static readonly Dictionary<string, int> s_Ids = new Dictionary<string, int>();
+
+		public static Shader Find(string name) { return new Shader { name = name }; }
+
+		public static int PropertyToID(string name)
+		{
+			int id;
+			if (!s_Ids.TryGetValue(name, out id)) s_Ids[name] = id = s_Ids.Count + 1;
+			return id;
+		}
+
+		public static void WarmupAllShaders() { }
+	}
+
+	/// <summary>A material keeps its shader, textures, values and keywords.</summary>
+	public class Material : Object
+	{
+		private readonly Dictionary<int, object> m_Values = new Dictionary<int, object>();
+		private readonly HashSet<string> m_Keywords = new HashSet<string>();
+
+		public Material(Shader shader) { this.shader = shader; }
+
+		public Material(Material source)
+		{
+			shader = source.shader;
+			foreach (KeyValuePair<int, object> v in source.m_Values) m_Values[v.Key] = v.Value;
+			m_Keywords.UnionWith(source.m_Keywords);
+		}
+
+		public Shader shader { get; set; }
+
+		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
+		public Vector2 mainTextureScale { get { return Get("_MainTex_ST_S", Vector2.one); } set { SetTextureScale("_MainTex", value); } }
+		public int renderQueue { get; set; } = -1;
+		public string[] shaderKeywords { get { return m_Keywords.ToArray(); } }
+
+		private T Get<T>(string name, T fallback)
+		{
+			object v;
+			return m_Values.TryGetValue(Shader.PropertyToID(name), out v) && v is T ? (T)v : fallback;
+		}
+
+		private void Put(string name, object value) { m_Values[Shader.PropertyToID(name)] = value; }
+
+		public bool HasProperty(string name) { return m_Values.ContainsKey(Shader.PropertyToID(name)); }
+
+		public void SetFloat(string name, float value) { Put(name, value); }
+		public void SetFloat(int nameID, float value) { m_Values[nameID] = value; }
+		public float GetFloat(string name) { return Get(name, 0f); }
+		public void SetInt(string name, int value) { Put(name, value); }
+		public void SetColor(string name, Color value) { Put(name, value); }
+		public void SetColor(int nameID, Color value) { m_Values[nameID] = value; }
+		public Color GetColor(string name) { return Get(name, Color.white); }
+		public void SetVector(string name, Vector4 value) { Put(name, value); }
+		public void SetTexture(string name, Texture value) { Put(name, value); }
+		public void SetTexture(int nameID, Texture value) { m_Values[nameID] = value; }
+		public Texture GetTexture(string name) { return Get<Texture>(name, null); }
+		public void SetTextureOffset(string name, Vector2 value) { Put(name + "_ST_O", value); }
+		public void SetTextureOffset(int nameID, Vector2 value) { m_Values[-nameID] = value; }
+		public Vector2 GetTextureOffset(string name) { return Get(name + "_ST_O", Vector2.zero); }
+		public void SetTextureScale(string name, Vector2 value) { Put(name + "_ST_S", value); }
+		public void EnableKeyword(string keyword) { m_Keywords.Add(keyword); }
+		public void DisableKeyword(string keyword) { m_Keywords.Remove(keyword); }
+		public bool IsKeywordEnabled(string keyword) { return m_Keywords.Contains(keyword); }
+	}
+
+	public class Texture : Object
+	{
+		public virtual int width { get; set; }
+		public virtual int height { get; set; }
+		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+		public TextureWrapMode wrapMode { get; set; }
+	}
+
+	public sealed class Texture2D : Texture
+	{
+		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+
+		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height) { }
+
+		internal Texture2D() : this(2, 2) { }
+
+		public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
+
+		public void Apply() { }
+	}
+
+	public sealed class Sprite : Object
+	{
+		private Texture2D m_Texture;
+
+		public Texture2D texture { get { if (m_Texture == null) m_Texture = new Texture2D { name = name }; return m_Texture; } }
+		public Rect rect { get; private set; } = new Rect(0f, 0f, 2f, 2f);
+		public Vector2 pivot { get; private set; }
+		public Rect textureRect { get { return rect; } }
+
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+		{
+			return new Sprite { m_Texture = texture, rect = rect, pivot = pivot, name = texture != null ? texture.name : "Sprite" };
+		}
+	}
+
+	public sealed class Font : Object
+	{
+		public int fontSize { get { return 14; } }
+	}
+
+	public sealed class ParticleSystem : Component
+	{
+		/// <summary>The emission settings: a view onto the system, as in Unity.</summary>
+		public struct EmissionModule
+		{
+			private readonly ParticleSystem m_System;
+
+			internal EmissionModule(ParticleSystem system) { m_System = system; }
+
+			public bool enabled { get { return m_System.m_Emitting; } set { m_System.m_Emitting = value; } }
+		}
+
+		private bool m_Emitting = true;
+
+		public bool isPlaying { get; private set; }
+		public bool isStopped { get { return !isPlaying; } }
+		public float duration { get; set; } = 5f;
+		public float startLifetime { get; set; } = 5f;
+		public bool loop { get; set; }
+		public EmissionModule emission { get { return new EmissionModule(this); } }
+
+		public void Play() { Play(true); }
+		public void Play(bool withChildren) { isPlaying = true; }
+		public void Stop() { Stop(true); }
+		public void Stop(bool withChildren) { isPlaying = false; }
+		public void Clear() { }
+		public bool IsAlive() { return false; }
+	}
+}

@@ -1,0 +1,162 @@
+// Stand-in for the UnityEngine.UI graphics (Unity engine): Graphic, MaskableGraphic, Text, Image and
+// RawImage keep the values set on them (text, sprite, colour, fill) for the scripts to read back;
+// nothing is drawn, so the mesh calls build nothing.
+using System;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+	[RequireComponent(typeof(RectTransform))]
+	public abstract class Graphic : UIBehaviour
+	{
+		private Material m_Material;
+
+		[SerializeField]
+		private Color m_Color = Color.white;
+
+		[SerializeField]
+		private bool m_RaycastTarget = true;
+
+		public virtual Color color { get { return m_Color; } set { m_Color = value; } }
+
+		public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
+
+		public virtual Material material { get { return m_Material ?? defaultMaterial; } set { m_Material = value; } }
+
+		public virtual Material defaultMaterial { get { return null; } }
+
+		public virtual Material materialForRendering { get { return material; } }
+
+		public virtual Texture mainTexture { get { return null; } }
+
+		public RectTransform rectTransform { get { return transform as RectTransform; } }
+
+		public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
+
+		public virtual void SetAllDirty() { }
+
+		public virtual void SetLayoutDirty() { }
+
+		public virtual void SetVerticesDirty() { }
+
+		public virtual void SetMaterialDirty() { }
+
+		public virtual void SetNativeSize() { }
+
+		public virtual void Rebuild(CanvasUpdate update) { }
+
+		public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) { color = targetColor; }
+
+		public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
+		{
+			Color c = color;
+			c.a = alpha;
+			color = c;
+		}
+
+		protected virtual void OnPopulateMesh(VertexHelper vh) { vh.Clear(); }
+
+		[Obsolete("Use OnPopulateMesh(VertexHelper vh) instead.", false)]
+		protected virtual void OnPopulateMesh(Mesh m) { }
+	}
+
+	public enum CanvasUpdate
+	{
+		Prelayout = 0,
+		Layout = 1,
+		PostLayout = 2,
+		PreRender = 3,
+		LatePreRender = 4
+	}
+
+	public abstract class MaskableGraphic : Graphic
+	{
+		public bool maskable { get; set; } = true;
+	}
+
+	public class Text : MaskableGraphic
+	{
+		[SerializeField]
+		protected string m_Text = string.Empty;
+
+		public virtual string text { get { return m_Text; } set { m_Text = value ?? string.Empty; } }
+
+		public Font font { get; set; }
+		public int fontSize { get; set; } = 14;
+		public FontStyle fontStyle { get; set; }
+		public float lineSpacing { get; set; } = 1f;
+		public bool supportRichText { get; set; } = true;
+		public bool resizeTextForBestFit { get; set; }
+		public int resizeTextMinSize { get; set; }
+		public int resizeTextMaxSize { get; set; }
+		public TextAnchor alignment { get; set; }
+		public HorizontalWrapMode horizontalOverflow { get; set; }
+		public VerticalWrapMode verticalOverflow { get; set; }
+
+		/// <summary>No font is measured: a line is fontSize high and a character half of it wide.</summary>
+		public virtual float preferredWidth
+		{
+			get
+			{
+				int longest = 0;
+				foreach (string line in text.Split('\n')) longest = Math.Max(longest, line.Length);
+				return longest * fontSize * 0.5f;
+			}
+		}
+
+		public virtual float preferredHeight { get { return text.Split('\n').Length * fontSize * lineSpacing; } }
+	}
+
+	public class Image : MaskableGraphic
+	{
+		public enum Type
+		{
+			Simple = 0,
+			Sliced = 1,
+			Tiled = 2,
+			Filled = 3
+		}
+
+		public enum FillMethod
+		{
+			Horizontal = 0,
+			Vertical = 1,
+			Radial90 = 2,
+			Radial180 = 3,
+			Radial360 = 4
+		}
+
+		[SerializeField]
+		private Sprite m_Sprite;
+
+		[SerializeField]
+		private float m_FillAmount = 1f;
+
+		public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
+
+		public Sprite overrideSprite { get { return m_Sprite; } set { m_Sprite = value; } }
+
+		public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
+
+		public Type type { get; set; }
+		public FillMethod fillMethod { get; set; }
+		public int fillOrigin { get; set; }
+		public bool fillClockwise { get; set; } = true;
+		public bool preserveAspect { get; set; }
+		public bool fillCenter { get; set; } = true;
+
+		public override Texture mainTexture { get { return m_Sprite != null ? m_Sprite.texture : null; } }
+	}
+
+	public class RawImage : MaskableGraphic
+	{
+		[SerializeField]
+		private Texture m_Texture;
+
+		public Texture texture { get { return m_Texture; } set { m_Texture = value; } }
+
+		public Rect uvRect { get; set; } = new Rect(0f, 0f, 1f, 1f);
+
+		public override Texture mainTexture { get { return m_Texture; } }
+	}
+}

@@ -1,0 +1,152 @@
+// Stand-in for UnityEngine.UI.InputField and Dropdown (Unity engine): the text and the chosen option
+// as set from code, with their change events; there is no keyboard.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+	public class InputField : Selectable
+	{
+		public enum ContentType
+		{
+			Standard = 0,
+			Autocorrected = 1,
+			IntegerNumber = 2,
+			DecimalNumber = 3,
+			Alphanumeric = 4,
+			Name = 5,
+			EmailAddress = 6,
+			Password = 7,
+			Pin = 8,
+			Custom = 9
+		}
+
+		public enum LineType
+		{
+			SingleLine = 0,
+			MultiLineSubmit = 1,
+			MultiLineNewline = 2
+		}
+
+		[Serializable]
+		public class SubmitEvent : UnityEvent<string> { }
+
+		[Serializable]
+		public class OnChangeEvent : UnityEvent<string> { }
+
+		[SerializeField]
+		protected string m_Text = string.Empty;
+
+		[SerializeField]
+		private SubmitEvent m_OnEndEdit = new SubmitEvent();
+
+		[SerializeField]
+		private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
+
+		public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
+
+		public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+
+		public int characterLimit { get; set; }
+
+		public ContentType contentType { get; set; }
+
+		public LineType lineType { get; set; }
+
+		public Text textComponent { get; set; }
+
+		public Graphic placeholder { get; set; }
+
+		public bool readOnly { get; set; }
+
+		public bool isFocused { get { return false; } }
+
+		public string text
+		{
+			get { return m_Text; }
+			set
+			{
+				string v = value ?? string.Empty;
+				if (characterLimit > 0 && v.Length > characterLimit) v = v.Substring(0, characterLimit);
+				if (m_Text == v) return;
+				m_Text = v;
+				if (textComponent != null) textComponent.text = v;
+				m_OnValueChanged.Invoke(v);
+			}
+		}
+
+		public void ActivateInputField() { }
+
+		public void DeactivateInputField() { }
+	}
+
+	public class Dropdown : Selectable
+	{
+		[Serializable]
+		public class OptionData
+		{
+			public OptionData() { }
+
+			public OptionData(string text) { this.text = text; }
+
+			public OptionData(Sprite image) { this.image = image; }
+
+			public OptionData(string text, Sprite image) { this.text = text; this.image = image; }
+
+			public string text { get; set; }
+
+			public Sprite image { get; set; }
+		}
+
+		[Serializable]
+		public class DropdownEvent : UnityEvent<int> { }
+
+		[SerializeField]
+		private List<OptionData> m_Options = new List<OptionData>();
+
+		[SerializeField]
+		private int m_Value;
+
+		[SerializeField]
+		private DropdownEvent m_OnValueChanged = new DropdownEvent();
+
+		public Text captionText { get; set; }
+
+		public Image captionImage { get; set; }
+
+		public List<OptionData> options { get { return m_Options; } set { m_Options = value; RefreshShownValue(); } }
+
+		public DropdownEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+
+		public int value
+		{
+			get { return m_Value; }
+			set
+			{
+				int v = Mathf.Clamp(value, 0, Mathf.Max(0, m_Options.Count - 1));
+				if (m_Value == v) return;
+				m_Value = v;
+				RefreshShownValue();
+				m_OnValueChanged.Invoke(v);
+			}
+		}
+
+		public void RefreshShownValue()
+		{
+			OptionData data = m_Value < m_Options.Count ? m_Options[m_Value] : null;
+			if (captionText != null) captionText.text = data != null ? data.text ?? string.Empty : string.Empty;
+			if (captionImage != null) captionImage.sprite = data != null ? data.image : null;
+		}
+
+		public void AddOptions(List<OptionData> options) { m_Options.AddRange(options); RefreshShownValue(); }
+
+		public void AddOptions(List<string> options)
+		{
+			foreach (string s in options) m_Options.Add(new OptionData(s));
+			RefreshShownValue();
+		}
+
+		public void ClearOptions() { m_Options.Clear(); m_Value = 0; RefreshShownValue(); }
+	}
+}

@@ -1,0 +1,116 @@
+// Stand-in for UnityEngine.UI.ScrollRect (Unity engine): the scroll settings and positions as set,
+// with onValueChanged raised when a position is set. There is no drag physics: velocity is kept as
+// set and StopMovement clears it.
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+	public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler
+	{
+		public enum MovementType
+		{
+			Unrestricted = 0,
+			Elastic = 1,
+			Clamped = 2
+		}
+
+		public enum ScrollbarVisibility
+		{
+			Permanent = 0,
+			AutoHide = 1,
+			AutoHideAndExpandViewport = 2
+		}
+
+		[Serializable]
+		public class ScrollRectEvent : UnityEvent<Vector2> { }
+
+		[SerializeField]
+		private RectTransform m_Content;
+
+		[SerializeField]
+		private bool m_Horizontal = true;
+
+		[SerializeField]
+		private bool m_Vertical = true;
+
+		[SerializeField]
+		private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
+
+		private Vector2 m_NormalizedPosition = new Vector2(0f, 1f);
+
+		public RectTransform content { get { return m_Content; } set { m_Content = value; } }
+
+		public RectTransform viewport { get; set; }
+
+		public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
+
+		public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
+
+		public MovementType movementType { get; set; } = MovementType.Elastic;
+
+		public float elasticity { get; set; } = 0.1f;
+
+		public bool inertia { get; set; } = true;
+
+		public float decelerationRate { get; set; } = 0.135f;
+
+		public float scrollSensitivity { get; set; } = 1f;
+
+		public Vector2 velocity { get; set; }
+
+		public Scrollbar horizontalScrollbar { get; set; }
+
+		public Scrollbar verticalScrollbar { get; set; }
+
+		public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+
+		public Vector2 normalizedPosition
+		{
+			get { return m_NormalizedPosition; }
+			set
+			{
+				if (m_NormalizedPosition == value) return;
+				m_NormalizedPosition = value;
+				m_OnValueChanged.Invoke(value);
+			}
+		}
+
+		public float horizontalNormalizedPosition
+		{
+			get { return m_NormalizedPosition.x; }
+			set { normalizedPosition = new Vector2(value, m_NormalizedPosition.y); }
+		}
+
+		public float verticalNormalizedPosition
+		{
+			get { return m_NormalizedPosition.y; }
+			set { normalizedPosition = new Vector2(m_NormalizedPosition.x, value); }
+		}
+
+		public void StopMovement() { velocity = Vector2.zero; }
+
+		public virtual void OnInitializePotentialDrag(PointerEventData eventData) { velocity = Vector2.zero; }
+
+		public virtual void OnBeginDrag(PointerEventData eventData) { }
+
+		public virtual void OnDrag(PointerEventData eventData) { }
+
+		public virtual void OnEndDrag(PointerEventData eventData) { }
+
+		public virtual void OnScroll(PointerEventData data) { }
+	}
+
+	public class Scrollbar : Selectable
+	{
+		[Serializable]
+		public class ScrollEvent : UnityEvent<float> { }
+
+		public ScrollEvent onValueChanged = new ScrollEvent();
+
+		public float value { get; set; }
+
+		public float size { get; set; }
+	}
+}
