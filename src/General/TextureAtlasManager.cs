@@ -91,7 +91,7 @@ namespace General
         /// <param name="path">データのパス</param>
         /// <param name="name">スプライト名</param>
         /// <returns>ロードIObservable</returns>
-        public UniRx.IObservable<Sprite> LoadSpriteAsObservable(string path, string name)
+        public System.IObservable<Sprite> LoadSpriteAsObservable(string path, string name)
         {
             return TextureLoadManager.Instance.LoadAllResourceAsObservable(path, name);
         }
@@ -121,7 +121,7 @@ namespace General
         /// <param name="path">データのパス</param>
         /// <param name="spriteName">スプライト名</param>
         /// <returns>対象のスプライト</returns>
-        private UniRx.IObservable<Sprite> WaitLoadSprite(string path, string spriteName)
+        private System.IObservable<Sprite> WaitLoadSprite(string path, string spriteName)
         {
             //対象のスプライトがロードされるまで待機
             return Observable.FromCoroutine(() => WaitLoaded(path, spriteName))
@@ -136,7 +136,7 @@ namespace General
         /// <param name="path">データのパス</param>
         /// <param name="spriteName">スプライト名</param>
         /// <returns>対象のスプライト</returns>
-        private UniRx.IObservable<Sprite> LoadSpriteRequest(string path, string spriteName)
+        private System.IObservable<Sprite> LoadSpriteRequest(string path, string spriteName)
         {
             // The placeholder is added before loading starts, so IsContainLoading sees the path at
             // once and a second request can wait instead of loading again.
@@ -270,7 +270,7 @@ namespace General
         /// </summary>
         /// <param name="path">アトラスのパス</param>
         /// <returns>指定したパス内にあるスプライト群</returns>
-        public UniRx.IObservable<Sprite[]> LoadTextureAtlas(string path)
+        public System.IObservable<Sprite[]> LoadTextureAtlas(string path)
         {
             return TextureLoadManager.Instance.LoadAllResource(path);
         }

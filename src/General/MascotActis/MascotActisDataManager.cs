@@ -84,7 +84,7 @@ namespace General.MascotActis
 
 				public MascotActisDataInfo[] datas{ get; private set; }
 
-				public UniRx.IObservable<UniRx.Unit> SetDataAsObservable ()
+				public System.IObservable<UniRx.Unit> SetDataAsObservable ()
 				{
 						// Once the data is cached, this completes at once without loading the
 						// asset again.
