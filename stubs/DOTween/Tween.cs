@@ -192,6 +192,8 @@ namespace DG.Tweening
 			foreach (Tween t in s_Tweens.ToArray())
 			{
 				if (t.m_Killed) { s_Tweens.Remove(t); continue; }
+				UnityEngine.Object target = t.m_Target as UnityEngine.Object;
+				if (!ReferenceEquals(target, null) && target == null) { t.m_Killed = true; s_Tweens.Remove(t); continue; }   // its target was destroyed (DOTween's safe mode)
 				if (!t.m_Playing) continue;
 				bool done;
 				try
