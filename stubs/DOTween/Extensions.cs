@@ -61,6 +61,7 @@ namespace DG.Tweening
 
 		public static Sequence Insert(this Sequence s, float atPosition, Tween t)
 		{
+			s.m_LastStart = atPosition;
 			s.Add(atPosition, t);
 			return s;
 		}
