@@ -6,8 +6,6 @@ using System.Linq;
 using UniRx;
 using UniRx.Triggers;
 using UnityEngine;
-using Extensions;
-using Config;
 using UnityEngine.SceneManagement;
 using DG.Tweening;
 

@@ -5,8 +5,6 @@ using UnityEngine;
 using Battle;
 using Battle.Network;
 using General;
-using General.OutGame.Scene;
-using General.Network;
 using Alralin.Modules.Managers;
 
 /// <summary>

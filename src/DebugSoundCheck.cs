@@ -1,5 +1,4 @@
 using General.MenuSEManager;
-using General.WWWManager;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using General.WWWManager;
 using UnityEngine.UI;
 
 public class DebugUseServer : MonoBehaviour

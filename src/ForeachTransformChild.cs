@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public static class ForeachTransformChild
 {
-	public static void Foreach( Transform parent, System.Action<int,Transform> action )
+	public static void Foreach( this Transform parent, System.Action<int,Transform> action )
     {
         // The child count is read once, so adding or removing children inside the action can skip
         // children or go out of range.

@@ -1,4 +1,3 @@
-using Assets.Scripts.Common.Util;
 using UnityEngine;
 using UnityEngine.UI;
 using UniRx;

@@ -6,7 +6,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using UniRx;
 using DG.Tweening;
-using PartsList;
 using Option;
 using General;
 

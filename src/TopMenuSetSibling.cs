@@ -1,7 +1,6 @@
 using UnityEngine;
 using UniRx;
 using UniRx.Triggers;
-using UnityEngine.PostProcessing;
 
 public class TopMenuSetSibling : MonoBehaviour
 {

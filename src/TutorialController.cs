@@ -2,7 +2,6 @@ using UnityEngine;
 
 using General;
 using Battle;
-using Battle.BattleField;
 
 public class TutorialController : SingletonMonoBehaviour<TutorialController>
 {

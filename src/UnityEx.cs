@@ -43,7 +43,7 @@ public static class UnityEx {
 	/// <param name="parent">親オブジェクト</param>
 	/// <param name="prefab">リソースで読み込んだプレハブ</param>
 	/// <param name="isClearTransform">生成されたゲームオブジェクトの座標回転スケールといったものを初期化するか</param>
-	public static GameObject CreateAddChild(GameObject parent, GameObject prefab,  bool isClearTransform ) {
+	public static GameObject CreateAddChild(this GameObject parent, GameObject prefab,  bool isClearTransform = false ) {
 		// The clone is created in the scene root first and only then moved under the parent.
 		GameObject cobj = (GameObject)Object.Instantiate( prefab );
 		
@@ -71,7 +71,7 @@ public static class UnityEx {
 	/// <summary>
 	/// UGUIのインスタンス
 	/// </summary>
-	public static RectTransform CreateAddChildUGUI( GameObject parent, RectTransform prefab,  bool isClearTransform ) {
+	public static RectTransform CreateAddChildUGUI( this GameObject parent, RectTransform prefab,  bool isClearTransform = false ) {
 		RectTransform cobj = (RectTransform)Object.Instantiate( prefab );
 		
 		if( cobj != null && parent != null ){
@@ -217,12 +217,12 @@ public static class UnityEx {
 	
 	//アニメーターのアニメーションが終わったか、デフォルト値は1
 	//1だと最初の一回再生になるので、アニメ設定でループしているなら最大になった時でも終わっているのでそういうのには使えません
-	public static bool IsAnimationEnd( Animator animator, int layerIndex)
+	public static bool IsAnimationEnd( this Animator animator, int layerIndex = 0)
 	{
 		return IsAnimationEnd( animator, layerIndex, 1.0f);
 	}
 
-	public static bool IsAnimationEnd( Animator animator, int layerIndex, float loopNum)
+	public static bool IsAnimationEnd( this Animator animator, int layerIndex, float loopNum)
 	{
 		if (animator != null) {
 			// normalizedTime counts whole plays in its integer part, so 1.0 means the first play

@@ -1,5 +1,4 @@
 using Alralin.Modules.Data.Enums;
-using Alralin.Modules.Master.WebAPI.Interface.Data.Master.MstCpuInfoByCategory;
 
 namespace General
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using Alralin.Modules.Data.interfaces;
-using Alralin.Modules.DataStore.MasterDataModels;
 using Alralin.Modules.Managers;
 using Alralin.Modules.StaticData.Types;
 

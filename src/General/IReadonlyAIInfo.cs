@@ -1,6 +1,5 @@
 using Alralin.Modules.Managers;
 using DeckEdit;
-using Alralin.Modules.Managers.Tutorial;
 
 namespace General
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using alralin;
 using UniRx.Triggers;
 using UnityEngine.UI;
 using UnityEngine.Events;

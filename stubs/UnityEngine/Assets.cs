@@ -26,11 +26,27 @@ namespace UnityEngine
 
 		public Object LoadAsset(string name, Type type) { return Resources.Placeholder(name, type); }
 
+		public AssetBundleRequest LoadAssetAsync(string name, Type type) { return new AssetBundleRequest(LoadAsset(name, type)); }
+
+		public AssetBundleRequest LoadAssetWithSubAssetsAsync(string name, Type type) { return LoadAssetAsync(name, type); }
+
 		public string[] GetAllAssetNames() { return new string[0]; }
 
 		public string[] GetAllScenePaths() { return new string[0]; }
 
 		public void Unload(bool unloadAllLoadedObjects) { m_Destroyed = true; }
+	}
+
+	/// <summary>A load from a bundle: done at once.</summary>
+	public class AssetBundleRequest : AsyncOperation
+	{
+		private readonly Object m_Asset;
+
+		internal AssetBundleRequest(Object asset) { m_Asset = asset; }
+
+		public Object asset { get { return m_Asset; } }
+
+		public Object[] allAssets { get { return new[] { m_Asset }; } }
 	}
 
 	/// <summary>The list of bundles and their dependencies: empty, as no bundle was built.</summary>

@@ -7,6 +7,12 @@ using System.Linq;
 
 namespace UnityEngine
 {
+	public enum Space
+	{
+		World = 0,
+		Self = 1
+	}
+
 	public class Transform : Component, IEnumerable
 	{
 		internal readonly List<Transform> m_Children = new List<Transform>();
@@ -115,6 +121,10 @@ namespace UnityEngine
 		public void Rotate(Vector3 eulers) { localEulerAngles += eulers; }
 
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
+
+		public void Rotate(Vector3 eulers, Space relativeTo) { Rotate(eulers); }
+
+		public void Rotate(Vector3 axis, float angle) { Rotate(axis.normalized * angle); }
 
 		public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
 

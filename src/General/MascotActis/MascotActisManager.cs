@@ -3,9 +3,6 @@ using System.Linq;
 using UnityEngine;
 using UniRx;
 using General.MascotActis;
-using Win;
-using MasterData;
-using UI;
 
 namespace General.MascotActis
 {

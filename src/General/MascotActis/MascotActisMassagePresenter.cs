@@ -2,8 +2,6 @@ using System;
 using DG.Tweening;
 using General;
 using General.MascotActis;
-using MasterData;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
 using UniRx;
