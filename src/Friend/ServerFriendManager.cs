@@ -1,4 +1,5 @@
 using System;
+using Random = UnityEngine.Random;
 using UnityEngine;
 
 using UniRx;
