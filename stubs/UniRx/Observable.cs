@@ -176,7 +176,11 @@ namespace UniRx
 
 		public static IObservable<IList<T>> Buffer<T>(this IObservable<T> source, TimeSpan timeSpan) { return Rx.Buffer(source, timeSpan, FrameScheduler.Instance); }
 
-		public static IObservable<T> Delay<T>(this IObservable<T> source, TimeSpan dueTime) { return Rx.Delay(source, dueTime, FrameScheduler.Instance); }
+		/// <summary>Passes each notification on dueTime of game time later.</summary>
+		public static IObservable<T> Delay<T>(this IObservable<T> source, TimeSpan dueTime)
+		{
+			return Later(source, () => MainThreadDispatcher.Schedule(Time.time + (float)dueTime.TotalSeconds, 0, null));
+		}
 
 		public static IObservable<T> Repeat<T>(this IObservable<T> source) { return Rx.Repeat(source); }
 
@@ -213,10 +217,21 @@ namespace UniRx
 		/// <summary>Passes each notification on dueFrameCount frames later.</summary>
 		public static IObservable<T> DelayFrame<T>(this IObservable<T> source, int dueFrameCount, FrameCountType frameCountType = FrameCountType.Update)
 		{
+			return Later(source, () => MainThreadDispatcher.Schedule(0f, Time.frameCount + Math.Max(dueFrameCount, 1), null));
+		}
+
+		// Each notification is passed on by its own dispatcher work, made by schedule (with no step yet).
+		private static IObservable<T> Later<T>(IObservable<T> source, Func<IDisposable> schedule)
+		{
 			return Rx.Create<T>(observer =>
 			{
 				List<IDisposable> pending = new List<IDisposable>();
-				Action<Action> later = a => pending.Add(MainThreadDispatcher.Schedule(0f, Time.frameCount + Math.Max(dueFrameCount, 1), () => { a(); return false; }));
+				Action<Action> later = a =>
+				{
+					MainThreadDispatcher.Work w = (MainThreadDispatcher.Work)schedule();
+					w.Step = () => { pending.Remove(w); a(); return false; };
+					pending.Add(w);
+				};
 				IDisposable subscription = source.Subscribe(new AnonymousObserver<T>(
 					v => later(() => observer.OnNext(v)),
 					e => later(() => observer.OnError(e)),
