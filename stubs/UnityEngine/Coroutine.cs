@@ -15,6 +15,7 @@ namespace UnityEngine
 		internal readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();
 		internal object Waiting;
 		internal float WaitUntilTime;
+		internal int StepFrame = -1;
 		internal bool Finished;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)

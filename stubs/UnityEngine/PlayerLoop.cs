@@ -209,6 +209,7 @@ namespace UnityEngine
 			if (c.Finished) { s_Coroutines.Remove(c); return; }
 			if (c.Owner != null && (c.Owner.m_Destroyed || !c.Owner.gameObject.activeInHierarchy)) { c.Stop(); s_Coroutines.Remove(c); return; }
 			object w = c.Waiting;
+			if (c.StepFrame == Time.frameCount) return;
 			if (w is WaitForSeconds && Time.time < c.WaitUntilTime) return;
 			if (w is Coroutine && !((Coroutine)w).Finished) return;
 			if (w is AsyncOperation && !((AsyncOperation)w).isDone) return;
@@ -218,6 +219,7 @@ namespace UnityEngine
 
 		private static void Step(Coroutine c)
 		{
+			c.StepFrame = Time.frameCount;
 			while (!c.Finished)
 			{
 				IEnumerator top = c.Stack.Peek();
