@@ -15,7 +15,7 @@ public static class UnityEx {
 	/// <param name="parent">親オブジェクト</param>
 	/// <param name="path">リソースパス</param>
 	/// <param name="isClearTransform">生成されたゲームオブジェクトの座標回転スケールといったものを初期化するか</param>
-	public static T CreateInstanceForResources<T>(GameObject parent,string path, bool isClearTransform ) where T: Object {
+	public static T CreateInstanceForResources<T>(GameObject parent,string path, bool isClearTransform = false ) where T: Object {
 		// An empty path result is passed straight to Instantiate, so a missing resource fails
 		// there after the warning from ResourcesLoad is logged.
 		GameObject obj = CreateAddChild( parent, ResourcesLoad( path ), isClearTransform );
