@@ -1,4 +1,3 @@
-using General.MenuSEManager;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -6,7 +5,6 @@ using UnityEngine;
 using Alralin.Modules.Managers;
 using Alralin.Modules.StaticData.Types;
 using Battle;
-using General.CommonSEManager;
 using Alralin.Modules.Data.interfaces;
 using System;
 using UnityEngine.SceneManagement;
