@@ -44,6 +44,12 @@ public class AssetLoaderDefine
     public static readonly string soundCpkName = "Sound.cpk";
 
     /// <summary>
+    /// Bundles that a version's update list may replace. None is named in this build, so every
+    /// bundle keeps the copy it has.
+    /// </summary>
+    public static readonly string[] UpdateList = { };
+
+    /// <summary>
     /// リソースをまとめてダウンロードするわけではないので
     /// 画面を移動するまではメモリ上にリソースを保持しておくようにする
     /// 指定したシーンをメモリ上に保存しないようにする

@@ -94,7 +94,7 @@ namespace General
         /// <summary>
         /// ダイアログ開ｋ時のリスナー設定
         /// </summary>
-        public void SetAction(UnityAction i_Open, UnityAction i_Close)
+        public void SetAction(UnityAction i_Open = null, UnityAction i_Close = null)
         {
             m_ActionOpen = i_Open;
             m_ActionClose = i_Close;

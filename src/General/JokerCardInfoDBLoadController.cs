@@ -10,7 +10,7 @@ namespace General
 		private void Start()
 		{
 			// Runs in Start, so other components' Awake calls come first.
-			JokerCardInfoDB.Load();
+			JokerCardInfoDB.DebugLoad();
 		}
 	}
 }

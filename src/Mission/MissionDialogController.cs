@@ -179,7 +179,7 @@ namespace Mission
 			}).AddTo(this);
 		}
 
-		public void SetAction(UnityEngine.Events.UnityAction i_Open, UnityEngine.Events.UnityAction i_Close)
+		public void SetAction(UnityEngine.Events.UnityAction i_Open = null, UnityEngine.Events.UnityAction i_Close = null)
 		{
 			m_ActionOpen = i_Open;
 			m_ActionClose = i_Close;
