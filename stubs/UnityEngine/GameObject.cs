@@ -196,12 +196,18 @@ namespace UnityEngine
 
 		internal GameObject CloneInto(Transform parent)
 		{
-			GameObject clone = CopyTree(this, parent, name + "(Clone)");
+			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
+			GameObject clone = CopyTree(this, parent, name + "(Clone)", map);
+			foreach (KeyValuePair<Object, Object> pair in map.ToArray())
+			{
+				Component c = pair.Key as Component;
+				if (c != null && !(c is Transform)) c.CopyTo((Component)pair.Value, map);
+			}
 			PlayerLoop.Awaken(clone);
 			return clone;
 		}
 
-		private static GameObject CopyTree(GameObject source, Transform parent, string name)
+		private static GameObject CopyTree(GameObject source, Transform parent, string name, Dictionary<Object, Object> map)
 		{
 			GameObject copy = new GameObject(name, parent != null && parent.gameObject.m_IsAsset);
 			copy.m_ActiveSelf = source.m_ActiveSelf;
@@ -213,10 +219,11 @@ namespace UnityEngine
 			foreach (Component c in source.m_Components)
 			{
 				if (c is Transform || c.m_Destroyed) continue;
-				Component added = copy.SilentAdd(c.GetType());
-				c.CopyTo(added);
+				map[c] = copy.SilentAdd(c.GetType());
 			}
-			foreach (Transform child in source.transform.m_Children.ToArray()) CopyTree(child.gameObject, copy.transform, child.gameObject.name);
+			map[source] = copy;
+			map[source.transform] = copy.transform;
+			foreach (Transform child in source.transform.m_Children.ToArray()) CopyTree(child.gameObject, copy.transform, child.gameObject.name, map);
 			return copy;
 		}
 

@@ -23,7 +23,13 @@ namespace UnityEngine.UI
 
 		public virtual Material material { get { return m_Material ?? defaultMaterial; } set { m_Material = value; } }
 
-		public virtual Material defaultMaterial { get { return null; } }
+		private static Material s_DefaultUI;
+
+		/// <summary>One shared material, as Unity's default UI material.</summary>
+		public virtual Material defaultMaterial
+		{
+			get { if (s_DefaultUI == null) s_DefaultUI = new Material((Shader)null) { name = "Default UI Material" }; return s_DefaultUI; }
+		}
 
 		public virtual Material materialForRendering { get { return material; } }
 
