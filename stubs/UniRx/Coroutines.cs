@@ -116,11 +116,6 @@ namespace UniRx
 		{
 			return new ObservableYieldInstruction<T>(source, true);
 		}
-
-		public static ObservableYieldInstruction<T> ToYieldInstruction<T>(this IObservable<T> source, bool throwOnError)
-		{
-			return new ObservableYieldInstruction<T>(source, throwOnError);
-		}
 	}
 
 	/// <summary>A wait that lasts until the sequence ends; it keeps the last value or the error.</summary>

@@ -52,12 +52,6 @@ namespace UniRx
 			if (s_Instance != null && coroutine != null) s_Instance.StopCoroutine(coroutine);
 		}
 
-		/// <summary>Runs the action once, on the next frame.</summary>
-		public static void Post(Action<object> action, object state)
-		{
-			Schedule(0f, 0, () => { action(state); return false; });
-		}
-
 		/// <summary>
 		/// Runs step on the first frame whose Time.time reaches dueTime and whose frameCount reaches
 		/// dueFrame, then again each frame while it returns true, until the result is disposed.

@@ -82,13 +82,6 @@ namespace UniRx
 
 		public static IObservable<T> Concat<T>(params IObservable<T>[] sources) { return Rx.Concat(sources); }
 
-		public static IObservable<T> Concat<T>(this IEnumerable<IObservable<T>> sources) { return Rx.Concat(sources); }
-
-		public static IObservable<T> Concat<T>(this IObservable<T> first, params IObservable<T>[] seconds)
-		{
-			return Rx.Concat(Enumerable.Concat(new[] { first }, seconds));
-		}
-
 		/// <summary>Waits for every source to complete and emits their last values (an empty list emits at once).</summary>
 		public static IObservable<T[]> WhenAll<T>(params IObservable<T>[] sources) { return WhenAll((IEnumerable<IObservable<T>>)sources); }
 
@@ -129,20 +122,11 @@ namespace UniRx
 
 		public static IObservable<TR> Select<T, TR>(this IObservable<T> source, Func<T, TR> selector) { return Rx.Select(source, selector); }
 
-		public static IObservable<TR> Select<T, TR>(this IObservable<T> source, Func<T, int, TR> selector) { return Rx.Select(source, selector); }
-
 		public static IObservable<T> Where<T>(this IObservable<T> source, Func<T, bool> predicate) { return Rx.Where(source, predicate); }
-
-		public static IObservable<T> Where<T>(this IObservable<T> source, Func<T, int, bool> predicate) { return Rx.Where(source, predicate); }
 
 		public static IObservable<TR> SelectMany<T, TR>(this IObservable<T> source, Func<T, IObservable<TR>> selector) { return Rx.SelectMany(source, selector); }
 
 		public static IObservable<TR> SelectMany<T, TR>(this IObservable<T> source, IObservable<TR> other) { return Rx.SelectMany(source, other); }
-
-		public static IObservable<TR> SelectMany<T, TC, TR>(this IObservable<T> source, Func<T, IObservable<TC>> collectionSelector, Func<T, TC, TR> resultSelector)
-		{
-			return Rx.SelectMany(source, collectionSelector, resultSelector);
-		}
 
 		public static IObservable<T> Take<T>(this IObservable<T> source, int count) { return Rx.Take(source, count); }
 
@@ -170,10 +154,6 @@ namespace UniRx
 
 		public static IObservable<T> Scan<T>(this IObservable<T> source, Func<T, T, T> accumulator) { return Rx.Scan(source, accumulator); }
 
-		public static IObservable<TA> Scan<T, TA>(this IObservable<T> source, TA seed, Func<TA, T, TA> accumulator) { return Rx.Scan(source, seed, accumulator); }
-
-		public static IObservable<IList<T>> Buffer<T>(this IObservable<T> source, int count) { return Rx.Buffer(source, count); }
-
 		public static IObservable<IList<T>> Buffer<T>(this IObservable<T> source, TimeSpan timeSpan) { return Rx.Buffer(source, timeSpan, FrameScheduler.Instance); }
 
 		/// <summary>Passes each notification on dueTime of game time later.</summary>
@@ -181,8 +161,6 @@ namespace UniRx
 		{
 			return Later(source, () => MainThreadDispatcher.Schedule(Time.time + (float)dueTime.TotalSeconds, 0, null));
 		}
-
-		public static IObservable<T> Repeat<T>(this IObservable<T> source) { return Rx.Repeat(source); }
 
 		public static IConnectableObservable<T> Publish<T>(this IObservable<T> source) { return new ConnectableObservable<T>(Rx.Publish(source)); }
 

@@ -24,14 +24,9 @@ namespace UniRx
 		public void Dispose() { m_Inner.Dispose(); }
 	}
 
-	public interface IReadOnlyReactiveProperty<T> : IObservable<T>
-	{
-		T Value { get; }
-	}
-
 	/// <summary>A value that notifies its observers when it changes; a new observer gets the current value first.</summary>
 	[Serializable]
-	public class ReactiveProperty<T> : IReadOnlyReactiveProperty<T>, IDisposable
+	public class ReactiveProperty<T> : IObservable<T>, IDisposable
 	{
 		private T m_Value;
 		private readonly RxSubject.Subject<T> m_Changed = new RxSubject.Subject<T>();

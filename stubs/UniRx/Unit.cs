@@ -28,16 +28,7 @@ namespace UniRx
 
 		public CancellationToken(ICancelable source) { m_Source = source; }
 
-		public static readonly CancellationToken Empty = new CancellationToken(null);
-
-		public static readonly CancellationToken None = new CancellationToken(null);
-
 		public bool IsCancellationRequested { get { return m_Source != null && m_Source.IsDisposed; } }
-
-		public void ThrowIfCancellationRequested()
-		{
-			if (IsCancellationRequested) throw new OperationCanceledException();
-		}
 	}
 
 	public interface ICancelable : IDisposable
