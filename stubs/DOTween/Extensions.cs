@@ -1,7 +1,6 @@
 // Stand-in for DOTween's extension methods (DG.Tweening, Unity plug-in): the settings (SetEase,
-// SetDelay, SetLoops, SetTarget, OnComplete), the controls (Play, Pause, Kill, Complete, IsPlaying),
-// the Sequence builders (Append, Join, Insert, AppendCallback, AppendInterval) and the shortcuts on
-// Transform that tween its values.
+// SetDelay, SetLoops, SetTarget, OnComplete), the controls (Play, Kill, IsPlaying), the Sequence
+// builders (Append, Join, Insert, AppendCallback) and the shortcuts on Transform that tween its values.
 using System;
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
@@ -73,13 +72,6 @@ namespace DG.Tweening
 			return s;
 		}
 
-		public static Sequence AppendInterval(this Sequence s, float interval)
-		{
-			s.m_LastStart = s.m_Duration;
-			s.m_Duration += interval;
-			return s;
-		}
-
 		private sealed class CallbackTween : Tween
 		{
 			internal override void Apply(float t, int loop) { }
@@ -91,12 +83,6 @@ namespace DG.Tweening
 		public static T Play<T>(this T t) where T : Tween
 		{
 			if (t != null) t.m_Playing = true;
-			return t;
-		}
-
-		public static T Pause<T>(this T t) where T : Tween
-		{
-			if (t != null) t.m_Playing = false;
 			return t;
 		}
 
@@ -112,13 +98,6 @@ namespace DG.Tweening
 			t.m_Killed = true;
 			DOTween.Remove(t);
 		}
-
-		public static void Complete(this Tween t)
-		{
-			Kill(t, true);
-		}
-
-		public static bool IsActive(this Tween t) { return t != null && !t.m_Killed; }
 
 		public static bool IsPlaying(this Tween t) { return t != null && !t.m_Killed && t.m_Playing; }
 	}

@@ -34,8 +34,6 @@ namespace DG.Tweening
 		private float m_Elapsed;
 		private float m_DelayLeft = -1f;
 
-		public bool active { get { return !m_Killed; } }
-
 		/// <summary>Called once, when the tween first plays (after its delay): tweeners read their start value here.</summary>
 		internal virtual void Begin() { }
 
@@ -151,11 +149,6 @@ namespace DG.Tweening
 			return t;
 		}
 
-		public static Core.TweenerCore<float, float, Plugins.Options.FloatOptions> To(Core.DOGetter<float> getter, Core.DOSetter<float> setter, float endValue, float duration)
-		{
-			return Add(new Core.TweenerCore<float, float, Plugins.Options.FloatOptions>(getter, setter, endValue, duration, Mathf.LerpUnclamped));
-		}
-
 		/// <summary>Kills the tweens of the target; with complete they first jump to their end.</summary>
 		public static int Kill(object target, bool complete = false)
 		{
@@ -243,10 +236,6 @@ namespace DG.Tweening.Core
 			m_Lerp = lerpUnclamped;
 		}
 
-		public T1 startValue { get { return m_Start; } }
-
-		public T2 endValue { get { return (T2)(object)m_End; } }
-
 		internal override void Begin() { m_Start = m_Getter(); }
 
 		// An incremental loop n runs from start + n * (end - start) onwards.
@@ -264,8 +253,4 @@ namespace DG.Tweening.Plugins.Options
 	public struct FloatOptions { }
 
 	public struct VectorOptions { }
-
-	public struct QuaternionOptions { }
-
-	public struct ColorOptions { }
 }
