@@ -125,11 +125,11 @@ public class DebugManager : MonoBehaviour
             DobManager.Instance.SetSource(DataSource.Mage);
             // The scene change and hide happen only after LoadResource has finished. If the
             // GeneralSystemDataManager instance is null, nothing happens and the menu stays open.
-            StartCoroutine(Observable.FromCoroutine(() => system.LoadResource(), false).StartAsCoroutine(_ =>
+            Observable.FromCoroutine(() => system.LoadResource(), false).StartAsCoroutine(_ =>
             {
                 SingletonMonoBehaviour<AssetLoader>.Instance.LoadScene("DeckList", false).Subscribe().AddTo(this);
                 HideAll();
-            }));
+            });
         }
     }
     /// <summary>
