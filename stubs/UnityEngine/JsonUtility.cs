@@ -19,11 +19,10 @@ namespace UnityEngine
 				List<MemberInfo> members = new List<MemberInfo>();
 				for (Type t = objectType; t != null && t != typeof(object); t = t.BaseType)
 				{
-					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					{
-						if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
-						if (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) members.Insert(0, f);
-					}
+					// Base class fields come first, each class's in declaration order, as Unity writes them.
+					members.InsertRange(0, t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+						.Where(f => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
+						.OrderBy(f => f.MetadataToken));
 				}
 				return members;
 			}
@@ -41,7 +40,8 @@ namespace UnityEngine
 		{
 			ContractResolver = new FieldsOnly(),
 			ObjectCreationHandling = ObjectCreationHandling.Replace,
-			NullValueHandling = NullValueHandling.Include
+			NullValueHandling = NullValueHandling.Include,
+			ReferenceLoopHandling = ReferenceLoopHandling.Ignore
 		};
 
 		public static string ToJson(object obj) { return ToJson(obj, false); }
