@@ -16,6 +16,7 @@ using Friend;
 using General;
 using GameServerRestCode.model;
 using DeckEdit;
+using TMPro;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using TextureRoot;

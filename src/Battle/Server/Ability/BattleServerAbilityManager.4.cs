@@ -11,6 +11,7 @@ using Modules.MAsterData;
 using Newtonsoft.Json;
 using Alralin.Modules.SceneLink.Data;
 using Alralin.Modules.SceneLinking.Data;
+using LitJson;
 using Battle.EffectViewer;
 using Battle.Script.Battle.EffectViewer;
 using Recollect = System.Collections.Generic.List<Alralin.Modules.DynamicData.Entities.CardRecollect>;
