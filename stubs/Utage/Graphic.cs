@@ -93,7 +93,7 @@ namespace Utage
 
 		public static Sprite CreateSprite(Texture2D tex, float pixelsToUnits, Vector2 pivot)
 		{
-			return Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), pivot, pixelsToUnits);
+			return Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), pivot);
 		}
 	}
 }
