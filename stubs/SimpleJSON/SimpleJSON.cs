@@ -1,6 +1,6 @@
 // Stand-in for SimpleJSON (JSONNode, JSONArray, JSONClass, JSONData): a JSON tree read by key or
 // index. Parse hands the text to Newtonsoft.Json and copies its tree. As in SimpleJSON, a missing
-// key or index gives an empty node (string null, numbers 0, Count 0) instead of throwing.
+// key or index gives an empty node (text "", numbers 0, Count 0) instead of throwing.
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
@@ -18,8 +18,8 @@ namespace SimpleJSON
 
 		public virtual int Count { get { return 0; } }
 
-		/// <summary>The text of a value; null for a missing node.</summary>
-		public virtual string Value { get { return null; } }
+		/// <summary>The text of a value; empty for a missing node.</summary>
+		public virtual string Value { get { return string.Empty; } }
 
 		public int AsInt
 		{
@@ -78,7 +78,7 @@ namespace SimpleJSON
 
 		public override string ToString()
 		{
-			return Value ?? string.Empty;
+			return Value ?? "null";
 		}
 	}
 
