@@ -53,7 +53,7 @@ namespace Prime31
 		private static int s_TokenCount;
 
 		/// <summary>Response code of a purchase that was not paid (any code but the user's cancel).</summary>
-		public const int RESPONSE_UNPAID = 7;
+		public const int RESPONSE_UNPAID = -1000;
 
 		/// <summary>For tests only: the next purchase of the product is paid.</summary>
 		public static void MarkPaid(string productId)
