@@ -119,7 +119,7 @@ namespace GameServer
 				foreach (JToken item in reward["items"])
 				{
 					items.Add(item.DeepClone());
-					if (Str(item, "type") == "gold")
+					if (Str(item, "type") == "goldFrame" || Str(item, "type") == "gold")
 					{
 						JObject gold = (JObject)user["items"]["current"]["gold"];
 						gold[Str(item, "id")] = Int(gold, Str(item, "id")) + Int(item, "count", 1);

@@ -45,6 +45,9 @@ namespace GameServer
 			AddStaticDataCommands();
 			AddDeckCommands();
 			AddMissionCommands();
+			AddPackCommands();
+			AddCardCommands();
+			AddTutorialCommands();
 		}
 
 		public Connection Connect()
