@@ -2,10 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Alralin.Modules.Managers;
 using Dortario.Utils.ExtensionMethods;
-using Alralin.Modules.Network.Base;
-using Alralin.Modules.Network.OnlinePcHunter;
-using Alralin.Modules.Network.Data;
-using Alralin.Modules.Authentication;
 using System;
 
 namespace General

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using Dortario.MageSDK.Tomes;
 using Dortario.Utils.Logger;
 using Dortario.MageSDK.MageClient;
-using Mage;
 
 namespace Alralin.Modules.Deck
 {
@@ -211,9 +210,6 @@ namespace Alralin.Modules.Deck
 			});
 		}
 		
-		/// <summary>
-		/// Reorder has no counterpart in DeckList; call it on the module directly.
-		/// </summary>
 		public void Reorder (int deckIndex, int newDeckIndex, Action<Exception> callback)
 		{
 			JObject data = new JObject () {

@@ -2,14 +2,11 @@ using System;
 using System.Collections.Generic;
 using Alralin.Modules.Data.interfaces;
 using Alralin.Modules.Dob.Data;
-using Core.Comm;
-using Mage;
 using Newtonsoft.Json.Linq;
 using Dortario.MageSDK.MageClient;
 using Dortario.MageSDK.Tomes;
 using Dortario.Utils.Logger;
 using Alralin.Modules.Ranking.Data;
-using Dortario.MageSDK.Network;
 
 namespace Alralin.Modules.Dob
 {

@@ -1,4 +1,5 @@
 using Alralin.Modules.Data.Enums;
+using Alralin.Modules.Dob;
 using Alralin.Modules.Dob.Data;
 using Alralin.Modules.Interfaces;
 using System;

@@ -5,7 +5,6 @@ using Alralin.Modules.Data.Enums;
 using Alralin.Modules.Data.interfaces;
 using Alralin.Modules.Data.Mock;
 using Alralin.Modules.Game;
-using Alralin.Modules.Game.Data;
 using Alralin.Modules.Game.Network;
 using Alralin.Modules.Interfaces;
 using Alralin.Modules.MatchMaking.Data;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Alralin.Utils;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Dortario.MageSDK.MageClient;

@@ -6,7 +6,6 @@ using Dortario.Utils.Logger;
 using Dortario.Utils;
 
 using Alralin.Modules;
-using Alralin.Modules.Auth.Responses;
 using Alralin.Modules.Managers;
 
 namespace Alralin.Modules.Tests {

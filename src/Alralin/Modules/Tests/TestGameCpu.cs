@@ -1,7 +1,6 @@
 using System;
 using Alralin.Modules.Data.Enums;
 using Alralin.Modules.Data.interfaces;
-using Alralin.Modules.Models;
 using Alralin.Modules.Managers;
 using Dortario.Utils.Logger;
 

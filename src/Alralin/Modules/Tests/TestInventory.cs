@@ -6,7 +6,6 @@ using Alralin.Modules.Data.interfaces;
 using Alralin.Modules.Inventory;
 using Alralin.Modules.Inventory.Data;
 using Alralin.Modules.Managers;
-using Alralin.Modules.Models;
 using Dortario.Utils.Logger;
 
 namespace Alralin.Modules.Tests

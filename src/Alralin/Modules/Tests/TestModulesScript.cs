@@ -5,7 +5,6 @@ using Alralin.Modules.Managers;
 using Alralin.Modules.StaticData.Data;
 using Alralin.Modules.Tests.Common;
 using UnityEngine;
-using Dortario.MageSDK.Tests;
 using UnityEngine.SceneManagement;
 using Dortario.MageSDK.Utils;
 

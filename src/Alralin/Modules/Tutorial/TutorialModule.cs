@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Dortario.MageSDK.MageClient;
 using Dortario.MageSDK.Tomes;
 using Dortario.Utils.Logger;
-using Dortario.Utils.PoolManager;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

@@ -5,8 +5,6 @@ using Dortario.MageSDK.MageClient;
 using Dortario.MageSDK.Tomes;
 using Alralin.Modules.Data.interfaces;
 using Newtonsoft.Json.Linq;
-using Dortario.MageSDK.Social;
-using Dortario.MageSDK.Api.ArchivistDataProvider;
 using Dortario.Utils.ExtensionMethods;
 
 namespace Alralin.Modules.User

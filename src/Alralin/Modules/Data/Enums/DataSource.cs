@@ -6,6 +6,7 @@ namespace Alralin.Modules.Data.Enums
     public enum DataSource
     {
         None = 0,
+        Default = None,
         Mock = 1,
         Mage = 2,
     }

@@ -5,6 +5,7 @@ namespace Alralin.Modules.Data.Enums
     /// </summary>
     public enum MissionState
     {
+        NotStarted = -1,
         InProgress = 0,
         Completed = 1,
         Collected = 2,

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using Alralin.Modules.Data.interfaces;
 using UnityEngine;
 using Dortario.Utils.Logger;
-using Alralin.Modules.Card.Data;
 using System.Linq;
 
 namespace Alralin.Modules.Data.Mock

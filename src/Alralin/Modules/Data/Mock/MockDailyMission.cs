@@ -4,7 +4,6 @@ using UnityEngine;
 using Dortario.Utils.Logger;
 using Alralin.Modules.Data.interfaces;
 using System.Runtime.CompilerServices;
-using Alralin.Modules.Helpers.Common;
 using Alralin.Modules.StaticData.Types;
 
 namespace Alralin.Modules.Data.Mock

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 
 using Alralin.Modules.Data.interfaces;
-using Alralin.Modules.Data.Models;
 
 using Dortario.Utils.Logger;
 

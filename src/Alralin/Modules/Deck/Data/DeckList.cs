@@ -84,6 +84,11 @@ namespace Alralin.Modules.Deck.Data {
 			DeckModule.Instance.UpdateAgent(position, agentId, jokerAbilityId, callback);
 		}
 		
+		public void SetPosition (int position, int targetPosition, Action<Exception> callback)
+		{
+			DeckModule.Instance.Reorder(position, targetPosition, callback);
+		}
+		
 		public void Delete (int position, Action<Exception> callback)
 		{
 			DeckModule.Instance.Delete(position,  callback);

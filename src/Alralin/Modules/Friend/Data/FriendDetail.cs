@@ -1,7 +1,6 @@
 using System;
 using Alralin.Modules.Data.interfaces;
 using Alralin.Modules.User.Data;
-using Alralin.Modules.Score;
 using Newtonsoft.Json;
 using Dortario.Utils.ExtensionMethods;
 

@@ -122,7 +122,7 @@ namespace Alralin.Modules.Game.Network
                 {"cardIndex",cardIndex}
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.UnitDrive, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.UnitDrive, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -135,7 +135,7 @@ namespace Alralin.Modules.Game.Network
                 {"unitIndex",unitIndex}
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.UnitAttack, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.UnitAttack, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -152,7 +152,7 @@ namespace Alralin.Modules.Game.Network
                 {"unitIndex",unitIndex}
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.UnitEvolve, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.UnitEvolve, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -165,7 +165,7 @@ namespace Alralin.Modules.Game.Network
                 {"unitIndex",unitIndex}
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.UnitBlock, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.UnitBlock, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -178,7 +178,7 @@ namespace Alralin.Modules.Game.Network
                 {"unitIndex",unitIndex}
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.UnitEvacuation, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.UnitEvacuation, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -195,7 +195,7 @@ namespace Alralin.Modules.Game.Network
                 {"unitIndexes", new JArray(unitIndexes)}
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.UnitTarget, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.UnitTarget, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -212,7 +212,7 @@ namespace Alralin.Modules.Game.Network
                 {"index",index}
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.InterceptIsUse, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.InterceptIsUse, data.ToString());
             SendMessage(gameMessage);
 
 
@@ -229,7 +229,7 @@ namespace Alralin.Modules.Game.Network
                 {"remainingSecond",remainingSecond},
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.AutoAttack, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.AutoAttack, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -246,7 +246,7 @@ namespace Alralin.Modules.Game.Network
                 {"index",index}
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.HandUse, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.HandUse, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -260,7 +260,7 @@ namespace Alralin.Modules.Game.Network
                 {"index",index}
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.HandDiscard, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.HandDiscard, data.ToString());
             // Discarding passes isLock false, so the player can keep acting straight away. The
             // move is still echoed locally.
             SendMessage(gameMessage, false);
@@ -280,7 +280,7 @@ namespace Alralin.Modules.Game.Network
                 {"remainingSecond",remainingSecond}
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.HandOverride, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.HandOverride, data.ToString());
             // Like HandDiscard, this reorders the hand without locking input. It is echoed locally
             // through the default sendLocal.
             SendMessage(gameMessage, false);
@@ -295,7 +295,7 @@ namespace Alralin.Modules.Game.Network
                 {"index",index}
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.TriggerZoneSet, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.TriggerZoneSet, data.ToString());
             // Setting a card in the trigger zone does not lock input, unlike the unit actions.
             SendMessage(gameMessage, false);
         }
@@ -308,7 +308,7 @@ namespace Alralin.Modules.Game.Network
                 {"remainingSecond", remainingSecond}
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.TurnEnd, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.TurnEnd, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -320,7 +320,7 @@ namespace Alralin.Modules.Game.Network
                 {"remainingSecond",remainingSecond}
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.DirectionEnd, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.DirectionEnd, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -336,7 +336,7 @@ namespace Alralin.Modules.Game.Network
                 {"remainingSecond",remainingSecond}
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.Mulligan, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.Mulligan, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -348,7 +348,7 @@ namespace Alralin.Modules.Game.Network
                 {"remainingSecond", remainingSecond},
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.Surrender, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.Surrender, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -365,7 +365,7 @@ namespace Alralin.Modules.Game.Network
                 {"remainingSecond", remainingSecond},
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.CardSelect, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.CardSelect, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -389,7 +389,7 @@ namespace Alralin.Modules.Game.Network
                 
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.DeckEntry, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.DeckEntry, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -412,13 +412,19 @@ namespace Alralin.Modules.Game.Network
                 
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.DeckEntrySingleMode, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.DeckEntrySingleMode, data.ToString());
             SendMessage(gameMessage);
+        }
+
+        public void FreezeTime()
+        {
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.Freeze, string.Empty);
+            SendMessage(gameMessage, true, false);
         }
 
         public void UnFreezeTime()
         {
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.UnFreezeTime, string.Empty);
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.UnFreeze, string.Empty);
             // The message is sent with an empty payload and is not echoed locally, so the local
             // listener never sees it. Input is still locked.
             SendMessage(gameMessage, true, false);
@@ -427,7 +433,7 @@ namespace Alralin.Modules.Game.Network
 
         public void UnFreezeResponse()
         {
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.UnFreezeResponse, string.Empty);
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.UnFreezeResponse, string.Empty);
             // Same flags as UnFreezeTime: empty payload, input locked, no local echo.
             SendMessage(gameMessage, true, false);
         }
@@ -442,7 +448,7 @@ namespace Alralin.Modules.Game.Network
                 {"firstSeed", firstSeed},
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.CheckFirstSeed, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.CheckFirstSeed, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -457,7 +463,7 @@ namespace Alralin.Modules.Game.Network
                 {"num", num},
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.CheckMulliganNum, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.CheckMulliganNum, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -482,7 +488,7 @@ namespace Alralin.Modules.Game.Network
                 {"data", data},
             };
 
-             GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.ParameterCheck, jobject.ToString());
+             GameMessage gameMessage = CreateGameMessage((int)GameEventOps.CheckParameter, jobject.ToString());
              SendMessage(gameMessage);
         }
 
@@ -496,7 +502,7 @@ namespace Alralin.Modules.Game.Network
                 {"result", result},
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.ParameterCheckResult, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.CheckParameterResult, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -518,7 +524,7 @@ namespace Alralin.Modules.Game.Network
                 { "remainingSecond", remainingSecond },
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.DebugUnitSummons, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.DebugUnitSummons, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -541,7 +547,7 @@ namespace Alralin.Modules.Game.Network
                 { "remainingSecond", remainingSecond }
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.DebugAddCard, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.DebugAddCard, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -559,7 +565,7 @@ namespace Alralin.Modules.Game.Network
                 { "remainingSecond", remainingSecond }
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.DebugUnitActivate, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.DebugUnitActivate, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -576,7 +582,7 @@ namespace Alralin.Modules.Game.Network
                 { "remainingSecond", remainingSecond }
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.DebugUnitAttack, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.DebugUnitAttack, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -594,7 +600,7 @@ namespace Alralin.Modules.Game.Network
                 { "remainingSecond", remainingSecond }
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.DebugUnitBpChange, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.DebugUnitBpChange, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -608,7 +614,7 @@ namespace Alralin.Modules.Game.Network
                 { "remainingSecond", remainingSecond }
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.DebugUnitBaseBpChange, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.DebugUnitBaseBpChange, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -620,7 +626,7 @@ namespace Alralin.Modules.Game.Network
                 { "remainingSecond", remainingSecond }
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.DebugAddJoker, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.DebugAddJoker, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -634,7 +640,7 @@ namespace Alralin.Modules.Game.Network
                 { "remainingSecond", remainingSecond }
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.DebugJokerId, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.DebugJokerId, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -647,7 +653,7 @@ namespace Alralin.Modules.Game.Network
                 { "remainingSecond", remainingSecond }
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.DebugJokerCustomId, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.DebugJokerCustomId, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -664,7 +670,7 @@ namespace Alralin.Modules.Game.Network
                 { "remainingSecond", remainingSecond }
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.DebugHandDraw, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.DebugHandDraw, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -676,7 +682,7 @@ namespace Alralin.Modules.Game.Network
                 { "remainingSecond", remainingSecond }
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.DebugHandClear, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.DebugHandClear, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -688,7 +694,7 @@ namespace Alralin.Modules.Game.Network
                 { "remainingSecond", remainingSecond }
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.DebugUnitClear, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.DebugUnitClear, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -705,7 +711,7 @@ namespace Alralin.Modules.Game.Network
                 { "remainingSecond", remainingSecond }
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.DebugTriggerSet, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.DebugTriggerSet, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -717,7 +723,7 @@ namespace Alralin.Modules.Game.Network
                 { "remainingSecond", remainingSecond }
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.DebugTriggerZoneClear, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.DebugTriggerZoneClear, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -729,7 +735,7 @@ namespace Alralin.Modules.Game.Network
                 { "remainingSecond", remainingSecond }
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.DebugCpMax, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.DebugCpMax, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -741,7 +747,7 @@ namespace Alralin.Modules.Game.Network
                 { "remainingSecond", remainingSecond }
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.DebugCpZero, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.DebugCpZero, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -753,7 +759,7 @@ namespace Alralin.Modules.Game.Network
                 { "remainingSecond", remainingSecond }
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.DebugLPMax, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.DebugLpMax, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -765,7 +771,7 @@ namespace Alralin.Modules.Game.Network
                 { "remainingSecond", remainingSecond }
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.DebugLpDamage, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.DebugLpDamage, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -777,7 +783,7 @@ namespace Alralin.Modules.Game.Network
                 { "remainingSecond", remainingSecond }
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.DebugJokerMax, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.DebugJokerMax, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -789,7 +795,7 @@ namespace Alralin.Modules.Game.Network
                 { "remainingSecond", remainingSecond }
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.DebugJokerZero, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.DebugJokerZero, data.ToString());
             SendMessage(gameMessage);
         }
 
@@ -801,7 +807,7 @@ namespace Alralin.Modules.Game.Network
                 { "remainingSecond", remainingSecond }
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.DebugTimerLock, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.DebugTimerLock, data.ToString());
             // This is the only debug command that leaves input unlocked. The others all use the
             // default lock.
             SendMessage(gameMessage,false);
@@ -817,7 +823,7 @@ namespace Alralin.Modules.Game.Network
                 { "remainingSecond", remainingSecond }
             };
 
-            GameMessage gameMessage = CreateGameMessage((int)EventSenderOpcodes.DisConnectionResult, data.ToString());
+            GameMessage gameMessage = CreateGameMessage((int)GameEventOps.DisConnectionResult, data.ToString());
             // A disconnection result is echoed locally but leaves input unlocked, so play can
             // continue after it is reported.
             SendMessage(gameMessage, false);

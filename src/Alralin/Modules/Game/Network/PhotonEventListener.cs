@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
-using ExitGames.Client.Photon;
 using System.Collections.Generic;
-using ExitGames.Client.Photon.LoadBalancing;
 using Alralin.Modules.Replay;
 using Alralin.Modules.Replay.Data;
 

@@ -1,5 +1,4 @@
 using System;
-using ExitGames.Client.Photon;
 
 namespace Alralin.Modules.Game.Network {
 	/// <summary>

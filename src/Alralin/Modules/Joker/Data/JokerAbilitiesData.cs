@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Alralin.Modules.Data.interfaces;
-using Alralin.Modules.Data.Joker;
-using Alralin.Modules.Data.Start;
 using Alralin.Modules.StaticData.Data;
 using Dortario.MageSDK.MageClient;
 using Dortario.Utils.Logger;

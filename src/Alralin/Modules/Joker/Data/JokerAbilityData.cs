@@ -1,7 +1,5 @@
 using System;
 using Alralin.Modules.Data.interfaces;
-using Alralin.Modules.Data.Joker;
-using Alralin.Modules.Data.Start;
 using Alralin.Modules.StaticData.Data;
 using Dortario.MageSDK.MageClient;
 using Dortario.Utils.Logger;

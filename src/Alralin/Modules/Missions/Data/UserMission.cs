@@ -1,7 +1,6 @@
 using System;
 using Alralin.Modules.Data.Enums;
 using Alralin.Modules.Data.interfaces;
-using Alralin.Modules.Missions.Decorators;
 using Dortario.MageSDK.Utils;
 using Dortario.Utils.Logger;
 

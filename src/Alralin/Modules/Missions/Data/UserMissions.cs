@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Alralin.Modules.Data.Enums;
 using Alralin.Modules.Data.interfaces;
-using Alralin.Modules.Missions.Decorators;
 using Alralin.Modules.Reward.Data;
 using Alralin.Modules.StaticData;
 using Newtonsoft.Json;

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Alralin.Modules.StaticData.Types;
+using Alralin.Modules.Data.Enums;
+using Alralin.Modules.Data.interfaces;
 
 namespace Alralin.Modules.StaticData.Data
 {

@@ -3,7 +3,6 @@
 using System.Collections.Generic;
 using Alralin.Modules.Managers;
 using Alralin.Modules.StaticData.Types;
-using Alralin.Modules.Utils;
 using Alralin.Modules.Data.interfaces;
 using System.Collections.ObjectModel;
 

@@ -1,0 +1,120 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Alralin.Modules.Deck;
+using Alralin.Modules.Friend;
+using Alralin.Modules.Inventory;
+using Alralin.Modules.Item;
+using Alralin.Modules.Joker;
+using Alralin.Modules.MatchMaking;
+using Alralin.Modules.Missions;
+using Alralin.Modules.Pack;
+using Alralin.Modules.Ranking;
+using Alralin.Modules.Room;
+using Alralin.Modules.StaticData;
+using Alralin.Modules.Tutorial;
+using Alralin.Modules.User;
+using Dortario.Utils;
+using Dortario.Utils.Logger;
+
+namespace Alralin.Modules.Managers
+{
+	/// <summary>
+	/// Sets up the Mage client for the chosen server environment and runs each module's Setup
+	/// once; the outcome is reported by the Setup* events on a later frame.
+	/// </summary>
+	public class MageManager
+	{
+		public event EventHandler SetupError;
+		public event EventHandler SetupAuthError;
+		public event EventHandler SetupMaintenanceError;
+		public event EventHandler SetupNetworkError;
+		public event EventHandler SetupCompleted;
+		public event EventHandler SetupNetworkOK;
+		public event EventHandler SetupDebugServerSelect;
+
+		bool modulesReady;
+
+		/// <summary>
+		/// Without an environment name, a listener of SetupDebugServerSelect picks one and calls
+		/// SetEnvironment; otherwise setup goes on at once.
+		/// </summary>
+		public void Init()
+		{
+			if (string.IsNullOrEmpty(GameSettings.Environment) && SetupDebugServerSelect != null)
+			{
+				SetupDebugServerSelect(this, EventArgs.Empty);
+				return;
+			}
+			SetupMage();
+		}
+
+		/// <summary>
+		/// Every environment name is served by the in-process server stand-in.
+		/// </summary>
+		public void SetEnvironment(string environment)
+		{
+			GameSettings.Environment = environment;
+			SetupMage();
+		}
+
+		public void SetupMage()
+		{
+			Log.Info("[MageManager] Setup for environment: " + GameSettings.Environment);
+			Exception error = null;
+			if (!modulesReady)
+			{
+				foreach (Action<Action<Exception>> setup in ModuleSetups())
+				{
+					setup(e => { if (e != null && error == null) error = e; });
+				}
+				modulesReady = error == null;
+			}
+
+			Task task = new Task(Empty());
+			task.Finished += manual =>
+			{
+				if (error != null)
+				{
+					Log.Error("[MageManager] Module setup failed", error);
+					Raise(SetupError);
+					return;
+				}
+				Raise(SetupNetworkOK);
+				Raise(SetupCompleted);
+			};
+		}
+
+		static IEnumerable<Action<Action<Exception>>> ModuleSetups()
+		{
+			yield return UserModule.Instance.Setup;
+			yield return StaticDataModule.Instance.Setup;
+			yield return DeckModule.Instance.Setup;
+			yield return InventoryModule.Instance.Setup;
+			yield return JokerModule.Instance.Setup;
+			yield return ItemModule.Instance.Setup;
+			yield return PackModule.Instance.Setup;
+			yield return MissionsModule.Instance.Setup;
+			yield return TutorialModule.Instance.Setup;
+			yield return RankingModule.Instance.Setup;
+			yield return MatchMakingModule.Instance.Setup;
+			yield return FriendModule.Instance.Setup;
+			yield return RoomModule.Instance.Setup;
+		}
+
+		static IEnumerator Empty()
+		{
+			yield break;
+		}
+
+		void Raise(EventHandler handler)
+		{
+			if (handler != null) handler(this, EventArgs.Empty);
+		}
+
+		public override string ToString()
+		{
+			return "[MageManager]";
+		}
+	}
+}
