@@ -94,7 +94,7 @@ namespace Alralin.Modules.Deck
 					return null;
 				}
 				if(decks == null) {
-					decks = new DeckList(decksTome);
+					decks = new Data.DeckList(decksTome);
 				}
 				return decks;
 			}

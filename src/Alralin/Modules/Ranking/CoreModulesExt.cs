@@ -8,6 +8,7 @@ using Alralin.Modules.Data.interfaces;
 using Alralin.Modules.MatchMaking.Data;
 using Dortario.Utils.ExtensionMethods;
 using Alralin.Modules.Replay.Data;
+using Logger = Dortario.Utils.Logger;
 using Dortario.Utils.Logger;
 
 namespace Alralin.Modules.Ranking

@@ -261,7 +261,7 @@ namespace Alralin.Modules.StaticData {
 				foreach (KeyValuePair<int, JokerData> pair2 in pair.Value) {
 
 					try {
-						Joker joker = new Joker (pair2.Value);
+						Data.Joker joker = new Data.Joker (pair2.Value);
 						// Text is looked up by the joker's own id and customId, not by the outer
 						// keys, so those must match for the joker to be kept.
 						JokerTextData localizedString = jokersTextDict [pair2.Value.id][pair2.Value.customId];
@@ -288,7 +288,7 @@ namespace Alralin.Modules.StaticData {
 
 			foreach (KeyValuePair<int, PackData> pair in var) {
 				try {
-					packs.Add(new Pack(pair.Value));
+					packs.Add(new Data.Pack(pair.Value));
 				} catch (Exception e) {
 					Log.Warning(string.Format(this + " Pack Parsing - Pack '{0}' is not valid : {1} {2}", pair.Value, e, e.StackTrace));
 				}

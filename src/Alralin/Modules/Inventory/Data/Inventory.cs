@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Alralin.Modules.Card;
 using Alralin.Modules.Data;
 using Alralin.Modules.Data.interfaces;
 using Alralin.Modules.Managers;

@@ -5,7 +5,7 @@ using Dortario.MageSDK.MageClient;
 using Dortario.Utils.Logger;
 using Newtonsoft.Json.Linq;
 
-namespace Alralin.Modules.Card
+namespace Alralin.Modules.Inventory
 {
 	/// <summary>
 	/// Sends the card commands of the inventory: favourite and gold-frame flags, status clearing,
