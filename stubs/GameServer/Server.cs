@@ -48,6 +48,12 @@ namespace GameServer
 			AddPackCommands();
 			AddCardCommands();
 			AddTutorialCommands();
+			AddRankingCommands();
+			AddShopCommands();
+			AddGameCommands();
+			AddMatchMakingCommands();
+			AddFriendCommands();
+			AddRoomCommands();
 		}
 
 		public Connection Connect()
@@ -104,10 +110,17 @@ namespace GameServer
 		{
 			switch (topic)
 			{
+				case "apRankingHistories":
+					return new JArray(apRankingSeasons());
+				case "apRankingHistory":
+					return apRankingHistory[Str(index, "rankingId") ?? ""];
+				case "game":
+					JObject game;
+					return games.TryGetValue(Str(index, "gameId") ?? "", out game) ? game["public"] : null;
 			}
 			string userId = Str(index, "userId") ?? connection.ActorId;
 			JObject user;
-			if (userId == null || !users.TryGetValue(userId, out user))
+			if (userId == null || topic.StartsWith("_") || !users.TryGetValue(userId, out user))
 				return null;
 			return user[topic];
 		}

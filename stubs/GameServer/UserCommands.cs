@@ -95,6 +95,7 @@ namespace GameServer
 		JToken SignIn(Connection connection, JObject user)
 		{
 			connection.ActorId = UserId(user);
+			user["_private"]["lastLoginAt"] = Now();
 			Emit(connection, "session.set", new JObject { { "actorId", connection.ActorId }, { "key", NewId() } });
 			return null;
 		}

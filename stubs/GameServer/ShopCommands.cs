@@ -1,0 +1,68 @@
+// Stands in for the game's server: shop.* — a purchase intent is registered while the monthly spending
+// cap allows it; no store receipt is ever valid here, so completing a purchase answers False and grants nothing.
+using System;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace GameServer
+{
+	public partial class Server
+	{
+		// intentId -> {userId, productId, storeId, error}
+		readonly JObject intents = new JObject();
+
+		void AddShopCommands()
+		{
+			On("shop.registerIntent", (c, p) =>
+			{
+				JObject user = Me(c);
+				JToken product = Static("shop")[Str(p, "productId") ?? ""];
+				if (product == null || !Bool(product, "isEnabled") || Bool(product, "isSoldOut"))
+					throw new ServerException("invalidProduct");
+				JObject iap = (JObject)user["user"]["iap"];
+				string month = DateTime.UtcNow.ToString("yyyyMM");
+				int spent = Str(iap, "monthId") == month ? Int(iap, "spent") : 0;
+				int limit = SpendingLimit(user);
+				if (limit > 0 && spent + Int(product, "price") > limit)
+					return "";
+				string id = "intent" + NewId();
+				intents[id] = new JObject { { "userId", c.ActorId }, { "productId", product["id"] }, { "storeId", p["storeId"] } };
+				return id;
+			});
+			On("shop.completePurchaseV2", (c, p) => Purchase(c, p));
+			On("shop.testCompletePurchase", (c, p) => Purchase(c, p));
+			On("shop.intentError", (c, p) =>
+			{
+				Me(c);
+				JToken intent = intents[Str(p, "intentId") ?? ""];
+				if (intent == null || (string)intent["userId"] != c.ActorId)
+					throw new ServerException("intentNotFound");
+				intent["error"] = Str(p, "intentError");
+				return true;
+			});
+			// The debug purchase of the real server took no payment; here it is refused, as billing stays in force.
+			On("shop.buy", (c, p) => { Me(c); throw new ServerException("paymentRequired"); });
+		}
+
+		/// <summary>No receipt can be verified with a store here: nothing is granted and the answer is False.</summary>
+		JToken Purchase(Connection c, JObject p)
+		{
+			Me(c);
+			JToken intent = intents[Str(p, "intentId") ?? ""];
+			if (intent != null)
+				intent["error"] = "receiptNotVerified";
+			return false;
+		}
+
+		/// <summary>The monthly cap for the user's age from shop-spendingLimit (the first entry whose age is above it; 0 = none).</summary>
+		int SpendingLimit(JObject user)
+		{
+			DateTime dob;
+			if (!DateTime.TryParse(Str(user["user"], "dateOfBirth"), out dob))
+				return 0;
+			int age = DateTime.UtcNow.Year - dob.Year - (DateTime.UtcNow.DayOfYear < dob.DayOfYear ? 1 : 0);
+			JToken entry = ((JObject)Static("shop-spendingLimit")).PropertyValues().OrderBy(l => Int(l, "age")).FirstOrDefault(l => age < Int(l, "age"));
+			return entry == null ? 0 : Int(entry, "limit");
+		}
+	}
+}
