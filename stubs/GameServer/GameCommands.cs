@@ -253,9 +253,9 @@ namespace GameServer
 				{ "joker", new JObject { { "level", new JArray(levelFrom, levelTo) }, { "exp", new JArray(expFrom, expTo) } } } };
 			if (won)
 				result["reward"] = GrantReward(user, new JObject { { "rp", 10 } });
+			if (type == "room" && confirmed.Count == 0)
+				RoomGameFinished(game, c.ActorId, won);
 			confirmed[c.ActorId] = new JObject { { "result", result }, { "data", data } };
-			if (type == "room" && game["room"] != null)
-				RoomGameFinished((string)game["room"], c.ActorId, won);
 			if (confirmed.Count >= Humans(game).Count)
 				RecordReplay(game);
 			return result;

@@ -168,13 +168,11 @@ namespace GameServer
 		}
 
 		/// <summary>After a room game, the first confirmed result updates the room's score (room.stats to both).</summary>
-		void RoomGameFinished(string id, string userId, bool won)
+		void RoomGameFinished(JObject game, string userId, bool won)
 		{
 			JObject room;
-			if (!rooms.TryGetValue(id, out room))
-				return;
-			JObject game = games.Values.LastOrDefault(g => (string)g["room"] == id);
-			if (game == null || ((JObject)game["confirmed"]).Count > 0)
+			string id = Str(game, "room");
+			if (id == null || !rooms.TryGetValue(id, out room))
 				return;
 			bool hostWon = (string)room["hostUserId"] == userId ? won : !won;
 			room["gameRounds"] = (int)room["gameRounds"] + 1;
