@@ -11,6 +11,7 @@ namespace GameServer
 	public class ServerException : Exception
 	{
 		public ServerException(string code) : base(code) { }
+		internal ServerException(string code, Exception inner) : base(code, inner) { }
 		public string Code { get { return Message; } }
 	}
 
@@ -84,6 +85,15 @@ namespace GameServer
 				try
 				{
 					result = handler(connection, parameters ?? new JObject());
+				}
+				catch (ServerException)
+				{
+					throw;
+				}
+				catch (Exception e)
+				{
+					// Parameters of the wrong shape end the command as a refusal, as a server would answer.
+					throw new ServerException("invalidParameters", e);
 				}
 				finally
 				{

@@ -96,6 +96,7 @@ namespace GameServer
 		{
 			connection.ActorId = UserId(user);
 			user["_private"]["lastLoginAt"] = Now();
+			ResetDailyMissions(user);
 			Emit(connection, "session.set", new JObject { { "actorId", connection.ActorId }, { "key", NewId() } });
 			return null;
 		}
