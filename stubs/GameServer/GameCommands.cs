@@ -90,11 +90,10 @@ namespace GameServer
 			});
 		}
 
-		/// <summary>Replays of finished non-CPU games, the highest-AP players first.</summary>
+		/// <summary>Replays of finished games, the highest-AP players first.</summary>
 		IEnumerable<JObject> RankedReplays()
 		{
-			return replays.Where(r => !(bool)r["game"]["isCpu"])
-				.OrderByDescending(r => r["game"]["players"].Max(pl => Int(pl["stats"], "ap")));
+			return replays.OrderByDescending(r => r["game"]["players"].Max(pl => Int(pl["stats"], "ap")));
 		}
 
 		JObject MyGame(Connection c, JObject p)

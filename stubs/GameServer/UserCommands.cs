@@ -168,8 +168,11 @@ namespace GameServer
 			if (cardSource != null)
 				foreach (JProperty card in ((JObject)cardSource).Properties())
 					AddCards(user, int.Parse(card.Name), allCards ? 4 : (int)card.Value);
-			for (int jokerId = 1; jokerId <= 7; jokerId++)
-				GrantJoker(user, jokerId, 0);
+			bool allJokers = options["allJokers"] != null && (bool)options["allJokers"];
+			foreach (JProperty joker in ((JObject)Static("jokers")).Properties())
+				foreach (JProperty custom in ((JObject)joker.Value).Properties())
+					if (allJokers || custom.Name == "0")
+						GrantJoker(user, int.Parse(joker.Name), int.Parse(custom.Name));
 			if (starter["packs"] != null)
 				foreach (JToken pack in starter["packs"])
 					GrantPack(user, (int)pack);
