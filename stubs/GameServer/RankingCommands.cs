@@ -27,15 +27,18 @@ namespace GameServer
 				circle.AddRange(me["friends"]["friends"].Select(f => users[(string)f]));
 				return Ranking(Str(p, "type") ?? "ap", circle);
 			});
-			On("ranking.getSeasonRewards", (c, p) => new JArray(apRankingSeasons().Select(id => SeasonReward(Me(c), id, false))));
+			On("ranking.getSeasonRewards", (c, p) => new JArray(EndedSeasons().Select(id => SeasonReward(Me(c), id, false))));
 			On("rewards.claimApRanking", (c, p) =>
 			{
 				JObject user = Me(c);
-				string season = apRankingSeasons().LastOrDefault();
-				if (season == null || user["claimedSeasons"].Any(s => (string)s == season))
-					throw new ServerException("alreadyClaimed");
-				((JArray)user["claimedSeasons"]).Add(season);
-				return SeasonReward(user, season, true);
+				// The season just ended; its reward is granted once, later claims answer without a reward.
+				string season = EndedSeasons().LastOrDefault();
+				if (season == null)
+					throw new ServerException("noSeason");
+				bool claimed = user["claimedSeasons"].Any(s => (string)s == season);
+				if (!claimed)
+					((JArray)user["claimedSeasons"]).Add(season);
+				return SeasonReward(user, season, !claimed);
 			});
 			On("dob.getCardsDop", (c, p) =>
 			{
@@ -80,10 +83,20 @@ namespace GameServer
 			});
 		}
 
-		/// <summary>Ended AP seasons: the ones named in the server settings.</summary>
-		List<string> apRankingSeasons()
+		/// <summary>The AP seasons of ranking-ap-schedule in start order.</summary>
+		List<JToken> Seasons()
 		{
-			return (Settings["apRankingSeasons"] ?? new JArray()).Select(t => (string)t).ToList();
+			return ((JObject)Static("ranking-ap-schedule")).PropertyValues().OrderBy(t => (double)t["startAt"]).ToList();
+		}
+
+		/// <summary>Ids of the seasons that have ended (the next one has started).</summary>
+		List<string> EndedSeasons()
+		{
+			List<JToken> seasons = Seasons();
+			var ended = new List<string>();
+			for (int i = 0; i + 1 < seasons.Count && (double)seasons[i + 1]["startAt"] <= Now(); i++)
+				ended.Add(seasons[i]["id"].ToString());
+			return ended;
 		}
 
 		JObject apRankingHistory
@@ -91,7 +104,7 @@ namespace GameServer
 			get
 			{
 				var result = new JObject();
-				foreach (string season in apRankingSeasons())
+				foreach (string season in EndedSeasons())
 					result[season] = new JObject { { "list", Ranking("ap", users.Values) } };
 				return result;
 			}
@@ -192,20 +205,23 @@ namespace GameServer
 			return (string)ranks[Math.Min(ranks.Count - 1, Dop(point / 40))]["id"];
 		}
 
+		/// <summary>A season's reward by the user's AP rank ({info, rewards}); rewards is null unless granted now.</summary>
 		JObject SeasonReward(JObject user, string season, bool grant)
 		{
 			JArray ranking = Ranking("ap", users.Values);
 			JToken me = ranking.First(e => (string)e["userId"] == UserId(user));
-			JToken schedule = ((JObject)Static("ranking-ap-schedule")).PropertyValues().FirstOrDefault();
+			List<JToken> seasons = Seasons();
+			int index = seasons.FindIndex(t => t["id"].ToString() == season);
+			JToken schedule = seasons[index];
+			double end = index + 1 < seasons.Count ? (double)seasons[index + 1]["startAt"] : (double)schedule["startAt"];
 			int rankId = (int)user["userStats"]["ap"]["rank"];
 			var reward = new JObject { { "rp", 50 * rankId }, { "packs", new JObject { { "cardPacks", new JArray(1) } } }, { "items", new JArray() } };
-			DateTime start = DateTime.ParseExact(season, "yyyy-MM", null);
-			var info = new JObject { { "backgroundId", schedule == null ? 1 : Int(schedule, "backgroundId") },
-				{ "name", schedule == null ? season : Str(schedule["name"], "en") ?? season }, { "currentAp", me["ap"] },
+			JToken names = schedule["name"];
+			var info = new JObject { { "backgroundId", Int(schedule, "backgroundId") },
+				{ "name", Str(names, "ja") ?? Str(names, "en") ?? season }, { "currentAp", me["ap"] },
 				{ "currentApRankPos", me["rankPos"] }, { "rewardRankId", rankId },
-				{ "startAt", new DateTimeOffset(start).ToUnixTimeSeconds() }, { "endAt", new DateTimeOffset(start.AddMonths(1)).ToUnixTimeSeconds() },
-				{ "remainingTime", 0 } };
-			return new JObject { { "info", info }, { "rewards", grant ? GrantReward(user, reward) : reward } };
+				{ "startAt", schedule["startAt"] }, { "endAt", end }, { "remainingTime", Math.Max(0, end - Now()) } };
+			return new JObject { { "info", info }, { "rewards", grant ? GrantReward(user, reward) : null } };
 		}
 	}
 }

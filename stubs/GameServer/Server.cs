@@ -121,7 +121,7 @@ namespace GameServer
 			switch (topic)
 			{
 				case "apRankingHistories":
-					return new JArray(apRankingSeasons());
+					return new JArray(EndedSeasons());
 				case "apRankingHistory":
 					return apRankingHistory[Str(index, "rankingId") ?? ""];
 				case "game":
