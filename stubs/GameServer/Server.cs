@@ -33,7 +33,8 @@ namespace GameServer
 
 		readonly Dictionary<string, Func<Connection, JObject, JToken>> commands = new Dictionary<string, Func<Connection, JObject, JToken>>();
 		readonly List<Connection> connections = new List<Connection>();
-		readonly Dictionary<string, JToken> staticData = new Dictionary<string, JToken>();
+		// Read once per process; no command changes it.
+		static Dictionary<string, JToken> staticData;
 		// userId -> topic name -> value; "_private" holds the password and sign-in keys.
 		readonly Dictionary<string, JObject> users = new Dictionary<string, JObject>();
 		readonly Random random = new Random(1);
@@ -204,13 +205,16 @@ namespace GameServer
 			return (string)user["user"]["userId"];
 		}
 
-		void LoadStaticData()
+		static void LoadStaticData()
 		{
-			string dir = Path.Combine(AppContext.BaseDirectory, "GameServer", "data");
-			if (!Directory.Exists(dir))
+			if (staticData != null)
 				return;
-			foreach (string file in Directory.GetFiles(dir, "*.json"))
-				staticData[Path.GetFileNameWithoutExtension(file)] = JToken.Parse(File.ReadAllText(file));
+			var data = new Dictionary<string, JToken>();
+			string dir = Path.Combine(AppContext.BaseDirectory, "GameServer", "data");
+			if (Directory.Exists(dir))
+				foreach (string file in Directory.GetFiles(dir, "*.json"))
+					data[Path.GetFileNameWithoutExtension(file)] = JToken.Parse(File.ReadAllText(file));
+			staticData = data;
 		}
 
 		/// <summary>A static topic by name; "cards-text_en" falls back to "cards-text".</summary>

@@ -65,6 +65,8 @@ namespace GameServer
 				JObject owner = users.Values.FirstOrDefault(u => Str(u["_private"], "dorbetorName") == name);
 				if (owner != null && owner != user)
 					throw new ServerException("usernameTaken");
+				if (owner == user && Str(user["_private"], "dorbetorPassword") != password)
+					throw new ServerException("invalidCredentials");
 				if (p["check"] != null && (bool)p["check"])
 					return true;
 				user["_private"]["dorbetorName"] = name;
