@@ -151,7 +151,7 @@ namespace GameServer
 				{ "stats", new JObject {
 					{ "userId", userId }, { "score", 0 },
 					{ "grades", new JObject { { "S", 0 }, { "A+", 0 }, { "A-", 0 }, { "B+", 0 }, { "B-", 0 }, { "C+", 0 }, { "C-", 0 }, { "D", 0 } } },
-					{ "goldFrames", starter["gold"] != null ? starter["gold"].DeepClone() : new JObject() },
+					{ "goldFrames", new JObject() },
 					{ "agents", new JObject() } } },
 				{ "cardInventory", new JObject() },
 				{ "userJokers", new JObject() },
