@@ -1,0 +1,157 @@
+// J2, J3, J25: the game's MAGE modules and managers against the in-process server stand-in, driven
+// as Title, LoginManager and the module test scene drive them.
+using System;
+using System.Collections.Generic;
+using Alralin.Modules;
+using Alralin.Modules.Data.Enums;
+using Alralin.Modules.Managers;
+using Alralin.Modules.StaticData;
+using Alralin.Modules.User;
+using Dortario.Utils.ExtensionMethods;
+using UnityEngine;
+using Xunit;
+
+public class MageTests : Stage
+{
+	readonly List<string> errors = new List<string>();
+	readonly List<string> logs = new List<string>();
+
+	public MageTests()
+	{
+		GameServer.Server.Reset();
+		Application.logMessageReceived += OnLog;
+	}
+
+	public override void Dispose()
+	{
+		Application.logMessageReceived -= OnLog;
+		base.Dispose();
+	}
+
+	void OnLog(string message, string stack, LogType type)
+	{
+		// Worker threads log too.
+		lock (logs)
+		{
+			logs.Add(message);
+			if (type == LogType.Error || type == LogType.Exception) errors.Add(message);
+		}
+	}
+
+	/// <summary>
+	/// Runs frames until the condition holds, at most about ten seconds: static data is parsed on
+	/// worker threads that the game polls once a frame, so frames here take a little real time.
+	/// </summary>
+	static bool RunUntil(Func<bool> condition)
+	{
+		DateTime end = DateTime.UtcNow.AddSeconds(10);
+		while (!condition())
+		{
+			if (DateTime.UtcNow > end) return false;
+			PlayerLoop.Frame();
+			System.Threading.Thread.Sleep(1);
+		}
+		return true;
+	}
+
+	/// <summary>Runs the call and the frame loop until its callback came.</summary>
+	static Exception Wait(Action<Action<Exception>> call)
+	{
+		bool done = false;
+		Exception result = null;
+		call(e => { result = e; done = true; });
+		Assert.True(RunUntil(() => done), "no answer");
+		return result;
+	}
+
+	/// <summary>Title's start: sources on Mage, the environment by name, Mage set up, static data loaded.</summary>
+	static void StartTitle()
+	{
+		GameSettings.Environment = "QA";
+		AuthManager.Instance.SetSource(DataSource.Mage);
+		UserDataManager.Instance.SetSource(DataSource.Mage);
+		StaticDataManager.Instance.SetSource(DataSource.Mage);
+		Assert.Null(Wait(cb => AuthManager.Instance.Init(cb)));
+		Assert.Null(Wait(cb => StaticDataManager.Instance.Load(cb)));
+		Assert.True(RunUntil(() => StaticDataModule.Instance.State == ModuleState.Ready), "static data not ready");
+	}
+
+	/// <summary>LoginManager's register (first launch only) and login, waiting as it does for IsDataReady.</summary>
+	static Exception Login()
+	{
+		if (string.IsNullOrEmpty(GameSettings.UserId))
+		{
+			string password = StringExtensions.GeneratePassword(32, true, true, true);
+			Exception registered = Wait(cb => AuthManager.Instance.Register(password, string.Empty, "Hello", cb));
+			if (registered != null) return registered;
+		}
+		Exception error = Wait(cb => AuthManager.Instance.Login(GameSettings.UserId, GameSettings.UserPass, cb));
+		if (error == null) Assert.True(RunUntil(() => AuthManager.Instance.IsDataReady()), "data not ready");
+		return error;
+	}
+
+	[Fact]
+	public void J2_FirstLaunchRegistersLogsInAndLoadsData()
+	{
+		StartTitle();
+		Assert.Null(Login());
+
+		string userId = GameSettings.UserId;
+		Assert.False(string.IsNullOrEmpty(userId));
+		Assert.False(string.IsNullOrEmpty(GameSettings.UserPass));
+		Assert.Equal(userId, Dortario.MageSDK.MageClient.Mage.Instance.Session.GetActorId());
+		Assert.Equal("Hello", UserModule.Instance.UserData.Description);
+
+		// The data set's cards, abilities and jokers are parsed.
+		Assert.NotEmpty(StaticDataManager.Instance.GetCardIds(null, true));
+		Assert.NotNull(StaticDataManager.Instance.GetCard(2));
+		Assert.NotEmpty(StaticDataManager.Instance.GetAbilityIds());
+		Assert.NotEmpty(StaticDataManager.Instance.GetJokers());
+		Assert.NotNull(StaticDataManager.Instance.GetJoker(1, 0));
+		Assert.NotEmpty(UserDataManager.Instance.Inventory.GetIds());
+		Assert.Empty(errors);
+	}
+
+	[Fact]
+	public void J2_SecondLaunchLogsInWithStoredAccount()
+	{
+		StartTitle();
+		Assert.Null(Login());
+		string userId = GameSettings.UserId;
+
+		// A new launch: the frame loop starts again, the saved preferences are read back.
+		PlayerLoop.Reset();
+		PlayerPrefs.Reload();
+		StartTitle();
+		Assert.Null(Login());
+		Assert.Equal(userId, GameSettings.UserId);
+		Assert.Equal(userId, Dortario.MageSDK.MageClient.Mage.Instance.Session.GetActorId());
+	}
+
+	[Fact]
+	public void J2_WrongPasswordIsRefused()
+	{
+		StartTitle();
+		Assert.Null(Login());
+		string userId = GameSettings.UserId;
+
+		PlayerLoop.Reset();
+		GameSettings.UserPass = "not the password";
+		Exception error = Wait(cb => AuthManager.Instance.Login(userId, GameSettings.UserPass, cb));
+		Assert.NotNull(error);
+	}
+
+	[Fact]
+	public void J3_ClientVersionCheckAnswersCurrentAndOutdated()
+	{
+		StartTitle();
+		bool? current = null, outdated = null;
+		Exception error = null;
+		UserDataManager.Instance.IsValidClientVersion("9.9.9", (ok, e) => { current = ok; error = e; });
+		UserDataManager.Instance.IsValidClientVersion("0.0.1", (ok, e) => { outdated = ok; error = error ?? e; });
+		Assert.True(RunUntil(() => current.HasValue && outdated.HasValue));
+		Assert.Null(error);
+		Assert.True(current.Value);
+		Assert.False(outdated.Value);
+	}
+}
