@@ -8,6 +8,9 @@ using Alralin.Modules.Managers;
 using Alralin.Modules.StaticData;
 using Alralin.Modules.User;
 using Dortario.Utils.ExtensionMethods;
+using Alralin.Modules.Tests;
+using Dortario.Utils.Logger;
+using Dortario.Utils.Logger.Service;
 using UnityEngine;
 using Xunit;
 
@@ -25,6 +28,8 @@ public class MageTests : Stage
 	public override void Dispose()
 	{
 		Application.logMessageReceived -= OnLog;
+		Log.ClearServices();
+		Log.AddService(new ConsoleService(LogLevel.Info));
 		base.Dispose();
 	}
 
@@ -71,6 +76,12 @@ public class MageTests : Stage
 		AuthManager.Instance.SetSource(DataSource.Mage);
 		UserDataManager.Instance.SetSource(DataSource.Mage);
 		StaticDataManager.Instance.SetSource(DataSource.Mage);
+		FriendManager.Instance.SetSource(DataSource.Mage);
+		RankingManager.Instance.SetSource(DataSource.Mage);
+		ReplayManager.Instance.SetSource(DataSource.Mage);
+		RoomManager.Instance.SetSource(DataSource.Mage);
+		DobManager.Instance.SetSource(DataSource.Mage);
+		ShopManager.Instance.SetSource(DataSource.Mage);
 		Assert.Null(Wait(cb => AuthManager.Instance.Init(cb)));
 		Assert.Null(Wait(cb => StaticDataManager.Instance.Load(cb)));
 		Assert.True(RunUntil(() => StaticDataModule.Instance.State == ModuleState.Ready), "static data not ready");
@@ -147,11 +158,60 @@ public class MageTests : Stage
 		StartTitle();
 		bool? current = null, outdated = null;
 		Exception error = null;
-		UserDataManager.Instance.IsValidClientVersion("9.9.9", (ok, e) => { current = ok; error = e; });
-		UserDataManager.Instance.IsValidClientVersion("0.0.1", (ok, e) => { outdated = ok; error = error ?? e; });
+		UserDataManager.Instance.IsValidClientVersion(General.AppVersion.GetVersion(), (ok, e) => { current = ok; error = e; });
+		UserDataManager.Instance.IsValidClientVersion("1.0.0", (ok, e) => { outdated = ok; error = error ?? e; });
 		Assert.True(RunUntil(() => current.HasValue && outdated.HasValue));
 		Assert.Null(error);
 		Assert.True(current.Value);
 		Assert.False(outdated.Value);
+	}
+
+	public static IEnumerable<object[]> ModuleChecks()
+	{
+		yield return new object[] { "TestStaticData", "[Static Data] Test Complete !!!" };
+		yield return new object[] { "TestClientVersion", "[ClientVersion] Test Complete !!!" };
+		yield return new object[] { "TestCheatNotify", "[CheatNotify] Test Complete !!!" };
+		yield return new object[] { "TestDeck", "[Deck] Test Complete !!!" };
+		yield return new object[] { "TestInventory", "[Inventory] Test Complete !!!" };
+		yield return new object[] { "TestPack", "[Pack] Stone Test Complete !!!" };
+		yield return new object[] { "TestMissions", "[Missions] Test Complete !!!" };
+		yield return new object[] { "TestTurorial", "[Tutorial] Test Complete !!!" };
+		yield return new object[] { "TestRanking", "[Ranking] Test Complete !!!" };
+		yield return new object[] { "TestDob", "[Dob] Jop Complete !!!" };
+		yield return new object[] { "TestShop", "Test Shop : Complete !" };
+		yield return new object[] { "TestRoomManager", "[Room] Test Complete !!!" };
+	}
+
+	/// <summary>
+	/// The debug scene's module checks, each on a new account after the scene's start (verbose
+	/// console log, sources on Mage, Init, static data, login).
+	/// </summary>
+	[Theory]
+	[MemberData(nameof(ModuleChecks))]
+	public void J25_ModuleCheckCompletes(string check, string completeLine)
+	{
+		Log.ClearServices();
+		Log.AddService(new ConsoleService(LogLevel.Verbose));
+		StartTitle();
+		Assert.Null(Login());
+
+		switch (check)
+		{
+			case "TestStaticData": new TestStaticData(); break;
+			case "TestClientVersion": new TestClientVersion(); break;
+			case "TestCheatNotify": new TestCheatNotify(); break;
+			case "TestDeck": new TestDeck(); break;
+			case "TestInventory": new TestInventory(); break;
+			case "TestPack": new TestPack(); break;
+			case "TestMissions": new TestMissions(); break;
+			case "TestTurorial": new TestTurorial(); break;
+			case "TestRanking": new TestRanking(); break;
+			case "TestDob": new TestDob(); break;
+			case "TestShop": new TestShop(); break;
+			case "TestRoomManager": new TestRoomManager(); break;
+		}
+
+		Assert.True(RunUntil(() => { lock (logs) return errors.Count > 0 || logs.Exists(l => l.Contains(completeLine)); }), check + " did not complete");
+		Assert.Empty(errors);
 	}
 }

@@ -73,13 +73,19 @@ namespace Alralin.Modules.Managers
 		#region Cards
 
 		/// <summary>
-		/// A null filter is replaced with one that accepts every card; allCards is not read here.
+		/// A null filter is replaced with one that accepts every card; without allCards only the
+		/// cards CardHelpers.IsValid accepts are returned.
 		/// </summary>
 		public ReadOnlyCollection<int> GetCardIds(Func<ICard,bool> filter = null, bool allCards = false) 
 		{
 			if (filter == null)
 			{
 				filter = card => true;
+			}
+			if (!allCards)
+			{
+				Func<ICard,bool> chosen = filter;
+				filter = card => chosen(card) && StaticData.Data.CardHelpers.IsValid(card);
 			}
 
 			switch (dataSource)
