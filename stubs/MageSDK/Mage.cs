@@ -78,7 +78,7 @@ namespace Dortario.MageSDK.MageClient
 			EventManager.Emit(name, data);
 		}
 
-		/// <summary>Runs on each frame: delivers what was queued before it, re-reading the tomes after each.</summary>
+		/// <summary>Runs on each frame: delivers what was queued before it, re-reading the tomes around each.</summary>
 		private void Pump()
 		{
 			if (m_Queue.Count == 0) return;
@@ -86,6 +86,9 @@ namespace Dortario.MageSDK.MageClient
 			m_Queue = new List<Action>();
 			foreach (Action delivery in batch)
 			{
+				// The tomes are brought up to date before the answer too, as the changes travel with it.
+				try { Archivist.Refresh(); }
+				catch (Exception e) { UnityEngine.Debug.LogException(e); }
 				try { delivery(); }
 				catch (Exception e) { UnityEngine.Debug.LogException(e); }
 				try { Archivist.Refresh(); }
