@@ -10,9 +10,7 @@ using UniRx;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using Dortario.MageSDK.SocialGraph;
 using Dortario.MageSDK.Utils;
-using RalriVia;
 using UnityEngine.Events;
 
 namespace Friend

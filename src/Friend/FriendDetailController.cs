@@ -8,10 +8,6 @@ using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 using Dortario.MageSDK.Utils;
-using RalriVia;
-using Alralin.Data.Service;
-using Alralin.Data.ErrorCodes;
-using Alralin.Data.DataManager;
 
 //フレンドデータの取得
 

@@ -11,7 +11,6 @@ using UnityEngine.UI;
 using UniRx;
 using UniRx.Triggers;
 using General;
-using General.Definition;
 
 namespace Friend
 {

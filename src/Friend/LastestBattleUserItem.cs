@@ -9,7 +9,6 @@ using Alralin.Modules.Data.interfaces;
 using System.Linq;
 using Alralin.Modules.User.Data;
 using Alralin.Modules.Managers;
-using Alralin.Api.Responses.user;
 
 namespace Friend
 {

@@ -52,7 +52,7 @@ namespace General
 			})).Subscribe().AddTo(this);
 
 			m_ItemName.text = i_itemInfo.name;
-			string itemNumText = (i_itemInfo.itemType == RewardDefine.ItemType.RPAmoun) ? TEXT_REWARD_RP : TEXT_REWARD_PACK;
+			string itemNumText = (i_itemInfo.itemType == RewardInfo.eItemType.RP) ? TEXT_REWARD_RP : TEXT_REWARD_PACK;
 			m_ItemNum.text = string.Format(itemNumText, i_itemInfo.count);
 
 			// アイテムオブジェクトの位置を初期化

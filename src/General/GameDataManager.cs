@@ -82,6 +82,10 @@ namespace General
 			FIRST_START,		// ゲーム開始ボタンから起動
 			TUTORIAL_SKIP,		// チュートリアルスキップボタンから起動
 			TUTORIAL_CLEAR,		// 勇者への道クリア後
+			TUTORIAL_GOTO_TOP,
+			TUTORIAL_GOTO_CHARA_SELECT,
+			Live2d,
+			Story,
 		}
         /// <summary>
         /// トップシーンに遷移した方法の記録用

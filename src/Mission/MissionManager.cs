@@ -527,7 +527,7 @@ namespace Mission
 		public MissionParam GetParam(int i_missionId, eMissionType i_missionType)
 		{
 			// A type at or beyond Num returns null instead of indexing past the list.
-			if (i_missionType >= eMissionType.Num)
+			if (i_missionType >= eMissionType.Max)
 			{
 				return null;
 			}

@@ -28,7 +28,7 @@ namespace Mission
         public void SetupAgent()
         {
             // Always reads the DAILY list, whatever MissionType is set on this window.
-            List<MissionParam> paramList = SingletonMonoBehaviour<MissionManager>.Instance.MissionParamList[(int)eMissionType.DAILY];
+            List<MissionParam> paramList = SingletonMonoBehaviour<MissionManager>.Instance.MissionParamList[(int)eMissionType.Daily];
 
 
             // 初期化

@@ -4,11 +4,7 @@ using System.Linq;
 using UniRx;
 using UnityEngine.Networking;
 using UnityEngine.UI;
-using RestUtility;
-using Alralin.Modules.APIPayload.Response;
-using Alralin.Modules.Entities;
 using General;
-using Alralin.Modules.APIPayload.Request;
 
 namespace Option
 {

@@ -457,7 +457,7 @@ namespace PackOpen
             SetSkipPhaseEvent(null, true, false);
 
             m_PresentRP = UserDataManager.Instance.User.Rp;
-            m_ListAnim.Play(PackOpenDefine.ANIM_NAME_LIST[(int)eAnimID.Open]);
+            m_ListAnim.Play(PackOpenDefine.ANIM_NAME_LIST[(int)eLIST_ANIM_TYPE.WINDOW_IN]);
             Observable.FromCoroutine(() => PackOpenUtility.WaitAnimation(m_ListAnim, () =>
             {
                 SetInteractiveFooter(true);
@@ -492,7 +492,7 @@ namespace PackOpen
                         // 達成時決定処理
                         missionDialog.SetAction(null, () =>
                         {
-                            m_ListAnim.Play(PackOpenDefine.ANIM_NAME_LIST[(int)eAnimID.Close]);
+                            m_ListAnim.Play(PackOpenDefine.ANIM_NAME_LIST[(int)eLIST_ANIM_TYPE.WINDOW_OUT]);
                             Observable.FromCoroutine(() => PackOpenUtility.WaitAnimation(m_ListAnim, () =>
                             {
                                 m_PackList.gameObject.SetActive(false);
@@ -975,7 +975,7 @@ namespace PackOpen
             }
 
             m_FooterController.PlayCloseAnimation();
-            m_ListAnim.Play(PackOpenDefine.ANIM_NAME_LIST[(int)eAnimID.Close]);
+            m_ListAnim.Play(PackOpenDefine.ANIM_NAME_LIST[(int)eLIST_ANIM_TYPE.WINDOW_OUT]);
             Observable.FromCoroutine(() => PackOpenUtility.WaitAnimation(m_ListAnim, () =>
             {
                 RemoveSkipPhaseEvent();
@@ -1115,7 +1115,7 @@ namespace PackOpen
             m_OmenDisposable = Observable.FromCoroutine(() => m_CardList.WaitCardInitialize()).Subscribe(_ =>
             {
                 m_CardList.SetActiveAllCards(true);
-                m_ListAnim.Play(PackOpenDefine.ANIM_NAME_LIST[(int)eAnimID.Wait]);
+                m_ListAnim.Play(PackOpenDefine.ANIM_NAME_LIST[(int)eLIST_ANIM_TYPE.CARD_IN]);
                 m_EffectBase.SetActive(false);
                 Observable.FromCoroutine(() => PackOpenUtility.WaitAnimation(m_ListAnim, () =>
                 {
@@ -2259,7 +2259,7 @@ namespace PackOpen
 
             // This loop stops every cue between kRareOpen and kCommonConvert. It relies on those
             // cues being contiguous in the enum.
-            for(PackOpenSEManager.CueId i = PackOpenSEManager.CueId.kRareOpen; i <= PackOpenSEManager.CueId.kCommonConvert; i++)
+            for(PackOpenSEManager.CueId i = PackOpenSEManager.CueId.kRareOpen; i <= PackOpenSEManager.CueId.kOmenArianSRF; i++)
             {
                 SingletonMonoBehaviour<SEManager<PackOpenSEManager.CueId>>.Instance.Stop(i);
             }
@@ -2330,7 +2330,7 @@ namespace PackOpen
             m_CardList.SetEnableTouch(false);
             SetSkipCardWait(false);
 
-            m_ListAnim.Play(PackOpenDefine.ANIM_NAME_LIST[(int)eAnimID.Finish]);
+            m_ListAnim.Play(PackOpenDefine.ANIM_NAME_LIST[(int)eLIST_ANIM_TYPE.CARD_OUT]);
             Observable.FromCoroutine(() => PackOpenUtility.WaitAnimation(m_ListAnim, () =>
             {
                 m_PackList.gameObject.SetActive(false);
@@ -2822,7 +2822,7 @@ namespace PackOpen
                 // VRフォイルに対して同じカードかVRノーフォイル以下の場合はスルー
                 || (isNoticeVRFoil && (((int)cardRarity >= (int)CardRarity.SR)))
                 // SRノーフォイルに対してSRノーフォイル以下の場合はスルー
-                || (isNoticeSRNofoil && ((cardRarity == CardRarity.SR && cardFoil == true) || ((int)cardRarity >= (int)CardRarity.BR)))
+                || (isNoticeSRNofoil && ((cardRarity == CardRarity.SR && cardFoil == true) || ((int)cardRarity >= (int)CardRarity.LR)))
                 // 上記条件に外れ且つ前回演出の方が大きい場合はスルー
                 || (!isNoticeGansuri && (int)noticeRarity <= (int)CardRarity.VR && (int)cardRarity > (int)noticeRarity))
                 {

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using Alralin.Modules.Data;
 using Alralin.Modules.Data.Enums;
 using Alralin.Modules.Data.interfaces;
-using Alralin.Modules.Network;
 using Alralin.Modules.StaticData;
 using Alralin.Modules.StaticData.Types;
 

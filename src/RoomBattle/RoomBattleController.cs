@@ -1,15 +1,11 @@
 using General;
-using Master;
 using UnityEngine;
 using UniRx;
-using P2D;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Battle.Server.ConnectionCheck;
+using static Battle.Server.ConnectionCheck;
 using Alralin.Modules.Room.Data;
-using Battle.Record.Model;
-using Sound;
 
 namespace RoomBattle
 {

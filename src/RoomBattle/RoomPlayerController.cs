@@ -6,8 +6,6 @@ using General;
 using Alralin.Modules.Room.Data;
 using UnityEngine.Events;
 using Versus;
-using Alralin.Modules.Room.Enums;
-using Alralin.Uri;
 
 namespace RoomBattle
 {

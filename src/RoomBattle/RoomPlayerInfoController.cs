@@ -5,11 +5,6 @@ using Alralin.Modules.Managers;
 using Alralin.Modules.Room.Data;
 using Versus;
 using General;
-using Alralin.Modules.Core;
-using Alralin.Modules.Account.Operation.Response;
-using General.RestKitSample;
-using Alralin.Modules.Room.Enums;
-using Common.Messages;
 using UniRx;
 
 namespace RoomBattle

@@ -309,7 +309,7 @@ namespace Shop
             // First throws when the product id is missing from the static shop data.
             var productData = StaticDataManager.Instance.GetShopProducts().First(p => p.Id == i_productId);
             // Every platform other than iPhone is reported as Google Play.
-            var storeType = Application.platform == RuntimePlatform.IPhonePlayer ? StoreType.AppStore : StoreType.GooglePlayStore;
+            var storeType = Application.platform == RuntimePlatform.IPhonePlayer ? StoreType.iOS : StoreType.Android;
             ShopManager.Instance.CompletePurchase(productData.Id, i_receipt, storeType, IntentId, (result, error) =>
             {
                 if (error != null)

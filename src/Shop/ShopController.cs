@@ -6,7 +6,6 @@ using Alralin.Modules.Data;
 using Alralin.Modules.Data.Enums;
 using Alralin.Modules.Data.interfaces;
 using Alralin.Modules.Managers;
-using Cute;
 using DG.Tweening;
 using General;
 using UnityEngine;

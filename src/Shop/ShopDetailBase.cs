@@ -103,8 +103,8 @@ namespace Shop
             // this item.
             string productId = m_ItemInfo.PriceDataList[i_index].ProductId;
             StoreType storeType = (Application.platform == RuntimePlatform.IPhonePlayer)
-                ? StoreType.Apple
-                : StoreType.GooglePlay;
+                ? StoreType.iOS
+                : StoreType.Android;
             // The server registers the purchase intent and checks the monthly spending limit. An
             // empty intent id with no error means the limit would be exceeded.
             ShopManager.Instance.RegisterIntent(productId,storeType, (intentId, error) =>

@@ -2,7 +2,6 @@ namespace Shop
 {
     using System.Collections.Generic;
     using Alralin.Modules.Data.interfaces;
-    using Alralin.Modules.Data.Entities;
     using Alralin.Modules.Managers;
     using Alralin.Modules.Data.Enums;
     using General;

@@ -81,7 +81,7 @@ namespace Shop
             yield return StartCoroutine(this.ChangeBunner());
 
             //売り方アイコンを更新
-            bool visibleSellTypeIcon = m_item.SellType == SelectRatioType.NORMAL ? false : true;
+            bool visibleSellTypeIcon = m_item.SellType == ShopDefine.SellType.None ? false : true;
             // The sell type icon is hidden for NORMAL items and shown with a sprite named from the
             // numeric SellType for all other types.
             this.m_sellTypeIcon.gameObject.SetActive(visibleSellTypeIcon);
@@ -187,7 +187,7 @@ namespace Shop
             var dialog = General.CommonDialogManager.Instance.DialogAnnouncement;
             // Clears any actions left by a previous user of the shared announcement dialog.
             dialog.SetAction(null, null);
-            dialog.SetInfo(this.m_item.ProductName, this.m_item.Detail, TextAnchor.UpperLeft);
+            dialog.SetInfo(this.m_item.ProductName, this.m_item.DetailUrl, TextAnchor.UpperLeft);
             dialog.Open();
         }
 
@@ -215,7 +215,7 @@ namespace Shop
             bool isFinished = false;
             Exception ex = null;
             string productId = this.m_item.PriceDataList[i_index].ProductId;
-            var storeType = Application.platform == RuntimePlatform.IPhonePlayer ? StoreType.Apple : StoreType.Google;
+            var storeType = Application.platform == RuntimePlatform.IPhonePlayer ? StoreType.iOS : StoreType.Android;
             // The callback sets the intent id even on error, so a failed call can overwrite the
             // earlier id.
             Alralin.Modules.Managers.ShopManager.Instance.RegisterIntent(productId, storeType, (intentId, error) => {

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using Alralin.Modules.Managers;
 using Alralin.Modules.Data.interfaces;
 using UnityEngine;
-using UnityEngine.AssetBundles;
 using UnityEngine.UI;
 
 namespace Shop
@@ -41,7 +40,7 @@ namespace Shop
             this.m_itemInfo = i_itemParam;
 
             //売り方アイコンを更新
-            bool visibleSellTypeIcon = m_itemInfo.SellType == SelectRatioType.NORMAL ? false : true;
+            bool visibleSellTypeIcon = m_itemInfo.SellType == ShopDefine.SellType.None ? false : true;
             this.m_sellTypeIcon.gameObject.SetActive(visibleSellTypeIcon);
             if (visibleSellTypeIcon)
             {

@@ -5,7 +5,6 @@ namespace Shop
     using System.Collections;
     using System.Collections.Generic;
     using Alralin.Modules.Managers;
-    using Alralin.Modules.Data.Entities;
     using Alralin.Modules.Data.interfaces;
     using General;
     using UniRx;

@@ -68,6 +68,38 @@ namespace Shop
             }
         }
 
+        [SerializeField][Tooltip("商品詳細リスト")]
+        ShopDetailList m_ShopDetailListPrefab = null;
+
+        [SerializeField][Tooltip("商品詳細リスト表示中のフィルター")]
+        GameObject m_ShopDetailListFilter = null;
+
+        /// <summary>
+        /// 商品詳細リスト(CreateShopDetailListで生成、DeleteShopDetailListで破棄)
+        /// </summary>
+        public ShopDetailList ShopDetailList { get; private set; }
+
+        public void CreateShopDetailList()
+        {
+            DeleteShopDetailList();
+            ShopDetailList = GameObject.Instantiate(m_ShopDetailListPrefab);
+            ShopDetailList.transform.SetParent(Canvas.transform, false);
+        }
+
+        public void DeleteShopDetailList()
+        {
+            if (ShopDetailList != null)
+            {
+                GameObject.Destroy(ShopDetailList.gameObject);
+            }
+            ShopDetailList = null;
+        }
+
+        public void SetVisibleShopDetailListFilter(bool i_visible)
+        {
+            m_ShopDetailListFilter.SetActive(i_visible);
+        }
+
         bool m_IsInit = false;
         /// <summary>
         /// Builds one controller per param in list order and waits for each Initialize before
@@ -80,7 +112,7 @@ namespace Shop
             for (int i = 0; i < categoryParamList.Count; ++i)
             {
                 var category = categoryParamList[i];
-                switch (category.CategoryType)
+                switch (category.Category)
                 {
                     case ProductCategory.CardPack:
                         { 
@@ -90,7 +122,7 @@ namespace Shop
                             // root.
                             categoryController.gameObject.transform.SetParent(CategoryRoot.transform, false);
                             yield return categoryController.Initialize(category);
-                            m_CategoryList[category.CategoryType] = categoryController;
+                            m_CategoryList[category.Category] = categoryController;
                         }
 
                         break;
@@ -104,7 +136,7 @@ namespace Shop
                             // keeps the prefab's local position.
                             categoryController.gameObject.transform.localPosition = new Vector3(0,0,0);
                             yield return categoryController.Initialize(category);
-                            m_CategoryList[category.CategoryType] = categoryController;
+                            m_CategoryList[category.Category] = categoryController;
                         }
 
                         break;
@@ -116,7 +148,7 @@ namespace Shop
                             categoryController.gameObject.transform.SetParent(CategoryRoot.transform, false);
                             categoryController.gameObject.transform.localPosition = new Vector3(0,0,0);
                             yield return categoryController.Initialize(category);
-                            m_CategoryList[category.CategoryType] = categoryController;
+                            m_CategoryList[category.Category] = categoryController;
                         }
 
                         break;

@@ -5,13 +5,7 @@ using General;
 using Dialog = General.Dialog;
 using UnityEngine.UI;
 using UnityEngine;
-using Alralin.Data;
-using Alralin.Modules.Data.entities;
-using Alralin.Modules.Data.entities.CreditCard;
 using Alralin.Modules.Data.interfaces;
-using Alralin.Modules.Data.logic;
-using Alralin.Modules.Data.wrapper;
-using Alralin.Modules.Providers;
 using Alralin.Modules.Data.Enums;
 
 

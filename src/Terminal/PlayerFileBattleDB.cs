@@ -5,7 +5,6 @@ using Alralin.Modules.Managers;
 using UnityEngine;
 using UnityEngine.UI;
 using General;
-using Alralin.Modules.Extension;
 using System.Linq;
 
 namespace Terminal

@@ -1,11 +1,9 @@
-using C2;
 using Alralin.Modules.Data.interfaces;
 using Alralin.Modules.Managers;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using General;
-using Alralin.Modules.Extension;
 
 namespace Terminal
 {

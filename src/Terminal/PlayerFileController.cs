@@ -2,24 +2,17 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEx;
-using UnityEx.Protocol;
-using UnityEx.RX;
 using UniRx;
 using UnityEngine.Networking;
-using Cyvatix.LuaFramework;
 using UnityEngine.UI;
 using Alralin.Modules.Managers;
-using Alralin.Modules.Define;
 using Alralin.Modules.Data.interfaces;
-using Alralin.Modules.Utility;
 using Friend;
 using General;
-using GameServerRestCode.model;
 using DeckEdit;
 using TMPro;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
-using TextureRoot;
 using UnityEngine.EventSystems;
 
 namespace Terminal

@@ -1,21 +1,13 @@
 using System;
 using UnityEngine;
 using UnityEx;
-using UnityEx.Protocol;
-using UnityEx.RX;
 using UniRx;
 using UnityEngine.Networking;
-using Cyvatix.LuaFramework;
 using UnityEngine.UI;
 using Alralin.Modules.Managers;
-using Alralin.Modules.Define;
 using Alralin.Modules.Data.interfaces;
-using Alralin.Modules.Utility;
 using General;
-using GameServerRestCode.model;
 using DeckEdit;
-using TextureRoot;
-using HttpManager;
 
 namespace Terminal
 {
@@ -84,7 +76,7 @@ namespace Terminal
 				} ).AddTo( this );
 			m_Fluctuation.gameObject.SetActive( isCurrentRanking );
 			m_UserName.text = i_data.Name;
-			m_Point.text = i_data.Ap.ValueToCommaString();
+			m_Point.text = TerminalUtility.ValueToCommaString(i_data.Ap);
 			RankPrefabManger.SetRank( m_Rank, i_data.RankId );
 			m_ReplayButton.interactable = isCurrentRanking;
 

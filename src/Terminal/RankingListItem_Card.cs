@@ -1,21 +1,13 @@
 using System;
 using UnityEngine;
 using UnityEx;
-using UnityEx.Protocol;
-using UnityEx.RX;
 using UniRx;
 using UnityEngine.Networking;
-using Cyvatix.LuaFramework;
 using UnityEngine.UI;
 using Alralin.Modules.Managers;
-using Alralin.Modules.Define;
 using Alralin.Modules.Data.interfaces;
-using Alralin.Modules.Utility;
 using General;
-using GameServerRestCode.model;
 using DeckEdit;
-using TextureRoot;
-using HttpManager;
 
 namespace Terminal
 {
@@ -94,7 +86,7 @@ namespace Terminal
 
 			// テキスト情報
 			m_CardName.text = card.Name;
-			m_Point.text = i_data.Point.ValueToCommaString();
+			m_Point.text = TerminalUtility.ValueToCommaString(i_data.Point);
 			m_Version.text = BaseCardInfoDB.VersionToLongString( card.DischargeVer );
 			m_Type.text = BaseCardInfoDB.CategoryToString( card.Category );
 			m_Element.text = TerminalDefine.ElementToString( card.Color );

@@ -1,21 +1,13 @@
 using System;
 using UnityEngine;
 using UnityEx;
-using UnityEx.Protocol;
-using UnityEx.RX;
 using UniRx;
 using UnityEngine.Networking;
-using Cyvatix.LuaFramework;
 using UnityEngine.UI;
 using Alralin.Modules.Managers;
-using Alralin.Modules.Define;
 using Alralin.Modules.Data.interfaces;
-using Alralin.Modules.Utility;
 using General;
-using GameServerRestCode.model;
 using DeckEdit;
-using TextureRoot;
-using HttpManager;
 
 namespace Terminal
 {
@@ -85,8 +77,8 @@ namespace Terminal
 				} ).AddTo( this );
 			m_JokerName.text = ability.Name;
 			m_CharaName.text = pAgentInfo.name;
-			m_JOP.text = i_data.Jop.ValueToCommaString();
-			m_Point.text = i_data.Point.ValueToCommaString();
+			m_JOP.text = TerminalUtility.ValueToCommaString(i_data.Jop);
+			m_Point.text = TerminalUtility.ValueToCommaString(i_data.Point);
 		}
 	}
 }

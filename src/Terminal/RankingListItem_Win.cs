@@ -1,21 +1,13 @@
 using System;
 using UnityEngine;
 using UnityEx;
-using UnityEx.Protocol;
-using UnityEx.RX;
 using UniRx;
 using UnityEngine.Networking;
-using Cyvatix.LuaFramework;
 using UnityEngine.UI;
 using Alralin.Modules.Managers;
-using Alralin.Modules.Define;
 using Alralin.Modules.Data.interfaces;
-using Alralin.Modules.Utility;
 using General;
-using GameServerRestCode.model;
 using DeckEdit;
-using TextureRoot;
-using HttpManager;
 
 namespace Terminal
 {
@@ -81,7 +73,7 @@ namespace Terminal
 			}
 			m_Fluctuation.gameObject.SetActive( false );
 			m_UserName.text = i_data.Name;
-			m_Point.text = i_data.Win.ValueToCommaString();
+			m_Point.text = TerminalUtility.ValueToCommaString(i_data.Win);
 			RankPrefabManger.SetRank( m_Rank, i_data.RankId );
 			//リプレイ
 			m_ReplayButton.OnClickAsObservable()

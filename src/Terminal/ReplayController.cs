@@ -7,7 +7,6 @@ using Alralin.Modules.Data.interfaces;
 using Alralin.Modules.MatchMaking.Data;
 using DeckEdit;
 using Alralin.Modules;
-using InfiniteScrollView;
 using UniRx;
 using General;
 using Mission;

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Alralin.Modules.Managers;
 using General;
-using AssetBundles;
 
 namespace Title
 {

@@ -6,13 +6,11 @@ using System.Collections.Generic;
 using General;
 using Mission;
 using UniRx;
-using Alralin.Modules.Boot;
 using Alralin.Modules.Managers;
 using Debug = UnityEngine.Debug;
 using Option;
 using Dortario.Utils.Logger;
 using Alralin.Modules;
-using Platform;
 
 namespace Title
 {
@@ -1084,7 +1082,7 @@ namespace Title
 			var tutorial = Alralin.Modules.Managers.UserDataManager.Instance.Tutorial;//#BackTitleしたときにもチュートリアル実施かの判定のため、設置
 			// The tutorial runs again only if it was neither skipped nor finished, which also
 			// covers returning to the title midway.
-			var clear = tutorial.LastCompletedStep == CHAPTER.ALL_CLREAR;
+			var clear = tutorial.LastCompletedStep == (int)Tutorial.TutorialDefine.CompleteStep.RECIEVED_REWARD;
 			if ( (!tutorial.HasSkipped) && (!clear) )
 			{
 				SingletonMonoBehaviour<GameDataManager>.Instance.TutorialMode = GameDataManager.eTutorialMode.NORMAL;

@@ -1,5 +1,4 @@
 using System.Collections;
-using Alralin.Modules.Network.Api.Responses;
 using General;
 using UniRx;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using General;
-using Town;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

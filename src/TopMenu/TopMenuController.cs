@@ -2,7 +2,6 @@ using System.Collections;
 using Alralin.Modules.Managers;
 using Mission;
 using General;
-using TownMap;
 using UniRx;
 using UniRx.Triggers;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System.Collections;
-using Alralin.Modules.Data.Entity;
 using Alralin.Modules.Managers;
 using General;
 using UnityEngine;

@@ -2,16 +2,12 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using Dialog;
-using FormationSelect;
 using General;
-using Name;
 using SystemTutorial;
 using UniRx;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using UnityStandardAssets.CrossPlatformInput;
 using Object = UnityEngine.Object;
 
 

@@ -1,9 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using Fade;
-using Foundation.Tasks;
 using General;
-using Name;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;

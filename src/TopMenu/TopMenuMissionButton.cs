@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Alralin.Modules.Data.Entity;
 using Alralin.Modules.Data.Enums;
 using Mission;
 using UniRx;

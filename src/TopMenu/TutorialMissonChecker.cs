@@ -1,6 +1,5 @@
 using DeckEdit;
 using DeckSelect;
-using GachaResult;
 using General;
 using Mission;
 using PackOpen;

@@ -1,8 +1,5 @@
 using System.Collections;
-using CharacterSelect;
 using Alralin.Modules.Managers;
-using Alralin.Modules.Network.Api.Requests;
-using Alralin.Modules.Network.Api.Responses;
 using General;
 using UniRx;
 using UnityEngine;
