@@ -1,15 +1,9 @@
 using Alralin.Modules.Data;
 using Alralin.Modules.Data.Enums;
 using Alralin.Modules.Data.interfaces;
-using Alralin.Modules.Inventory.interfaces;
 using Alralin.Modules.Inventory.Data;
-using Alralin.Modules.Inventory.Data.Decks;
-using Alralin.Modules.Inventory.Data.Users;
 using Alralin.Modules.Managers;
-using Alralin.Modules.StaticData.Entities;
 using Alralin.Modules.StaticData.Types;
-using Alralin.Modules.Utils;
-using DeckEdit.Modules;
 using General;
 using System;
 using System.Collections;
@@ -18,7 +12,6 @@ using System.Linq;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
-using PartsBase.Anime;
 
 
 namespace DeckEdit
@@ -403,7 +396,7 @@ namespace DeckEdit
                         // The button is reset to NORMAL before the target state is applied, so the
                         // highlight is set from a known starting point.
                         swap.Initialize( SwapTextureButton.ButtonSpriteState.NORMAL );
-                        swap.ChangeSpriteState( (isGoldEnabled && isGold) ? SwapTextureButton.ButtonSpriteState.HIGHLIGHTED : SwapTextureButton.ButtonSpriteState.NORMAL );
+                        swap.ChangeSpriteState( (isGoldEnabled && isGold) ? SwapTextureButton.ButtonSpriteState.PRESSED : SwapTextureButton.ButtonSpriteState.NORMAL );
                     }
                 })
                 .AddTo(this);

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Alralin.Modules.StaticData.Types;
-using Alralin.Modules.Code.GameData.Enum;
 
 namespace DeckEdit
 {

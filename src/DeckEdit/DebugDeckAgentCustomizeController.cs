@@ -2,7 +2,6 @@ using System.Collections;
 using Alralin;
 using Alralin.Modules.Data.Enums;
 using Alralin.Modules.Managers;
-using Alralin.Ingame;
 using DeckEdit;
 using General;
 using UniRx;

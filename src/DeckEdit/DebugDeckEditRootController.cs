@@ -41,7 +41,7 @@ namespace DeckEdit
 			yield return StartCoroutine(UserDataManager.Instance.CoWaitInitialize());
 			// These preferences are written before the root controller starts, so it opens deck 0
 			// as the player's own deck.
-			PlayerPrefs.SetInt(DeckEditDefine.KEY_CALL_SCENE_TYPE, (int)DECK_EDIT_SCENE_TYPE.PLAYER_DECK_SHIPMENT);
+			PlayerPrefs.SetInt(DeckEditDefine.KEY_CALL_SCENE_TYPE, (int)DeckEditDefine.DECK_TYPE.NORMAL);
 			PlayerPrefs.SetInt(DeckEditDefine.KEY_LOAD_DECK_ID, 0);
 			PlayerPrefs.SetInt(DeckEditDefine.KEY_IS_OWN_DECK, 1);
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEx;
 using System;
 using System.Linq;
-using Cj;
 
 namespace DeckEdit
 {

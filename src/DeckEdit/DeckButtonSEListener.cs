@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using Alralin.StaticData;
-using Alralin.Application;
 
 namespace DeckEdit
 {

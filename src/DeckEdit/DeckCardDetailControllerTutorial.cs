@@ -3,10 +3,8 @@ using DG.Tweening;
 using General;
 using System.Collections.Generic;
 using System;
-using Alralin.Application;
 using UniRx;
 using System.Collections;
-using Alralin.StaticData;
 using System.Linq;
 
 

@@ -4,12 +4,7 @@ using UnityEngine.UI;
 using UniRx;
 
 using DG.Tweening;
-using Alralin.Modules.Data.Entity;
 using Alralin.Modules.Data.Enums;
-using Alralin.Modules.Data.Behavior;
-using Alralin.Modules.Data.Types;
-using Alralin.Modules.Data.UserData.Behavior;
-using Alralin.Modules.Data.WebApi.Response.DataSource;
 using Alralin.Modules.Data;
 using Alralin.Modules.StaticData.Types;
 

@@ -16,6 +16,7 @@ namespace DeckEdit
 		{
 			MINIMUM,// 最小化
 			NORMAL,// 通常化
+			LARGE,// 拡大
 		}
 
 		[SerializeField]

@@ -1,13 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
-using Alralin.Modules.Context;
 using Alralin.Modules.Data;
 using Alralin.Modules.Data.Enums;
-using Alralin.Modules.Data.UserData.Behavior;
-using Alralin.Modules.Main;
 using Alralin.Modules.StaticData.Types;
-using Define;
-using Master;
 using UnityEngine;
 
 namespace DeckEdit
@@ -82,7 +77,7 @@ namespace DeckEdit
       var serialCodes = new CardStatus[] {
         CardStatus.Normal,
         CardStatus.New,
-        CardStatus.Duplication
+        CardStatus.Get
       };
       IEnumerator e;
 
@@ -100,9 +95,9 @@ namespace DeckEdit
         CardColor.Blue,
         CardColor.Green,
         CardColor.Red,
-        CardColor.White,
+        CardColor.Colorless,
         CardColor.Yellow,
-        CardColor.Black
+        CardColor.Dummy
       };
       for (int i = 0; i < serialColors.Length; i++) {
         var color = serialColors[i];

@@ -1,9 +1,6 @@
 using System;
 using System.Collections;
-using Alralin.Modules.Context;
 using Alralin.Modules.Data;
-using Alralin.Modules.Main;
-using Alralin.Widgets.Components;
 using UniRx;
 using UnityEngine;
 using UnityEngine.Events;

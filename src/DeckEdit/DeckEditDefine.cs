@@ -90,6 +90,11 @@ namespace DeckEdit
 		/// デッキ内有効最大カード枚数.
 		/// </summary>
 		public static readonly int VALID_CARD_COUNT_IN_DECK = 40 ;
+		/// <summary>
+		/// サンプルデッキ情報のフォルダとファイル名(Resources/Texts/DeckEdit/SampleDeckList).
+		/// </summary>
+		public static readonly string PATH_SAMPLE_DECK_DATAS = "Texts/DeckEdit/" ;
+		public static readonly string FILE_NAME_SAMPLE_DECK_DATAS = "SampleDeckList" ;
 
 		/// <summary>
 		/// デッキ詳細のスクロール対象アイテムの個数.

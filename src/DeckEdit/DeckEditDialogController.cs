@@ -1,6 +1,4 @@
 using System;
-using Alralin.Modules.Main;
-using Alralin.Widgets.Components;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using General;

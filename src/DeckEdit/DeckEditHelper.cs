@@ -1,10 +1,7 @@
-using Alralin.Modules.Architecture;
 using Alralin.Modules.Data.Enums;
 using Alralin.Modules.Data.interfaces;
 using Alralin.Modules.Managers;
-using Alralin.Modules.StaticData.Interfaces;
 using Alralin.Modules.StaticData.Types;
-using Alralin.Modules.Utilities;
 using DeckEdit;
 using General;
 using System;
@@ -254,7 +251,7 @@ namespace DeckEdit
 		/// </summary>
 		public static CardRpType GetCardRpType( IUserCard userCard )
 		{
-			return userCard.IsFoil ? CardRpType.FoilCard : CardRpType.NormalCard ;
+			return userCard.IsFoil ? CardRpType.Foil : CardRpType.Normal ;
 		}
 
 		/// <summary>

@@ -5,14 +5,9 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using Alralin.Modules.Data.Enums;
-using Alralin.Modules.Data.Structs;
 using Alralin.Modules.Data.interfaces;
 using Alralin.Modules.Managers;
 using Alralin.Modules.StaticData.Types;
-using Alralin.Modules.StaticData.Params;
-using Alralin.Extensions;
-using Alralin.Utilities;
-using moleMole;
 using General;
 
 namespace DeckEdit

@@ -10,7 +10,6 @@ using System;
 namespace DeckEdit
 {
     using General;
-    using Alralin.Modules.Types;
     using Alralin.Modules.Managers;
 
     /// <summary>

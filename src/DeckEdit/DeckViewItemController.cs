@@ -1,8 +1,6 @@
 using System.Collections;
 using General;
 using Alralin;
-using NWF;
-using NWF.Api;
 using UnityEngine;
 using UnityEngine.UI;
 using UniRx;

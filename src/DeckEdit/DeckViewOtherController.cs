@@ -6,7 +6,6 @@ using General;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
-using Common;
 
 namespace DeckEdit
 {

@@ -21,4 +21,11 @@ namespace DeckEdit
 
 		IEnumerator LoadDataList();
 	}
+
+	/// <summary>
+	/// アコーディオンの要素データ (フィルタ情報などが実装する目印).
+	/// </summary>
+	public interface IAccordionElementData
+	{
+	}
 }

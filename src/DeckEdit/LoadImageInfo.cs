@@ -15,7 +15,7 @@ namespace DeckEdit
         /// The cache key joins the card ID text with the texture type, so one card loaded as two
         /// texture types gets two separate keys. CardInfo must not be null.
         /// </summary>
-        public LoadImageInfo(ICard cardInfo, Action<Sprite, CardID> onComplete, General.CardTextureLoader.TEXTURE_TYPE texType =General.CardTextureLoader.TEXTURE_TYPE.COST)
+        public LoadImageInfo(ICard cardInfo, Action<Sprite, CardID> onComplete, General.CardTextureLoader.TEXTURE_TYPE texType =General.CardTextureLoader.TEXTURE_TYPE.NORMAL)
         {
             CardInfo = cardInfo;
             OnComplete = onComplete;

@@ -6,7 +6,6 @@ using Alralin.Modules.Data.interfaces;
 using DeckEdit;
 
 using UniRx;
-using Alralin.Modules.Sdk;
 using General;
 
 namespace DeckEdit
@@ -53,7 +52,7 @@ namespace DeckEdit
             set;
         }
 
-        public override void Initialize(General.GAME_TYPE gameType = GAME_TYPE.NONE)
+        public override void Initialize(General.GAME_TYPE gameType = GAME_TYPE.NORMAL)
         {
             Observable.FromCoroutine(() => InitializeForServer()).Subscribe();
         }

@@ -60,7 +60,7 @@ namespace DeckEdit {
 
             UnityEngine.Debug.Log(string.Format("UserDeckData deckId{0} : gameType{1}", deckId, gameType));
             //デッキタイプの作成
-	        DeckType = gameType == General.GAME_TYPE.NORMAL ? UserDeckType.Normal : UserDeckType.Rank;
+	        DeckType = gameType == General.GAME_TYPE.NORMAL ? UserDeckType.Normal : UserDeckType.Event;
 
 	        // A new deck starts with agent 1, custom ID 0, an empty name and no cards, and Deck
 	        // stays null.

@@ -66,8 +66,8 @@ namespace DeckEdit
 			// Initialize the decks to which the user is associated with
 			Alralin.Modules.Data.Enums.UserDeckType deckType =
 				(gameType != GAME_TYPE.NORMAL)
-				? Alralin.Modules.Data.Enums.UserDeckType.SCOUT
-				: Alralin.Modules.Data.Enums.UserDeckType.NORMAL;
+				? Alralin.Modules.Data.Enums.UserDeckType.Event
+				: Alralin.Modules.Data.Enums.UserDeckType.Normal;
 			// Non-normal game types all use the scout deck set, so a later Load or Save works on
 			// whichever set was chosen last.
 			Decks = UserMgr.LoadDecks(deckType);

@@ -29,7 +29,7 @@ namespace DeckFilter
 
             string[] str = { "ALL", "済", "未済" };
 
-            if (filterType == FILTER_TYPE.HP)
+            if (filterType == FILTER_TYPE.Cost)
             {
                 return elementNo.ToString();
             }

@@ -68,9 +68,9 @@ namespace DeckFilter
 
 			// ■ 属性フィルター
 			Info.RemoveFilter(FILTER_TYPE.Color);
-			// CardColor.NON adds the colour filter with no values, and FilterElement treats an
+			// CardColor.Dummy adds the colour filter with no values, and FilterElement treats an
 			// empty selection by hiding every card.
-			if (color == CardColor.NON)
+			if (color == CardColor.Dummy)
 				Info.AddFilter(FILTER_TYPE.Color);
 			else
 				Info.AddFilter(FILTER_TYPE.Color, (int)color);

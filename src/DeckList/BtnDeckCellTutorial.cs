@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using General;
-using Alralin.StaticData;
 using DeckEdit;
 
 namespace DeckList

@@ -9,11 +9,7 @@ using UnityEngine.SceneManagement;
 using Alralin.Modules.Data.Enums;
 using Alralin.Modules.Data.interfaces;
 using Alralin.Modules.Managers;
-using Alralin.Modules.StaticData.Params;
 using Alralin.Modules.StaticData.Types;
-using Alralin.Extensions;
-using Alralin.Utilities;
-using moleMole;
 using General;
 using Mission;
 using UniRx;
@@ -208,7 +204,7 @@ namespace DeckList
 			// never both registered.
 			m_DataManager = GetComponent<DeckListDataManager>();
 			// デッキリストデータの読みこみ
-			yield return StartCoroutine(m_DataManager.Initialize((deckType == DeckEditDefine.DECK_TYPE.NORMAL) ? GAME_TYPE.NORMAL : GAME_TYPE.ENHANCED));
+			yield return StartCoroutine(m_DataManager.Initialize((deckType == DeckEditDefine.DECK_TYPE.NORMAL) ? GAME_TYPE.NORMAL : GAME_TYPE.EVENT));
 			// デッキ一覧リセット
 			Unload();
 			// デッキIDリストを取得
@@ -371,7 +367,7 @@ namespace DeckList
 				if( dialog.IsYes )
 				{
 					// エラー無し
-					if( dialog.ErrorType == CommonDialogInputSelect.Error.NONE )
+					if( dialog.ErrorType == CommonDialogInputSelect.Error.None )
 					{
 						EditDeckNameProcess( dialog.GetInputField().text, dragCell );
 					}
@@ -463,7 +459,7 @@ namespace DeckList
 		{
 			var deckIds = new List<int>();
 			// デッキのタイプ
-			var deckType = type == DeckEditDefine.DECK_TYPE.NORMAL ? UserDeckType.NORMAL : UserDeckType.ENHANCED;
+			var deckType = type == DeckEditDefine.DECK_TYPE.NORMAL ? UserDeckType.Normal : UserDeckType.Event;
 			// デッキの情報を取得
 			var decks = Alralin.Modules.Managers.UserDataManager.Instance.LoadDecks( deckType );
 

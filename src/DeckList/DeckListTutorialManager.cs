@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Alralin.UI;
 using Alralin.Modules.Managers;
 using UniRx.Triggers;
 using UniRx;

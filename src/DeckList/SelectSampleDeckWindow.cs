@@ -39,7 +39,7 @@ namespace DeckList
         public IEnumerator Initialize(System.Action<int> callbackOnClick)
         {
            SampleDeckDatas sampleDeckDatas = AssetManager.Instance.LoadDeckEditSync<SampleDeckDatas>(DeckEditDefine.PATH_SAMPLE_DECK_DATAS, DeckEditDefine.FILE_NAME_SAMPLE_DECK_DATAS);
-            foreach (SampleDeckData sampleDeckData in sampleDeckDatas)
+            foreach (SampleDeckData sampleDeckData in sampleDeckDatas.SampleDeckList)
             {
                 GameObject prefab = Instantiate(m_PrefabCell);
                 prefab.transform.SetParent(m_RootCells.transform);

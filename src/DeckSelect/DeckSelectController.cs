@@ -111,8 +111,8 @@ namespace DeckSelect
 
             SingletonMonoBehaviour<General.LoadingWindowManager>.Instance.Open(General.LoadingWindowManager.OpenType.CONNECTING);
             yield return StartCoroutine(m_DataManager.Initialize(deckType == DeckEdit.DeckEditDefine.DECK_TYPE.NORMAL
-                                                                ? General.GAME_TYPE.BATTLE
-                                                                : General.GAME_TYPE.EVENT_BATLE));
+                                                                ? General.GAME_TYPE.NORMAL
+                                                                : General.GAME_TYPE.EVENT));
 
             List<int> deckIds = GetDeckIds(deckType);
 
@@ -406,8 +406,8 @@ namespace DeckSelect
         {
             List<int> ids = new List<int>();
             UserDeckType userDeckType = type == DeckEdit.DeckEditDefine.DECK_TYPE.NORMAL
-                                       ? UserDeckType.NORMAL
-                                       : UserDeckType.EVENT;
+                                       ? UserDeckType.Normal
+                                       : UserDeckType.Event;
             IDecks decks = UserDataManager.Instance.LoadDecks(userDeckType);
             for (int i = 0; i < decks.Decks.Count; ++i)
             {

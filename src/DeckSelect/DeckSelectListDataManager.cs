@@ -16,7 +16,7 @@ namespace DeckSelect
         /// 初期化処理
         /// </summary>
         /// <returns></returns>
-        public IEnumerator Initialize(General.GAME_TYPE gameType = General.GAME_TYPE.BATTLE)
+        public IEnumerator Initialize(General.GAME_TYPE gameType = General.GAME_TYPE.NORMAL)
         {
 
             DeckEdit.UserDataManager.Instance.Initialize(gameType);
