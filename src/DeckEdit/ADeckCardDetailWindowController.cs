@@ -476,7 +476,7 @@ namespace DeckEdit {
                 // A missing RP entry sends 0 as the RP cost.
                 int usedRp = cardRP != null ? cardRP.CreateRP : 0;
                 this.DBG_LogCardCount(cardIdArt, count);
-                IUserInventory iUserInventory = UserDataManager.Instance.Inventory;
+                IUserInventory iUserInventory = Alralin.Modules.Managers.UserDataManager.Instance.Inventory;
                 iUserInventory.CreateWithRp(cardIdArt, count, usedRp, (Exception) => {
                     Debug.Log("Create End");
                     LoadingWindowManager.Instance.Close();
@@ -543,7 +543,7 @@ namespace DeckEdit {
                 Alralin.Modules.Inventory.Data.CardRP cardRP = UserPossessionCardDataManager.Instance.GetCardRP(idArt);
                 int usedRp = cardRP != null ? cardRP.DustRP : 0;
                 this.DBG_LogCardCount(idArt, count);
-                IUserInventory iUserInventory = UserDataManager.Instance.Inventory;
+                IUserInventory iUserInventory = Alralin.Modules.Managers.UserDataManager.Instance.Inventory;
                 iUserInventory.Dust(idArt, count, usedRp, (Exception) => {
                     // Logged before the error check, so the count is recorded even if the request
                     // failed.

@@ -54,8 +54,8 @@ namespace DeckEdit
       setup.Setup(source);
 
       // ユーザーデータの読み込み
-      Alralin.Modules.Managers.UserDataManager.Instance.Initialize(General.GAME_TYPE.NORMAL);
-      yield return StartCoroutine(Alralin.Modules.Managers.UserDataManager.Instance.CoWaitInitialize());
+      UserDataManager.Instance.Initialize(General.GAME_TYPE.NORMAL);
+      yield return StartCoroutine(UserDataManager.Instance.CoWaitInitialize());
 
       // デッキの読み込み
       int deckId = 0;

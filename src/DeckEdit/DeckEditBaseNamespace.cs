@@ -159,9 +159,9 @@ namespace DeckEdit
 	public interface IObservableDrag
 	{
 		// ドラッグ開始時
-		UniRx.IObservable<UnityEngine.Vector2> OnDragStartAsObservable { get; }
+		System.IObservable<UnityEngine.Vector2> OnDragStartAsObservable { get; }
 		// ドラッグ終了時
-		UniRx.IObservable<UnityEngine.Vector2> OnDragEndAsObservable { get; }
+		System.IObservable<UnityEngine.Vector2> OnDragEndAsObservable { get; }
 	}
 	#endregion
 

@@ -144,7 +144,7 @@ namespace DeckEdit
 		/// </summary>
 		public static int GetTicketCount( CardRarity rarity )
 		{
-			System.Collections.Generic.Dictionary<CardRpRarity, int> ticket = UserDataManager.Instance.Items.Gold;
+			System.Collections.Generic.Dictionary<CardRpRarity, int> ticket = Alralin.Modules.Managers.UserDataManager.Instance.Items.Gold;
 			CardRpRarity rpRarity           = GetCardRpRarity( rarity ) ;
 			// A missing gold table or a rarity with no entry logs an error and counts as zero
 			// tickets, so callers cannot tell an error from holding none.

@@ -246,10 +246,10 @@ namespace DeckEdit
             // デッキ情報の取得
             int deckId = PlayerPrefs.GetInt(DeckEditDefine.KEY_LOAD_DECK_ID);
             // An invalid id gives a null deck. Save treats the same id as a new deck.
-            IDeck deck = deckId == DeckEditDefine.INVALID_DECK_ID ? null : UserDataManager.Instance.LoadDeck(UserDeckType.Normal, deckId);
+            IDeck deck = deckId == DeckEditDefine.INVALID_DECK_ID ? null : Alralin.Modules.Managers.UserDataManager.Instance.LoadDeck(UserDeckType.Normal, deckId);
 
             yield return Observable.FromCoroutine(() => DeckViewer.Initialize(
-                    new PlayerDeckInfo(UserDataManager.Instance.User, deck))).StartAsCoroutine(_ =>
+                    new PlayerDeckInfo(Alralin.Modules.Managers.UserDataManager.Instance.User, deck))).StartAsCoroutine(_ =>
             {
                 // Closed once set up, since card select is the first view shown.
                 DeckViewer.Close();

@@ -11,9 +11,9 @@ namespace DeckEdit
 		/// These stay null until Initialize has run RegisterEvent, so subscribe to them only after
 		/// Initialize finishes.
 		/// </summary>
-		public UniRx.IObservable<UniRx.Unit> OnClickDetailFilterAsObservable { get; private set; }
-		public UniRx.IObservable<UniRx.Unit> OnClickColorFilterAsObservable { get; private set; }
-		public UniRx.IObservable<UniRx.Unit> OnClickSortAsObservable { get; private set; }
+		public System.IObservable<UniRx.Unit> OnClickDetailFilterAsObservable { get; private set; }
+		public System.IObservable<UniRx.Unit> OnClickColorFilterAsObservable { get; private set; }
+		public System.IObservable<UniRx.Unit> OnClickSortAsObservable { get; private set; }
 
 		public IEnumerator Initialize()
 		{

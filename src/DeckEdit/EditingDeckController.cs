@@ -44,7 +44,7 @@ namespace DeckEdit
 		private Stack<DeckCardController> m_DeckCardsPool = new Stack<DeckCardController>(DECK_CARD_POOL_SIZE);
 
 
-		public UniRx.IObservable<bool> IsChangeDeckAsObservable { get; private set; }
+		public System.IObservable<bool> IsChangeDeckAsObservable { get; private set; }
 
 		private DeckCardResizeInfo.TYPE ResizeType { get; set; }
 

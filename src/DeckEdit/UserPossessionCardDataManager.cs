@@ -64,7 +64,7 @@ namespace DeckEdit
 				_ =>
 				{
 					// Load the inventory from the user's manager.For "card and its data"only.
-					Inventory = UserDataManager.Instance.Inventory;
+					Inventory = Alralin.Modules.Managers.UserDataManager.Instance.Inventory;
 
 					// Collect all cards respectively including not possessed.
 					// List the up "card ID"
@@ -144,6 +144,14 @@ namespace DeckEdit
 			}
 
 			return result;
+		}
+
+		public override void Load()
+		{
+		}
+
+		public override void Save()
+		{
 		}
 
 		/// <summary>
@@ -242,7 +250,7 @@ namespace DeckEdit
 		/// </summary>
 		public void UseGold(int cardIdArt, Action<Exception> callback)
 		{
-			IUserItems items = UserDataManager.Instance.Items;
+			IUserItems items = Alralin.Modules.Managers.UserDataManager.Instance.Items;
 			items.UseGold(
 				cardIdArt,
 				(Exception Exception) =>
@@ -410,7 +418,7 @@ namespace DeckEdit
 					target.Add(info.UserCard.CardIdArt);
 				}
 			});
-			UserDataManager.Instance.Inventory.GetRP(target, (rpError, rpCost) =>
+			Alralin.Modules.Managers.UserDataManager.Instance.Inventory.GetRP(target, (rpError, rpCost) =>
 				{
 					if (rpError != null)
 					{
