@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Alralin;
 using Alralin.Modules.Data.Enums;
 using Alralin.Modules.Managers;
-using Deck;
 using Alralin.Modules.MatchMaking.Data;
 using General;
 using UniRx;

@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using UniRx;
 using UnityEngine.UI;
-using UnityEx;
 using Alralin.Modules.Data.interfaces;
 
 namespace DeckEdit

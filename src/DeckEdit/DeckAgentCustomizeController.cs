@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using UniRx;
 using System;
 using System.Collections.Generic;
-using UnityEx;
 using Alralin.Modules.Data.interfaces;
 using UnityEngine.Events;
 

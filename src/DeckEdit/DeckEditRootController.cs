@@ -118,7 +118,7 @@ namespace DeckEdit
             ChangeEnabledInteractable(false);
 
             DeckEdit.Close();
-            DeckViewer.PreOpen(UserDeckDataManager.Instance.CurrentDeckData, isRebuild);
+            DeckViewer.PreOpen(UserDeckDataManager.Instance.CurrentDeckData, isRebuild, null);
             DeckViewer.Open();
             // With m_Width 1920, the root moves to -1920, so the viewer at +1920 ends at screen x
             // 0.

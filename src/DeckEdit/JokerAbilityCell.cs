@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using UniRx;
-using UnityEx;
 using System.Linq;
 using Alralin.Modules.Data.interfaces;
 using Alralin.Modules.Managers;

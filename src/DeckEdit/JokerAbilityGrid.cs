@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Alralin.Modules.Data.interfaces;
 using UnityEngine.UI;
-using UnityEx;
 
 namespace DeckEdit
 {

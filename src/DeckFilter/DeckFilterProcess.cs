@@ -473,7 +473,7 @@ namespace DeckFilter
 		/// <summary>
 		/// 簡易ソート処理を行います
 		/// </summary>
-		public void ProcessSimpleSort(List<PosessionCardInfo> list, SIMPLE_SORT_COMMAND_ALL command, bool isAscending, Action EventListUpdate)
+		public void ProcessSimpleSort(List<PosessionCardInfo> list, SIMPLE_SORT_COMMAND_ALL command, bool isAscending, Action EventListUpdate = null)
 		{
 			// The command and direction are stored before GetSortFuncs, which keys its cache on
 			// SelectedIsAscending.
@@ -491,7 +491,7 @@ namespace DeckFilter
 		/// <summary>
 		/// 簡易ソート処理を行います
 		/// </summary>
-		public void ProcessSimpleSortEditDeck(List<EditDeckCardInfo> list, SIMPLE_SORT_COMMAND_ALL command, bool isAscending, Action EventListUpdate)
+		public void ProcessSimpleSortEditDeck(List<EditDeckCardInfo> list, SIMPLE_SORT_COMMAND_ALL command, bool isAscending = true, Action EventListUpdate = null)
 		{
 			SimpleSortCommand = command;
 			SelectedIsAscending = isAscending;

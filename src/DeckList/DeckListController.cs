@@ -46,7 +46,7 @@ namespace DeckList
 
 			SingletonMonoBehaviour<FooterController>.Instance.Initialize(false);
 			FadeManager.Instance.SetColor(Color.white);
-			FadeManager.Instance.FadeReset();
+			FadeManager.Instance.FadeReset(true);
 
 			// The fade-in waits until the grid and tutorial setup have finished.
 			Initialize().ToObservable().Subscribe(_ => {
