@@ -132,7 +132,7 @@ namespace Friend
         /// <param name="friendDetail">フレンド画面情報(他人).</param>
         public void SetView(string userName, int userRank, string friendId, IUserRankingStats stats, IFriendDetail friendDetail)
         {
-            RankPrefabManger.SetRank(m_RankTag, userRank);
+            General.RankPrefabManger.SetRank(m_RankTag, userRank);
 
             // Rank 35 is shown as a fixed label rather than an AgentRankId enum name.
             if (friendDetail.HightestRank == 35)

@@ -108,7 +108,7 @@ namespace PackOpen
 				}
 				else
 				{
-					cardInfo.PlayOpenEffectIn();
+					cardInfo.PlayOpenEffectIn(null);
 				}
 			});
 		}

@@ -217,7 +217,7 @@ namespace PackOpen
 				// プレートの表示
 				ConvertPlate();
 				// 1秒待つ.
-				yield return PackOpenUtility.WaitTime(1.0f);
+				yield return PackOpenUtility.WaitTime(1.0f, null);
 
                 ConvertPointWindow convertWindow = controller.ConvertWindow;
                 int convertRP = GetConvertTotalRP();

@@ -377,7 +377,7 @@ namespace Shop
                 FoxBehaviour.PurchasePack(productId,price);
             }
             CommonDialogOK dialog = SingletonMonoBehaviour<CommonDialogManager>.Instance.DialogOK;
-            dialog.SetAction(null);
+            dialog.SetAction(null, null);
             dialog.SetInfo("購入確認", "購入しました");
             dialog.Open(CommonDialogOK.ButtonType.OK);
         }

@@ -59,7 +59,7 @@ namespace Shop
 		private IEnumerator CoroutineShopSetup()
 		{
 			LoadingWindowManager.Instance.Open( LoadingWindowManager.OpenType.CONNECTING );
-			yield return StartCoroutine( PurchaseController.Instance.RequestProductData() );
+			yield return StartCoroutine( PurchaseController.Instance.RequestProductData(true) );
 			LoadingWindowManager.Instance.Close();
 
 			var store = BillingStore.Instance;
@@ -82,7 +82,7 @@ namespace Shop
 			yield return StartCoroutine( SetupShopCategoryItem() );
 
 			FadeManager.Instance.SetColor( Color.white );
-			FadeManager.Instance.FadeIn();
+			FadeManager.Instance.FadeIn(0.2f);
 
 			while( !FadeManager.Instance.IsFadeEnd() )
 			{
@@ -137,7 +137,7 @@ namespace Shop
 
 		private IEnumerator OnClickBackButton()
 		{
-			FadeManager.Instance.FadeOut();
+			FadeManager.Instance.FadeOut(0.2f);
 			while( !FadeManager.Instance.IsFadeEnd() )
 			{
 				yield return null;

@@ -46,7 +46,7 @@ namespace Terminal
 			m_BattleWins.text = TerminalUtility.ValueToCommaString ( userStats.TotalBattleRecord.WinCount );
 
 			m_MaxStreakWins.text = TerminalUtility.ValueToCommaString( userStats.MaxConsecutiveWin );
-			RankPrefabManger.SetRank ( m_MaxRank, userStats.MaxRank );
+			General.RankPrefabManger.SetRank ( m_MaxRank, userStats.MaxRank );
 			m_MaxAP.text = TerminalUtility.ValueToCommaString( userStats.MaxAp );
 
 			// キャラクター別戦績

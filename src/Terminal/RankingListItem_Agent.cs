@@ -77,7 +77,7 @@ namespace Terminal
 			m_Fluctuation.gameObject.SetActive( isCurrentRanking );
 			m_UserName.text = i_data.Name;
 			m_Point.text = TerminalUtility.ValueToCommaString(i_data.Ap);
-			RankPrefabManger.SetRank( m_Rank, i_data.RankId );
+			General.RankPrefabManger.SetRank( m_Rank, i_data.RankId );
 			m_ReplayButton.interactable = isCurrentRanking;
 
 			if ( isCurrentRanking )

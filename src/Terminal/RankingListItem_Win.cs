@@ -74,7 +74,7 @@ namespace Terminal
 			m_Fluctuation.gameObject.SetActive( false );
 			m_UserName.text = i_data.Name;
 			m_Point.text = TerminalUtility.ValueToCommaString(i_data.Win);
-			RankPrefabManger.SetRank( m_Rank, i_data.RankId );
+			General.RankPrefabManger.SetRank( m_Rank, i_data.RankId );
 			//リプレイ
 			m_ReplayButton.OnClickAsObservable()
 				.Subscribe( _ =>

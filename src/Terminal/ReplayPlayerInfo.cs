@@ -132,7 +132,7 @@ namespace Terminal
             {
                 GameObject.Destroy(t.gameObject);
             }
-            RankPrefabManger.SetRank(m_RankTag, i_Player.Stats.Rank);
+            General.RankPrefabManger.SetRank(m_RankTag, i_Player.Stats.Rank);
             // カード色比率
             foreach (Transform t in m_Bar.transform)
             {
@@ -193,7 +193,7 @@ namespace Terminal
             // ユーザー名設定
             m_UserName.text = i_Player.Name;
             // ランク設定
-            RankPrefabManger.SetRank(m_RankTag, i_Player.Stats.Rank);
+            General.RankPrefabManger.SetRank(m_RankTag, i_Player.Stats.Rank);
             // カード色比率
             foreach (Transform t in m_Bar.transform)
             {

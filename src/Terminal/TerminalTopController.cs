@@ -183,7 +183,7 @@ namespace Terminal
                 }
             }
 
-            RankPrefabManger.SetRank(m_RankTag, userData.Rank);
+            General.RankPrefabManger.SetRank(m_RankTag, userData.Rank);
             
             // プレイヤー情報
             m_PlayerName.text = userData.Name;

@@ -20,7 +20,7 @@ namespace Title
 		/// A zero or negative wait stores the callback but starts no coroutine, so the callback
 		/// never fires.
 		/// </summary>
-		public void StartTimer(float i_waitTime,UnityAction i_action)
+		public void StartTimer(float i_waitTime,UnityAction i_action = null)
 		{
 			// Stopping first keeps at most one countdown running and drops the previous callback.
 			StopTimer();

@@ -33,7 +33,7 @@ namespace TopMenu
       // Compares digit counts, not values, so 1000000000 and larger display as 999999999.
       rpString = rpString.Length > maxRP.Length ? maxRP : rpString;
       rpText.text = rpString;
-      RankPrefabManger.SetRank(rankArea, UserDataManager.Instance.User.Rank);
+      General.RankPrefabManger.SetRank(rankArea, UserDataManager.Instance.User.Rank);
       yield break;
     }
   }

@@ -29,7 +29,7 @@ namespace UserNameInput
 
             // Runs when the dialog closes: Yes starts the server name check, and anything else
             // runs the cancel action.
-            this.m_input.Initialize(null, () =>
+            this.m_input.SetAction(null, () =>
             {
                 if (this.m_input.IsYes)
                 {
