@@ -3,11 +3,9 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Alralin.Wcg.Api.Scenes.Battle;
 using UnityEngine.Events;
 using System.Text;
 using UnityEngine.UI;
-using Alralin.Wcg.Modules.Logs.Recorders;
 
 namespace Battle
 {

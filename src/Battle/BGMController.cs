@@ -1,4 +1,3 @@
-using Cute;
 using General;
 using UnityEngine;
 using UnityEngine.UI;

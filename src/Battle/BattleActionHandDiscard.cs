@@ -1,7 +1,6 @@
 using UnityEngine;
 using Battle;
 using Battle.Server;
-using LitJson;
 
 namespace Battle
 {

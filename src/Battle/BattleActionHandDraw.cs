@@ -2,7 +2,6 @@ using UnityEngine;
 using Battle;
 using Battle.Server;
 
-using LitJson;
 
 namespace Battle
 {

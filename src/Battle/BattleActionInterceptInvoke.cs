@@ -1,7 +1,4 @@
 using UnityEngine;
-using Battle.Action.Task;
-using Battle.Ability.Task;
-using SimpleJson2;
 
 namespace Battle
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Battle;
 using Battle.Server;
 
-using LitJson;
 using Battle.Server.Ability;
 
 namespace Battle

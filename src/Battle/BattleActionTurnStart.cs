@@ -63,7 +63,7 @@ namespace Battle
                 case EDirectionState.Start:
                     // ターン変更演出
                     if(SingletonMonoBehaviour<BattleContext>.Instance.Progress.Round == 10
-                        && SingletonMonoBehaviour<BattleContext>.Instance.Progress.Turn == ETurn.Self)
+                        && SingletonMonoBehaviour<BattleContext>.Instance.Progress.Turn == Turn.First)
                     {
                         m_TurnChangeUI.SetFinalRound();
                     }

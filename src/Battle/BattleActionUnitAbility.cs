@@ -365,30 +365,30 @@ namespace Battle
                     // 実行能力の効果によって演出を変える。
                     switch (m_Info.ActionType)
                     {
-                        case Ability.Ability_ActionType.None:
+                        case Server.Ability.Ability_ActionType.None:
                             break;
-                        case Ability.Ability_ActionType.Bp:
+                        case Server.Ability.Ability_ActionType.Bp:
                             // Each Bp, StateUp, StateDown, HitCommon and guard target takes the
                             // next TarBpList entry, so TarBpList is read in the same order as
                             // TarUnitList. A target whose unit is not found on the field takes no
                             // entry, which shifts the values for every later target.
                             result |= SetBpInfo(m_Info.EfficacyType, unit, serverUnitInfo, m_Info.TarBpList[bp++], srEffect, countIndex[serverUnitInfo.CardHandle]);
                             break;
-                        case Ability.Ability_ActionType.StateUp:
+                        case Server.Ability.Ability_ActionType.StateUp:
                             result |= SetStatusUpInfo(m_Info.EfficacyType, unit, serverUnitInfo, m_Info.TarBpList[bp++], srEffect);
                             break;
-                        case Ability.Ability_ActionType.StateDown:
+                        case Server.Ability.Ability_ActionType.StateDown:
                             result |= SetStatusDownInfo(m_Info.EfficacyType, unit, serverUnitInfo, m_Info.TarBpList[bp++], srEffect);
                             break;
-                        case Ability.Ability_ActionType.HitCommon:
+                        case Server.Ability.Ability_ActionType.HitCommon:
                             result |= SetHitCommonInfo(m_Info.EfficacyType, unit, serverUnitInfo, m_Info.TarBpList[bp++], srEffect);
                             break;
                             //効果はあるがダメージを食わない能力はここに晒しなさい
-                        case Ability.Ability_ActionType.NotBp:
-                        case Ability.Ability_ActionType.ActiveGuard:
-                        case Ability.Ability_ActionType.BounceGuard:
-                        case Ability.Ability_ActionType.DestroyGuard:
-                        case Ability.Ability_ActionType.ExcludeGuard:
+                        case Server.Ability.Ability_ActionType.NotBp:
+                        case Server.Ability.Ability_ActionType.ActiveGuard:
+                        case Server.Ability.Ability_ActionType.BounceGuard:
+                        case Server.Ability.Ability_ActionType.DestroyGuard:
+                        case Server.Ability.Ability_ActionType.ExcludeGuard:
                             result |= SetNoEffectInfo(m_Info.EfficacyType, unit, serverUnitInfo, m_Info.TarBpList[bp++]);
                             break;
                         default:
@@ -415,10 +415,10 @@ namespace Battle
             callBack(result);
         }
 
-        private bool SetBpInfo(ServerAbility.Ability_Efficacy efficacyType, Unit unit, ServerUnitInfo serverUnit, int changeValue, GameObject srEffect, int viewCount)
+        private bool SetBpInfo(Server.Ability.Ability_Efficacy efficacyType, Unit unit, ServerUnitInfo serverUnit, int changeValue, GameObject srEffect, int viewCount)
         {
             //効果なし
-            if (efficacyType == ServerAbility.Ability_Efficacy.None)
+            if (efficacyType == Server.Ability.Ability_Efficacy.NoEffect)
             {
                 return false;
             }
@@ -465,9 +465,9 @@ namespace Battle
             return true;
         }
 
-        private bool SetStatusUpInfo(ServerAbility.Ability_Efficacy efficacyType, Unit unit, ServerUnitInfo serverUnit, int changeValue, GameObject srEffect)
+        private bool SetStatusUpInfo(Server.Ability.Ability_Efficacy efficacyType, Unit unit, ServerUnitInfo serverUnit, int changeValue, GameObject srEffect)
         {
-            if (efficacyType == ServerAbility.Ability_Efficacy.None)
+            if (efficacyType == Server.Ability.Ability_Efficacy.NoEffect)
             {
                 return false;
             }
@@ -486,9 +486,9 @@ namespace Battle
             return true;
         }
 
-        private bool SetStatusDownInfo(ServerAbility.Ability_Efficacy efficacyType, Unit unit, ServerUnitInfo serverUnit, int changeValue, GameObject srEffect)
+        private bool SetStatusDownInfo(Server.Ability.Ability_Efficacy efficacyType, Unit unit, ServerUnitInfo serverUnit, int changeValue, GameObject srEffect)
         {
-            if (efficacyType == ServerAbility.Ability_Efficacy.None)
+            if (efficacyType == Server.Ability.Ability_Efficacy.NoEffect)
             {
                 return false;
             }
@@ -506,9 +506,9 @@ namespace Battle
             return true;
         }
 
-        private bool SetHitCommonInfo(ServerAbility.Ability_Efficacy efficacyType, Unit unit, ServerUnitInfo serverUnit, int changeValue, GameObject srEffect)
+        private bool SetHitCommonInfo(Server.Ability.Ability_Efficacy efficacyType, Unit unit, ServerUnitInfo serverUnit, int changeValue, GameObject srEffect)
         {
-            if (efficacyType == ServerAbility.Ability_Efficacy.None)
+            if (efficacyType == Server.Ability.Ability_Efficacy.NoEffect)
             {
                 return false;
             }
@@ -526,9 +526,9 @@ namespace Battle
             return true;
         }
 
-        private bool SetNoEffectInfo(ServerAbility.Ability_Efficacy efficacyType, Unit unit, ServerUnitInfo serverUnit, int changeValue)
+        private bool SetNoEffectInfo(Server.Ability.Ability_Efficacy efficacyType, Unit unit, ServerUnitInfo serverUnit, int changeValue)
         {
-            if (efficacyType == ServerAbility.Ability_Efficacy.None)
+            if (efficacyType == Server.Ability.Ability_Efficacy.NoEffect)
             {
                 return false;
             }

@@ -5,7 +5,6 @@ using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using DG.Tweening;
 using UnityEngine.UI;
-using Extensions;
 using UniRx;
 using Battle.Server;
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System;
 using System.Linq;
 using Alralin.Modules.Managers;
-using Alralin.Modules.Models.Adapters;
 using Alralin.Modules.Data.Enums;
 using Alralin.Modules.Data.interfaces;
 using General;
@@ -180,7 +179,7 @@ namespace Battle
 			}
             // The player side is entered through DeckEntry; the CPU side goes through
             // DeckEntrySingleMode.
-            var replay = BattleServer.Instance.Sender.DeckEntry(
+            BattleServer.Instance.Sender.DeckEntry(
                 playerName,
                 agentId,
                 jokerId,
@@ -274,7 +273,7 @@ namespace Battle
                 agentId = RandomNumber.GetInt(1, 8);
             }
 
-            var replay = BattleServer.Instance.Sender.DeckEntrySingleMode(
+            BattleServer.Instance.Sender.DeckEntrySingleMode(
                 playerName,
                 agentId,
                 iInfo.JokerCustomId,
@@ -305,7 +304,7 @@ namespace Battle
                 var deck = new Deck();
                 deck.Initialize(player.Deck.Select(val => (uint)val).ToArray());
                 var useCardGoldEnables = new List<int>();
-                var replay = BattleServer.Instance.Sender.DeckEntry(
+                BattleServer.Instance.Sender.DeckEntry(
                     playerName,
                     agentId,
                     jokerId,
@@ -327,7 +326,7 @@ namespace Battle
                 var deck = new Deck();
                 deck.Initialize(player.Deck.Select(val => (uint)val).ToArray());
                 var useCardGoldEnables = new List<int>();
-                var replay = BattleServer.Instance.Sender.DeckEntrySingleMode(
+                BattleServer.Instance.Sender.DeckEntrySingleMode(
                     playerName,
                     agentId,
                     jokerId,

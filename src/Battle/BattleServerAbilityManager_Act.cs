@@ -528,15 +528,15 @@ namespace Battle {
             {
                 // The hand holds at most 7 cards, so only the free slots can be filled from the
                 // trash. For example, with 5 cards in hand and parameter 3, this gives 2.
-                int handDrawNum = 7 - this.GetCardNum(this.m_tarPlayer1, Ability_TargetType.Hand);
+                int handDrawNum = 7 - GetCardNum(this.m_tarPlayer1, Ability_TargetType.Hand);
                 if (handDrawNum == 0) return false;
                 // Take the smaller of the requested count and the free hand slots.
                 if (efficacy.EfficacyParams[0] < handDrawNum) handDrawNum = efficacy.EfficacyParams[0];
 
                 List<ServerCardInfo> choiceList = new List<ServerCardInfo>();
-                this.GetCardInfoList(this.m_tarPlayer1, Ability_TargetType.Trash, choiceList, true, true);
+                GetCardInfoList(this.m_tarPlayer1, Ability_TargetType.Trash, choiceList, true, true);
                 // The list is replaced in place by a random pick of up to handDrawNum entries.
-                this.ReplaceIdList(choiceList, this.CreateRandomTable(this.CreateIndexTable(choiceList), handDrawNum), choiceList);
+                ReplaceIdList(choiceList, CreateRandomTable(CreateIndexTable(choiceList), handDrawNum), choiceList);
 
                 // An empty trash, or an empty random pick, ends the effect before any effect type
                 // is recorded.
@@ -557,12 +557,12 @@ namespace Battle {
             bool TrashToHandTopOfX(AblInfo ablInfo, CEfficacy efficacy, Ability_EffectSpan span, Ability_Timing timing)
             {
                 // Same 7-card hand cap as Back2HandTrashRandomX.
-                int handDrawNum = 7 - this.GetCardNum(this.m_tarPlayer1, Ability_TargetType.Hand);
+                int handDrawNum = 7 - GetCardNum(this.m_tarPlayer1, Ability_TargetType.Hand);
                 if (handDrawNum == 0) return false;
                 if (efficacy.EfficacyParams[0] < handDrawNum) handDrawNum = efficacy.EfficacyParams[0];
 
                 List<ServerCardInfo> choiceList = new List<ServerCardInfo>();
-                this.GetCardInfoList(this.m_tarPlayer1, Ability_TargetType.Trash, choiceList, true, true);
+                GetCardInfoList(this.m_tarPlayer1, Ability_TargetType.Trash, choiceList, true, true);
                 if (0 == choiceList.Count) return false;
                 SetEffType(Ability_EffectType.TrashCardDraw, span);
 
@@ -579,7 +579,7 @@ namespace Battle {
             /// </summary>
             bool TrashToHandX(AblInfo ablInfo, CEfficacy efficacy, Ability_EffectSpan span, Ability_Timing timing)
             {
-                int handDrawNum = 7 - this.GetCardNum(this.m_tarPlayer1, Ability_TargetType.Hand);
+                int handDrawNum = 7 - GetCardNum(this.m_tarPlayer1, Ability_TargetType.Hand);
                 if (handDrawNum == 0) return false;
                 if (efficacy.EfficacyParams[0] < handDrawNum) handDrawNum = efficacy.EfficacyParams[0];
 
@@ -601,21 +601,21 @@ namespace Battle {
             /// </summary>
             bool TrashToHandMonsterRandomX(AblInfo ablInfo, CEfficacy efficacy, Ability_EffectSpan span, Ability_Timing timing)
             {
-                int handDrawNum = 7 - this.GetCardNum(this.m_tarPlayer1, Ability_TargetType.Hand);
+                int handDrawNum = 7 - GetCardNum(this.m_tarPlayer1, Ability_TargetType.Hand);
                 if (handDrawNum == 0) return false;
                 if (efficacy.EfficacyParams[0] < handDrawNum) handDrawNum = efficacy.EfficacyParams[0];
 
                 List<ServerCardInfo> choiceList = new List<ServerCardInfo>();
-                this.GetCardInfoList(this.m_tarPlayer1, Ability_TargetType.Trash, choiceList, true, true);
+                GetCardInfoList(this.m_tarPlayer1, Ability_TargetType.Trash, choiceList, true, true);
                 // The list is filtered in place, being both the source and the destination. Only
                 // Monster cards remain.
-                this.GetCardInfoListByCategory(choiceList, choiceList, CardCategory.Monster, Op.Equal);
+                GetCardInfoListByCategory(choiceList, choiceList, CardCategory.Monster, Op.Equal);
                 if (0 == choiceList.Count) return false;
                 SetEffType(Ability_EffectType.TrashCardDraw, span);
 
                 // The random pick happens after the category filter, so every chosen card is a
                 // Monster.
-                this.ReplaceIdList(choiceList, this.CreateRandomTable(this.CreateIndexTable(choiceList), handDrawNum), choiceList);
+                ReplaceIdList(choiceList, CreateRandomTable(CreateIndexTable(choiceList), handDrawNum), choiceList);
 
 
                 //墓地から引き抜く
@@ -630,17 +630,17 @@ namespace Battle {
             /// </summary>
             bool TrashToHandTriggerRandomX(AblInfo ablInfo, CEfficacy efficacy, Ability_EffectSpan span, Ability_Timing timing)
             {
-                int handDrawNum = 7 - this.GetCardNum(this.m_tarPlayer1, Ability_TargetType.Hand);
+                int handDrawNum = 7 - GetCardNum(this.m_tarPlayer1, Ability_TargetType.Hand);
                 if (handDrawNum == 0) return false;
                 if (efficacy.EfficacyParams[0] < handDrawNum) handDrawNum = efficacy.EfficacyParams[0];
 
                 List<ServerCardInfo> choiceList = new List<ServerCardInfo>();
-                this.GetCardInfoList(this.m_tarPlayer1, Ability_TargetType.Trash, choiceList, true, true);
-                this.GetCardInfoListByCategory(choiceList, choiceList, CardCategory.Trigger, Op.Equal);
+                GetCardInfoList(this.m_tarPlayer1, Ability_TargetType.Trash, choiceList, true, true);
+                GetCardInfoListByCategory(choiceList, choiceList, CardCategory.Trigger, Op.Equal);
                 if (0 == choiceList.Count) return false;
                 SetEffType(Ability_EffectType.TrashCardDraw, span);
 
-                this.ReplaceIdList(choiceList, this.CreateRandomTable(this.CreateIndexTable(choiceList), handDrawNum), choiceList);
+                ReplaceIdList(choiceList, CreateRandomTable(CreateIndexTable(choiceList), handDrawNum), choiceList);
 
                 //墓地から引き抜く
                 this.CemeteryExtractCard(ablInfo, this.m_tarPlayer1, choiceList, choiceList.Count);
@@ -654,17 +654,17 @@ namespace Battle {
             /// </summary>
             bool TrashToHandInterceptRandomX(AblInfo ablInfo, CEfficacy efficacy, Ability_EffectSpan span, Ability_Timing timing)
             {
-                int handDrawNum = 7 - this.GetCardNum(this.m_tarPlayer1, Ability_TargetType.Hand);
+                int handDrawNum = 7 - GetCardNum(this.m_tarPlayer1, Ability_TargetType.Hand);
                 if (handDrawNum == 0) return false;
                 if (efficacy.EfficacyParams[0] < handDrawNum) handDrawNum = efficacy.EfficacyParams[0];
 
                 List<ServerCardInfo> choiceList = new List<ServerCardInfo>();
-                this.GetCardInfoList(this.m_tarPlayer1, Ability_TargetType.Trash, choiceList, true, true);
-                this.GetCardInfoListByCategory(choiceList, choiceList, CardCategory.Intercept, Op.Equal);
+                GetCardInfoList(this.m_tarPlayer1, Ability_TargetType.Trash, choiceList, true, true);
+                GetCardInfoListByCategory(choiceList, choiceList, CardCategory.Intercept, Op.Equal);
                 if (0 == choiceList.Count) return false;
                 SetEffType(Ability_EffectType.TrashCardDraw, span);
 
-                this.ReplaceIdList(choiceList, this.CreateRandomTable(this.CreateIndexTable(choiceList), handDrawNum), choiceList);
+                ReplaceIdList(choiceList, CreateRandomTable(CreateIndexTable(choiceList), handDrawNum), choiceList);
 
                 //墓地から引き抜く
                 this.CemeteryExtractCard(ablInfo, this.m_tarPlayer1, choiceList, choiceList.Count);
@@ -718,17 +718,17 @@ namespace Battle {
             {
                 List<ServerCardInfo> choiceList = new List<ServerCardInfo>();
                 List<ServerCardInfo> choiceList2 = new List<ServerCardInfo>();
-                this.GetCardInfoList(this.m_tarPlayer1, Ability_TargetType.Hand, choiceList, true, true);
+                GetCardInfoList(this.m_tarPlayer1, Ability_TargetType.Hand, choiceList, true, true);
                 // Both target players' hands are gathered. m_tarPlayer2 is used here without a
                 // null check.
-                this.GetCardInfoList(this.m_tarPlayer2, Ability_TargetType.Hand, choiceList2, true, true);
+                GetCardInfoList(this.m_tarPlayer2, Ability_TargetType.Hand, choiceList2, true, true);
 
                 if (choiceList.Count + choiceList2.Count == 0) return false;
 
                 if (choiceList.Count == 0 && choiceList2.Count == 0) return false;
                 else if (choiceList.Count > 0 && choiceList2.Count == 0)
                 {
-                    this.ReplaceIdList(choiceList, this.CreateRandomTable(this.CreateIndexTable(choiceList), efficacy.EfficacyParams[0]), choiceList);
+                    ReplaceIdList(choiceList, CreateRandomTable(CreateIndexTable(choiceList), efficacy.EfficacyParams[0]), choiceList);
                     if (this.BreakHandCard(this.m_tarPlayer1, choiceList, efficacy.EfficacyParams[0], false))
                     {
                         // On success, only player 1 discarded, so player 2 is cleared. Later
@@ -738,7 +738,7 @@ namespace Battle {
                 }
                 else if (choiceList.Count == 0 && choiceList2.Count > 0)
                 {
-                    this.ReplaceIdList(choiceList2, this.CreateRandomTable(this.CreateIndexTable(choiceList2), efficacy.EfficacyParams[0]), choiceList2);
+                    ReplaceIdList(choiceList2, CreateRandomTable(CreateIndexTable(choiceList2), efficacy.EfficacyParams[0]), choiceList2);
                     if (this.BreakHandCard(this.m_tarPlayer2, choiceList2, efficacy.EfficacyParams[0], false))
                     {
                         // When only player 2 had cards, that player moves into slot 1, so the
@@ -749,8 +749,8 @@ namespace Battle {
                 }
                 else
                 {
-                    this.ReplaceIdList(choiceList, this.CreateRandomTable(this.CreateIndexTable(choiceList), efficacy.EfficacyParams[0]), choiceList);
-                    this.ReplaceIdList(choiceList2, this.CreateRandomTable(this.CreateIndexTable(choiceList2), efficacy.EfficacyParams[0]), choiceList2);
+                    ReplaceIdList(choiceList, CreateRandomTable(CreateIndexTable(choiceList), efficacy.EfficacyParams[0]), choiceList);
+                    ReplaceIdList(choiceList2, CreateRandomTable(CreateIndexTable(choiceList2), efficacy.EfficacyParams[0]), choiceList2);
                     if (!this.BreakHandCard(this.m_tarPlayer1, choiceList, efficacy.EfficacyParams[0], false))
                     {
                         // A player whose discard failed is dropped from the targets. The other
@@ -779,7 +779,7 @@ namespace Battle {
             bool DisCardAllHand(AblInfo ablInfo, CEfficacy efficacy, Ability_EffectSpan span, Ability_Timing timing)
             {
                 List<ServerCardInfo> choiceList = new List<ServerCardInfo>();
-                this.GetCardInfoList(this.m_tarPlayer1, Ability_TargetType.Hand, choiceList, true, true);
+                GetCardInfoList(this.m_tarPlayer1, Ability_TargetType.Hand, choiceList, true, true);
                 // An empty hand returns false before any discard is attempted.
                 if (0 == choiceList.Count) return false;
 
@@ -801,8 +801,8 @@ namespace Battle {
 
                 List<ServerCardInfo> choiceList1 = new List<ServerCardInfo>();
                 List<ServerCardInfo> choiceList2 = new List<ServerCardInfo>();                
-                this.GetCardInfoList(p1, Ability_TargetType.Reserve, choiceList1, true, true);
-                this.GetCardInfoList(p2, Ability_TargetType.Reserve, choiceList2, true, true);
+                GetCardInfoList(p1, Ability_TargetType.Reserve, choiceList1, true, true);
+                GetCardInfoList(p2, Ability_TargetType.Reserve, choiceList2, true, true);
 
                 if (choiceList1.Count + choiceList2.Count == 0) return false;
                 // DisCardReserve is recorded as soon as either reserve has cards, before the
@@ -813,13 +813,13 @@ namespace Battle {
                 {
                     // Each player's reserve is randomly cut to parameter 0 cards independently.
                     // For example, with parameter 2, up to 2 are discarded from each reserve.
-                    this.ReplaceIdList(choiceList1, this.CreateRandomTable(this.CreateIndexTable(choiceList1), efficacy.EfficacyParams[0]), choiceList1);
+                    ReplaceIdList(choiceList1, CreateRandomTable(CreateIndexTable(choiceList1), efficacy.EfficacyParams[0]), choiceList1);
                     this.BreakTriggerZoneCard(p1, choiceList1, choiceList1.Count, false);
                 }
 
                 if (choiceList2.Count > 0)
                 {
-                    this.ReplaceIdList(choiceList2, this.CreateRandomTable(this.CreateIndexTable(choiceList2), efficacy.EfficacyParams[0]), choiceList2);
+                    ReplaceIdList(choiceList2, CreateRandomTable(CreateIndexTable(choiceList2), efficacy.EfficacyParams[0]), choiceList2);
 				    this.BreakTriggerZoneCard(p2, choiceList2, choiceList2.Count, false);
                 } 
                 return true;
@@ -836,7 +836,7 @@ namespace Battle {
                 ServerPlayerInfo p1 = this.m_SelfPlayer;
                 ServerPlayerInfo p2 = this.m_OppoPlayer;
                 List<ServerCardInfo> choiceList = new List<ServerCardInfo>();
-                this.GetCardInfoList(p2, Ability_TargetType.Deck, choiceList, true, true);
+                GetCardInfoList(p2, Ability_TargetType.Deck, choiceList, true, true);
 
                 if (0 == choiceList.Count) return false;
 
@@ -862,12 +862,12 @@ namespace Battle {
                 ServerPlayerInfo p1 = this.m_tarPlayer1;
 
                 List<ServerCardInfo> choiceList = new List<ServerCardInfo>();
-                this.GetCardInfoList(p1, Ability_TargetType.Hand, choiceList, true, true);
+                GetCardInfoList(p1, Ability_TargetType.Hand, choiceList, true, true);
                 if (0 == choiceList.Count) return false;
 
                 // A random selection of up to parameter 0 cards is taken from the target player's
                 // hand.
-                this.ReplaceIdList(choiceList, CreateRandomTable(this.CreateIndexTable(choiceList), efficacy.EfficacyParams[0]), choiceList);
+                ReplaceIdList(choiceList, CreateRandomTable(CreateIndexTable(choiceList), efficacy.EfficacyParams[0]), choiceList);
 
                 List<ServerCardInfo> addCardList = new List<ServerCardInfo>();
                 foreach (ServerCardInfo card in choiceList)

@@ -2,7 +2,6 @@ using Alralin.Modules.Data.Enums;
 using Alralin.Modules.Data.interfaces;
 using Alralin.Modules.MatchMaking.Data;
 using Alralin.Modules.Managers;
-using Cute;
 using General;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,8 +11,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.Serialization;
 using UnityEngine.UI;
-using Cute.Net.Response;
-using Cute.Net;
 
 namespace Battle
 {
@@ -135,8 +132,8 @@ namespace Battle
                     myPlayerReplay.AgentId, myPlayerReplay.JokerCustomId, myPlayerReplay.JokerLv, myPlayerReplay.DeckName, myPlayerReplay.Deck, myPlayerReplay.GoldCards);
 
                 // The opponent's turn comes from MyTurn: a MyTurn of 0 gives the opponent
-                // ACTIVE_PLAYER, and any other value gives NON_ACTIVE_PLAYER.
-                data.OpponentPlayer = new BattleData.BattlePlayer(replayData.InitParam.MyTurn == 0 ? Turn.ACTIVE_PLAYER : Turn.NON_ACTIVE_PLAYER, opponentPlayerReplay.PlayerName, opponentPlayerReplay.PlayerId,
+                // Second, and any other value gives First.
+                data.OpponentPlayer = new BattleData.BattlePlayer(replayData.InitParam.MyTurn == 0 ? Turn.Second : Turn.First, opponentPlayerReplay.PlayerName, opponentPlayerReplay.PlayerId,
                     opponentPlayerReplay.AgentId, opponentPlayerReplay.JokerCustomId, opponentPlayerReplay.JokerLv, opponentPlayerReplay.DeckName, opponentPlayerReplay.Deck, opponentPlayerReplay.GoldCards);
 
                 return;

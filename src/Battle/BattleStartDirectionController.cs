@@ -5,9 +5,7 @@ namespace Battle
 	using UnityEngine;
 	using UnityEngine.EventSystems;
 	using UnityEngine.UI;
-	using Alralin.Modules.StaticData.Repository;
 	using General;
-	using Alralin.Modules.Utils;
 	using DG.Tweening;
 	using Alralin.Modules.StaticData.Types;
 

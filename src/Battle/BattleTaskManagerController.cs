@@ -6,9 +6,7 @@ namespace Battle
 	using UnityEngine.UI;
 	using UnityEngine.SceneManagement;
 	using General;
-	using Alralin.Modules.StaticData.Repository;
 	using DG.Tweening;
-	using Alralin.Modules.Utils;
 	using Alralin.Modules.Managers;
 	using Alralin.Modules.StaticData.Types;
 

@@ -3,8 +3,6 @@ using Alralin.Modules.Managers;
 namespace Battle
 {
 	using UnityEngine;
-	using Alralin.Modules.StaticData.Repository;
-	using Alralin.Modules.Utils;
 
     public class BattleUserDataController : SingletonMonoBehaviour<BattleUserDataController>
 	{

@@ -1,5 +1,4 @@
 using Battle;
-using Cute;
 using General;
 using UnityEngine;
 using UnityEngine.EventSystems;

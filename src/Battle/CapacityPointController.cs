@@ -6,9 +6,7 @@ namespace Battle
     using UnityEngine.UI;
     using Alralin.Modules.StaticData;
     using Alralin.Modules.Managers;
-    using Alralin.Modules.StaticData.Repository;
     using DG.Tweening;
-    using Messaging.V1;
     using Alralin.Modules.StaticData.Types;
 
     public class CapacityPointController : MonoBehaviour
@@ -48,7 +46,7 @@ namespace Battle
         {
             //1ラウンド目の1ターン目は無条件で最大値上昇不可。
             //最大値は7まで
-            if (SingletonMonoBehaviour<BattleContext>.Instance.Progress.Round == 1 && SingletonMonoBehaviour<BattleContext>.Instance.Progress.Turn == TurnType.Turn1)
+            if (SingletonMonoBehaviour<BattleContext>.Instance.Progress.Round == 1 && SingletonMonoBehaviour<BattleContext>.Instance.Progress.Turn == Turn.First)
             {
                 return false;
             }

@@ -1,10 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Alralin.Modules.Scene;
 using Alralin.Modules.Managers;
-using Alralin.Modules.StaticData.Repository;
-using Alralin.Modules.Utils;
-using Alralin.Modules.Api;
 using DG.Tweening;
 using UnityEngine.Events;
 

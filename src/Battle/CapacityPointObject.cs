@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Alralin.Modules.StaticData.Repository;
-using Alralin.Modules.Utils;
 using General;
 using UnityEngine;
 using UnityEngine.UI;

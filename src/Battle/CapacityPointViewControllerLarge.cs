@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using General;
 using DG.Tweening;
 
-using Alralin.Modules.StaticData.Repository;
 using Alralin.Modules.StaticData.Types;
 
 namespace Battle

@@ -384,29 +384,4 @@ namespace Battle
         #endregion
     }
 
-    namespace Server
-    {
-        public class ServerCardInfo
-        {
-            public int Index;
-            public Turn Turn;
-            public uint CardId;
-            public int Cost;
-            public int Bp;
-            public int Lv;
-            public bool IsSummons;
-            public bool IsTriggerZoneSet;
-            public bool IsUse;
-            public List<int> EvolutionList;
-            public List<int> OverrideList;
-            public Card BaseCardInfo;
-            public bool IsGold;
-            public bool IsToken;
-            public bool IsExclusion;
-            public bool IsConditionOver;
-            public bool IsSeal;
-            public bool IsActivate;
-            public int ActivationCount;
-        }
-    }
 }

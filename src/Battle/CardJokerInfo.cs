@@ -111,21 +111,4 @@ namespace Battle
         #endregion
     }
 
-    namespace Server
-    {
-        /// <summary>
-        /// ジョーカー情報
-        /// </summary>
-        public class ServerJokerCardInfo : ServerCardInfo
-        {
-            /// <summary>
-            /// ジョーカーID
-            /// </summary>
-            public int JokerID;
-            /// <summary>
-            /// カスタムID
-            /// </summary>
-            public int JokerCustomID;
-        }
-    }
 }

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Linq;
-using Battle.JokerEffect;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using OUYA;
 using Battle.Server;
 using General;
 

@@ -575,7 +575,7 @@ namespace Battle
             {
                 // 敵の先攻1ターン目は攻撃不可の旨表示
                 if(SingletonMonoBehaviour<BattleContext>.Instance.Progress.Round == 1 && 
-                   SingletonMonoBehaviour<BattleContext>.Instance.Progress.Turn == BattleProgress.TurnType.First)
+                   SingletonMonoBehaviour<BattleContext>.Instance.Progress.Turn == Turn.First)
                 {
                     m_NGHint.Set(NGHintController.Type.Attack_FirstTurnFirstRound);
                 }

@@ -1,5 +1,3 @@
-using Battle.UserInputManager;
-using Alralin.Entities;
 using System;
 using System.Collections;
 using System.Collections.Generic;

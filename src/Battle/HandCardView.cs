@@ -1,7 +1,6 @@
 using Alralin.Modules.StaticData.Types;
 using DG.Tweening;
 using General;
-using UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -5,15 +5,9 @@ using Alralin;
 using System;
 using System.Linq;
 using General;
-using UI;
 using UnityEngine.EventSystems;
-using Alralin.Entities;
-using GameDataResources;
-using P31RestKit;
-using XUPorterJSON;
 using UnityEngine.Events.Custom;
 using Alralin.Modules.StaticData.Types;
-using Battle.NetData;
 using System.Collections.ObjectModel;
 using Battle.Server;
 

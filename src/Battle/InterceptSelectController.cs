@@ -175,7 +175,7 @@ namespace Battle
                 Init();
             }
 
-            if (GameDataManager.Instance.BattleData.BattlePlayerMode == BattlePlayerMode.Watch)
+            if (GameDataManager.Instance.BattleData.BattlePlayerMode == BattleData.eBattlePlayerMode.SPECTATOR)
             {
                 // オブジェクトの前後関係を強制的に置き換えたせいで、まともなカード情報が出せなくなったため、
                 // 見物モードで参照されるカード情報については親をもとに戻し、自分が前面になるようSetチルドレンする.
@@ -259,7 +259,7 @@ namespace Battle
         {
             m_Timer.OnStop();
 
-            if (GameDataManager.Instance.BattleData.BattlePlayerMode == BattlePlayerMode.Watch)
+            if (GameDataManager.Instance.BattleData.BattlePlayerMode == BattleData.eBattlePlayerMode.SPECTATOR)
             {
                 // 上で弄ったカード情報の親を LayerTop に戻し、Set チルドレンし直す.
                 BattleObjects.Get<Transform>(EObject.CardDetail).SetParent(BattleObjects.Get<Transform>(EObject.LayerTop));

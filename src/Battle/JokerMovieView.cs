@@ -1,9 +1,7 @@
 using Battle;
-using Battle.BattleResource;
-using Battle.BattleResource.Setting;
+using static Battle.BattleResource;
 using Alralin.Modules.Game.Network;
 using Alralin.Modules.StaticData.Data;
-using Alralin.Modules.Utility;
 using General;
 using System;
 using System.Collections;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Battle.Server;
 using System;
-using Alralin.Systems.StaticData.Decompose.Xml.Types;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;

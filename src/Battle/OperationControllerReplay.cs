@@ -1,10 +1,8 @@
 using UnityEngine;
 using Battle.Replay;
 using General;
-using Battle.FlagsCounter;
 using UniRx;
-using Battle.LogStream;
-using BattleResource;
+using static Battle.BattleResource;
 
 namespace Battle
 {

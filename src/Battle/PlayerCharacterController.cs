@@ -1,10 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using UIEvent;
-using Battle.BattleDirection;
-using BattleResource;
-using Controller;
+using static Battle.BattleResource;
 using UniRx;
 
 namespace Battle

@@ -1,4 +1,3 @@
-using UIEvent;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

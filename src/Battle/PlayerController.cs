@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 using System.Linq;
-using Cute;
 
 namespace Battle
 {// バトルシーンでのプレイヤープレイに関わるものをまとめる

@@ -45,7 +45,7 @@ namespace Battle
             }
             else
             {
-                color = SingletonMonoBehaviour<BattleContext>.Instance.Progress.Turn == PlayerIndex.P01 ? new Color(0.36f, 0.64f, 1.0f) : new Color(1.0f, 0.64f, 0.36f);
+                color = SingletonMonoBehaviour<BattleContext>.Instance.Progress.Turn == Turn.First ? new Color(0.36f, 0.64f, 1.0f) : new Color(1.0f, 0.64f, 0.36f);
             }
             for (int i = 0, num = m_Objects.Count; i < num; ++i)
             {

@@ -2,13 +2,11 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UniRx;
-using UnityEx;
+using static UnityEx;
 using General;
-using General.BattleData;
+using static General.BattleData;
 using Alralin.Modules.StaticData.Types;
 using Battle;
-using Battle.Effect;
-using Battle.Cards;
 
 namespace Battle
 {

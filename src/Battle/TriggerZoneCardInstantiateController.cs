@@ -4,9 +4,8 @@ using System.Collections.Generic;
 using Alralin.Modules.StaticData.Types;
 using UniRx;
 using General;
-using General.BattleData;
+using static General.BattleData;
 using Battle;
-using Battle.Cards;
 
 namespace Battle
 {

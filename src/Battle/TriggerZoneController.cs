@@ -5,13 +5,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
-using UnityEx;
+using static UnityEx;
 using Alralin.Modules.StaticData.Types;
 using General;
-using General.BattleData;
+using static General.BattleData;
 using Battle;
-using Battle.Effect;
-using Battle.Cards;
 using Battle.Server;
 
 namespace Battle

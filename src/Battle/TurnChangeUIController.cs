@@ -1,4 +1,3 @@
-using Alralin.Modules.UniCore;
 using System;
 using System.Collections.Generic;
 using UniRx;

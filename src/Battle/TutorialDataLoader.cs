@@ -100,7 +100,7 @@ namespace Battle
                 JSONNode node = datalist[idNo];
                 
                 InitializeSettings setting = new InitializeSettings(
-                    (node["自分のターン"].AsInt == 0)      ? Turn.MY : Turn.OP,
+                    (node["自分のターン"].AsInt == 0)      ? Turn.First : Turn.Second,
                     node["ドロー数"].AsInt,
                     (node["マリガン"].AsInt == 0)          ? false : true,
                     (node["トリガーゾーン"].AsInt == 0)    ? false : true,

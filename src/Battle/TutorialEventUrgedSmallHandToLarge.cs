@@ -1,6 +1,5 @@
 using UnityEngine;
 using Battle.Server;
-using BattleProcess;
 
 namespace Battle
 {

@@ -1,12 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Battle.Server;
-using Battle.Server.Skill;
 using Battle.Server.Ability;
 using Battle.Dbg;
-using Battle.Effect;
 using DG.Tweening;
-using Battle.Effect.AccessoryPart;
 
 namespace Battle
 {

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Alralin.Wcg.Modules.Api.Enums;
 using UnityEngine.UI;
-using Alralin.Wcg.Modules.Api.DBData;
 
 namespace Battle
 {

@@ -353,7 +353,7 @@ namespace DeckSelect
             var myInit = myStartInfo.ToInitParam();
             // The master client plays first; the other client sets the mirror value below, so the
             // two sides agree.
-            myInit.turn = GameManager.Instance.IsMasterClient ? Battle.Turn.Player : Battle.Turn.CPU;
+            myInit.turn = GameManager.Instance.IsMasterClient ? Battle.Turn.First : Battle.Turn.Second;
             SingletonMonoBehaviour<Battle.BattleUserDataController>.Instance.UserDataSelf.Initialize(myInit);
 
             // 相手情報
@@ -367,7 +367,7 @@ namespace DeckSelect
             }
             var otherStartInfo = new Battle.Network.SyncBattleStartInfo(DateTime.Now.Millisecond, enemyCardIds);
             var otherInit = otherStartInfo.ToInitParam();
-            otherInit.turn = GameManager.Instance.IsMasterClient ? Battle.Turn.CPU : Battle.Turn.Player;
+            otherInit.turn = GameManager.Instance.IsMasterClient ? Battle.Turn.Second : Battle.Turn.First;
             SingletonMonoBehaviour<Battle.BattleUserDataController>.Instance.UserDataOpponent.Initialize(otherInit);
 
             m_GridManager.UnLoad();
@@ -435,14 +435,14 @@ namespace DeckSelect
             var myCardIds = General.DeckLoader.LoadDeckFromLocal(i_DeckID);
             var myStartInfo = new Battle.Network.SyncBattleStartInfo(DateTime.Now.Millisecond, myCardIds);
             var myInit = myStartInfo.ToInitParam();
-            myInit.turn = playerFirst == true ? Battle.Turn.Player : Battle.Turn.CPU;
+            myInit.turn = playerFirst == true ? Battle.Turn.First : Battle.Turn.Second;
             SingletonMonoBehaviour<Battle.BattleUserDataController>.Instance.UserDataSelf.Initialize(myInit);
 
             //CPU
             var dummyCpuCardId = new List<CardID>();
             var cpuStartInfo = new Battle.Network.SyncBattleStartInfo(DateTime.Now.Millisecond, dummyCpuCardId);
             var cpuInit = cpuStartInfo.ToInitParam();
-            cpuInit.turn = playerFirst == true ? Battle.Turn.CPU : Battle.Turn.Player;
+            cpuInit.turn = playerFirst == true ? Battle.Turn.Second : Battle.Turn.First;
             SingletonMonoBehaviour<Battle.BattleUserDataController>.Instance.UserDataOpponent.Initialize(cpuInit);
 
             GameManager.Instance.Cleanup();

@@ -26,6 +26,7 @@ namespace General
             TUTORIAL,
             LOCAL_CPU,
             ROOM,
+            NO_SELECT,
         }
 
         public enum ePlayerInfoMode

@@ -63,8 +63,8 @@ namespace Terminal
 				m_RoundNumber.gameObject.SetActive( false );
 			}
 			// FirstIndex 0 means player 0 went first. Any other value makes player 1 first.
-			Battle.Turn myTurn = ( i_Replay.FirstIndex == 0 ) ? Battle.Turn.FIRST : Battle.Turn.SECOND;
-			Battle.Turn op1Turn = ( i_Replay.FirstIndex == 0 ) ? Battle.Turn.SECOND : Battle.Turn.FIRST;
+			Battle.Turn myTurn = ( i_Replay.FirstIndex == 0 ) ? Battle.Turn.First : Battle.Turn.Second;
+			Battle.Turn op1Turn = ( i_Replay.FirstIndex == 0 ) ? Battle.Turn.Second : Battle.Turn.First;
 
 			// Players and Results need at least two entries each, index 0 and 1, matched to
 			// m_PlayerInfo.

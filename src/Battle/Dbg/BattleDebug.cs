@@ -299,7 +299,7 @@ namespace Battle.Dbg
                 var battelMode = SingletonMonoBehaviour<GameDataManager>.Instance.BattleData.BattlePlayerMode;
 
                 //ログの出力設定にしていて、普通の対戦モードならば
-                if (battelMode == BATTLE_PLAYER_MODE.TWO)
+                if (battelMode == BattleData.eBattlePlayerMode.BATTLE)
                 { 
                     Debug.Log(m_LogData.DataToJson());
                 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using OUYA;
 using Battle.Server;
 
 namespace Battle.Dbg{

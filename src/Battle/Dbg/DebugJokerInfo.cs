@@ -1,8 +1,6 @@
 using UnityEngine;
-using Battle.JokerEffect;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using OUYA;
 using Battle.Server;
 using General;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Battle.Server;
 using Alralin.Modules.Game.Network;
-using Alralin.Modules.Game.Network.GameMessages;
 using Alralin.Modules.Replay.Data;
 using UnityEngine;
 using UnityEngine.Events;

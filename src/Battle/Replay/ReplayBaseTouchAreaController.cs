@@ -1,5 +1,3 @@
-using Battle.Controll;
-using Message;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

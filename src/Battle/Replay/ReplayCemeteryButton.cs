@@ -1,6 +1,3 @@
-using Battle.Controll;
-using Battle.Controll.Mana;
-using Battle.EffectArg;
 using UnityEngine;
 using UnityEngine.UI;
 

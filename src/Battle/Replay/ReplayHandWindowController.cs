@@ -2,10 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Events.Custom;
-using Alralin.Modules.HelpResources.Framework.LowLevelTool;
 using Alralin.Modules.Game.Network;
-using SimpleJson2;
-using Battle.UI;
 using UnityEngine.EventSystems;
 
 namespace Battle.Replay

@@ -1,9 +1,5 @@
 using System.Collections.Generic;
-using RoR = Alralin.Modules.Network.Requests;
 using SqlType = Alralin.Modules.StaticData.Types;
-using Alralin.Modules.StaticData.Cards;
-using Alralin.Modules.StaticData.Players;
-using SqlTables = Alralin.Modules.StaticData.Tables;
 #region man_Ability_EditStart
 
 #endregion man_Ability_EditStart
@@ -75,11 +71,11 @@ namespace Battle.Server
 				{
 					return;
 				}
-				if (Ability.Efficacy2.EfficacyType == Ability_Efficacy.Dummy)
+				if (Ability.Efficacy2.EfficacyType == Ability_Efficacy.NoEffect)
 				{
 					return;
 				}
-				if (Ability.Target2 != Ability_Target.Dummy)
+				if (Ability.Target2 != Ability_Target.No)
 				{
 					return;
 				}

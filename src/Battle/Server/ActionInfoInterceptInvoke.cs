@@ -1,5 +1,4 @@
 using System;
-using SimpleJson;
 
 namespace Battle.Server
 {

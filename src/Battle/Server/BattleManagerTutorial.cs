@@ -1,16 +1,10 @@
-using Battle.AI;
-using Battle.BattleResource;
-using Battle.BattleResource.Setting;
+using static Battle.BattleResource;
 using Battle.Network;
-using Battle.Window;
 using Alralin.Modules.Game.Network;
-using Alralin.Modules.Game.Network.GameMessages;
 using Alralin.Modules.Managers;
 using Alralin.Modules.StaticData;
 using Alralin.Modules.StaticData.Data;
-using Alralin.Modules.StaticData.Manager;
 using Alralin.Modules.StaticData.Types;
-using Alralin.Modules.Utility;
 using General;
 using System.Collections.Generic;
 using System.Linq;
@@ -120,7 +114,7 @@ namespace Battle.Server
             settings.SetTurnDrawNum(initializeData.DrawNum);
 
             // 共通で停止させる機能の停止
-            BattleObjects.Get<Window.MulliganViewController>(EObject.MulliganWindow).SetTutorialMode(Window.MulliganViewController.TutorialState.Tutorial); //!< マリガン
+            BattleObjects.Get<MulliganViewController>(EObject.MulliganWindow).SetTutorialMode(MulliganViewController.TutorialState.Tutorial); //!< マリガン
             ActisWindowController.Instance.SetIsNotPlay(true); //!< 暴牛パネル.
             FunctionLockController.Instance.Timer = initializeData.UseTimeLimit;
             FunctionLockController.Instance.Discard = initializeData.UseHandDiscard;
@@ -143,7 +137,7 @@ namespace Battle.Server
             }
 
             // 自分のターンかどうか.
-            if (initializeData.MyTurn == TutorialDefine.MyTurn.First)
+            if (initializeData.MyTurn == Turn.First)
             {
                 // 自分 最初
                 PlayerSetting(battleInfo.FirstPlayerInfo, data.MyPlayer, 0, Turn.First);
@@ -245,7 +239,7 @@ namespace Battle.Server
                 foreach(var item in m_List[timing])
                 {
                     // ターンの確認.
-                    if ((item.ViewTurn == TutorialDefine.ViewTurn.MyTurn && IsMyTurn) ||
+                    if ((item.ViewTurn == TutorialDefine.ViewTurn.Self && IsMyTurn) ||
                         (item.ViewTurn == TutorialDefine.ViewTurn.Opponent && !IsMyTurn))
                     {
                         // ラウンドの確認.

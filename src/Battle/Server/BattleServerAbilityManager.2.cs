@@ -1,11 +1,7 @@
-using Alralin.Modules.StaticData.Cards;
-using Alralin.Modules.StaticData.Players;
 using System.Linq;
 using SqlType = Alralin.Modules.StaticData.Types;
 using System;
 using System.Collections.Generic;
-using RoR = Alralin.Modules.Network.Requests;
-using SqlTables = Alralin.Modules.StaticData.Tables;
 #region man_Ability_EditStart
 
 #endregion man_Ability_EditStart

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Battle;
 using Battle.Server;
-using Ability;
-using Revision;
 
 namespace Battle.Server
 {
@@ -13,8 +11,6 @@ namespace Battle.Server
         public partial class BattleServerAbilityManager
         {
             FieldAbilityEffectManager m_FieldAbilityEffectManager = new FieldAbilityEffectManager();
-
-            public FieldAbilityEffectManager FieldAbilityEffectManager { get { return m_FieldAbilityEffectManager; } }
 
             /// <summary>
             /// タスク

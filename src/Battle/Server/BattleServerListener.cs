@@ -820,7 +820,7 @@ namespace Battle.Server
 
             // EvoMonster cards trigger Evolve-timing abilities even when placed directly. All
             // other categories trigger Summon timing.
-            Ability.Ability_Timing timing = (card.BaseCardInfo.Category == Alralin.Modules.StaticData.Types.CardCategory.EvoMonster) ? Ability.Ability_Timing.Evolve : Ability.Ability_Timing.Summon;
+            Ability.Ability_Timing timing = (card.BaseCardInfo.Category == Alralin.Modules.StaticData.Types.CardCategory.EvoMonster) ? Ability.Ability_Timing.Evolution : Ability.Ability_Timing.Summon;
 
             // Queued directly with the prebuilt card and never interrupts a running task.
             BattleServer.Instance.TaskManager.AddTask(new ServerTaskUnitSummons(player.Index, card, timing, false));

@@ -1,13 +1,9 @@
-using Battle.AI;
 using Battle.Network;
 using Alralin.Modules.Game.Network;
-using Alralin.Modules.Game.Network.GameMessages;
 using Alralin.Modules.Managers;
 using Alralin.Modules.StaticData;
 using Alralin.Modules.StaticData.Data;
-using Alralin.Modules.StaticData.Manager;
 using Alralin.Modules.StaticData.Types;
-using Alralin.Modules.Utility;
 using General;
 using System;
 using System.Linq;

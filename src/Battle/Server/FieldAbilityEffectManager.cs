@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using RoR = Alralin.Modules.Network.Requests;
 using SqlType = Alralin.Modules.StaticData.Types;
-using Alralin.Modules.StaticData.Cards;
-using Alralin.Modules.StaticData.Players;
-using SqlTables = Alralin.Modules.StaticData.Tables;
 #region man_Ability_EditStart
 
 #endregion man_Ability_EditStart
@@ -237,7 +233,7 @@ namespace Battle.Server
 						AbilityInfo ability = SingletonMonoBehaviour<AbilityManager>.Instance.GetAbilityByName( card.BaseCardInfo.Abilities[i] );
 						if ( ability != null )
 						{
-							if ( ability.FieldEfficacy != Ability_FieldEfficacy.Dummy )
+							if ( ability.FieldEfficacy != Ability_FieldEffectType.None )
 							{
 								DeleteUnitEffect( card.CardHandle, ability );
 							}

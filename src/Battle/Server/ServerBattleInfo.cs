@@ -233,7 +233,7 @@ namespace Battle.Server
 			// selects the second player.
 			get
 			{
-				if ( this.m_MyPlayerTurn == Turn.FIRST )
+				if ( this.m_MyPlayerTurn == Turn.First )
 				{
 					return this.m_FirstPlayerInfo;
 				}
@@ -248,7 +248,7 @@ namespace Battle.Server
 		{
 			get
 			{
-				if ( this.m_MyPlayerTurn == Turn.FIRST )
+				if ( this.m_MyPlayerTurn == Turn.First )
 				{
 					return this.m_SecondPlayerInfo;
 				}
@@ -300,7 +300,7 @@ namespace Battle.Server
 		/// </summary>
 		public ServerPlayerInfo GetTurnPlayer()
 		{
-			if ( this.m_ProgressInfo.Turn == Turn.FIRST )
+			if ( this.m_ProgressInfo.Turn == Turn.First )
 			{
 				return this.m_FirstPlayerInfo;
 			}

@@ -35,7 +35,7 @@ namespace Battle.Server
 			if (
 				!GameManager.Instance.MageNetwork
 				&&
-				SingletonMonoBehaviour<General.GameDataManager>.Instance.BattleData.BattlePlayerMode == General.GameDataManager.eBattlePlayerMode.AI
+				SingletonMonoBehaviour<General.GameDataManager>.Instance.BattleData.BattlePlayerMode == General.BattleData.eBattlePlayerMode.BATTLE
 				)
 			{
 				CreateAI();
@@ -413,7 +413,7 @@ namespace Battle.Server
 				{
 					m_Result								= Result.Win;
 
-					if( m_ResultType == ResultType.LpDefeat )
+					if( m_ResultType == ResultType.KO )
 					{
 						// When both players reach 0 LP together, the result type becomes DoubleKO
 						// and m_Result becomes Lose. Because of the check below, m_My and m_Op
@@ -485,7 +485,7 @@ namespace Battle.Server
 					}
 					else
 					{
-						if( SingletonMonoBehaviour<General.GameDataManager>.Instance.BattleData.BattlePlayerMode == General.GameDataManager.eBattlePlayerMode.AI )
+						if( SingletonMonoBehaviour<General.GameDataManager>.Instance.BattleData.BattlePlayerMode == General.BattleData.eBattlePlayerMode.BATTLE )
 						{
 							if( SingletonMonoBehaviour<General.GameDataManager>.Instance.BattleMode == General.GameDataManager.eBattleMode.CPU )
 							{

@@ -9,8 +9,8 @@ namespace Battle.Server
 	/// </summary>
 	public class ServerTaskCheckAbilitySpan : ServerTaskBase
 	{
-		private Turn m_SelfPlayer = Turn.None;
-		private Ability_EffectSpan m_Span = Ability_EffectSpan.None;
+		private Turn m_SelfPlayer;
+		private Ability_EffectSpan m_Span = Ability_EffectSpan.Dummy;
 
 		/// <summary>
 		/// コンストラクタ

@@ -1,4 +1,3 @@
-using SimpleJson;
 
 namespace Battle.Server
 {

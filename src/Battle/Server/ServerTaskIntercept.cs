@@ -171,7 +171,7 @@ public class ServerTaskIntercept : ServerTaskBase
         }
 
         string abilityName = trigger.BaseCardInfo.Abilities[abilityIndex];
-        Battle.Server.Ability.AbilityInfo abilityInfo = AbilityManager.Instance.GetAbilityByName(abilityName);
+        Battle.AbilityInfo abilityInfo = AbilityManager.Instance.GetAbilityByName(abilityName);
         m_AbilityTaskInfo.Ability = abilityInfo;
         
         // 親アビリティがあるか確認

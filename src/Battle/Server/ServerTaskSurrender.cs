@@ -43,7 +43,7 @@ public class ServerTaskSurrender : ServerTaskBase
         // The game state switches to Result before the result task is queued.
         BattleServer.Instance.BattleInfo.ProgressInfo.SetGameState( EGamePhase.Result );
 
-        BattleServer.Instance.TaskManager.AddTaskInterruptBehind( this, new ServerTaskResult( m_IsDisconnection ? ResultType.Disconnect : ResultType.KO ) );
+        BattleServer.Instance.TaskManager.AddTaskInterruptBehind( this, new ServerTaskResult( m_IsDisconnection ? ResultType.DisConnection : ResultType.KO ) );
 
         return( true );
     }

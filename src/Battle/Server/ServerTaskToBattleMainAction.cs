@@ -1,4 +1,4 @@
-using Battle.Replay.CommandData;
+using static Battle.Replay.CommandData;
 using General;
 using UnityEngine.Events;
 using Battle.Dbg;

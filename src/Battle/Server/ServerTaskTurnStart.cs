@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Battle.Dbg;
-using Server.CalcInfo;
 
 namespace Battle.Server{
 /// <summary>

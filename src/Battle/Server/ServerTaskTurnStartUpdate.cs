@@ -1,6 +1,5 @@
 using UnityEngine;
 using Battle.Dbg;
-using Server.CalcInfo;
 
 namespace Battle.Server{
 /// <summary>

@@ -32,7 +32,7 @@ namespace Battle.Server
             List<ServerCardInfo> destCardList
         )
         {
-            m_PlayerId = (player == Turn.FIRST) ? BattleServer.Instance.BattleInfo.FirstPlayerInfo.Index : BattleServer.Instance.BattleInfo.SecondPlayerInfo.Index;
+            m_PlayerId = (player == Turn.First) ? BattleServer.Instance.BattleInfo.FirstPlayerInfo.Index : BattleServer.Instance.BattleInfo.SecondPlayerInfo.Index;
             m_Ability = ability;
             m_IsSecond = isSecond;
             m_UnitList.AddRange(unitList);

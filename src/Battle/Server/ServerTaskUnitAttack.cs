@@ -6,7 +6,7 @@ namespace Battle.Server
     /// </summary>
     public class ServerTaskUnitAttack : ServerTaskBase
     {
-        private Battle.CardHandle m_UnitHandle;
+        private CardHandle m_UnitHandle;
 
         // member
         private ServerBattleInfo m_Battle;
@@ -22,7 +22,7 @@ namespace Battle.Server
         {
             ServerUnitInfo unitInfo = BattleServer.Instance.BattleInfo.PlayerInfo(sendPlayer).FieldInfo.GetUnit(unitIndex);
             m_PlayerId = sendPlayer;
-            m_UnitHandle = (unitInfo != null) ? (unitInfo.CardHandle) : (Battle.CardHandle.None);
+            m_UnitHandle = (unitInfo != null) ? (unitInfo.CardHandle) : (CardHandle.None);
         }
 
         protected override bool Entry()

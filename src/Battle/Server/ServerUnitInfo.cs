@@ -125,7 +125,7 @@ namespace Battle.Server {
 
 		public void SetBp(int value)
 		{
-			m_Bp = Mathf.Clamp(value, -ServerDefine.DamageClampMax, ServerDefine.DamageClampMax);
+			m_Bp = Mathf.Clamp(value, -BattleDefine.InnerBPMax, BattleDefine.InnerBPMax);
 		}
 		public int Bp
 		{
@@ -134,7 +134,7 @@ namespace Battle.Server {
 
 		public void SetBpMax(int value)
 		{
-			m_BpMax = Mathf.Clamp(value, 0, ServerDefine.DamageClampMax);
+			m_BpMax = Mathf.Clamp(value, 0, BattleDefine.InnerBPMax);
 		}
 		public int BpMax
 		{
@@ -142,7 +142,7 @@ namespace Battle.Server {
 		}
 
 		public void SetBpMaxChangeValue(int value) {
-			m_BpMaxChangeValue = Mathf.Clamp(value, -ServerDefine.DamageClampMax, ServerDefine.DamageClampMax);
+			m_BpMaxChangeValue = Mathf.Clamp(value, -BattleDefine.InnerBPMax, BattleDefine.InnerBPMax);
 		}
 		public int BpMaxChangeValue
 		{
@@ -275,7 +275,7 @@ namespace Battle.Server {
 
 		public void SetBpMinusDamage(int value)
 		{ 
-			m_BpMinusDamage = Mathf.Clamp(value, -ServerDefine.DamageClampMax, ServerDefine.DamageClampMax);
+			m_BpMinusDamage = Mathf.Clamp(value, -BattleDefine.InnerBPMax, BattleDefine.InnerBPMax);
 		}
 		public int BpMinusDamage
 		{
@@ -385,7 +385,7 @@ namespace Battle.Server {
 			// minus damage that pushed BP below zero. Example: m_Bp 3000, BpMul 0.5, BpDmamage
 			// 1000, m_BpMinusDamage 0 gives 1500 - 1000 = 500.
 			bp = bp - m_UnitAbilityInfo.GetValue( Battle.UnitAbilityInfo.UnitParamType.BpDmamage ) - m_BpMinusDamage;
-			bp = Mathf.Clamp( bp, -ServerDefine.DamageClampMax, ServerDefine.DamageClampMax );
+			bp = Mathf.Clamp( bp, -BattleDefine.InnerBPMax, BattleDefine.InnerBPMax );
 			// Callers that pass false get a negative value when damage exceeds BP. The default
 			// never returns below 0.
 			if( !isClamp ) return bp;
@@ -402,12 +402,12 @@ namespace Battle.Server {
 			// A zero or negative value counts as a heal. Each direction stops early once m_Bp is
 			// already at the clamp bound on that side.
 			if(value > 0f ){
-				if( m_Bp <= -ServerDefine.DamageClampMax )	return m_Bp;
+				if( m_Bp <= -BattleDefine.InnerBPMax )	return m_Bp;
 			}else{
-				if( m_Bp >= ServerDefine.DamageClampMax )			return m_Bp;
+				if( m_Bp >= BattleDefine.InnerBPMax )			return m_Bp;
 			}
 
-			value = (int)Mathf.Clamp( (float)value, -ServerDefine.DamageClampMax, ServerDefine.DamageClampMax );
+			value = (int)Mathf.Clamp( (float)value, -BattleDefine.InnerBPMax, BattleDefine.InnerBPMax );
 			// BpGuard ignores only positive damage. Negative values still heal.
 			if (value > 0 && FindSpEffect(ServerUnitLabelDefine.SpEffectLabel.BpGuard) != null){
 				return m_Bp;	// BPガード
@@ -422,9 +422,9 @@ namespace Battle.Server {
 			// 1500 leaves m_Bp 0 and adds 500.
 			if( m_Bp - value < 0 ){
 				m_BpMinusDamage += value - m_Bp;	//ダメージのBP減の加算
-				m_BpMinusDamage = Mathf.Clamp( m_BpMinusDamage, -ServerDefine.DamageClampMax, ServerDefine.DamageClampMax );
+				m_BpMinusDamage = Mathf.Clamp( m_BpMinusDamage, -BattleDefine.InnerBPMax, BattleDefine.InnerBPMax );
 			}
-			SetBp(Mathf.Clamp( m_Bp - value, 0, ServerDefine.DamageClampMax ));
+			SetBp(Mathf.Clamp( m_Bp - value, 0, BattleDefine.InnerBPMax ));
 			return m_Bp;
 		}
 
@@ -434,7 +434,7 @@ namespace Battle.Server {
 			// 0 BP. Example: 1 × 0.3 gives 1.
 			float damage		= m_Bp * value;
 			if( damage < 1.0f && damage > 0.0f )	damage = 1.0f;
-			SetBp(Mathf.Clamp( (int)damage, 0, ServerDefine.DamageClampMax ));
+			SetBp(Mathf.Clamp( (int)damage, 0, BattleDefine.InnerBPMax ));
 			return m_Bp;
 		}
 		
@@ -465,7 +465,7 @@ namespace Battle.Server {
 		/// </summary>
 		public bool IsDeadDamage(int damage)
 		{
-			damage				= (int)Mathf.Clamp( (float)damage, -ServerDefine.DamageClampMax, ServerDefine.DamageClampMax );
+			damage				= (int)Mathf.Clamp( (float)damage, -BattleDefine.InnerBPMax, BattleDefine.InnerBPMax );
 			if (damage > 0 && FindSpEffect(ServerUnitLabelDefine.SpEffectLabel.BpGuard) != null)	damage = 0;	// BPガード
 			if (damage < GetBp( true ) && FindSpEffect(ServerUnitLabelDefine.SpEffectLabel.NowBpGuard) != null ) damage = 0;	// BPガード
 			if( GetBp() - damage <= 0 )
@@ -485,9 +485,9 @@ namespace Battle.Server {
 		public UnitAbilityInfo.AddType DecBpDamage(Turn turn, CardHandle cardHandle, int damage, AbilityInfo ability, Ability_Efficacy effect, Ability_EffectSpan span, bool isSecond, bool isActive)
 		{
 			if(damage > 0f ){
-				if( m_Bp <= -ServerDefine.DamageClampMax )	return Battle.UnitAbilityInfo.AddType.None;
+				if( m_Bp <= -BattleDefine.InnerBPMax )	return Battle.UnitAbilityInfo.AddType.None;
 			}else{
-				if( m_Bp >= ServerDefine.DamageClampMax )			return Battle.UnitAbilityInfo.AddType.None;
+				if( m_Bp >= BattleDefine.InnerBPMax )			return Battle.UnitAbilityInfo.AddType.None;
 			}
 
 			// IsLiving() uses the default argument, so only status-fixed units are actually
@@ -531,9 +531,9 @@ namespace Battle.Server {
 			}
 			SetBp(Mathf.Max(0, m_Bp - value ));
 			m_BpMaxChangeValue = m_BpMaxChangeValue - value;
-			SetBp(Mathf.Clamp( m_Bp, -ServerDefine.DamageClampMax, ServerDefine.DamageClampMax));
-			m_BpMinusDamage = Mathf.Clamp( m_BpMinusDamage, -ServerDefine.DamageClampMax, ServerDefine.DamageClampMax );
-			m_BpMaxChangeValue = Mathf.Clamp( m_BpMaxChangeValue, -ServerDefine.DamageClampMax, ServerDefine.DamageClampMax );
+			SetBp(Mathf.Clamp( m_Bp, -BattleDefine.InnerBPMax, BattleDefine.InnerBPMax));
+			m_BpMinusDamage = Mathf.Clamp( m_BpMinusDamage, -BattleDefine.InnerBPMax, BattleDefine.InnerBPMax );
+			m_BpMaxChangeValue = Mathf.Clamp( m_BpMaxChangeValue, -BattleDefine.InnerBPMax, BattleDefine.InnerBPMax );
 			return m_BpMaxChangeValue;
 		}
 
@@ -550,8 +550,8 @@ namespace Battle.Server {
 			SetBp( (int)damage );
 			m_BpMaxChangeValue	= (int)baseDamage;
 			
-			SetBp(Mathf.Clamp( m_Bp, 0, ServerDefine.DamageClampMax ));
-			m_BpMaxChangeValue = Mathf.Clamp( m_BpMaxChangeValue, 0, ServerDefine.DamageClampMax );
+			SetBp(Mathf.Clamp( m_Bp, 0, BattleDefine.InnerBPMax ));
+			m_BpMaxChangeValue = Mathf.Clamp( m_BpMaxChangeValue, 0, BattleDefine.InnerBPMax );
 			return m_BpMaxChangeValue;
 		}
 

@@ -433,31 +433,6 @@ namespace Battle.Server
 		public override ServerBaseUnitSpEffect DeepCopy() { return new ServerUnitSpEffectActiveGuard(this); }
 	}
     /// <summary>
-    /// 非ブロック対象
-    /// </summary>
-    [System.Serializable]
-    public class ServerUnitSpEffectUnBlockable : ServerBaseUnitSpEffect
-    {
-        // コンストラクタ
-		public ServerUnitSpEffectUnBlockable(int index, int playerId, CardHandle unitCardHandle, int abilityId, Ability_EffectSpan span, int[] param)
-			: base(index, playerId, unitCardHandle, abilityId, span, param)
-		{
-        }
-        // コンストラクタ
-        public ServerUnitSpEffectUnBlockable(ServerUnitSpEffectUnBlockable src) : base(src)
-        {
-        }
-        /// <summary>
-        /// ラベル
-        /// </summary>
-        public override ServerUnitLabelDefine.SpEffectLabel Label { get { return ServerUnitLabelDefine.SpEffectLabel.UnBlockable; } }
-        /// <summary>
-        /// 深いコピー
-        /// </summary>
-        public override ServerBaseUnitSpEffect DeepCopy() { return new ServerUnitSpEffectUnBlockable(this); }
-
-    }
-    /// <summary>
     /// ターン開始時アクティブ化しなくなる
     /// </summary>
     [System.Serializable]
@@ -747,31 +722,6 @@ namespace Battle.Server
 		/// 深いコピー
 		/// </summary>
 		public override ServerBaseUnitSpEffect DeepCopy() { return new ServerUnitSpEffectDeathGuard(this); }
-
-    }
-    /// <summary>
-    /// クロックアップ能力無効
-    /// </summary>
-    [System.Serializable]
-    public class ServerUnitSpEffectUnableAbilityOverClock : ServerBaseUnitSpEffect
-    {
-        // コンストラクタ
-		public ServerUnitSpEffectUnableAbilityOverClock(int index, int playerId, CardHandle unitCardHandle, int abilityId, Ability_EffectSpan span, int[] param)
-			: base(index, playerId, unitCardHandle, abilityId, span, param)
-		{
-        }
-        // コンストラクタ
-        public ServerUnitSpEffectUnableAbilityOverClock(ServerUnitSpEffectUnableAbilityOverClock src) : base(src)
-        {
-        }
-        /// <summary>
-        /// ラベル
-        /// </summary>
-        public override ServerUnitLabelDefine.SpEffectLabel Label { get { return ServerUnitLabelDefine.SpEffectLabel.UnableAbilityOverClock; } }
-        /// <summary>
-        /// 深いコピー
-        /// </summary>
-        public override ServerBaseUnitSpEffect DeepCopy() { return new ServerUnitSpEffectUnableAbilityOverClock(this); }
 
     }
     /// <summary>

@@ -490,4 +490,11 @@ namespace Battle.Server.Ability
         OverClockAfter,
         Num,
     }
+    /// <summary>
+    /// Index of a player seen from the ability's user: 0 the user's side, 1 the rival.
+    /// </summary>
+    public enum PlayerPos {
+        Self = 0,
+        Oppo,
+    }
 }

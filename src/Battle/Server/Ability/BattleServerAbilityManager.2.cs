@@ -775,7 +775,7 @@ namespace Battle.Server.Ability
                     // For field-type abilities, the effect record is kept on the unit whenever
                     // effNo is valid. This holds for both grant and removal, and the
                     // m_IsAbilityCondition value passed in tells the unit which one happened.
-                    if (effNo >= 0 && m_Ability.FieldEfficacy != Ability_FieldEfficacy.None)
+                    if (effNo >= 0 && m_Ability.FieldEfficacy != Ability_FieldEffectType.None)
                     {
                         // 能力効果情報を保持
                         targetUnit.AddSpEffect(i_Played, ablInfo.m_UseCardHandle, effNo, m_Ability, efficacy, span, m_IsSecond, m_IsAbilityCondition);

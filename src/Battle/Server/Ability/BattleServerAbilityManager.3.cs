@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Alralin.Modules.StaticData.Types;
-using Battle.EventLog;
-using Battle.EventLog.Types;
 
 namespace Battle.Server.Ability
 {
@@ -1304,10 +1302,10 @@ namespace Battle.Server.Ability
             if (m_IsCheckOnly)
                 return retList;
 
-            // The action is queued before drawing. CARD_CATEGORY_NULL means draw without any
+            // The action is queued before drawing. Dummy means draw without any
             // category filter.
             AddAction(player.Turn, ablInfo.m_UseCardHandle, Ability_ActionType.None);
-            if (CardCategory.CARD_CATEGORY_NULL == cate)
+            if (CardCategory.Dummy == cate)
             {
                 retList = player.DrawCard(num);
             }
@@ -1351,8 +1349,8 @@ namespace Battle.Server.Ability
                 return retList;
 
             AddAction(player.Turn, ablInfo.m_UseCardHandle, Ability_ActionType.None);
-            // UNKNOWN means draw without any element filter.
-            if (Alralin.Modules.StaticData.Types.CardColor.UNKNOWN == elem)
+            // Dummy means draw without any element filter.
+            if (Alralin.Modules.StaticData.Types.CardColor.Dummy == elem)
             {
                 retList = player.DrawCard(num);
             }
@@ -1375,8 +1373,8 @@ namespace Battle.Server.Ability
                 return retList;
 
             AddAction(player.Turn, ablInfo.m_UseCardHandle, Ability_ActionType.None);
-            // CARD_RACE_NULL means draw without any race filter.
-            if (CardRace.CARD_RACE_NULL == race)
+            // Dummy means draw without any race filter.
+            if (CardRace.Dummy == race)
             {
                 retList = player.DrawCard(num);
             }

@@ -1,26 +1,11 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Modules.Battle.Struct;
 using System;
 using DG.Tweening;
 using UnityEngine.UI;
 using Alralin.Modules.StaticData.Types;
-using Modules.Utils.Calculator;
-using Modules.Battle;
-using Modules.MAsterData;
 using Newtonsoft.Json;
-using Alralin.Modules.SceneLink.Data;
-using Alralin.Modules.SceneLinking.Data;
-using LitJson;
-using Battle.EffectViewer;
-using Battle.Script.Battle.EffectViewer;
-using Recollect = System.Collections.Generic.List<Alralin.Modules.DynamicData.Entities.CardRecollect>;
-using Battle.Script.Battle.StageEvent;
-using Models.Battle.StageEvent;
-using Battle.Script.Script.ServerLink;
-using Battle.Packet;
 using System.Linq;
-using Alralin.Modules.DynamicData;
 
 namespace Battle.Server.Ability { 
 	/*
@@ -882,7 +867,7 @@ namespace Battle.Server.Ability {
 					if (unitInfo != null) {
 						if (CheckType(op, (int)unitInfo.CardInfo.BaseCardInfo.Category, (int)category)) {
 							tmpList.Add(unitInfo);
-						} else if (isEvolve == true && category == CardCategory.Monster && CheckType(op, (int)unitInfo.CardInfo.BaseCardInfo.Category, (int)CardCategory.Evolve)) {
+						} else if (isEvolve == true && category == CardCategory.Monster && CheckType(op, (int)unitInfo.CardInfo.BaseCardInfo.Category, (int)CardCategory.EvoMonster)) {
 							tmpList.Add(unitInfo);
 						}
 					}

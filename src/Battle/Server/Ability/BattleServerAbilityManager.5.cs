@@ -1,21 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Battle.Dbg.CommandDefine;
-using Alralin.Modules.Battle.Map;
-using Alralin.Modules.StateMachines.CardStateMachines;
-using Alralin.Modules.StateMachines.UnitStateMachines;
-using Alralin.Modules.StaticData.Elements;
-using Alralin.Modules.StaticData.Elements.Effect;
+using static Battle.Dbg.CommandDefine;
 using Alralin.Modules.StaticData.Types;
-using Alralin.Modules.Types.Constants;
-using Alralin.Modules.Types.Pos;
-using Alralin.Modules.Types.Random;
-using Alralin.Utils.Log;
 using Alralin.Modules.Managers;
 using UnityEngine;
-using Battle.Def;
-using Battle.Util;
-using Battle.Cardpos;
 
 namespace Battle.Server.Ability
 {
@@ -55,8 +43,8 @@ namespace Battle.Server.Ability
             // Each filter builds a fresh list and passes it to SetOutputList along with inputList,
             // so writing into inputList itself goes through SetOutputList.
             List<ServerUnitInfo> listTemp = new List<ServerUnitInfo>();
-            // ALL means no race filter. Null entries are still dropped and op is ignored.
-            if (race == CardRace.ALL) {
+            // Dummy means no race filter. Null entries are still dropped and op is ignored.
+            if (race == CardRace.Dummy) {
                 foreach(ServerUnitInfo unit in inputList) {
                     if (unit == null) continue;
                     listTemp.Add(unit);
@@ -409,7 +397,7 @@ namespace Battle.Server.Ability
         private static ServerCardInfo GetCardInfo(ServerPlayerInfo player, Ability_TargetType type, int index)
         {
             List<ServerCardInfo> outputList = new List<ServerCardInfo>();
-            if (type == Ability_TargetType.All) {
+            if (type == Ability_TargetType.Dummy) {
                 // For All, the first call clears the list and the other four append. The order of
                 // zones decides which card is returned when two share a card ID.
                 GetCardInfoList(player, Ability_TargetType.Trash, outputList, true, true);
@@ -633,8 +621,8 @@ namespace Battle.Server.Ability
             CardCategory category, Op op)
         {
             List<ServerCardInfo> listTemp = new List<ServerCardInfo>();
-            // NONE means no category filter: every card passes and op is ignored.
-            if (category == CardCategory.NONE) {
+            // Dummy means no category filter: every card passes and op is ignored.
+            if (category == CardCategory.Dummy) {
                 foreach(ServerCardInfo card in inputList) {
                     listTemp.Add(card);
                 }
@@ -644,7 +632,7 @@ namespace Battle.Server.Ability
                     if (CheckType(op, (int)card.BaseCardInfo.Category, (int)category)) {
                         listTemp.Add(card);
                     }
-                    else if (CheckType(op, (int)card.BaseCardInfo.Category, (int)CardCategory.Crest)) {
+                    else if (CheckType(op, (int)card.BaseCardInfo.Category, (int)CardCategory.EvoMonster)) {
                         listTemp.Add(card);
                     }
                 }
@@ -668,8 +656,8 @@ namespace Battle.Server.Ability
             CardColor elem, Op op)
         {
             List<ServerCardInfo> listTemp = new List<ServerCardInfo>();
-            // NONE means no colour filter: every card passes and op is ignored.
-            if (elem == CardColor.NONE) {
+            // Dummy means no colour filter: every card passes and op is ignored.
+            if (elem == CardColor.Dummy) {
                 foreach(ServerCardInfo card in inputList) {
                     listTemp.Add(card);
                 }
@@ -693,8 +681,8 @@ namespace Battle.Server.Ability
             CardRace race, Op op)
         {
             List<ServerCardInfo> listTemp = new List<ServerCardInfo>();
-            // ALL means no race filter: every card passes and op is ignored.
-            if (race == CardRace.ALL) {
+            // Dummy means no race filter: every card passes and op is ignored.
+            if (race == CardRace.Dummy) {
                 foreach(ServerCardInfo card in inputList) {
                     listTemp.Add(card);
                 }

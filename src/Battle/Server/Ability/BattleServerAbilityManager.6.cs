@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Alralin.Modules.StaticData.Types;
-using Protocol.Battle;
 
 namespace Battle.Server.Ability
 {
@@ -452,7 +451,7 @@ namespace Battle.Server.Ability
 			// The result is true if either effect has targets. Field abilities always report
 			// success.
 			TarBpUnitList.Clear();
-			if ( ability.FieldEfficacy == Ability_FieldEffectType.Basic )
+			if ( ability.FieldEfficacy == Ability_FieldEffectType.None )
 			{
 				bool ret = TargetChoice(GetPlayerId(checkInfo.UserPlayerTurn), checkInfo.UserHandle, m_Ability, false, abilityTaskInfo, checkInfo.TriggerInfo, checkInfo.BattleInfo);
 				if ( HaveEfficacy2( m_Ability ) )
@@ -483,7 +482,7 @@ namespace Battle.Server.Ability
 			m_OppoPlayer = BattleServer.Instance.BattleInfo.GetRivalTurnPlayer( checkInfo.UserPlayerTurn );
 
 			//パッシブ効果による起動条件判定
-			if ( ability.FieldEfficacy == Ability_FieldEffectType.Basic )
+			if ( ability.FieldEfficacy == Ability_FieldEffectType.None )
 			{
 				return CheckCondition_Basic(checkInfo, ability, playerId);
 			}
@@ -634,14 +633,14 @@ namespace Battle.Server.Ability
 				
 				// A selection task is queued when unit choice is needed or when the target type is
 				// not All. Otherwise the listed targets are applied directly.
-				if (IsUnitTargetUiNecessary(ability, isSecond) || targetType != Ability_TargetType.All)
+				if (IsUnitTargetUiNecessary(ability, isSecond) || targetType != Ability_TargetType.Dummy)
 				{
 					ServerPlayerInfo selfPlayer = GetPlayerInfo(playerId);
 					if(SingletonMonoBehaviour<BattleUserDataController>.Instance.IsSinglePlayMode)
 					{
 						if (selfPlayer.Turn == BattleServer.Instance.BattleInfo.MyPlayer.Turn)
 						{
-							if( targetType == Ability_TargetType.All )
+							if( targetType == Ability_TargetType.Dummy )
 							{
 								unitUi = true;
 							}
@@ -657,7 +656,7 @@ namespace Battle.Server.Ability
 						{
 							if (selfPlayer.Turn == BattleServer.Instance.BattleInfo.ProgressInfo.Turn)
 							{
-								if (targetType == Ability_TargetType.All )
+								if (targetType == Ability_TargetType.Dummy )
 								{
 									unitUi = true;
 								}
@@ -668,7 +667,7 @@ namespace Battle.Server.Ability
 							}
 							else
 							{
-								if (targetType == Ability_TargetType.All )
+								if (targetType == Ability_TargetType.Dummy )
 								{
 									unitUi = true;
 								}
@@ -729,7 +728,7 @@ namespace Battle.Server.Ability
 		public bool HaveEfficacy2(AbilityInfo ability)
 		{
 			//もう一つの効果なし
-			if ( (Ability_EfficacyType)ability.Efficacy2.EfficacyType == Ability_EfficacyType.None )
+			if ( (Ability_Efficacy)ability.Efficacy2.EfficacyType == Ability_Efficacy.NoEffect )
 			{
 				return false;
 			}
@@ -775,7 +774,7 @@ namespace Battle.Server.Ability
 			// Since && binds tighter than ||, the chain record resets when the trigger handle
 			// changes, or when the timing changes to anything other than Basic. A Basic timing
 			// alone never clears it.
-			if (m_ActiveTiming != timing && timing != Ability_Timing.Basic || m_TriggerHandle != triggerHandle )
+			if (m_ActiveTiming != timing && timing != Ability_Timing.Dummy || m_TriggerHandle != triggerHandle )
 			{
 				m_ActiveTimingAbility.Clear();
 				m_ActiveTiming = timing;
@@ -822,7 +821,7 @@ namespace Battle.Server.Ability
 							if (cardHandle == CardHandle.None || activeAbility.m_CardHandle == cardHandle)
 							{
 								//タイミングが同じ
-								if (ability.ActivateTiming == activeAbility.m_Timing || ability.ActivateTiming == Ability_Timing.Basic || activeAbility.m_Timing == Ability_Timing.Basic)
+								if (ability.ActivateTiming == activeAbility.m_Timing || ability.ActivateTiming == Ability_Timing.Dummy || activeAbility.m_Timing == Ability_Timing.Dummy)
 								{
 									ret = true;
 									break;
@@ -863,9 +862,9 @@ namespace Battle.Server.Ability
 			SetAbilityTiming(playerTurn, ability, cardHandle);
 			return ret;
 		}
-		public void InitAbilityTiming(Ability_Timing timing = Ability_Timing.Basic)
+		public void InitAbilityTiming(Ability_Timing timing = Ability_Timing.Dummy)
 		{
-			if ( m_ActiveTiming != timing || timing == Ability_Timing.Basic)
+			if ( m_ActiveTiming != timing || timing == Ability_Timing.Dummy)
 			{
 				m_ActiveTimingAbility.Clear();
 				// A new timing, or a Basic reset, clears the repeat record. Action counts and the
@@ -896,7 +895,7 @@ namespace Battle.Server.Ability
 		}
 		private bool IsActioningFieldAbility(CheckInfo checkInfo, AbilityInfo ability, bool isSecond)
 		{
-			if (ability.FieldEfficacy != Ability_FieldEffectType.Basic)
+			if (ability.FieldEfficacy != Ability_FieldEffectType.None)
 			{
 				CEfficacy efficacy = ability.Efficacy;
 				// Slot 0 of DisappearTimings belongs to the first effect, and slot 1 to the
@@ -917,7 +916,7 @@ namespace Battle.Server.Ability
 						if (ablInfo.Turn == unit.Turn &&
 							ablInfo.CardHandle == unit.CardHandle &&
 							ablInfo.AbilityId == ability.Id &&
-							ablInfo.Efficacy == (Ability_EfficacyType)efficacy.EfficacyType &&
+							ablInfo.Efficacy == (Ability_Efficacy)efficacy.EfficacyType &&
 							ablInfo.Span == disappear)
 						{
 							return true;

@@ -101,7 +101,7 @@ namespace Battle.Server.Ability
             {
                 if (this.mTmpEffectType.Count > 0)
                 {
-                    if (this.m_Ability.FieldEfficacy == Ability_FieldEfficacy.None)
+                    if (this.m_Ability.FieldEfficacy == Ability_FieldEffectType.None)
                     {
                         ServerCardInfo c = this.GetPlayerInfo(selfPlayer).SearchCardByHandle(cardHandle);
                         if (c != null)
@@ -286,7 +286,7 @@ namespace Battle.Server.Ability
         /// </summary>
         private void CheckNormalAction()
         {
-            if (this.m_Ability.FieldEfficacy != Ability_FieldEfficacy.None)
+            if (this.m_Ability.FieldEfficacy != Ability_FieldEffectType.None)
             {
                 this.m_IsNormalAction = false;
             }
@@ -297,7 +297,7 @@ namespace Battle.Server.Ability
         /// </summary>
         private void AddPackBpList(int abilityId, System.Collections.Generic.List<ServerUnitInfo> tarUnitList, System.Collections.Generic.List<int> tarBpList)
         {
-            if (this.m_Ability.FieldEfficacy == Ability_FieldEfficacy.None)
+            if (this.m_Ability.FieldEfficacy == Ability_FieldEffectType.None)
             {
                 return;
             }
@@ -372,7 +372,7 @@ namespace Battle.Server.Ability
             // Without field efficacy, packs are grouped by exact label. With field efficacy, they
             // are grouped by buff or debuff type, so different buff labels share one pack that
             // keeps the first label's efficacy.
-            if (this.m_Ability.FieldEfficacy == Ability_FieldEfficacy.None)
+            if (this.m_Ability.FieldEfficacy == Ability_FieldEffectType.None)
             {
                 foreach (BattleServerAbilityManager.SpEffectActionPackData current in this.m_PackSpEfectList)
                 {

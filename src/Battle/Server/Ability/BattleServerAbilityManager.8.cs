@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Alralin.Modules.StaticData.Types;
-using Alralin.Modules.StaticData.Tables;
 
 
 namespace Battle.Server.Ability

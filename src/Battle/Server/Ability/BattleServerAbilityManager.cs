@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using KoganeUnityLib;
 using Alralin.Modules.StaticData.Types;
-using Battle.Client;
 
 namespace Battle.Server.Ability
 {
@@ -740,7 +738,7 @@ namespace Battle.Server.Ability
 							// ability id.
 							foreach (ServerUnitInfo unit in oppoField.UnitList) {
 								if (unit.IsDead) {
-									ServerUnitAbility ability = unit.GetUnitAbility(checkInfo.UserHandle, cond.CondParams[0]);
+									UnitAbilityInfo.UnitAbility ability = unit.GetUnitAbility(checkInfo.UserHandle, cond.CondParams[0]);
 									if (ability != null) {
 										return true;
 									}

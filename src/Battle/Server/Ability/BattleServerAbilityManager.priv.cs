@@ -5,17 +5,6 @@ using Alralin.Modules.StaticData;
 using Alralin.Modules.StaticData.Data;
 using Alralin.Modules.StaticData.Types;
 using Battle.Server;
-using Battle.Server.Affect.Division;
-using Battle.Server.AI;
-using Alralin.Modules.Server;
-using Battle.Server.Affect;
-using Battle.Server.Select;
-using Battle.Server.State;
-using Battle.Server.Utility;
-using Battle.Server.Ability.ConditionPackage;
-using Battle.Server.Rule;
-using Battle.Server.Type;
-using Alralin.Modules.StaticData.Data.Server;
 using Battle.Server.Ability;
 namespace Battle.Server.Ability
 {

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Alralin.Modules.StaticData.Types;
-using Alralin.Modules.StaticData.Models;
-using Battle.Server.Cost;
-using Battle.Server.Message;
 
 namespace Battle.Server.Ability
 {
@@ -103,7 +100,7 @@ namespace Battle.Server.Ability
             cardList.AddRange(tempList3);
 
             //カード数が少ない場合はランダムシャッフル
-            this.ReplaceIdList(cardList, CreateRandomTable(CreateIndexTable(cardList), setCount, true), cardList);
+            ReplaceIdList(cardList, CreateRandomTable(CreateIndexTable(cardList), setCount, true), cardList);
             // This check is done after the shuffle, so an empty result, where no race matched,
             // still fails without touching the deck.
             if (cardList.Count == 0) { return false; }
@@ -304,7 +301,7 @@ namespace Battle.Server.Ability
                 tempList.Clear();
                 GetCardInfoListByElem(cardList, tempList, (CardColor)i, Op.Equal);
                 //カード数が少ない場合はランダムシャッフル
-                this.ReplaceIdList(tempList, CreateRandomTable(CreateIndexTable(tempList), tempList.Count, true), tempList);
+                ReplaceIdList(tempList, CreateRandomTable(CreateIndexTable(tempList), tempList.Count, true), tempList);
 
                 int max = efficacy.EfficacyParams[1];  //最大抽出数
                 foreach (var c in tempList)
@@ -324,7 +321,7 @@ namespace Battle.Server.Ability
             else { oppoPlayer = m_tarPlayer1; }
 
             //カード数が少ない場合はランダムシャッフル
-            this.ReplaceIdList(setList, CreateRandomTable(CreateIndexTable(setList), setCount, true), setList);
+            ReplaceIdList(setList, CreateRandomTable(CreateIndexTable(setList), setCount, true), setList);
 
             if (BreakDeckCard(selfPlayer, oppoPlayer, setList, setList.Count, false))
             {

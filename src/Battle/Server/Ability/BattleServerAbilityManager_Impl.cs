@@ -1,8 +1,4 @@
-using Battle.Server.Actor;
-using Modules.RandomProvider;
-using Alralin.Modules.StaticData.Bases;
 using Alralin.Modules.StaticData.Types;
-using ServerUnitAbility;
 using System.Collections.Generic;
 
 //==================================================================================
@@ -38,15 +34,15 @@ namespace Battle.Server.Ability
 
             // Both filters at NONE fall through to a plain draw; the later branches only run when
             // at least one filter is set.
-            if( cate == CardCategory.CATEGORY_NONE && elem == CardColor.COLOR_NONE )
+            if( cate == CardCategory.Dummy && elem == CardColor.Dummy )
             {
                 drawList = player.DrawCard( num );
             }
-            else if( cate == CardCategory.CATEGORY_NONE )
+            else if( cate == CardCategory.Dummy )
             {
                 drawList = player.DrawCardByElement( elem, num );
             }
-            else if( elem == CardColor.COLOR_NONE )
+            else if( elem == CardColor.Dummy )
             {
                 drawList = player.DrawCardByCategory( cate, num );
             }
@@ -73,15 +69,15 @@ namespace Battle.Server.Ability
 
             AddAction( player.Turn, ablInfo.m_UseCardHandle, Ability_ActionType.None );
 
-            if( cate == CardCategory.CATEGORY_NONE && race == CardRace.RACE_NONE )
+            if( cate == CardCategory.Dummy && race == CardRace.Dummy )
             {
                 drawList = player.DrawCard( num );
             }
-            else if( cate == CardCategory.CATEGORY_NONE )
+            else if( cate == CardCategory.Dummy )
             {
                 drawList = player.DrawCardByRace( race, num );
             }
-            else if( race == CardRace.RACE_NONE )
+            else if( race == CardRace.Dummy )
             {
                 drawList = player.DrawCardByCategory( cate, num );
             }
@@ -110,15 +106,15 @@ namespace Battle.Server.Ability
 
             AddAction( player.Turn, ablInfo.m_UseCardHandle, Ability_ActionType.None );
 
-            if( elem == CardColor.COLOR_NONE && race == CardRace.RACE_NONE )
+            if( elem == CardColor.Dummy && race == CardRace.Dummy )
             {
                 drawList = player.DrawCard( num );
             }
-            else if( elem == CardColor.COLOR_NONE )
+            else if( elem == CardColor.Dummy )
             {
                 drawList = player.DrawCardByRace( race, num );
             }
-            else if( race == CardRace.RACE_NONE )
+            else if( race == CardRace.Dummy )
             {
                 drawList = player.DrawCardByElement( elem, num );
             }
@@ -148,21 +144,21 @@ namespace Battle.Server.Ability
 			// another, so a partially filtered draw registers two actions for the same used card.
 			AddAction( player.Turn, ablInfo.m_UseCardHandle, Ability_ActionType.None );
 
-			if( cate == CardCategory.CATEGORY_NONE && elem == CardColor.COLOR_NONE && race == CardRace.RACE_NONE )
+			if( cate == CardCategory.Dummy && elem == CardColor.Dummy && race == CardRace.Dummy )
             {
                 drawList = player.DrawCard( num );
             }
-            else if( cate == CardCategory.CATEGORY_NONE )
+            else if( cate == CardCategory.Dummy )
             {
                 // The category is NONE here but color or race may also be NONE; the called
                 // overload handles that case with its own NONE checks.
                 drawList = GetDrawCardList( ablInfo, player, elem, race, num );
             }
-            else if( elem == CardColor.COLOR_NONE )
+            else if( elem == CardColor.Dummy )
             {
                 drawList = GetDrawCardList( ablInfo, player, cate, race, num );
             }
-            else if( race == CardRace.RACE_NONE )
+            else if( race == CardRace.Dummy )
             {
                 drawList = GetDrawCardList( ablInfo, player, cate, elem, num );
             }
