@@ -11,6 +11,7 @@ namespace GameServer
 	public class ServerException : Exception
 	{
 		public ServerException(string code) : base(code) { }
+		internal ServerException(string code, Exception inner) : base(code, inner) { }
 		public string Code { get { return Message; } }
 	}
 
@@ -32,7 +33,8 @@ namespace GameServer
 
 		readonly Dictionary<string, Func<Connection, JObject, JToken>> commands = new Dictionary<string, Func<Connection, JObject, JToken>>();
 		readonly List<Connection> connections = new List<Connection>();
-		readonly Dictionary<string, JToken> staticData = new Dictionary<string, JToken>();
+		// Read once per process; no command changes it.
+		static Dictionary<string, JToken> staticData;
 		// userId -> topic name -> value; "_private" holds the password and sign-in keys.
 		readonly Dictionary<string, JObject> users = new Dictionary<string, JObject>();
 		readonly Random random = new Random(1);
@@ -48,6 +50,12 @@ namespace GameServer
 			AddPackCommands();
 			AddCardCommands();
 			AddTutorialCommands();
+			AddRankingCommands();
+			AddShopCommands();
+			AddGameCommands();
+			AddMatchMakingCommands();
+			AddFriendCommands();
+			AddRoomCommands();
 		}
 
 		public Connection Connect()
@@ -79,6 +87,15 @@ namespace GameServer
 				{
 					result = handler(connection, parameters ?? new JObject());
 				}
+				catch (ServerException)
+				{
+					throw;
+				}
+				catch (Exception e)
+				{
+					// Parameters of the wrong shape end the command as a refusal, as a server would answer.
+					throw new ServerException("invalidParameters", e);
+				}
 				finally
 				{
 					raised = pending;
@@ -104,10 +121,17 @@ namespace GameServer
 		{
 			switch (topic)
 			{
+				case "apRankingHistories":
+					return new JArray(EndedSeasons());
+				case "apRankingHistory":
+					return apRankingHistory[Str(index, "rankingId") ?? ""];
+				case "game":
+					JObject game;
+					return games.TryGetValue(Str(index, "gameId") ?? "", out game) ? game["public"] : null;
 			}
 			string userId = Str(index, "userId") ?? connection.ActorId;
 			JObject user;
-			if (userId == null || !users.TryGetValue(userId, out user))
+			if (userId == null || topic.StartsWith("_") || !users.TryGetValue(userId, out user))
 				return null;
 			return user[topic];
 		}
@@ -181,13 +205,16 @@ namespace GameServer
 			return (string)user["user"]["userId"];
 		}
 
-		void LoadStaticData()
+		static void LoadStaticData()
 		{
-			string dir = Path.Combine(AppContext.BaseDirectory, "GameServer", "data");
-			if (!Directory.Exists(dir))
+			if (staticData != null)
 				return;
-			foreach (string file in Directory.GetFiles(dir, "*.json"))
-				staticData[Path.GetFileNameWithoutExtension(file)] = JToken.Parse(File.ReadAllText(file));
+			var data = new Dictionary<string, JToken>();
+			string dir = Path.Combine(AppContext.BaseDirectory, "GameServer", "data");
+			if (Directory.Exists(dir))
+				foreach (string file in Directory.GetFiles(dir, "*.json"))
+					data[Path.GetFileNameWithoutExtension(file)] = JToken.Parse(File.ReadAllText(file));
+			staticData = data;
 		}
 
 		/// <summary>A static topic by name; "cards-text_en" falls back to "cards-text".</summary>

@@ -65,6 +65,8 @@ namespace GameServer
 				JObject owner = users.Values.FirstOrDefault(u => Str(u["_private"], "dorbetorName") == name);
 				if (owner != null && owner != user)
 					throw new ServerException("usernameTaken");
+				if (owner == user && Str(user["_private"], "dorbetorPassword") != password)
+					throw new ServerException("invalidCredentials");
 				if (p["check"] != null && (bool)p["check"])
 					return true;
 				user["_private"]["dorbetorName"] = name;
@@ -95,6 +97,8 @@ namespace GameServer
 		JToken SignIn(Connection connection, JObject user)
 		{
 			connection.ActorId = UserId(user);
+			user["_private"]["lastLoginAt"] = Now();
+			ResetDailyMissions(user);
 			Emit(connection, "session.set", new JObject { { "actorId", connection.ActorId }, { "key", NewId() } });
 			return null;
 		}
@@ -147,7 +151,7 @@ namespace GameServer
 				{ "stats", new JObject {
 					{ "userId", userId }, { "score", 0 },
 					{ "grades", new JObject { { "S", 0 }, { "A+", 0 }, { "A-", 0 }, { "B+", 0 }, { "B-", 0 }, { "C+", 0 }, { "C-", 0 }, { "D", 0 } } },
-					{ "goldFrames", starter["gold"] != null ? starter["gold"].DeepClone() : new JObject() },
+					{ "goldFrames", new JObject() },
 					{ "agents", new JObject() } } },
 				{ "cardInventory", new JObject() },
 				{ "userJokers", new JObject() },
@@ -166,8 +170,11 @@ namespace GameServer
 			if (cardSource != null)
 				foreach (JProperty card in ((JObject)cardSource).Properties())
 					AddCards(user, int.Parse(card.Name), allCards ? 4 : (int)card.Value);
-			for (int jokerId = 1; jokerId <= 7; jokerId++)
-				GrantJoker(user, jokerId, 0);
+			bool allJokers = options["allJokers"] != null && (bool)options["allJokers"];
+			foreach (JProperty joker in ((JObject)Static("jokers")).Properties())
+				foreach (JProperty custom in ((JObject)joker.Value).Properties())
+					if (allJokers || custom.Name == "0")
+						GrantJoker(user, int.Parse(joker.Name), int.Parse(custom.Name));
 			if (starter["packs"] != null)
 				foreach (JToken pack in starter["packs"])
 					GrantPack(user, (int)pack);
