@@ -465,7 +465,7 @@ namespace DeckEdit
 		/// <param name="userCard"></param>
 		/// <param name="isCheckFoil"></param>
 		/// <returns></returns>
-		public int GetCountInCurrentDeck(IUserCard userCard, bool isCheckFoil)
+		public int GetCountInCurrentDeck(IUserCard userCard, bool isCheckFoil = true)
 		{
 			// With isCheckFoil the match is on the art ID, so foil and normal copies count
 			// separately; without it, all variants sharing the card ID are added together.
