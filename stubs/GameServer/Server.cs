@@ -11,6 +11,7 @@ namespace GameServer
 	public class ServerException : Exception
 	{
 		public ServerException(string code) : base(code) { }
+		internal ServerException(string code, Exception inner) : base(code, inner) { }
 		public string Code { get { return Message; } }
 	}
 
@@ -45,6 +46,15 @@ namespace GameServer
 			AddStaticDataCommands();
 			AddDeckCommands();
 			AddMissionCommands();
+			AddPackCommands();
+			AddCardCommands();
+			AddTutorialCommands();
+			AddRankingCommands();
+			AddShopCommands();
+			AddGameCommands();
+			AddMatchMakingCommands();
+			AddFriendCommands();
+			AddRoomCommands();
 		}
 
 		public Connection Connect()
@@ -76,6 +86,15 @@ namespace GameServer
 				{
 					result = handler(connection, parameters ?? new JObject());
 				}
+				catch (ServerException)
+				{
+					throw;
+				}
+				catch (Exception e)
+				{
+					// Parameters of the wrong shape end the command as a refusal, as a server would answer.
+					throw new ServerException("invalidParameters", e);
+				}
 				finally
 				{
 					raised = pending;
@@ -101,10 +120,17 @@ namespace GameServer
 		{
 			switch (topic)
 			{
+				case "apRankingHistories":
+					return new JArray(EndedSeasons());
+				case "apRankingHistory":
+					return apRankingHistory[Str(index, "rankingId") ?? ""];
+				case "game":
+					JObject game;
+					return games.TryGetValue(Str(index, "gameId") ?? "", out game) ? game["public"] : null;
 			}
 			string userId = Str(index, "userId") ?? connection.ActorId;
 			JObject user;
-			if (userId == null || !users.TryGetValue(userId, out user))
+			if (userId == null || topic.StartsWith("_") || !users.TryGetValue(userId, out user))
 				return null;
 			return user[topic];
 		}
