@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using General;
-using Dialog = General.Dialog;
 using UnityEngine.UI;
 using UnityEngine;
 using Alralin.Modules.Data.interfaces;

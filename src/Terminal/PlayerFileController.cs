@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEx;
 using UniRx;
 using UnityEngine.Networking;
 using UnityEngine.UI;
@@ -10,7 +9,6 @@ using Alralin.Modules.Data.interfaces;
 using Friend;
 using General;
 using DeckEdit;
-using TMPro;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEx;
 using UniRx;
 using UnityEngine.Networking;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEx;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using Event = Alralin.Modules.Network.Api.Responses.Event;
 
 
 namespace TopMenu

@@ -6,7 +6,6 @@ using UniRx;
 using UniRx.Triggers;
 using UnityEngine;
 using UnityEngine.Events;
-using MissionData = Alralin.Modules.Network.Api.Requests.MissionComplete;
 
 namespace TopMenu
 {
