@@ -8,7 +8,7 @@ namespace Battle.Server
     [Serializable]
     public class ActionInfoUnitBattleCancel : BaseActionInfo
     {
-        public ActionInfoUnitBattleCancel(int attackPlayer, int atkUnit, int blkUnit, ServerPlayerInfo atkPlayer, ServerPlayerInfo defPlayer, bool isTouchUnit)
+        public ActionInfoUnitBattleCancel(int attackPlayer, int atkUnit, int blkUnit, ServerPlayerInfo atkPlayer, ServerPlayerInfo defPlayer, bool isTouchUnit = false)
         {
             m_AttackPlayerIndex = attackPlayer;
             m_AttackUnitIndex = atkUnit;

@@ -369,7 +369,7 @@ namespace Battle.Server
 			// プレイヤーのライフ計算を行う
             {
                 // The life update and the field ability refresh are queued even when nothing died.
-                ServerTaskBase newTask = new ServerTaskPlayerLifeUpdate( isDeathProc: true );
+                ServerTaskBase newTask = new ServerTaskPlayerLifeUpdate();
                 BattleServer.Instance.TaskManager.AddTaskInterruptBehind(prevTask, newTask);
                 prevTask = newTask;
             }

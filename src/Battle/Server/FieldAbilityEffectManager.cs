@@ -113,10 +113,10 @@ namespace Battle.Server
 						{
 							ServerPlayerInfo player = BattleServer.Instance.BattleInfo.GetTurnPlayer( fieldEfct.UserInfo.UserPlayerTurn );
 							// targetChoice
-							serverAblMana.TargetChoice( serverAblMana.CurrentTask, fieldEfct.ParentAbility, player.Index, fieldEfct.UserInfo.UserHandle, newTaskInfo, checkInfo.TriggerInfo, checkInfo.BattleInfo, isForce: false, isSecond: false ); // フィーチャー系能力には常駐の為、強制コストは発動しない。
+							serverAblMana.TargetChoice( serverAblMana.CurrentTask, fieldEfct.ParentAbility, player.Index, fieldEfct.UserInfo.UserHandle, newTaskInfo, checkInfo.TriggerInfo, checkInfo.BattleInfo, isSecond: false ); // フィーチャー系能力には常駐の為、強制コストは発動しない。
 							if ( serverAblMana.HaveEfficacy2( fieldEfct.ParentAbility ) )
 							{
-								serverAblMana.TargetChoice( serverAblMana.CurrentTask, fieldEfct.ParentAbility, player.Index, fieldEfct.UserInfo.UserHandle, newTaskInfo, checkInfo.TriggerInfo, checkInfo.BattleInfo, isForce: false, isSecond: true );
+								serverAblMana.TargetChoice( serverAblMana.CurrentTask, fieldEfct.ParentAbility, player.Index, fieldEfct.UserInfo.UserHandle, newTaskInfo, checkInfo.TriggerInfo, checkInfo.BattleInfo, isSecond: true );
 							}
 							// This must run after both TargetChoice calls so that slot 1 can reuse
 							// slot 0's targets.

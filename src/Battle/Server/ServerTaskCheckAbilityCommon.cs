@@ -26,7 +26,7 @@ namespace Battle.Server
 		/// <param name="sendPlayer">送り先Player</param>
 		/// <param name="atkHandle">攻撃ユニット</param>
 		/// <param name="nextTask">次につなげるタスク</param>
-		public ServerTaskCheckAbilityCommon(Ability_Timing timing, Ability_TriggerType type, int sendPlayer, CardHandle triggerHandle, CardHandle atkHandle, CardHandle blkHandle, ServerTaskBase nextTask)
+		public ServerTaskCheckAbilityCommon(Ability_Timing timing, Ability_TriggerType type, int sendPlayer, CardHandle triggerHandle, CardHandle atkHandle, CardHandle blkHandle, ServerTaskBase nextTask = null)
 		{
 			m_Timing = timing;
 			m_Type = type;
@@ -35,6 +35,12 @@ namespace Battle.Server
 			m_AtkHandle = atkHandle;
 			m_BlkHandle = blkHandle;
 			m_NextTask = nextTask;
+		}
+
+		/// <summary>No attacking or blocking unit, no next task.</summary>
+		public ServerTaskCheckAbilityCommon(Ability_Timing timing, Ability_TriggerType type, int sendPlayer, CardHandle triggerHandle)
+			: this(timing, type, sendPlayer, triggerHandle, CardHandle.None, CardHandle.None, null)
+		{
 		}
 
 		/// <summary>

@@ -18,7 +18,7 @@ namespace Battle.Server
 		/// <param name="selfPlayer">処理する側</param>
 		/// <param name="span">タイミング</param>
 		/// <param name="nextTask">次のタスク</param>
-		public ServerTaskCheckAbilitySpan(Turn selfPlayer, Ability_EffectSpan span, ServerTaskBase nextTask)
+		public ServerTaskCheckAbilitySpan(Turn selfPlayer, Ability_EffectSpan span, ServerTaskBase nextTask = null)
 		{
 			m_SelfPlayer = selfPlayer;
 			m_Span = span;

@@ -87,7 +87,7 @@ public class ServerTaskHandOverride : ServerTaskBase
         BattleServer.Instance.BattleInfo.HandsAndUnitsStateUpdate();	// ステータス更新
 
         // ドロー判定
-        System.Collections.Generic.List<ServerCardInfo> drawCard = m_PlayerInfo.DrawCard();
+        System.Collections.Generic.List<ServerCardInfo> drawCard = m_PlayerInfo.DrawCard(1);
 
         BattleServer.Instance.BattleInfo.HandsAndUnitsStateUpdate();	// ステータス更新
 

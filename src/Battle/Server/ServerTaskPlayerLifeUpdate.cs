@@ -34,7 +34,7 @@ public class ServerTaskPlayerLifeUpdate : ServerTaskBase
             if (IsAbility)
             {
                 // The damage action always has the local player first and the opponent second.
-                action = new ActionInfoUnitAbility(0, 0, Battle.Server.Ability.Ability_Efficacy.PlayerDamage, BattleServer.Instance.BattleInfo.MyPlayer, BattleServer.Instance.BattleInfo.OpponentPlayer, -1, -1, null, null, Battle.Server.Ability.Ability_ActionType.None, ServerUnitLabelDefine.SpEffectLabel.Dummy);
+                action = new ActionInfoUnitAbility(0, 0, Battle.Server.Ability.Ability_Efficacy.PlayerDamage, BattleServer.Instance.BattleInfo.MyPlayer, BattleServer.Instance.BattleInfo.OpponentPlayer, -1, -1, null, null, Battle.Server.Ability.Ability_ActionType.None, ServerUnitLabelDefine.SpEffectLabel.Dummy, false);
             }
 
             if (action != null)

@@ -173,7 +173,7 @@ namespace Battle.Server
                         }
                         else
                         {
-                            BattleServer.Instance.Listener.RivalConnectionCheck(opponentPlayerId, Client.ConnectionCheck.RivalConnection.EType.SelectBlock, 10f);
+                            BattleServer.Instance.Listener.RivalConnectionCheck(opponentPlayerId, ConnectionCheck.RivalConnection.EType.SelectBlock, 10f);
                         }
                     }
                     return true;

@@ -852,19 +852,19 @@ namespace Battle.Server.Ability {
 			SetOutputList(inputList, outputList, tmpList);
 		}
 		
-		static void GetUnitListByCategory(List<ServerUnitInfo> inputList, List<ServerUnitInfo> outputList, CardCategory category, Op op, bool isEvolve = true) {
+		static void GetUnitListByCategory(List<ServerUnitInfo> inputList, List<ServerUnitInfo> outputList, CardCategory category, Op op, bool isEvolve = true, bool isAlive = false) {
 			List<ServerUnitInfo> tmpList = new List<ServerUnitInfo>();
-			// Dummy category matches every non-null unit, whatever op is.
+			// Dummy category matches every non-null unit, whatever op is. isAlive also drops dead units.
 			if (category == CardCategory.Dummy) {
 				//	種族が参照不能なのでコピー
 				foreach (ServerUnitInfo unitInfo in inputList) {
-					if (unitInfo != null) {
+					if (unitInfo != null && !(isAlive && unitInfo.IsDead)) {
 						tmpList.Add(unitInfo);
 					}
 				}
 			} else {
 				foreach (ServerUnitInfo unitInfo in inputList) {
-					if (unitInfo != null) {
+					if (unitInfo != null && !(isAlive && unitInfo.IsDead)) {
 						if (CheckType(op, (int)unitInfo.CardInfo.BaseCardInfo.Category, (int)category)) {
 							tmpList.Add(unitInfo);
 						} else if (isEvolve == true && category == CardCategory.Monster && CheckType(op, (int)unitInfo.CardInfo.BaseCardInfo.Category, (int)CardCategory.EvoMonster)) {

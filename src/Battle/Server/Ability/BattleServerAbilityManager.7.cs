@@ -775,7 +775,7 @@ namespace Battle.Server.Ability
         /// A count of 0 means every unit in the list. For example, num = 0 with 5 units gives 5,
         /// and num = 2 gives 2, even when the list is shorter.
         /// </summary>
-        private int GetSelectNum(System.Collections.Generic.List<ServerUnitInfo> unitList, int num)
+        private int GetSelectNum(System.Collections.Generic.List<ServerUnitInfo> unitList, int num = 0)
         {
             if (num == 0)
             {
@@ -786,7 +786,7 @@ namespace Battle.Server.Ability
         /// <summary>
         /// The same rule as the unit overload applies: a count of 0 means every card in the list.
         /// </summary>
-        private int GetSelectNum(System.Collections.Generic.List<ServerCardInfo> cardList, int num)
+        private int GetSelectNum(System.Collections.Generic.List<ServerCardInfo> cardList, int num = 0)
         {
             if (num == 0)
             {

@@ -776,7 +776,7 @@ namespace Battle.Server.Ability
 					GetUnitListByCategory(oppoFieldInfo.UnitList, tarUnitList, CardCategory.Monster, Op.Equal, isAlive: true);
 					// Replaces the candidates with tarParams[0] random picks made through an index
 					// table. This call passes isOverlap true, unlike RivalField_RandomXOverlap.
-					ReplaceIdList(tarUnitList, CreateRandomTable(CreateIndexTable(tarUnitList), tarParams[0], isOverlap: true), tarUnitList);
+					ReplaceIdList(tarUnitList, CreateRandomTable(CreateIndexTable(tarUnitList), tarParams[0], dchk: true), tarUnitList);
 
 					// selectNum is taken after the random replacement, so it counts the picked
 					// entries rather than all live monsters.
@@ -1020,7 +1020,7 @@ namespace Battle.Server.Ability
 				case Ability_Target.MyField_RandomX:
 					//対象　自分フィールドでランダム　X　
 					GetUnitListByCategory(selfFieldInfo.UnitList, tarUnitList, CardCategory.Monster, Op.Equal, isAlive: true);
-					ReplaceIdList(tarUnitList, CreateRandomTable(CreateIndexTable(tarUnitList), tarParams[0], isOverlap: true), tarUnitList);
+					ReplaceIdList(tarUnitList, CreateRandomTable(CreateIndexTable(tarUnitList), tarParams[0], dchk: true), tarUnitList);
 
 					selectNum = GetSelectNum(tarUnitList);
 					if (tarUnitList.Count == 0)
@@ -1065,7 +1065,7 @@ namespace Battle.Server.Ability
 					GetCardInfoListByCategory(tarCardList, tarCardList, CardCategory.EvoMonster, Op.Not);
 					// Exactly one random card is kept from the filtered trash, and selectNum is
 					// fixed at 1.
-					ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), 1, isOverlap: true), tarCardList);
+					ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), 1, dchk: true), tarCardList);
 					selectNum = 1;
 					if (tarCardList.Count == 0)
 					{
@@ -1105,7 +1105,7 @@ namespace Battle.Server.Ability
 					// random cards; otherwise the player chooses from all of it.
 					if(tarParams[1] == 1)
                     {
-						ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), tarParams[0], isOverlap: true), tarCardList);
+						ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), tarParams[0], dchk: true), tarCardList);
 					}
 					selectNum = GetSelectNum(tarCardList, tarParams[0]);
 					if (tarCardList.Count == 0 || tarCardList.Count < tarParams[0])
@@ -1121,7 +1121,7 @@ namespace Battle.Server.Ability
 					GetCardInfoListByElem(tarCardList, tarCardList, (CardColor)tarParams[1], Op.Equal);
 					GetCardInfoListByCategory(tarCardList, tarCardList, CardCategory.Monster, Op.Equal);
 					GetCardInfoListByCategory(tarCardList, tarCardList, CardCategory.EvoMonster, Op.Not);
-					ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), 1, isOverlap: true), tarCardList);
+					ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), 1, dchk: true), tarCardList);
 					selectNum = GetSelectNum(tarCardList);
 					if (tarCardList.Count == 0)
 					{
@@ -1158,7 +1158,7 @@ namespace Battle.Server.Ability
 					GetCardInfoListByCost(tarCardList, tarCardList, tarParams[0], (Op)tarParams[1]);
 					GetCardInfoListByRace(tarCardList, tarCardList, (CardRace)tarParams[2], Op.Equal);
 					GetCardInfoListByCategory(tarCardList, tarCardList, CardCategory.Monster, Op.Equal);
-					ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), 1, isOverlap: true), tarCardList);
+					ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), 1, dchk: true), tarCardList);
 					selectNum = 1;
 					if (tarCardList.Count == 0)
 					{
@@ -1172,7 +1172,7 @@ namespace Battle.Server.Ability
 					// tarParams[1] is cast straight to CardCategory, so the card data decides
 					// which category is kept.
 					GetCardInfoListByCategory(tarCardList, tarCardList, (CardCategory)tarParams[1], Op.Equal);
-					ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), tarParams[2], isOverlap: true), tarCardList);
+					ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), tarParams[2], dchk: true), tarCardList);
 
 					selectNum = GetSelectNum(tarCardList, tarParams[2]);
 					// Fails when fewer than Z cards remain after the random cut.
@@ -1227,7 +1227,7 @@ namespace Battle.Server.Ability
 					GetUnitListByCategory(tarUnitList, tarUnitList, CardCategory.Monster, Op.Equal ,isAlive : true);
 					// Keeps selectNum2 random picks, so with no race-X units on self's field
 					// nothing is picked.
-					ReplaceIdList(tarUnitList, CreateRandomTable(CreateIndexTable(tarUnitList), selectNum2, isOverlap: true), tarUnitList);
+					ReplaceIdList(tarUnitList, CreateRandomTable(CreateIndexTable(tarUnitList), selectNum2, dchk: true), tarUnitList);
 
 					selectNum = selectNum2;
 					if (tarUnitList.Count == 0)
@@ -1306,7 +1306,7 @@ namespace Battle.Server.Ability
 
 					// The pick count selectNum3 is also stored as selectNum, even when fewer cards
 					// pass the filters.
-					ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), selectNum3, isOverlap: true), tarCardList);
+					ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), selectNum3, dchk: true), tarCardList);
 					selectNum = selectNum3;
 					if (tarCardList.Count == 0)
 					{
@@ -1325,7 +1325,7 @@ namespace Battle.Server.Ability
 
 					// tarParams[4] random cards are kept, and selectNum is reduced by GetSelectNum
 					// against what remains.
-					ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), tarParams[4], isOverlap: true), tarCardList);
+					ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), tarParams[4], dchk: true), tarCardList);
 					selectNum = GetSelectNum(tarCardList, tarParams[4]);
 					if (tarCardList.Count == 0)
 					{
@@ -1378,7 +1378,7 @@ namespace Battle.Server.Ability
 						GetCardInfoList(tarPlayer, Ability_TargetType.Trash, tarCardList, true, true);
 						GetCardInfoList(tarPlayer2, Ability_TargetType.Trash, tarCardList, true, true);
 					}
-					ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), tarParams[1], isOverlap: true), tarCardList);
+					ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), tarParams[1], dchk: true), tarCardList);
 					selectNum = GetSelectNum(tarCardList, tarParams[1]);
 					if (tarCardList.Count == 0)
 					{
@@ -1484,7 +1484,7 @@ namespace Battle.Server.Ability
 					GetCardInfoListByCategory(tarCardList, tarCardList, CardCategory.EvoMonster, Op.Not);
 					GetCardInfoListByCost(tarCardList, tarCardList, tarParams[2], (Op)tarParams[3]);
 
-					ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), tarParams[4], isOverlap: true), tarCardList);
+					ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), tarParams[4], dchk: true), tarCardList);
 					selectNum = GetSelectNum(tarCardList, tarParams[4]);
 					if (tarCardList.Count == 0)
 					{
@@ -1500,7 +1500,7 @@ namespace Battle.Server.Ability
 					GetCardInfoListByCategory(tarCardList, tarCardList, CardCategory.EvoMonster, Op.Not);
 					GetCardInfoListByCost(tarCardList, tarCardList, tarParams[2], (Op)tarParams[3]);
 
-					ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), tarParams[4], isOverlap: true), tarCardList);
+					ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), tarParams[4], dchk: true), tarCardList);
 					selectNum = GetSelectNum(tarCardList, tarParams[4]);
 					if (tarCardList.Count == 0)
 					{
@@ -1514,7 +1514,7 @@ namespace Battle.Server.Ability
 					GetCardInfoListByCategory(tarCardList, tarCardList, CardCategory.Monster, Op.Equal);
 					GetCardInfoListByCost(tarCardList, tarCardList, tarParams[1], (Op)tarParams[2]);
 
-					ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), tarParams[3], isOverlap: true), tarCardList);
+					ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), tarParams[3], dchk: true), tarCardList);
 					selectNum = GetSelectNum(tarCardList, tarParams[3]);
 					if (tarCardList.Count == 0)
 					{
@@ -1599,7 +1599,7 @@ namespace Battle.Server.Ability
 						GetCardInfoList(tarPlayer2, Ability_TargetType.Hand, tarCardList, true, true);
 					}
 					GetCardInfoListByRace(tarCardList, tarCardList, (CardRace)tarParams[1], Op.Equal);
-					ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), tarParams[2], isOverlap: true), tarCardList);
+					ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), tarParams[2], dchk: true), tarCardList);
 					selectNum = GetSelectNum(tarCardList, tarParams[2]);
 					if (tarCardList.Count == 0)
 					{
@@ -1627,7 +1627,7 @@ namespace Battle.Server.Ability
 						GetCardInfoList(tarPlayer2, Ability_TargetType.Deck, tarCardList, true, true);
 					}
 
-					ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), tarParams[1], isOverlap: true), tarCardList);
+					ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), tarParams[1], dchk: true), tarCardList);
 					selectNum = GetSelectNum(tarCardList, tarParams[1]);
 					if (tarCardList.Count == 0)
 					{
@@ -1646,7 +1646,7 @@ namespace Battle.Server.Ability
 					// and tarParams[3] = 4 keep costs 2, 3 and 4.
 					GetCardInfoListByCost(tarCardList, tarCardList, tarParams[2], Op.GrEq);
 					GetCardInfoListByCost(tarCardList, tarCardList, tarParams[3], Op.LeEq);
-					ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), tarParams[4], isOverlap: true), tarCardList);
+					ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), tarParams[4], dchk: true), tarCardList);
 					selectNum = GetSelectNum(tarCardList, tarParams[4]);
 					if (tarCardList.Count == 0)
 					{
@@ -1662,7 +1662,7 @@ namespace Battle.Server.Ability
 					GetCardInfoListByCategory(tarCardList, tarCardList, CardCategory.Monster, Op.Equal);
 					GetCardInfoListByCategory(tarCardList, tarCardList, CardCategory.EvoMonster, Op.Not);
 					GetCardInfoListByCost(tarCardList, tarCardList, tarParams[2], (Op)tarParams[3]);
-					ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), tarParams[4], isOverlap: true), tarCardList);
+					ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), tarParams[4], dchk: true), tarCardList);
 					selectNum = GetSelectNum(tarCardList, tarParams[4]);
 					if (tarCardList.Count == 0)
 					{
@@ -1672,7 +1672,7 @@ namespace Battle.Server.Ability
 				case Ability_Target.RivalField_RandomXOverlap:
 					//ランダム　相手フィールドでXのモンスターカード	
 					GetUnitListByCategory(oppoFieldInfo.UnitList, tarUnitList, CardCategory.Monster, Op.Equal, isAlive: true);
-					ReplaceIdList(tarUnitList, CreateRandomTable(CreateIndexTable(tarUnitList), tarParams[0],isOverlap: false), tarUnitList);
+					ReplaceIdList(tarUnitList, CreateRandomTable(CreateIndexTable(tarUnitList), tarParams[0],dchk: false), tarUnitList);
 					selectNum = GetSelectNum(tarUnitList);
 					// Kinds from here on never clear nextCondition in their own case. An empty
 					// list can block them only through the unit-UI check below.
@@ -1688,7 +1688,7 @@ namespace Battle.Server.Ability
 					//対象　　ランダム　相手フィールドでX体の相手の活性化モンスター
 					GetUnitListByActive(oppoFieldInfo.UnitList, tarUnitList, true, true);
 					GetUnitListByCategory(tarUnitList, tarUnitList, CardCategory.Monster, Op.Equal, isAlive: true);
-					ReplaceIdList(tarUnitList, CreateRandomTable(CreateIndexTable(tarUnitList), tarParams[0], isOverlap: true), tarUnitList);
+					ReplaceIdList(tarUnitList, CreateRandomTable(CreateIndexTable(tarUnitList), tarParams[0], dchk: true), tarUnitList);
 					selectNum = GetSelectNum(tarUnitList);
 					break;
 				case Ability_Target.RivalMonster_BpXorUnder:
@@ -1757,7 +1757,7 @@ namespace Battle.Server.Ability
 					// random cards, here with isOverlap false.
 					if (tarParams[1] == 1)
 					{
-						ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), tarParams[0], isOverlap: false), tarCardList);
+						ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), tarParams[0], dchk: false), tarCardList);
 					}
 					selectNum = GetSelectNum(tarCardList, tarParams[0]);
 					break;
@@ -1842,7 +1842,7 @@ namespace Battle.Server.Ability
 					GetCardInfoListByRace(tarCardList, tarCardList, (CardRace)tarParams[1], Op.Equal);
 					GetCardInfoListByCost(tarCardList, tarCardList, tarParams[2], (Op)tarParams[3]);
 					GetCardInfoListByCategory(tarCardList, tarCardList, CardCategory.Monster, Op.Equal);
-					ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), tarParams[4], isOverlap: true), tarCardList);
+					ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), tarParams[4], dchk: true), tarCardList);
 					selectNum = GetSelectNum(tarCardList, tarParams[4]);
 					break;
 				case Ability_Target.RandomChoiceXFieldMonsterA_YCostZ:
@@ -1863,7 +1863,7 @@ namespace Battle.Server.Ability
 					GetUnitListByCategory(tarUnitList, tarUnitList, CardCategory.Monster, Op.Equal, isAlive: true);
 					GetUnitListByCost(tarUnitList, tarUnitList, tarParams[1], (Op)tarParams[2]);
 
-					ReplaceIdList(tarUnitList, CreateRandomTable(CreateIndexTable(tarUnitList), tarParams[3], isOverlap: true), tarUnitList);
+					ReplaceIdList(tarUnitList, CreateRandomTable(CreateIndexTable(tarUnitList), tarParams[3], dchk: true), tarUnitList);
 					selectNum = GetSelectNum(tarUnitList, tarParams[3]);
 					break;
 				case Ability_Target.ChoiceZMonster_XPlayerLifeYConst:
