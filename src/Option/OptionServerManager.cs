@@ -1,14 +1,11 @@
+using System;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using UniRx;
 using UnityEngine.Networking;
 using UnityEngine.UI;
-using RestUtility;
-using Alralin.Modules.APIPayload.Response;
-using Alralin.Modules.Entities;
 using General;
-using Alralin.Modules.APIPayload.Request;
 
 namespace Option
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Alralin.Utils;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Dortario.MageSDK.MageClient;
@@ -9,6 +8,7 @@ using Alralin.Modules.Data.interfaces;
 using Alralin.Modules.MatchMaking.Data;
 using Dortario.Utils.ExtensionMethods;
 using Alralin.Modules.Replay.Data;
+using Logger = Dortario.Utils.Logger;
 using Dortario.Utils.Logger;
 
 namespace Alralin.Modules.Ranking
