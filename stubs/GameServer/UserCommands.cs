@@ -65,6 +65,8 @@ namespace GameServer
 				JObject owner = users.Values.FirstOrDefault(u => Str(u["_private"], "dorbetorName") == name);
 				if (owner != null && owner != user)
 					throw new ServerException("usernameTaken");
+				if (owner == user && Str(user["_private"], "dorbetorPassword") != password)
+					throw new ServerException("invalidCredentials");
 				if (p["check"] != null && (bool)p["check"])
 					return true;
 				user["_private"]["dorbetorName"] = name;
@@ -149,7 +151,7 @@ namespace GameServer
 				{ "stats", new JObject {
 					{ "userId", userId }, { "score", 0 },
 					{ "grades", new JObject { { "S", 0 }, { "A+", 0 }, { "A-", 0 }, { "B+", 0 }, { "B-", 0 }, { "C+", 0 }, { "C-", 0 }, { "D", 0 } } },
-					{ "goldFrames", starter["gold"] != null ? starter["gold"].DeepClone() : new JObject() },
+					{ "goldFrames", new JObject() },
 					{ "agents", new JObject() } } },
 				{ "cardInventory", new JObject() },
 				{ "userJokers", new JObject() },
