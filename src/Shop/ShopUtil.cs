@@ -2,16 +2,9 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using General;
-using Dialog = General.Dialog;
 using UnityEngine.UI;
 using UnityEngine;
-using Alralin.Data;
-using Alralin.Modules.Data.entities;
-using Alralin.Modules.Data.entities.CreditCard;
 using Alralin.Modules.Data.interfaces;
-using Alralin.Modules.Data.logic;
-using Alralin.Modules.Data.wrapper;
-using Alralin.Modules.Providers;
 using Alralin.Modules.Data.Enums;
 
 

@@ -1,12 +1,10 @@
 using System.Collections;
-using Alralin.Modules.Network.Api.Responses;
 using General;
 using UniRx;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using Event = Alralin.Modules.Network.Api.Responses.Event;
 
 
 namespace TopMenu

@@ -1,26 +1,11 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Modules.Battle.Struct;
 using System;
 using DG.Tweening;
 using UnityEngine.UI;
 using Alralin.Modules.StaticData.Types;
-using Modules.Utils.Calculator;
-using Modules.Battle;
-using Modules.MAsterData;
 using Newtonsoft.Json;
-using Alralin.Modules.SceneLink.Data;
-using Alralin.Modules.SceneLinking.Data;
-using LitJson;
-using Battle.EffectViewer;
-using Battle.Script.Battle.EffectViewer;
-using Recollect = System.Collections.Generic.List<Alralin.Modules.DynamicData.Entities.CardRecollect>;
-using Battle.Script.Battle.StageEvent;
-using Models.Battle.StageEvent;
-using Battle.Script.Script.ServerLink;
-using Battle.Packet;
 using System.Linq;
-using Alralin.Modules.DynamicData;
 
 namespace Battle.Server.Ability { 
 	/*
@@ -867,22 +852,22 @@ namespace Battle.Server.Ability {
 			SetOutputList(inputList, outputList, tmpList);
 		}
 		
-		static void GetUnitListByCategory(List<ServerUnitInfo> inputList, List<ServerUnitInfo> outputList, CardCategory category, Op op, bool isEvolve = true) {
+		static void GetUnitListByCategory(List<ServerUnitInfo> inputList, List<ServerUnitInfo> outputList, CardCategory category, Op op, bool isEvolve = true, bool isAlive = false) {
 			List<ServerUnitInfo> tmpList = new List<ServerUnitInfo>();
-			// Dummy category matches every non-null unit, whatever op is.
+			// Dummy category matches every non-null unit, whatever op is. isAlive also drops dead units.
 			if (category == CardCategory.Dummy) {
 				//	種族が参照不能なのでコピー
 				foreach (ServerUnitInfo unitInfo in inputList) {
-					if (unitInfo != null) {
+					if (unitInfo != null && !(isAlive && unitInfo.IsDead)) {
 						tmpList.Add(unitInfo);
 					}
 				}
 			} else {
 				foreach (ServerUnitInfo unitInfo in inputList) {
-					if (unitInfo != null) {
+					if (unitInfo != null && !(isAlive && unitInfo.IsDead)) {
 						if (CheckType(op, (int)unitInfo.CardInfo.BaseCardInfo.Category, (int)category)) {
 							tmpList.Add(unitInfo);
-						} else if (isEvolve == true && category == CardCategory.Monster && CheckType(op, (int)unitInfo.CardInfo.BaseCardInfo.Category, (int)CardCategory.Evolve)) {
+						} else if (isEvolve == true && category == CardCategory.Monster && CheckType(op, (int)unitInfo.CardInfo.BaseCardInfo.Category, (int)CardCategory.EvoMonster)) {
 							tmpList.Add(unitInfo);
 						}
 					}
