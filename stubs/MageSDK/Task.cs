@@ -83,6 +83,7 @@ namespace Dortario.Utils
 			if (s_Driver == null)
 			{
 				GameObject go = new GameObject("[MageSDK]");
+				go.hideFlags = HideFlags.HideAndDontSave;
 				DontDestroyOnLoad(go);
 				s_Driver = go.AddComponent<SdkDriver>();
 			}
