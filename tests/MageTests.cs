@@ -208,4 +208,34 @@ public class MageTests : Stage
 		Assert.True(RunUntil(() => { lock (logs) return errors.Count > 0 || logs.Exists(l => l.Contains(completeLine)); }), check + " did not complete");
 		Assert.Empty(errors);
 	}
+
+	/// <summary>
+	/// The card commands behind the inventory: a favourite flag and a dust reach the cached card
+	/// and the RP, each through the server's event and the tome change that follows.
+	/// </summary>
+	[Fact]
+	public void CardModuleFavouriteAndDustReachTheInventory()
+	{
+		StartTitle();
+		Assert.Null(Login());
+		var inventory = UserDataManager.Instance.Inventory;
+		int cardId = inventory.GetIds()[0];
+		var card = inventory.LoadCard(cardId);
+		int count = card.Count;
+		int rp = UserDataManager.Instance.User.Rp;
+
+		Assert.Null(Wait(cb => inventory.SetFavourites(new List<int> { cardId }, true, cb)));
+		Assert.True(RunUntil(() => inventory.LoadCard(cardId).IsFavourite));
+
+		Dictionary<int, Alralin.Modules.Inventory.Data.CardRP> prices = null;
+		Assert.Null(Wait(cb => inventory.GetRP(new List<int> { cardId }, (e, p) => { prices = p; cb(e); })));
+		int dust = prices[cardId].DustRP;
+		Assert.Null(Wait(cb => inventory.Dust(cardId, 1, dust, cb)));
+		Assert.Equal(count - 1, inventory.LoadCard(cardId).Count);
+		Assert.Equal(rp + dust, UserDataManager.Instance.User.Rp);
+
+		// A price the server does not hold is refused.
+		Assert.NotNull(Wait(cb => inventory.Dust(cardId, 1, dust + 1, cb)));
+		Assert.Empty(errors);
+	}
 }

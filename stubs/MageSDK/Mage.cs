@@ -17,7 +17,7 @@ namespace Dortario.MageSDK.MageClient
 		private GameServer.Server m_Server;
 		private GameServer.Connection m_Connection;
 		private SdkDriver m_Driver;
-		private List<Action> m_Queue = new List<Action>();
+		private List<KeyValuePair<Action, bool>> m_Queue = new List<KeyValuePair<Action, bool>>();
 
 		public EventManager EventManager { get; private set; }
 		public Archivist Archivist { get; private set; }
@@ -44,7 +44,7 @@ namespace Dortario.MageSDK.MageClient
 					m_Server = GameServer.Server.Instance;
 					m_Connection = m_Server.Connect();
 					GameServer.Connection connection = m_Connection;
-					connection.EventReceived += (name, data) => Enqueue(() => Deliver(connection, name, data));
+					connection.EventReceived += (name, data) => Enqueue(() => Deliver(connection, name, data), false);
 					m_Queue.Clear();
 					Archivist.Forget();
 				}
@@ -66,10 +66,12 @@ namespace Dortario.MageSDK.MageClient
 			m_Driver.Tick += Pump;
 		}
 
-		internal void Enqueue(Action delivery)
+		/// <summary>Queues an answer (the tomes are brought up to date before it, as the changes travel
+		/// with it) or an event (delivered before the tome changes that follow it).</summary>
+		internal void Enqueue(Action delivery, bool answer)
 		{
 			EnsureDriver();
-			m_Queue.Add(delivery);
+			m_Queue.Add(new KeyValuePair<Action, bool>(delivery, answer));
 		}
 
 		private void Deliver(GameServer.Connection connection, string name, JToken data)
@@ -78,18 +80,20 @@ namespace Dortario.MageSDK.MageClient
 			EventManager.Emit(name, data);
 		}
 
-		/// <summary>Runs on each frame: delivers what was queued before it, re-reading the tomes around each.</summary>
+		/// <summary>Runs on each frame: delivers what was queued before it, re-reading the tomes after each.</summary>
 		private void Pump()
 		{
 			if (m_Queue.Count == 0) return;
-			List<Action> batch = m_Queue;
-			m_Queue = new List<Action>();
-			foreach (Action delivery in batch)
+			List<KeyValuePair<Action, bool>> batch = m_Queue;
+			m_Queue = new List<KeyValuePair<Action, bool>>();
+			foreach (KeyValuePair<Action, bool> delivery in batch)
 			{
-				// The tomes are brought up to date before the answer too, as the changes travel with it.
-				try { Archivist.Refresh(); }
-				catch (Exception e) { UnityEngine.Debug.LogException(e); }
-				try { delivery(); }
+				if (delivery.Value)
+				{
+					try { Archivist.Refresh(); }
+					catch (Exception e) { UnityEngine.Debug.LogException(e); }
+				}
+				try { delivery.Key(); }
 				catch (Exception e) { UnityEngine.Debug.LogException(e); }
 				try { Archivist.Refresh(); }
 				catch (Exception e) { UnityEngine.Debug.LogException(e); }
@@ -108,7 +112,7 @@ namespace Dortario.MageSDK.MageClient
 			{
 				if (connection != m_Connection) return;
 				if (callback != null) callback(error, result);
-			});
+			}, true);
 		}
 	}
 
@@ -193,7 +197,7 @@ namespace Dortario.MageSDK.MageClient
 		public void Get(string topic, JObject index, JObject options, Action<Exception, JToken> callback)
 		{
 			JToken tome = Read(topic, index);
-			m_Mage.Enqueue(() => { if (callback != null) callback(null, tome); });
+			m_Mage.Enqueue(() => { if (callback != null) callback(null, tome); }, true);
 		}
 
 		/// <summary>query: {alias: {topic, index}}; the answer holds a tome for each alias.</summary>
@@ -204,7 +208,7 @@ namespace Dortario.MageSDK.MageClient
 			{
 				results[p.Name] = Read((string)p.Value["topic"], p.Value["index"] as JObject);
 			}
-			m_Mage.Enqueue(() => { if (callback != null) callback(null, results); });
+			m_Mage.Enqueue(() => { if (callback != null) callback(null, results); }, true);
 		}
 
 		public void DeleteCacheItem(string topic, JObject index)
