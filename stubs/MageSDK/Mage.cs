@@ -108,6 +108,7 @@ namespace Dortario.MageSDK.MageClient
 			JToken result = null;
 			try { result = connection.Call(command, parameters); }
 			catch (GameServer.ServerException e) { error = new Exception(e.Code); }
+			catch (Exception e) { UnityEngine.Debug.LogException(e); error = new Exception("server"); }
 			Enqueue(() =>
 			{
 				if (connection != m_Connection) return;
@@ -196,19 +197,35 @@ namespace Dortario.MageSDK.MageClient
 
 		public void Get(string topic, JObject index, JObject options, Action<Exception, JToken> callback)
 		{
-			JToken tome = Read(topic, index);
-			m_Mage.Enqueue(() => { if (callback != null) callback(null, tome); }, true);
+			JToken tome = null;
+			Exception error = null;
+			try { tome = Read(topic, index); }
+			catch (Exception e) { error = Failed(e); }
+			m_Mage.Enqueue(() => { if (callback != null) callback(error, tome); }, true);
+		}
+
+		private static Exception Failed(Exception e)
+		{
+			GameServer.ServerException refused = e as GameServer.ServerException;
+			if (refused != null) return new Exception(refused.Code);
+			UnityEngine.Debug.LogException(e);
+			return new Exception("server");
 		}
 
 		/// <summary>query: {alias: {topic, index}}; the answer holds a tome for each alias.</summary>
 		public void MGet(JObject query, JObject options, Action<Exception, JToken> callback)
 		{
 			JObject results = new JObject();
-			foreach (JProperty p in query.Properties())
+			Exception error = null;
+			try
 			{
-				results[p.Name] = Read((string)p.Value["topic"], p.Value["index"] as JObject);
+				foreach (JProperty p in query.Properties())
+				{
+					results[p.Name] = Read((string)p.Value["topic"], p.Value["index"] as JObject);
+				}
 			}
-			m_Mage.Enqueue(() => { if (callback != null) callback(null, results); }, true);
+			catch (Exception e) { error = Failed(e); results = null; }
+			m_Mage.Enqueue(() => { if (callback != null) callback(error, results); }, true);
 		}
 
 		public void DeleteCacheItem(string topic, JObject index)
