@@ -42,7 +42,7 @@ public class TutorialController : SingletonMonoBehaviour<TutorialController>
 	}
 
 	// actis出す
-	public void SetActis(string text, bool isClear, bool isTouchArea, UnityEngine.Events.UnityAction callBack)
+	public void SetActis(string text, bool isClear, bool isTouchArea = false, UnityEngine.Events.UnityAction callBack = null)
 	{
 		// Any open operation window is closed before the hint shows.
 		var ope = OperationControllerBase.Instance;

@@ -243,7 +243,7 @@ namespace Battle
                 isHolo = m_Unit.CardInfo.Rarity == CardRarity.VR || m_Unit.CardInfo.Rarity == CardRarity.PR;
 
                 //SRとVR,PRで演出を変える
-                BattleEffectManager.Effect effType = isHolo ? BattleEffectManager.Effect.AbilityVR : BattleEffectManager.Effect.AbilitySR;
+                BattleEffectManager.Effect effType = BattleEffectManager.Effect.Ability;
                 m_Effect = SingletonMonoBehaviour<BattleEffectManager>.Instance.PlayEffect(effType, m_Unit.transform.position + Vector3.back);
                 if (isHolo == true)
                 {

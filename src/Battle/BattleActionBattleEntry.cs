@@ -70,7 +70,7 @@ namespace Battle
 			m_StartDirection = BattleObjects.Get<BattleStartDirectionController>( EObject.BattleStartDirection );
 
 			//初期化タスク取得
-			m_InitializeTask = FindObjectOfType<BattleInitializeTask>();
+			m_InitializeTask = UnityEngine.Object.FindObjectOfType<BattleInitializeTask>();
 
 			//演出開始
 			m_DirectionState = EDirectionState.StageLoad;
@@ -158,7 +158,7 @@ namespace Battle
 						if( m_StartDirection.IsEnd() == true)
 						{
 							//演出全部破棄
-							Destroy( m_StartDirection.gameObject );
+							UnityEngine.Object.Destroy( m_StartDirection.gameObject );
 							
 							//ウインドウ動かす
 							m_WindowAnim.gameObject.SetActive( true );
@@ -200,7 +200,7 @@ namespace Battle
 					
 				case EDirectionState.End:
 					//ウインドウ削除
-					Destroy( m_WindowAnim.gameObject );
+					UnityEngine.Object.Destroy( m_WindowAnim.gameObject );
 					// マリガンスタート
 					m_InitializeTask.OnMulliganStart();
 					return true;

@@ -38,7 +38,7 @@ namespace Battle
 			SingletonMonoBehaviour<BattleContext>.Instance.PlayerSelf.ParameterUpdate( m_Info.SelfPlayerInfo );
 			SingletonMonoBehaviour<BattleContext>.Instance.PlayerOpponent.ParameterUpdate( m_Info.OpponentPlayerInfo );
 
-			m_Task = FindObjectOfType<BattleInitializeTask>();
+			m_Task = UnityEngine.Object.FindObjectOfType<BattleInitializeTask>();
 			return true;
 		}
 

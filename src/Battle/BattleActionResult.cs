@@ -40,7 +40,7 @@ namespace Battle
 		{
 			m_Info = info;
 			//ターン終了Task
-			m_EndTask = FindObjectOfType<BattleTurnEndPhaseTask>();
+			m_EndTask = UnityEngine.Object.FindObjectOfType<BattleTurnEndPhaseTask>();
 			m_ResultSetup = BattleObjects.Get<ResultSetupUIController>( EObject.ResultSetup );
 		}
 

@@ -140,7 +140,7 @@ namespace Battle
 			}
 			else if ( GameDataManager.Instance.BattleData.BattlePlayerMode == General.BattleData.eBattlePlayerMode.REPLAY )
 			{	// リプレイモードは、一旦OKの時にステートをもどすか、ReplayEndでステートを戻す。シーン遷移なしでリスタートできる
-				FindObjectOfType<Battle.Replay.ReplayMenuController>().OnReplayEnd();
+				UnityEngine.Object.FindObjectOfType<Battle.Replay.ReplayMenuController>().OnReplayEnd();
 			}
 			else if( GameDataManager.Instance.BattleMode == GameDataManager.eBattleMode.LOCAL_CPU )
 			{	// ローカルのCPU戦はデバック表示でシーン遷移なしで続けられる

@@ -92,7 +92,7 @@ namespace Battle
 					if( m_Unit.IsSelfUnit )
 					{
 						//発生タイミングに応じたACTIS表示を行う
-						if( m_Info.Timing == ActionInfoUnitOverClock.Label.OverClock )
+						if( m_Info.Timing == ActionInfoUnitOverClock.Label.Battle )
 						{
 							// アクティス再生
 							SingletonMonoBehaviour<ActisWindowController>.Instance.Play( ActisWindowController.Timing.OverClock );

@@ -874,7 +874,7 @@ namespace Battle {
                 {
                     // Each copy is a new card created from the chosen card's ID. The chosen
                     // originals stay where they are.
-                    ServerCardInfo addCard = BattleServer.Instance.ServerCardInfoFactory.CreateCard(m_tarPlayer1.Turn, new CardID((uint)card.CardId), m_tarPlayer1.HandInfo.Index);
+                    ServerCardInfo addCard = BattleServer.Instance.ServerCardInfoFactory.CreateCard(m_tarPlayer1.Turn, new CardID((uint)card.CardId), m_tarPlayer1.HandInfo.Index, false);
                     addCardList.Add(addCard);
                 }
                 // The copies go into m_tarPlayer1's hand, the same player whose hand was read.

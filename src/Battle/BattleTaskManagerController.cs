@@ -35,7 +35,7 @@ namespace Battle
 			// CurrentTask is polled in LateUpdate, so a request made during Update takes effect in
 			// the same frame.
 			TaskChangeRequest requestTask = CurrentTask.GetTaskChangeRequest();
-			if (requestTask != TaskChangeRequest.None)
+			if (requestTask != TaskChangeRequest.Keep)
 			{
 				BattleTaskBase value = null;
 				//要求された状態が登録されている場合のみ遷移する

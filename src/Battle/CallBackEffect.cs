@@ -36,7 +36,7 @@ namespace Battle
 	    /// Callbacks are set before the object is enabled so events fired on the first frame
 	    /// already see them.
 	    /// </summary>
-	    public void Activate( UnityAction timing1, UnityAction timing2 )
+	    public void Activate( UnityAction timing1, UnityAction timing2 = null )
 	    {
 	        onEvent1 = timing1;
 	        onEvent2 = timing2;

@@ -82,7 +82,7 @@ namespace Battle
 		/// unitInfo hides the status-effect icon row. Calling it again while already open only
 		/// refreshes the contents and does not restart the In animation or the timer.
 		/// </summary>
-		public void Open(CardInfo cardInfo, int lv, UnitInfo unitInfo)
+		public void Open(CardInfo cardInfo, int lv, UnitInfo unitInfo = null)
 		{
 			// Both locks are checked before the lazy Init, so a blocked first call leaves the
 			// popup uninitialised and Close() will ignore it.

@@ -78,7 +78,7 @@ namespace Battle
             // destroys or adds cards after this.
             for (int i = 0; i < PageCardNum; ++i)
             {
-                CemeteryCardController o = cemeteryCardInstantiator.Instantiate().GetComponent<CemeteryCardController>();
+                CemeteryCardController o = cemeteryCardInstantiator.Instantiate(null, false).GetComponent<CemeteryCardController>();
                 m_CardObjects.Add(o);
             }
 

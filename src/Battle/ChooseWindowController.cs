@@ -93,7 +93,7 @@ namespace Battle
             for (int i = 0; i < PageCardNum; ++i)
             {
                 // オブジェクト登録
-                ChooseCardController o = m_CardInstantiator.Instantiate().GetComponent<ChooseCardController>();
+                ChooseCardController o = m_CardInstantiator.Instantiate(null, false).GetComponent<ChooseCardController>();
                 o.SetCallBack(OnCardSelect);
                 m_CardObjects.Add(o);
             }

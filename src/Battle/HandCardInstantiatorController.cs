@@ -58,7 +58,7 @@ namespace Battle
         HandCardController Create()
         {
             // Assumes the prefab has a HandCardController.
-            GameObject gameObject = Instantiate(prefab);
+            GameObject gameObject = UnityEngine.Object.Instantiate(prefab);
 
             HandCardController objs = gameObject.GetComponent<HandCardController>();
 

@@ -255,7 +255,7 @@ namespace Battle
             m_Anim.Play(AnimHash_In);
         }
 
-        public void Close(bool isAnim)
+        public void Close(bool isAnim = true)
         {
             m_Timer.OnStop();
 

@@ -298,7 +298,7 @@ namespace Battle
         /// <summary>
         /// ドロー
         /// </summary>
-        public void DrawCards(List<Battle.Server.ServerCardInfo> list, UnityEngine.Events.UnityAction end, bool isMove = true, bool isSe = true)
+        public void DrawCards(List<Battle.Server.ServerCardInfo> list, UnityEngine.Events.UnityAction end = null, bool isMove = true, bool isSe = true)
         { 
             // A new draw cancels the running draw sequence. The cancelled run's end callback may
             // then never fire, and its cards can stay hidden.
@@ -333,7 +333,7 @@ namespace Battle
             {
                 // The turn start sound changes when a joker was drawn; isSe only gates the sound,
                 // not the voice.
-                SingletonMonoBehaviour<SEManager<BattleSEManager.CueId>>.Instance.Play(isJoker ? BattleSEManager.CueId.kTurnStartJoker : BattleSEManager.CueId.kTurnStart);
+                SingletonMonoBehaviour<SEManager<BattleSEManager.CueId>>.Instance.Play(isJoker ? BattleSEManager.CueId.kJokerDraw : BattleSEManager.CueId.kTurnChange);
             }
 
             // トークボイス

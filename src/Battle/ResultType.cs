@@ -16,5 +16,7 @@ namespace Battle
         Surrender,
         DoubleKO,
         DisConnection,
+        TriggerKO,
+        TimeOver,
     }
 }

@@ -373,7 +373,7 @@ namespace Battle
             obj.SetActive(true);
         }
 
-        public void TutorialButtonRaycast(bool isSelf, int listIndex , bool isActive)
+        public void TutorialButtonRaycast(bool isSelf, int listIndex , bool isActive = false)
         {
             gameObject.SetActive(true);
             // Assumes Init already ran, through TutorialButtonEnable or Open, because m_Objects is

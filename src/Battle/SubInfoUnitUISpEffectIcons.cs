@@ -161,7 +161,7 @@ namespace Battle
             for (int i = 0, max = SpEffectPriority.Length; i < max; ++i)
             {
                 var spefLabel = SpEffectPriority[i];
-                if (spefLabel == Server.ServerUnitLabelDefine.SpEffectLabel.GuardReleased)
+                if (spefLabel == Server.ServerUnitLabelDefine.SpEffectLabel.Dummy)
                 {
                     // 例外で、CardInfoのフィールド効果を見る
                     if (m_Unit.Info.IsHaveFieldAbility())

@@ -23,7 +23,7 @@ namespace Battle
 
         private Transform m_Target;
 
-        public void SetPosition(bool value)
+        public void SetPosition(bool value = true)
         {
             m_Postion = value;
         }

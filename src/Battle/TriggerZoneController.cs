@@ -108,7 +108,7 @@ namespace Battle
         SetViewType(TriggerZoneViewType.Medium);
           
         //ボタン表示を初期化する
-        bool isFirst = BattleContext.Instance.UserDataSelf.Param.turn == General.BattleData.Turn.First;
+        bool isFirst = BattleContext.Instance.UserDataSelf.Param.turn == Turn.First;
         TriggerButtonInit(isFirst);
       }
     
@@ -458,7 +458,7 @@ namespace Battle
           for (int i = 0; i < m_ButtonParents.Count; i++)
           {
               var btn = m_ButtonParents[i].GetChild(zoneIndex).GetComponent<TriggerZoneButtonController>();
-              btn.PlayAnim(isSet ? TriggerZoneButtonController.EAnimState.Idle : TriggerZoneButtonController.EAnimState.Empty);
+              btn.PlayAnim(isSet ? TriggerZoneButtonController.EAnimState.SetIdle : TriggerZoneButtonController.EAnimState.Idle);
           }
       }
 
@@ -473,7 +473,7 @@ namespace Battle
         {
             //空の場合
             var btn = m_ButtonParents[0].GetChild(i).GetComponent<TriggerZoneButtonController>();
-            if (btn.State == TriggerZoneButtonController.EState.Empty)
+            if (btn.State == TriggerZoneButtonController.EState.Idle)
             {
                 // For an empty slot, the first set slot to its right has its idle animation moved
                 // into it and is shown empty. The method returns once nothing set lies to the

@@ -57,9 +57,9 @@ namespace Battle
                 case EDirectionState.Start:
                     {
                         SingletonMonoBehaviour<TutorialController>.Instance.SetActis(m_Event.Text, m_Event.PrevTextClear);
-                        // Only 0 picks LineMyTurn; every other value, e.g. 1 or -1, picks
-                        // LineEnemyTurn.
-                        TutorialResource.ERes line = m_Event.Param1 == 0 ? TutorialResource.ERes.LineMyTurn : TutorialResource.ERes.LineEnemyTurn;
+                        // Only 0 picks TurnIconSelf; every other value, e.g. 1 or -1, picks
+                        // TurnIconOpponent.
+                        TutorialResource.ERes line = m_Event.Param1 == 0 ? TutorialResource.ERes.TurnIconSelf : TutorialResource.ERes.TurnIconOpponent;
                         SingletonMonoBehaviour<TutorialController>.Instance.SetCursor(line);
 
                         m_DirectionState = EDirectionState.Actis;

@@ -196,12 +196,12 @@ namespace Battle
 			return obj;
 		}
 
-		public void SetCardDrawEffect(HandCardController hand, Vector3 pos, float scale, UnityEngine.Events.UnityAction cardView,UnityEngine.Events.UnityAction end, Transform root = null)
+		public void SetCardDrawEffect(HandCardController hand, Vector3 pos, float scale, UnityEngine.Events.UnityAction cardView = null,UnityEngine.Events.UnityAction end = null, Transform root = null)
 		{
 			CommonCardEffect(hand,m_CardDrawEffects, m_PrefabCardDrawEffect, pos, scale, cardView, end, root);
 		}
 
-		public void SetJokerDrawEffect(HandCardController hand, Vector3 pos, float scale, UnityEngine.Events.UnityAction cardView,UnityEngine.Events.UnityAction end, Transform root = null)
+		public void SetJokerDrawEffect(HandCardController hand, Vector3 pos, float scale, UnityEngine.Events.UnityAction cardView = null,UnityEngine.Events.UnityAction end = null, Transform root = null)
 		{
 			CommonCardEffect(hand, m_JokerDrawEffects, m_PrefabJokerDrawEffect, pos, scale, cardView, end, root);
 		}
@@ -241,59 +241,59 @@ namespace Battle
 			controller.transform.SetParent(root != null ? root : m_RootObject.transform);
 		}
 
-		public void SetCpGetEffect(GameObject root, Vector3 pos, UnityEngine.Events.UnityAction end)
+		public void SetCpGetEffect(GameObject root, Vector3 pos, UnityEngine.Events.UnityAction end = null)
 		{
 			CommonEffect(m_CpGetEffects, m_PrefabCpGetEffect, root, pos, end);
 		}
 
-		public void SetCpUseEffect(GameObject root, Vector3 pos, UnityEngine.Events.UnityAction end)
+		public void SetCpUseEffect(GameObject root, Vector3 pos, UnityEngine.Events.UnityAction end = null)
 		{
 			// The CP use and large CP variants pass the prefab's own x scale, so a reused instance
 			// gets back its authored size. The other kinds fall back to the default scale of 1.
 			CommonEffect(m_CpUseEffects, m_PrefabCpUseEffect, root, pos, end, m_PrefabCpUseEffect.transform.localScale.x);
 		}
 
-		public void SetCpGetLargeEffect(GameObject root, Vector3 pos, UnityEngine.Events.UnityAction end)
+		public void SetCpGetLargeEffect(GameObject root, Vector3 pos, UnityEngine.Events.UnityAction end = null)
 		{
 			CommonEffect(m_CpGetLargeEffects, m_PrefabCpGetLargeEffect, root, pos, end, m_PrefabCpGetLargeEffect.transform.localScale.x);
 		}
 
-		public void SetCpUseLargeEffect(GameObject root, Vector3 pos, UnityEngine.Events.UnityAction end)
+		public void SetCpUseLargeEffect(GameObject root, Vector3 pos, UnityEngine.Events.UnityAction end = null)
 		{
 			CommonEffect(m_CpUseLargeEffects, m_PrefabCpUseLargeEffect, root, pos, end, m_PrefabCpUseLargeEffect.transform.localScale.x);
 		}
 
-		public void SetLpDamageEffect(GameObject root, Vector3 pos, UnityEngine.Events.UnityAction end)
+		public void SetLpDamageEffect(GameObject root, Vector3 pos, UnityEngine.Events.UnityAction end = null)
 		{
 			CommonEffect(m_LPDamageEffects, m_PrefabLPDamageEffect, root, pos, end);
 		}
 
-		public void SetLpCureEffect(GameObject root, Vector3 pos, UnityEngine.Events.UnityAction end)
+		public void SetLpCureEffect(GameObject root, Vector3 pos, UnityEngine.Events.UnityAction end = null)
 		{
 			CommonEffect(m_LPCureEffects, m_PrefabLPCureEffect, root, pos, end);
 		}
 
-		public void SetTriggerEffect(GameObject root, Vector3 pos, UnityEngine.Events.UnityAction end)
+		public void SetTriggerEffect(GameObject root, Vector3 pos, UnityEngine.Events.UnityAction end = null)
 		{
 			CommonEffect(m_SetTriggers, m_PrefabSetTrigger, root, pos, end);
 		}
 
-		public void UseTriggerEffect(GameObject root, Vector3 pos, UnityEngine.Events.UnityAction end)
+		public void UseTriggerEffect(GameObject root, Vector3 pos, UnityEngine.Events.UnityAction end = null)
 		{
 			CommonEffect(m_UseTriggers, m_PrefabUseTrigger, root, pos, end);
 		}
 
-		public void SetCostDownEffect(GameObject root, Vector3 pos, UnityEngine.Events.UnityAction end)
+		public void SetCostDownEffect(GameObject root, Vector3 pos, UnityEngine.Events.UnityAction end = null)
 		{
 			CommonEffect(m_SetCostDowns, m_PrefabSetCostDown, root, pos, end);
 		}
 
-		public void UseCostDownEffect(GameObject root, Vector3 pos, UnityEngine.Events.UnityAction end)
+		public void UseCostDownEffect(GameObject root, Vector3 pos, UnityEngine.Events.UnityAction end = null)
 		{
 			CommonEffect(m_UseCostDowns, m_PrefabUseCostDown, root, pos, end);
 		}
 
-		public void SetTriggerOpponentEffect(GameObject root, Vector3 pos, UnityEngine.Events.UnityAction end)
+		public void SetTriggerOpponentEffect(GameObject root, Vector3 pos, UnityEngine.Events.UnityAction end = null)
 		{
 			CommonEffect(m_SetTriggerOpponents, m_PrefabSetTriggerOpponent, root, pos, end);
 		}
@@ -301,17 +301,17 @@ namespace Battle
 		/// <summary>
 		/// The caller supplies the scale, which is applied to both x and y.
 		/// </summary>
-		public void BreakTriggerSelfEffect(GameObject root, Vector3 pos,float scale, UnityEngine.Events.UnityAction end)
+		public void BreakTriggerSelfEffect(GameObject root, Vector3 pos,float scale, UnityEngine.Events.UnityAction end = null)
 		{
 			CommonEffect(m_BreakTriggerSelfs, m_PrefabBreakTriggerSelf, root, pos, end, scale);
 		}
 
-		public void BreakTriggerOpponentEffect(GameObject root, Vector3 pos,float scale, UnityEngine.Events.UnityAction end)
+		public void BreakTriggerOpponentEffect(GameObject root, Vector3 pos,float scale, UnityEngine.Events.UnityAction end = null)
 		{
 			CommonEffect(m_BreakTriggerOpponents, m_PrefabBreakTriggerOpponent, root, pos, end, scale);
 		}
 
-		public void ExclusionLibraryEffect(GameObject root, Vector3 pos, UnityEngine.Events.UnityAction end)
+		public void ExclusionLibraryEffect(GameObject root, Vector3 pos, UnityEngine.Events.UnityAction end = null)
 		{
 			CommonEffect(m_ExclusionLibrarys, m_PrefabExclusionLibrary, root, pos, end);
 		}

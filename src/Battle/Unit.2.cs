@@ -46,7 +46,7 @@ namespace Battle
 			// The UI is created here and then reparented under the shared UnitUI root, so it does
 			// not follow this transform by hierarchy; LateUpdate copies the position every frame
 			// instead.
-			GameObject _ui = ic.Instantiate();
+			GameObject _ui = ic.Instantiate(null, false);
 			_ui.transform.SetParent ( BattleObjects.Get<Transform>(EObject.UnitUI) , false );
 
 			m_ui = _ui.GetComponent<UnitCanvasUIController>();//前面UIのスクリプトへの参照
@@ -159,7 +159,7 @@ namespace Battle
 
 			// Passing null skips a second copy and only refreshes the view from the already
 			// converted m_UnitInfo.
-			ParameterUpdate(null);
+			ParameterUpdate((UnitInfo)null);
 		}
 		//ユニットのパラメーターを更新
 		public void ParameterUpdate(UnitInfo info = null)

@@ -39,7 +39,7 @@ namespace Battle
 
         private Unit Create()
         {
-            GameObject cloneObject = Instantiate(prefab);
+            GameObject cloneObject = UnityEngine.Object.Instantiate(prefab);
 
             Unit unit = cloneObject.GetComponent<Unit>();
             unit.ViewController.Load();

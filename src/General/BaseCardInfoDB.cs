@@ -155,7 +155,7 @@ namespace General
 						continue;
 					}
 
-					if ( card.ReleaseVer != CardReleaseVersion.Dummy )
+					if ( card.ReleaseVer != CardVersion.DUMMY )
 					{
 						// 背景画像以外で登録されていたらリターン！
 						yield return card;

@@ -312,7 +312,7 @@ namespace Battle.Dbg
 			
 			// Null entries are dropped here so the filtering and paging code never has to check
 			// for them.
-			var card_db = General.BaseCardInfoDB.EnableDataList();
+			var card_db = new List<Card>(General.BaseCardInfoDB.EnableDataList());
 			for (int i = 0, size = card_db.Count ; i < size ; ++ i)
 			{
 				var card = card_db[i];

@@ -277,6 +277,13 @@ namespace Battle.Network
         {
         }
 
+        /// <summary>
+        /// A local battle sends nothing over the network, so no game message reaches this listener.
+        /// </summary>
+        public void MessageReceived(GameMessageReceived message)
+        {
+        }
+
         #endregion
     }
 }

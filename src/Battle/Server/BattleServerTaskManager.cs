@@ -52,7 +52,7 @@ namespace Battle.Server
 			if ( m_CurrentTask != null )
 			{
 				// TaskのStateを見る Endだったら、Removeして次へ
-				if ( m_CurrentTask != null && m_CurrentTask.State == ServerTaskBase.TaskState.Init ) { m_CurrentTask.OnEntry(); }
+				if ( m_CurrentTask != null && m_CurrentTask.State == ServerTaskBase.TaskState.Entry ) { m_CurrentTask.OnEntry(); }
 				if ( m_CurrentTask != null && m_CurrentTask.State == ServerTaskBase.TaskState.Exec )
 				{
 					// Returning false means the task is still running; it stays at the head and

@@ -302,7 +302,7 @@ namespace Battle.Server.Ability {
 			// moved stay targeted.
 			GetCardInfoList( trgPly, Ability_TargetType.Deck, tarTrashCardList, false, false);
 			foreach ( ServerCardInfo cardInfo in tarTrashCardList ) {
-				this.GetCardInfoListByIndex(TarCardList, TarCardList, cardInfo.Index, Op.Not);
+				GetCardInfoListByIndex(TarCardList, TarCardList, cardInfo.Index, Op.Not);
 			}
 
 			ServerPlayerInfo		player1	= null;
