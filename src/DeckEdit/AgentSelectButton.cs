@@ -56,7 +56,7 @@ namespace DeckEdit
                 .Subscribe(_ =>
                 {
                     //決定SE
-                    General.MenuSEManager.CueId cue = (General.MenuSEManager.CueId)((int)(General.MenuSEManager.CueId.kAgentSet001) + agentID - 1);
+                    General.MenuSEManager.CueId cue = (General.MenuSEManager.CueId)((int)(General.MenuSEManager.CueId.kVoiceJin) + agentID - 1);
                     SingletonMonoBehaviour<SEManager<General.MenuSEManager.CueId>>.Instance.Play(cue, null);
 
                     onSelected(this.agentID);

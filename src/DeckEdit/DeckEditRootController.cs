@@ -249,7 +249,7 @@ namespace DeckEdit
             IDeck deck = deckId == DeckEditDefine.INVALID_DECK_ID ? null : Alralin.Modules.Managers.UserDataManager.Instance.LoadDeck(UserDeckType.Normal, deckId);
 
             yield return Observable.FromCoroutine(() => DeckViewer.Initialize(
-                    new PlayerDeckInfo(Alralin.Modules.Managers.UserDataManager.Instance.User, deck))).StartAsCoroutine(_ =>
+                    new PlayerDeckInfo(Alralin.Modules.Managers.UserDataManager.Instance.User, deck), null)).StartAsCoroutine(_ =>
             {
                 // Closed once set up, since card select is the first view shown.
                 DeckViewer.Close();

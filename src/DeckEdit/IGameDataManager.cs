@@ -71,7 +71,7 @@ namespace DeckEdit {
 	    /// </summary>
 	    protected static string LoadLocalTextData(string key) {
 			// Loads the text asset from Resources under "JSON/" followed by the key.
-			var textAsset = UnityEx.CreateInstanceForResources<UnityEngine.TextAsset> (null, "JSON/" + key);
+			var textAsset = UnityEx.CreateInstanceForResources<UnityEngine.TextAsset> (null, "JSON/" + key, false);
 			return textAsset.text;
 	    }
 
