@@ -134,8 +134,6 @@ namespace UnityEngine.UI
 
 		public void SetIsOnWithoutNotify(bool value) { SetValue(value, false); }
 
-		public void Set(bool value, bool sendCallback = true) { SetValue(value, sendCallback); }
-
 		private void SetValue(bool value, bool sendCallback)
 		{
 			if (m_IsOn == value) return;
