@@ -1,5 +1,4 @@
 using System.Collections;
-using Pack = Alralin.Modules.StaticData.Types.Option.Pack.PackSet;
 using Card = Alralin.Modules.StaticData.Types.CardCategory;
 using System;
 using Reward;
