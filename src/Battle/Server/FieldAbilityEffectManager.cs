@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using RoR = Alralin.Modules.Network.Requests;
 using SqlType = Alralin.Modules.StaticData.Types;
-using Alralin.Modules.StaticData.Cards;
-using Alralin.Modules.StaticData.Players;
-using SqlTables = Alralin.Modules.StaticData.Tables;
 #region man_Ability_EditStart
 
 #endregion man_Ability_EditStart
@@ -117,10 +113,10 @@ namespace Battle.Server
 						{
 							ServerPlayerInfo player = BattleServer.Instance.BattleInfo.GetTurnPlayer( fieldEfct.UserInfo.UserPlayerTurn );
 							// targetChoice
-							serverAblMana.TargetChoice( serverAblMana.CurrentTask, fieldEfct.ParentAbility, player.Index, fieldEfct.UserInfo.UserHandle, newTaskInfo, checkInfo.TriggerInfo, checkInfo.BattleInfo, isForce: false, isSecond: false ); // フィーチャー系能力には常駐の為、強制コストは発動しない。
+							serverAblMana.TargetChoice( serverAblMana.CurrentTask, fieldEfct.ParentAbility, player.Index, fieldEfct.UserInfo.UserHandle, newTaskInfo, checkInfo.TriggerInfo, checkInfo.BattleInfo, isSecond: false ); // フィーチャー系能力には常駐の為、強制コストは発動しない。
 							if ( serverAblMana.HaveEfficacy2( fieldEfct.ParentAbility ) )
 							{
-								serverAblMana.TargetChoice( serverAblMana.CurrentTask, fieldEfct.ParentAbility, player.Index, fieldEfct.UserInfo.UserHandle, newTaskInfo, checkInfo.TriggerInfo, checkInfo.BattleInfo, isForce: false, isSecond: true );
+								serverAblMana.TargetChoice( serverAblMana.CurrentTask, fieldEfct.ParentAbility, player.Index, fieldEfct.UserInfo.UserHandle, newTaskInfo, checkInfo.TriggerInfo, checkInfo.BattleInfo, isSecond: true );
 							}
 							// This must run after both TargetChoice calls so that slot 1 can reuse
 							// slot 0's targets.
@@ -237,7 +233,7 @@ namespace Battle.Server
 						AbilityInfo ability = SingletonMonoBehaviour<AbilityManager>.Instance.GetAbilityByName( card.BaseCardInfo.Abilities[i] );
 						if ( ability != null )
 						{
-							if ( ability.FieldEfficacy != Ability_FieldEfficacy.Dummy )
+							if ( ability.FieldEfficacy != Ability_FieldEffectType.None )
 							{
 								DeleteUnitEffect( card.CardHandle, ability );
 							}
