@@ -64,7 +64,7 @@ namespace Battle
                     var foilSheetName = string.Empty;
 
                     // valForArtlist is indexed in step with list and must be at least as long.
-                    bool isFoil = valForArtlist[i] >= Alralin.Modules.Data.CardID.FOIL_IDENTIFIER;
+                    bool isFoil = valForArtlist[i] >= CardID.FOIL_IDENTIFIER;
                     // ホロカードの場合
                     if (isFoil) {
                         foilSheetName = GetFoilSheetName(card);

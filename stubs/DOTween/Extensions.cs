@@ -189,6 +189,19 @@ namespace DG.Tweening
 			}, 1f, duration).SetEase(Ease.Linear);
 		}
 
+		/// <summary>Shakes with a strength per axis (Battle/BattleDirectionController calls it).</summary>
+		public static Tweener DOShakePosition(this Transform target, float duration, Vector3 strength, int vibrato = 10, float randomness = 90f, bool snapping = false, bool fadeOut = true)
+		{
+			Vector3 origin = Vector3.zero;
+			System.Random random = new System.Random(vibrato);
+			return Float(target, () => { origin = target.localPosition; return 0f; }, t =>
+			{
+				if (t >= 1f) { target.localPosition = origin; return; }
+				float f = fadeOut ? 1f - t : 1f;
+				target.localPosition = origin + new Vector3((float)(random.NextDouble() * 2 - 1) * strength.x * f, (float)(random.NextDouble() * 2 - 1) * strength.y * f, (float)(random.NextDouble() * 2 - 1) * strength.z * f);
+			}, 1f, duration).SetEase(Ease.Linear);
+		}
+
 		/// <summary>Kills the tweens started on this component (see DOTween.Kill).</summary>
 		public static int DOKill(this Component target, bool complete = false)
 		{

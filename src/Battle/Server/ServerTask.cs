@@ -231,7 +231,7 @@ namespace Battle.Server
 					SingletonMonoBehaviour<Battle.Dbg.BattleDebug>.Instance.AddLog("マリガン開始："+m_PlayerId);
 					// The first mulligan call waits on the rival with a timeout of 5 seconds.
 					// Redraws pass 0.
-					BattleServer.Instance.Listener.RivalConnectionCheck(m_PlayerId, Battle.ConnectionCheck.RivalConnection.EType.Mulligan, 5f );
+					BattleServer.Instance.Listener.RivalConnectionCheck(m_PlayerId, ConnectionCheck.RivalConnection.EType.Mulligan, 5f );
 				}
 				else if( m_CallState == ECallState.End )
 				{
