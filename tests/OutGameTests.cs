@@ -141,4 +141,147 @@ public class OutGameTests : Stage
 		Assert.Equal(UserNameInput.UserNameEditControllerBase.ErrorType.EMPTY_NAME, check.Error);
 		Assert.Equal(string.Empty, UserDataManager.Instance.User.Name);
 	}
+	[Fact]
+	public void J5_ProfileNameCommentAndAvatarChangeTheUserTome()
+	{
+		OutGame.StartAndLogin();
+		IUser user = UserDataManager.Instance.User;
+		Assert.Null(OutGame.Wait(cb => user.SetName("Agent K", cb)));
+		Assert.Null(OutGame.Wait(cb => user.SetDescription("Hello there", cb)));
+		Assert.Null(OutGame.Wait(cb => user.SetAvatarId(3, cb)));
+		Assert.True(OutGame.RunUntil(() => user.AvatarId == 3));
+		Assert.Equal("Agent K", user.Name);
+		Assert.Equal("Hello there", user.Description);
+		// An NG word in the comment is refused and the comment kept.
+		Assert.NotNull(OutGame.Wait(cb => user.SetDescription("badword", cb)));
+		Assert.Equal("Hello there", UserDataManager.Instance.User.Description);
+	}
+
+	[Fact]
+	public void J9_OpeningPacksConsumesThemAndAddsTheirCards()
+	{
+		OutGame.StartAndLogin();
+		IUserPacks packs = UserDataManager.Instance.UserPacks;
+		int before = packs.Packs.Count;
+		Assert.True(before >= 2);
+		var ids = new List<int> { packs.Packs[0].PackId, packs.Packs[1].PackId };
+		Dictionary<int, int> counts = UserDataManager.Instance.Inventory.LoadAllCards().ToDictionary(p => p.Key, p => p.Value.Count);
+
+		Exception error;
+		List<IUserPackOpenResult> results = OutGame.Wait<List<IUserPackOpenResult>>(cb => packs.Open(ids, cb), out error);
+		Assert.Null(error);
+		Assert.Equal(2, results.Count);
+		Assert.True(OutGame.RunUntil(() => UserDataManager.Instance.UserPacks.Packs.Count == before - 2));
+		// Each drawn card is in the inventory now (or was dusted into RP when over the limit).
+		foreach (IUserPackOpenResult result in results)
+		{
+			Assert.NotEmpty(result.Cards);
+			foreach (var card in result.Cards)
+			{
+				int old;
+				counts.TryGetValue(card.Key, out old);
+				IUserCard now = UserDataManager.Instance.Inventory.LoadCard(card.Key);
+				int dusted = result.DustedCards != null && result.DustedCards.ContainsKey(card.Key) ? result.DustedCards[card.Key] : 0;
+				Assert.True(dusted > 0 || (now != null && now.Count > old), "card " + card.Key + " not added");
+			}
+		}
+	}
+
+	[Fact]
+	public void J9_OpeningAPackNotOwnedIsRefused()
+	{
+		OutGame.StartAndLogin();
+		int before = UserDataManager.Instance.UserPacks.Packs.Count;
+		Exception error;
+		OutGame.Wait<List<IUserPackOpenResult>>(cb => UserDataManager.Instance.UserPacks.Open(new List<int> { 999 }, cb), out error);
+		Assert.NotNull(error);
+		Assert.Equal(before, UserDataManager.Instance.UserPacks.Packs.Count);
+	}
+
+	[Fact]
+	public void J11_MissionProgressIsStoredAndItsRewardCollectedOnce()
+	{
+		OutGame.StartAndLogin();
+		IUserMissions missions = UserDataManager.Instance.Missions;
+		var update = new MissionUpdate("winBattle");
+		update.SetData(1);
+		Assert.Null(OutGame.Wait(cb => missions.Update(new List<MissionUpdate> { update }, cb)));
+		IUserMission done = null;
+		Assert.True(OutGame.RunUntil(() => (done = UserDataManager.Instance.Missions.Missions.FirstOrDefault(m => m.State == MissionState.Completed)) != null), "no mission completed");
+		int rp = UserDataManager.Instance.User.Rp;
+
+		Exception error;
+		IReward reward = OutGame.Wait<IReward>(cb => missions.Collect(done.MissionId, done.Category, cb), out error);
+		Assert.Null(error);
+		Assert.NotNull(reward);
+		Assert.True(OutGame.RunUntil(() => UserDataManager.Instance.User.Rp == rp + reward.Rp));
+		Assert.Equal(MissionState.Collected, UserDataManager.Instance.Missions.Missions.First(m => m.MissionId == done.MissionId && m.Category == done.Category).State);
+
+		// A second claim is refused and grants nothing.
+		OutGame.Wait<IReward>(cb => missions.Collect(done.MissionId, done.Category, cb), out error);
+		Assert.NotNull(error);
+		PlayerLoop.Run(3);
+		Assert.Equal(rp + reward.Rp, UserDataManager.Instance.User.Rp);
+	}
+
+	[Fact]
+	public void J14_RankingsAreListedAndTheSeasonRewardClaimedOnce()
+	{
+		OutGame.StartAndLogin();
+		string other;
+		OutGame.SecondUser("Rival", out other);
+		Exception error;
+		List<IPlayerRanking> ap = OutGame.Wait<List<IPlayerRanking>>(cb => RankingManager.Instance.GetApRanking(0, 10, cb), out error);
+		Assert.Null(error);
+		Assert.Contains(ap, r => r.UserId == GameSettings.UserId);
+		Assert.Contains(ap, r => r.UserId == other);
+		Assert.NotNull(OutGame.Wait<List<IWinLossRanking>>(cb => RankingManager.Instance.GetWinLossRanking(0, 10, cb), out error));
+		Assert.Null(error);
+		List<IPlayerRanking> friends = OutGame.Wait<List<IPlayerRanking>>(cb => RankingManager.Instance.GetApFriendRanking(cb), out error);
+		Assert.Null(error);
+		Assert.NotNull(friends);
+
+		// RankMatchAnnounce: the ended season's reward is granted once.
+		int rp = UserDataManager.Instance.User.Rp;
+		ISeasonReward first = OutGame.Wait<ISeasonReward>(cb => RankingManager.Instance.GetSeasonRewards(cb), out error);
+		Assert.Null(error);
+		Assert.NotNull(first.Reward);
+		Assert.True(OutGame.RunUntil(() => UserDataManager.Instance.User.Rp == rp + first.Reward.Rp));
+		ISeasonReward second = OutGame.Wait<ISeasonReward>(cb => RankingManager.Instance.GetSeasonRewards(cb), out error);
+		Assert.Null(error);
+		Assert.Null(second.Reward);
+		PlayerLoop.Run(3);
+		Assert.Equal(rp + first.Reward.Rp, UserDataManager.Instance.User.Rp);
+	}
+
+	[Fact]
+	public void J23_LinkedAccountIsTakenOverOnAnotherInstall()
+	{
+		OutGame.StartAndLogin();
+		string userId = GameSettings.UserId;
+		// Option: link the account (check first, then register), as DialogRegistrationController does.
+		Assert.Null(OutGame.Wait(cb => AuthManager.Instance.DorbetorLogin("agent@example", "secret", true, "Android", cb)));
+		Assert.Null(OutGame.Wait(cb => AuthManager.Instance.DorbetorLogin("agent@example", "secret", false, "Android", cb)));
+
+		// Another install: Title's takeover, then the credentials stored as DialogInheritanceController stores them.
+		PlayerLoop.Reset();
+		PlayerPrefs.DeleteAll();
+		GameSettings.UserId = string.Empty;
+		string newPassword = StringExtensions.GeneratePassword(32, true, true, true);
+		Exception error;
+		string taken = OutGame.Wait<string>(cb => AuthManager.Instance.DorbetorTakeover("agent@example", "secret", newPassword, "Android", cb), out error);
+		Assert.Null(error);
+		Assert.Equal(userId, taken);
+		GameSettings.UserId = taken;
+		GameSettings.UserPass = newPassword;
+		PlayerPrefs.Reload();
+		Assert.Equal(userId, GameSettings.UserId);
+		Assert.Equal(newPassword, GameSettings.UserPass);
+		OutGame.StartAndLogin();
+		Assert.Equal(userId, Dortario.MageSDK.MageClient.Mage.Instance.Session.GetActorId());
+
+		// Wrong credentials are refused.
+		OutGame.Wait<string>(cb => AuthManager.Instance.DorbetorTakeover("agent@example", "wrong", "x", "Android", cb), out error);
+		Assert.NotNull(error);
+	}
 }
