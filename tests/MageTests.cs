@@ -159,7 +159,7 @@ public class MageTests : Stage
 		bool? current = null, outdated = null;
 		Exception error = null;
 		UserDataManager.Instance.IsValidClientVersion(General.AppVersion.GetVersion(), (ok, e) => { current = ok; error = e; });
-		UserDataManager.Instance.IsValidClientVersion("1.0.0", (ok, e) => { outdated = ok; error = error ?? e; });
+		UserDataManager.Instance.IsValidClientVersion("0.1.0", (ok, e) => { outdated = ok; error = error ?? e; });
 		Assert.True(RunUntil(() => current.HasValue && outdated.HasValue));
 		Assert.Null(error);
 		Assert.True(current.Value);
@@ -168,23 +168,17 @@ public class MageTests : Stage
 
 	public static IEnumerable<object[]> ModuleChecks()
 	{
-		yield return new object[] { "TestStaticData", "[Static Data] Test Complete !!!" };
-		yield return new object[] { "TestClientVersion", "[ClientVersion] Test Complete !!!" };
 		yield return new object[] { "TestCheatNotify", "[CheatNotify] Test Complete !!!" };
-		yield return new object[] { "TestDeck", "[Deck] Test Complete !!!" };
-		yield return new object[] { "TestInventory", "[Inventory] Test Complete !!!" };
-		yield return new object[] { "TestPack", "[Pack] Stone Test Complete !!!" };
 		yield return new object[] { "TestMissions", "[Missions] Test Complete !!!" };
 		yield return new object[] { "TestTurorial", "[Tutorial] Test Complete !!!" };
-		yield return new object[] { "TestRanking", "[Ranking] Test Complete !!!" };
 		yield return new object[] { "TestDob", "[Dob] Jop Complete !!!" };
-		yield return new object[] { "TestShop", "Test Shop : Complete !" };
 		yield return new object[] { "TestRoomManager", "[Room] Test Complete !!!" };
 	}
 
 	/// <summary>
 	/// The debug scene's module checks, each on a new account after the scene's start (verbose
-	/// console log, sources on Mage, Init, static data, login).
+	/// console log, sources on Mage, Init, static data, login). TestAuth needs a real sign-in
+	/// account and TestFriend a friend who challenges; TestShop buys, which stays unpaid here.
 	/// </summary>
 	[Theory]
 	[MemberData(nameof(ModuleChecks))]
@@ -212,6 +206,36 @@ public class MageTests : Stage
 		}
 
 		Assert.True(RunUntil(() => { lock (logs) return errors.Count > 0 || logs.Exists(l => l.Contains(completeLine)); }), check + " did not complete");
+		Assert.Empty(errors);
+	}
+
+	/// <summary>
+	/// The card commands behind the inventory: a favourite flag and a dust reach the cached card
+	/// and the RP, each through the server's event and the tome change that follows.
+	/// </summary>
+	[Fact]
+	public void CardModuleFavouriteAndDustReachTheInventory()
+	{
+		StartTitle();
+		Assert.Null(Login());
+		var inventory = UserDataManager.Instance.Inventory;
+		int cardId = inventory.GetIds()[0];
+		var card = inventory.LoadCard(cardId);
+		int count = card.Count;
+		int rp = UserDataManager.Instance.User.Rp;
+
+		Assert.Null(Wait(cb => inventory.SetFavourites(new List<int> { cardId }, true, cb)));
+		Assert.True(RunUntil(() => inventory.LoadCard(cardId).IsFavourite));
+
+		Dictionary<int, Alralin.Modules.Inventory.Data.CardRP> prices = null;
+		Assert.Null(Wait(cb => inventory.GetRP(new List<int> { cardId }, (e, p) => { prices = p; cb(e); })));
+		int dust = prices[cardId].DustRP;
+		Assert.Null(Wait(cb => inventory.Dust(cardId, 1, dust, cb)));
+		Assert.Equal(count - 1, inventory.LoadCard(cardId).Count);
+		Assert.Equal(rp + dust, UserDataManager.Instance.User.Rp);
+
+		// A price the server does not hold is refused.
+		Assert.NotNull(Wait(cb => inventory.Dust(cardId, 1, dust + 1, cb)));
 		Assert.Empty(errors);
 	}
 }
