@@ -1,10 +1,7 @@
-using Alralin.Modules.Architecture;
 using Alralin.Modules.Data.Enums;
 using Alralin.Modules.Data.interfaces;
 using Alralin.Modules.Managers;
-using Alralin.Modules.StaticData.Interfaces;
 using Alralin.Modules.StaticData.Types;
-using Alralin.Modules.Utilities;
 using DeckEdit;
 using General;
 using System;
@@ -147,7 +144,7 @@ namespace DeckEdit
 		/// </summary>
 		public static int GetTicketCount( CardRarity rarity )
 		{
-			System.Collections.Generic.Dictionary<CardRpRarity, int> ticket = UserDataManager.Instance.Items.Gold;
+			System.Collections.Generic.Dictionary<CardRpRarity, int> ticket = Alralin.Modules.Managers.UserDataManager.Instance.Items.Gold;
 			CardRpRarity rpRarity           = GetCardRpRarity( rarity ) ;
 			// A missing gold table or a rarity with no entry logs an error and counts as zero
 			// tickets, so callers cannot tell an error from holding none.
@@ -254,7 +251,7 @@ namespace DeckEdit
 		/// </summary>
 		public static CardRpType GetCardRpType( IUserCard userCard )
 		{
-			return userCard.IsFoil ? CardRpType.FoilCard : CardRpType.NormalCard ;
+			return userCard.IsFoil ? CardRpType.Foil : CardRpType.Normal ;
 		}
 
 		/// <summary>
