@@ -148,6 +148,7 @@ namespace DeckSelect
             // selection.
             m_DataManager.SelectDeck(i_DeckID);
             if (SingletonMonoBehaviour<General.GameDataManager>.Instance.BattleMode == General.GameDataManager.eBattleMode.TUTORIAL
+                || SingletonMonoBehaviour<General.GameDataManager>.Instance.BattleMode == General.GameDataManager.eBattleMode.RANK
                 || SingletonMonoBehaviour<General.GameDataManager>.Instance.BattleMode == General.GameDataManager.eBattleMode.CASUAL
                 || SingletonMonoBehaviour<General.GameDataManager>.Instance.BattleMode == General.GameDataManager.eBattleMode.EVENT)
             {
@@ -261,7 +262,7 @@ namespace DeckSelect
         /// <param name="battleMode"></param>
         private void BackScene(General.GameDataManager.eBattleMode battleMode)
         {
-            if (battleMode == General.GameDataManager.eBattleMode.TUTORIAL)
+            if (battleMode == General.GameDataManager.eBattleMode.TUTORIAL || battleMode == General.GameDataManager.eBattleMode.RANK)
             {
                 this.GotoScene("TopMenu");
             }

@@ -542,8 +542,10 @@ namespace Result
                     SingletonMonoBehaviour<AssetLoader>.Instance.LoadScene("CasualMenu").Subscribe().AddTo(this);
                     break;
 
-                // Modes not listed, such as ROOM, load no scene and the screen stays after fading
-                // out.
+                case GameDataManager.eBattleMode.ROOM:
+                    SingletonMonoBehaviour<AssetLoader>.Instance.LoadScene(RoomBattle.RoomBattleDefine.SCENE_NAME_ROOM_BATTLE).Subscribe().AddTo(this);
+                    break;
+
                 default:
                     Debug.LogError("Unknown next scene [BattleMode]:" + m_BattleMode);
                     break;
