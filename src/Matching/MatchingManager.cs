@@ -73,7 +73,7 @@ namespace Matching
 
 		    m_StatusViewer.Initialize(30);  // Hard-coded 30 seconds waiting
 
-		    var agentInitCoroutine = StartCoroutine(m_AgentController.Initialize(GameDataManager.Instance.AgentId, false));
+		    var agentInitCoroutine = StartCoroutine(m_AgentController.Initialize(GameDataManager.Instance.AgentId, false, false));
 
             m_EventTitleController.Initialize(eventId);
 

@@ -352,8 +352,8 @@ namespace Versus
             // from clear to black over 0.2 seconds.
             FadeManager.Instance.SetColor(UnityEx.CreateColor(0, 0, 0, 0));
             FadeManager.Instance.FadeOut(
-                seconds: 0.2f,
-                onComplete: () =>
+                i_fadeTime: 0.2f,
+                i_action: () =>
                 {
                     // フェード完了後、シーン遷移
                     AssetLoader.Instance.LoadScene("BattleSetup").Subscribe(__ => { GameDataManager.Instance.Score.Initialize(); }).AddTo(this);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using static Const;
 
 namespace Battle.Replay
 {
@@ -253,7 +252,7 @@ namespace Battle.Replay
         {
             SetRaycastObject(m_HandRaycasts, hand.GetComponent<RectTransform>(), () =>
             {
-                BattleObjects.Get<CardDetailController>(EObject.CardDetail).Open(hand.CardInfo, hand.CardInfo.Lv);
+                BattleObjects.Get<CardDetailController>(EObject.CardDetail).Open(hand.CardInfo, hand.CardInfo.Lv, null);
             });
         }
 
@@ -262,7 +261,7 @@ namespace Battle.Replay
             SetRaycastObject(m_TriggerRaycasts, trigger.GetComponent<RectTransform>(), () =>
             {
                 // Trigger cards always open at level 1 and without unit info.
-                BattleObjects.Get<CardDetailController>(EObject.CardDetail).Open(trigger.CardInfo, 1);
+                BattleObjects.Get<CardDetailController>(EObject.CardDetail).Open(trigger.CardInfo, 1, null);
             });
         }
     }

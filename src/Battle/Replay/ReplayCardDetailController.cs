@@ -1,5 +1,4 @@
 using UnityEngine;
-using static Const;
 
 namespace Battle.Replay
 {
