@@ -173,9 +173,9 @@ internal class BattleDebugReplayMode : MonoBehaviour
 
                 // 先攻後攻を設定
                 var self_turn     = ( Turn )logData.InitParam.MyTurn;
-                // The opponent always gets the other turn, so a log with MyTurn Attack gives the
-                // opponent Defense.
-                var opponent_turn = ( self_turn == Turn.Attack ) ? Turn.Defense : Turn.Attack; // 逆をセット
+                // The opponent always gets the other turn, so a log with MyTurn First gives the
+                // opponent Second.
+                var opponent_turn = ( self_turn == Turn.First ) ? Turn.Second : Turn.First; // 逆をセット
 
                 // 自分
                 var userDataSelf  = BattleUserDataController.Instance.UserDataSelf;

@@ -117,7 +117,7 @@ namespace RankMatchAnnounce
                 Destroy(child.gameObject);
             }
 
-            RankPrefabManger.SetRank(m_rankParentObj, i_rank);
+            General.RankPrefabManger.SetRank(m_rankParentObj, i_rank);
         }
     }
 }

@@ -976,7 +976,7 @@ namespace Result
 
             if (0 < i_Rank)
             {
-                RankPrefabManger.SetRank(i_Obj, i_Rank);
+                General.RankPrefabManger.SetRank(i_Obj, i_Rank);
             }
         }
     }

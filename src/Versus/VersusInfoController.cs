@@ -121,7 +121,7 @@ namespace Versus
                 GameObject.Destroy(child.gameObject);
             }
 
-            RankPrefabManger.SetRank(this.m_Rank, i_Rank);
+            General.RankPrefabManger.SetRank(this.m_Rank, i_Rank);
         }
 
         // ======================================================================
