@@ -1,0 +1,226 @@
+// J15, J17, J21: matching, the game channel, result and replays through the game's MAGE modules and
+// managers against the in-process server stand-in; a second user is a plain server connection.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Alralin.Modules;
+using Alralin.Modules.Data.Enums;
+using Alralin.Modules.Data.interfaces;
+using Alralin.Modules.Game;
+using Alralin.Modules.Game.Network;
+using Alralin.Modules.Game.Results;
+using Alralin.Modules.Managers;
+using Alralin.Modules.MatchMaking;
+using Alralin.Modules.MatchMaking.Data;
+using Alralin.Modules.Replay.Data;
+using Alralin.Modules.StaticData;
+using Dortario.Utils.ExtensionMethods;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+public class VersusTests : Stage
+{
+	readonly List<KeyValuePair<string, JToken>> rivalEvents = new List<KeyValuePair<string, JToken>>();
+
+	public VersusTests()
+	{
+		GameServer.Server.Reset();
+	}
+
+	public override void Dispose()
+	{
+		GameModule.Instance.CleanupCurrentGame();
+		MatchMakingModule.Instance.AcceptMatchRequest = false;
+		base.Dispose();
+	}
+
+	static bool RunUntil(Func<bool> condition)
+	{
+		DateTime end = DateTime.UtcNow.AddSeconds(10);
+		while (!condition())
+		{
+			if (DateTime.UtcNow > end) return false;
+			PlayerLoop.Frame();
+			System.Threading.Thread.Sleep(1);
+		}
+		return true;
+	}
+
+	static Exception Wait(Action<Action<Exception>> call)
+	{
+		bool done = false;
+		Exception result = null;
+		call(e => { result = e; done = true; });
+		Assert.True(RunUntil(() => done), "no answer");
+		return result;
+	}
+
+	/// <summary>Title and LoginManager: sources on Mage, static data, register and log in.</summary>
+	static void LogIn()
+	{
+		GameSettings.Environment = "QA";
+		AuthManager.Instance.SetSource(DataSource.Mage);
+		UserDataManager.Instance.SetSource(DataSource.Mage);
+		StaticDataManager.Instance.SetSource(DataSource.Mage);
+		ReplayManager.Instance.SetSource(DataSource.Mage);
+		Assert.Null(Wait(cb => AuthManager.Instance.Init(cb)));
+		Assert.Null(Wait(cb => StaticDataManager.Instance.Load(cb)));
+		Assert.True(RunUntil(() => StaticDataModule.Instance.State == ModuleState.Ready), "static data not ready");
+		if (string.IsNullOrEmpty(GameSettings.UserId))
+			Assert.Null(Wait(cb => AuthManager.Instance.Register(StringExtensions.GeneratePassword(32, true, true, true), string.Empty, "Hello", cb)));
+		Assert.Null(Wait(cb => AuthManager.Instance.Login(GameSettings.UserId, GameSettings.UserPass, cb)));
+		Assert.True(RunUntil(() => AuthManager.Instance.IsDataReady()), "data not ready");
+	}
+
+	/// <summary>The other player: a second install, registered and logged in, its events recorded.</summary>
+	GameServer.Connection Rival()
+	{
+		GameServer.Connection rival = GameServer.Server.Instance.Connect();
+		var userId = (string)rival.Call("user.testRegister", new JObject { { "options", new JObject() } });
+		rival.Call("user.testLogin", new JObject { { "userId", userId } });
+		rival.EventReceived += (name, data) => rivalEvents.Add(new KeyValuePair<string, JToken>(name, data));
+		return rival;
+	}
+
+	JToken RivalEvent(string name)
+	{
+		return rivalEvents.Where(e => e.Key == name).Select(e => e.Value).LastOrDefault();
+	}
+
+	/// <summary>A CPU game as DeckSelect starts it, ended as ServerTaskResult confirms it.</summary>
+	static GameResult PlayCpuGame(List<ReplayHistory> history, bool won)
+	{
+		Assert.Null(Wait(cb => GameModule.Instance.StartCpuGame(0, cb)));
+		Assert.True(RunUntil(() => GameModule.Instance.CurrentGame != null), "no CPU game");
+		Assert.True(GameModule.Instance.CurrentGame.IsCpu);
+		Assert.Null(Wait(cb => GameModule.Instance.ConfirmResult(won, !won, history, 7, cb)));
+		return GameModule.Instance.GameResult;
+	}
+
+	[Fact]
+	public void J17_TwoPlayersAreMatchedAndTheirMessagesRelayed()
+	{
+		LogIn();
+		GameServer.Connection rival = Rival();
+
+		// The matching screen queues and accepts what it is offered (MatchManager.Join keeps IsQueued here).
+		MatchMakingModule.Instance.AcceptMatchRequest = true;
+		bool accepted = false;
+		EventHandler onAccepted = (s, e) => accepted = true;
+		MatchMakingModule.Instance.GameAccepted += onAccepted;
+		MatchingResult queued = null;
+		Assert.Null(Wait(cb => MatchMakingModule.Instance.Queue("casual", 0, (r, e) => { queued = r; cb(e); })));
+		Assert.False(queued.IsCpu);
+
+		// The rival queues too: the game is created for both; the client accepts, then the rival.
+		rival.Call("matchMaking.queue", new JObject { { "type", "casual" }, { "deckId", 0 } });
+		var gameId = (string)RivalEvent("game.created")["id"];
+		Assert.True(RunUntil(() => rivalEvents.Any(e => e.Key == "game.accepted" && (string)e.Value["userId"] == GameSettings.UserId)), "client did not accept");
+		rival.Call("game.accept", new JObject { { "gameId", gameId } });
+		Assert.True(RunUntil(() => accepted), "game not accepted");
+		MatchMakingModule.Instance.GameAccepted -= onAccepted;
+		Assert.Equal(gameId, GameModule.Instance.CurrentGame.Id);
+		Assert.False(GameModule.Instance.CurrentGame.IsCpu);
+
+		// Battle messages go each way; a ping is answered with a pong.
+		GameModule.Instance.RegisterMessageStream();
+		GameMessage received = null;
+		EventHandler<GameMessageReceived> onMessage = (s, e) => received = e.Message;
+		GameModule.Instance.MessageReceived += onMessage;
+		rival.Call("game.sendMessage", new JObject { { "gameId", gameId },
+			{ "message", new JObject { { "OpCode", 12 }, { "RawData", "{\"card\":3}" }, { "CRC", "x" } } } });
+		Assert.True(RunUntil(() => received != null), "message not relayed");
+		GameModule.Instance.MessageReceived -= onMessage;
+		Assert.Equal(12, received.OpCode);
+		Assert.Equal("{\"card\":3}", received.RawData);
+
+		Assert.Null(Wait(cb => GameModule.Instance.SendMessage(new GameMessage { OpCode = 7, RawData = "turnEnd" }, cb)));
+		Assert.Equal("turnEnd", (string)RivalEvent("game.message")["message"]["RawData"]);
+
+		rival.Call("game.ping", new JObject { { "gameId", gameId } });
+		Assert.True(RunUntil(() => RivalEvent("pong") != null), "no pong");
+
+		// The rival leaves: the client hears of the no-contest.
+		bool noContest = false;
+		EventHandler onNoContest = (s, e) => noContest = true;
+		MatchMakingModule.Instance.GameNoContest += onNoContest;
+		rival.Call("game.noContest", new JObject { { "gameId", gameId }, { "reason", 1 } });
+		Assert.True(RunUntil(() => noContest), "no-contest not heard");
+		MatchMakingModule.Instance.GameNoContest -= onNoContest;
+		GameModule.Instance.DeregisterMessageStream();
+	}
+
+	[Fact]
+	public void J17_RankedCpuFallbackStartsACpuGame()
+	{
+		LogIn();
+		MatchingResult result = null;
+		Assert.Null(Wait(cb => MatchMakingModule.Instance.RankedCPU(0, (r, e) => { result = r; cb(e); })));
+		Assert.True(result.IsCpu);
+		Assert.True(RunUntil(() => GameModule.Instance.CurrentGame != null), "no CPU game");
+		Assert.True(GameModule.Instance.CurrentGame.IsCpu);
+	}
+
+	[Fact]
+	public void J17_CancelLeavesTheQueueSoNoOneIsMatched()
+	{
+		LogIn();
+		GameServer.Connection rival = Rival();
+		Assert.Null(Wait(cb => MatchMakingModule.Instance.Queue("ranked", 0, (r, e) => cb(e))));
+		Assert.Null(Wait(cb => MatchMakingModule.Instance.Cancel(cb)));
+		rival.Call("matchMaking.queue", new JObject { { "type", "ranked" }, { "deckId", 0 } });
+		Assert.Null(RivalEvent("game.created"));
+		// Expanding a search that is not queued is refused.
+		Assert.NotNull(Wait(cb => MatchMakingModule.Instance.Expand("ranked", 0, new List<string> { "B" }, cb)));
+	}
+
+	[Fact]
+	public void J21_ResultValuesComeFromGameResultAndTheScoreIsStored()
+	{
+		LogIn();
+		GameResult result = PlayCpuGame(new List<ReplayHistory>(), true);
+		Assert.True(result.Won);
+		Assert.Equal(result.JokerResult.ExpFrom + 20, result.JokerResult.ExpTo);
+		Assert.Equal(result.ApResult.ApFrom, result.ApResult.ApTo);   // AP moves in ranked games only
+		Assert.NotNull(result.Reward);
+
+		var score = new GameScore();
+		score.SetScore(1234);
+		score.SetRank(Result.ResultDefine.eTotalRank.A_PLUS);
+		string gameId = GameModule.Instance.CurrentGame.Id;
+		Assert.Null(Wait(cb => GameModule.Instance.SendScore(gameId, "cpu", score, cb)));
+		JToken stats = GameServer.Server.Instance.Connect().Get("stats", new JObject { { "userId", GameSettings.UserId } });
+		Assert.Equal(1234, (int)stats["score"]);
+		Assert.Equal(1, (int)stats["grades"]["A+"]);
+
+		// A score goes in once a game; an empty one never leaves the client.
+		Assert.NotNull(Wait(cb => GameModule.Instance.SendScore(gameId, "cpu", score, cb)));
+		Assert.NotNull(Wait(cb => GameModule.Instance.SendScore(gameId, "cpu", new GameScore(), cb)));
+	}
+
+	[Fact]
+	public void J15_AFinishedBattleIsReplayedFromItsHistory()
+	{
+		LogIn();
+		var history = new List<ReplayHistory> { new ReplayHistory(0.5f, 3, "{\"a\":1}"), new ReplayHistory(2f, 9, "{\"b\":2}") };
+		PlayCpuGame(history, false);
+		string gameId = GameModule.Instance.CurrentGame.Id;
+
+		IReplay replay = null;
+		Assert.Null(Wait(cb => ReplayManager.Instance.GetLastUserReplay((r, e) => { replay = r; cb(e); })));
+		Assert.Equal(gameId, replay.GameId);
+		Assert.Equal(7, replay.Rounds);
+		Assert.Equal(new[] { 3, 9 }, replay.History.Select(h => h.OpCode));
+		Assert.Equal("{\"b\":2}", replay.History[1].RawData);
+
+		List<IReplayMeta> ranking = null;
+		Assert.Null(Wait(cb => ReplayManager.Instance.GetRankingList((r, e) => { ranking = r; cb(e); })));
+		Assert.Single(ranking);
+		IReplay ranked = null;
+		Assert.Null(Wait(cb => ReplayManager.Instance.GetRankingReplay(gameId, (r, e) => { ranked = r; cb(e); })));
+		Assert.Equal(replay.History.Count, ranked.History.Count);
+
+		Assert.NotNull(Wait(cb => ReplayManager.Instance.GetRankingReplay("0", (r, e) => cb(e))));
+	}
+}
