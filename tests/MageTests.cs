@@ -113,11 +113,15 @@ public class MageTests : Stage
 		Assert.Equal(userId, Dortario.MageSDK.MageClient.Mage.Instance.Session.GetActorId());
 		Assert.Equal("Hello", UserModule.Instance.UserData.Description);
 
-		// The data set's cards, abilities and jokers are parsed.
-		Assert.NotEmpty(StaticDataManager.Instance.GetCardIds(null, true));
+		// Every card, ability and joker of the server's data set is parsed.
+		string data = System.IO.Path.Combine(AppContext.BaseDirectory, "GameServer", "data");
+		Func<string, Newtonsoft.Json.Linq.JObject> read = name => Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(data, name)));
+		int jokers = 0;
+		foreach (var joker in read("jokers.json").Properties()) jokers += ((Newtonsoft.Json.Linq.JObject)joker.Value).Count;
+		Assert.Equal(read("cards.json").Count, StaticDataManager.Instance.GetCardIds(null, true).Count);
+		Assert.Equal(read("abilities.json").Count, StaticDataManager.Instance.GetAbilityIds().Count);
+		Assert.Equal(jokers, StaticDataManager.Instance.GetJokers().Count);
 		Assert.NotNull(StaticDataManager.Instance.GetCard(2));
-		Assert.NotEmpty(StaticDataManager.Instance.GetAbilityIds());
-		Assert.NotEmpty(StaticDataManager.Instance.GetJokers());
 		Assert.NotNull(StaticDataManager.Instance.GetJoker(1, 0));
 		Assert.NotEmpty(UserDataManager.Instance.Inventory.GetIds());
 		Assert.Empty(errors);
