@@ -105,7 +105,12 @@ public class MageTests : Stage
 	public void J2_FirstLaunchRegistersLogsInAndLoadsData()
 	{
 		StartTitle();
+		int sessions = 0;
+		Action<object, Newtonsoft.Json.Linq.JToken> onSession = (sender, session) => sessions++;
+		Dortario.MageSDK.MageClient.Mage.Instance.EventManager.On("session.set", onSession);
 		Assert.Null(Login());
+		Dortario.MageSDK.MageClient.Mage.Instance.EventManager.Off("session.set", onSession);
+		Assert.Equal(1, sessions);
 
 		string userId = GameSettings.UserId;
 		Assert.False(string.IsNullOrEmpty(userId));
