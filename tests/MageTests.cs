@@ -178,6 +178,7 @@ public class MageTests : Stage
 	public static IEnumerable<object[]> ModuleChecks()
 	{
 		yield return new object[] { "TestCheatNotify", "[CheatNotify] Test Complete !!!" };
+		yield return new object[] { "TestInventory", "[Inventory] Test Complete !!!" };
 		yield return new object[] { "TestMissions", "[Missions] Test Complete !!!" };
 		yield return new object[] { "TestTurorial", "[Tutorial] Test Complete !!!" };
 		yield return new object[] { "TestDob", "[Dob] Jop Complete !!!" };
@@ -185,9 +186,10 @@ public class MageTests : Stage
 	}
 
 	/// <summary>
-	/// The debug scene's module checks, each on a new account after the scene's start (verbose
-	/// console log, sources on Mage, Init, static data, login). TestAuth needs a real sign-in
-	/// account and TestFriend a friend who challenges; TestShop buys, which stays unpaid here.
+	/// The debug scene's module checks, each started as TestModulesScript starts: verbose console
+	/// log, sources on Mage, the server picked on the debug server select (which signs in a test
+	/// account), static data, data ready. TestAuth needs a real sign-in account and TestFriend a
+	/// friend who challenges; TestShop buys, which stays unpaid here.
 	/// </summary>
 	[Theory]
 	[MemberData(nameof(ModuleChecks))]
@@ -195,22 +197,36 @@ public class MageTests : Stage
 	{
 		Log.ClearServices();
 		Log.AddService(new ConsoleService(LogLevel.Verbose));
-		StartTitle();
-		Assert.Null(Login());
+		EventHandler select = (sender, e) => AuthManager.Instance.Mage.SetEnvironment("QA");
+		AuthManager.Instance.Mage.SetupDebugServerSelect += select;
+		try
+		{
+			GameSettings.Environment = null;
+			AuthManager.Instance.SetSource(DataSource.Mage);
+			UserDataManager.Instance.SetSource(DataSource.Mage);
+			StaticDataManager.Instance.SetSource(DataSource.Mage);
+			FriendManager.Instance.SetSource(DataSource.Mage);
+			RankingManager.Instance.SetSource(DataSource.Mage);
+			ReplayManager.Instance.SetSource(DataSource.Mage);
+			RoomManager.Instance.SetSource(DataSource.Mage);
+			DobManager.Instance.SetSource(DataSource.Mage);
+			ShopManager.Instance.SetSource(DataSource.Mage);
+			Assert.Null(Wait(cb => AuthManager.Instance.Init(cb)));
+			Assert.Null(Wait(cb => StaticDataManager.Instance.Load(cb)));
+			Assert.True(RunUntil(() => AuthManager.Instance.IsDataReady()), "data not ready");
+		}
+		finally
+		{
+			AuthManager.Instance.Mage.SetupDebugServerSelect -= select;
+		}
 
 		switch (check)
 		{
-			case "TestStaticData": new TestStaticData(); break;
-			case "TestClientVersion": new TestClientVersion(); break;
 			case "TestCheatNotify": new TestCheatNotify(); break;
-			case "TestDeck": new TestDeck(); break;
 			case "TestInventory": new TestInventory(); break;
-			case "TestPack": new TestPack(); break;
 			case "TestMissions": new TestMissions(); break;
 			case "TestTurorial": new TestTurorial(); break;
-			case "TestRanking": new TestRanking(); break;
 			case "TestDob": new TestDob(); break;
-			case "TestShop": new TestShop(); break;
 			case "TestRoomManager": new TestRoomManager(); break;
 		}
 

@@ -2,7 +2,8 @@
 // manager, archivist, session and command center, and the Module<T> base of the game's modules.
 // Commands and archivist reads go in-process to the GameServer stand-in over one Connection; answers
 // and events are queued and delivered on a later frame by the SDK's hidden driver behaviour, as a
-// network would. After each delivery the archivist re-reads the tomes it handed out and updates them.
+// network would: a request is carried out on the next frame, its events and answer on the one after.
+// Around the deliveries the archivist re-reads the tomes it handed out and updates them.
 using System;
 using System.Collections.Generic;
 using Dortario.MageSDK.Tomes;
@@ -17,7 +18,9 @@ namespace Dortario.MageSDK.MageClient
 		private GameServer.Server m_Server;
 		private GameServer.Connection m_Connection;
 		private SdkDriver m_Driver;
-		private List<KeyValuePair<Action, bool>> m_Queue = new List<KeyValuePair<Action, bool>>();
+		private enum Kind { Request, Event, Answer }
+
+		private List<KeyValuePair<Action, Kind>> m_Queue = new List<KeyValuePair<Action, Kind>>();
 
 		public EventManager EventManager { get; private set; }
 		public Archivist Archivist { get; private set; }
@@ -44,7 +47,7 @@ namespace Dortario.MageSDK.MageClient
 					m_Server = GameServer.Server.Instance;
 					m_Connection = m_Server.Connect();
 					GameServer.Connection connection = m_Connection;
-					connection.EventReceived += (name, data) => Enqueue(() => Deliver(connection, name, data), false);
+					connection.EventReceived += (name, data) => Enqueue(() => Deliver(connection, name, data), Kind.Event);
 					m_Queue.Clear();
 					Archivist.Forget();
 				}
@@ -66,12 +69,18 @@ namespace Dortario.MageSDK.MageClient
 			m_Driver.Tick += Pump;
 		}
 
-		/// <summary>Queues an answer (the tomes are brought up to date before it, as the changes travel
-		/// with it) or an event (delivered before the tome changes that follow it).</summary>
-		internal void Enqueue(Action delivery, bool answer)
+		/// <summary>Queues a request, an event (delivered before the tome changes that follow it) or an
+		/// answer (the tomes are brought up to date before it, as the changes travel with it).</summary>
+		private void Enqueue(Action delivery, Kind kind)
 		{
 			EnsureDriver();
-			m_Queue.Add(new KeyValuePair<Action, bool>(delivery, answer));
+			m_Queue.Add(new KeyValuePair<Action, Kind>(delivery, kind));
+		}
+
+		/// <summary>Carries out a request on the next frame; the answer it makes comes a frame later.</summary>
+		internal void Request(Func<Action> request)
+		{
+			Enqueue(() => Enqueue(request(), Kind.Answer), Kind.Request);
 		}
 
 		private void Deliver(GameServer.Connection connection, string name, JToken data)
@@ -80,40 +89,43 @@ namespace Dortario.MageSDK.MageClient
 			EventManager.Emit(name, data);
 		}
 
-		/// <summary>Runs on each frame: delivers what was queued before it, re-reading the tomes after each.</summary>
+		/// <summary>Runs on each frame: carries out and delivers what was queued before it.</summary>
 		private void Pump()
 		{
 			if (m_Queue.Count == 0) return;
-			List<KeyValuePair<Action, bool>> batch = m_Queue;
-			m_Queue = new List<KeyValuePair<Action, bool>>();
-			foreach (KeyValuePair<Action, bool> delivery in batch)
+			List<KeyValuePair<Action, Kind>> batch = m_Queue;
+			m_Queue = new List<KeyValuePair<Action, Kind>>();
+			foreach (KeyValuePair<Action, Kind> delivery in batch)
 			{
-				if (delivery.Value)
-				{
-					try { Archivist.Refresh(); }
-					catch (Exception e) { UnityEngine.Debug.LogException(e); }
-				}
+				if (delivery.Value == Kind.Answer) Refresh();
 				try { delivery.Key(); }
 				catch (Exception e) { UnityEngine.Debug.LogException(e); }
-				try { Archivist.Refresh(); }
-				catch (Exception e) { UnityEngine.Debug.LogException(e); }
+				if (delivery.Value != Kind.Request) Refresh();
 			}
 		}
 
-		/// <summary>Sends a command now; its answer comes on a later frame.</summary>
+		private void Refresh()
+		{
+			try { Archivist.Refresh(); }
+			catch (Exception e) { UnityEngine.Debug.LogException(e); }
+		}
+
+		/// <summary>Sends a command; the server carries it out on the next frame.</summary>
 		internal void Send(string command, JObject parameters, Action<Exception, JToken> callback)
 		{
-			GameServer.Connection connection = Connection;
-			Exception error = null;
-			JToken result = null;
-			try { result = connection.Call(command, parameters); }
-			catch (GameServer.ServerException e) { error = new Exception(e.Code); }
-			catch (Exception e) { UnityEngine.Debug.LogException(e); error = new Exception("server"); }
-			Enqueue(() =>
+			Request(() =>
 			{
-				if (connection != m_Connection) return;
-				if (callback != null) callback(error, result);
-			}, true);
+				GameServer.Connection connection = Connection;
+				Exception error = null;
+				JToken result = null;
+				try { result = connection.Call(command, parameters); }
+				catch (Exception e) { error = Archivist.Failed(e); }
+				return () =>
+				{
+					if (connection != m_Connection) return;
+					if (callback != null) callback(error, result);
+				};
+			});
 		}
 	}
 
@@ -197,14 +209,17 @@ namespace Dortario.MageSDK.MageClient
 
 		public void Get(string topic, JObject index, JObject options, Action<Exception, JToken> callback)
 		{
-			JToken tome = null;
-			Exception error = null;
-			try { tome = Read(topic, index); }
-			catch (Exception e) { error = Failed(e); }
-			m_Mage.Enqueue(() => { if (callback != null) callback(error, tome); }, true);
+			m_Mage.Request(() =>
+			{
+				JToken tome = null;
+				Exception error = null;
+				try { tome = Read(topic, index); }
+				catch (Exception e) { error = Failed(e); }
+				return () => { if (callback != null) callback(error, tome); };
+			});
 		}
 
-		private static Exception Failed(Exception e)
+		internal static Exception Failed(Exception e)
 		{
 			GameServer.ServerException refused = e as GameServer.ServerException;
 			if (refused != null) return new Exception(refused.Code);
@@ -215,17 +230,20 @@ namespace Dortario.MageSDK.MageClient
 		/// <summary>query: {alias: {topic, index}}; the answer holds a tome for each alias.</summary>
 		public void MGet(JObject query, JObject options, Action<Exception, JToken> callback)
 		{
-			JObject results = new JObject();
-			Exception error = null;
-			try
+			m_Mage.Request(() =>
 			{
-				foreach (JProperty p in query.Properties())
+				JObject results = new JObject();
+				Exception error = null;
+				try
 				{
-					results[p.Name] = Read((string)p.Value["topic"], p.Value["index"] as JObject);
+					foreach (JProperty p in query.Properties())
+					{
+						results[p.Name] = Read((string)p.Value["topic"], p.Value["index"] as JObject);
+					}
 				}
-			}
-			catch (Exception e) { error = Failed(e); results = null; }
-			m_Mage.Enqueue(() => { if (callback != null) callback(error, results); }, true);
+				catch (Exception e) { error = Failed(e); results = null; }
+				return () => { if (callback != null) callback(error, results); };
+			});
 		}
 
 		public void DeleteCacheItem(string topic, JObject index)

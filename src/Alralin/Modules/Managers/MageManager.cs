@@ -35,30 +35,37 @@ namespace Alralin.Modules.Managers
 
 		bool modulesReady;
 
+		public void Init()
+		{
+			SetupMage();
+		}
+
+		/// <summary>
+		/// The environment picked on the debug server select. Every environment name is served by
+		/// the in-process server stand-in. The debug scene signs in here: with the test account kept
+		/// for that environment, or a new one (testRegister) when there is none.
+		/// </summary>
+		public void SetEnvironment(string environment)
+		{
+			GameSettings.Environment = environment;
+			Setup(true);
+		}
+
 		/// <summary>
 		/// Without an environment name, a listener of SetupDebugServerSelect picks one and calls
 		/// SetEnvironment; otherwise setup goes on at once.
 		/// </summary>
-		public void Init()
+		public void SetupMage()
 		{
 			if (string.IsNullOrEmpty(GameSettings.Environment) && SetupDebugServerSelect != null)
 			{
 				SetupDebugServerSelect(this, EventArgs.Empty);
 				return;
 			}
-			SetupMage();
+			Setup(false);
 		}
 
-		/// <summary>
-		/// Every environment name is served by the in-process server stand-in.
-		/// </summary>
-		public void SetEnvironment(string environment)
-		{
-			GameSettings.Environment = environment;
-			SetupMage();
-		}
-
-		public void SetupMage()
+		void Setup(bool debugLogin)
 		{
 			Log.Info("[MageManager] Setup for environment: " + GameSettings.Environment);
 			Exception error = null;
@@ -81,8 +88,40 @@ namespace Alralin.Modules.Managers
 					return;
 				}
 				Raise(SetupNetworkOK);
-				Raise(SetupCompleted);
+				if (!debugLogin)
+				{
+					Raise(SetupCompleted);
+					return;
+				}
+				DebugLogin(loginError =>
+				{
+					if (loginError != null)
+					{
+						Log.Error("[MageManager] Debug login failed", loginError);
+						Raise(SetupError);
+						return;
+					}
+					Raise(SetupCompleted);
+				});
 			};
+		}
+
+		static void DebugLogin(Action<Exception> callback)
+		{
+			if (!string.IsNullOrEmpty(GameSettings.UserId))
+			{
+				UserModule.Instance.TestLogin(GameSettings.UserId, callback);
+				return;
+			}
+			UserModule.Instance.TestRegister(error =>
+			{
+				if (error != null)
+				{
+					callback(error);
+					return;
+				}
+				UserModule.Instance.TestLogin(GameSettings.UserId, callback);
+			});
 		}
 
 		static IEnumerable<Action<Action<Exception>>> ModuleSetups()
