@@ -189,7 +189,10 @@ public class MageTests : Stage
 	/// The debug scene's module checks, each started as TestModulesScript starts: verbose console
 	/// log, sources on Mage, the server picked on the debug server select (which signs in a test
 	/// account), static data, data ready. TestAuth needs a real sign-in account and TestFriend a
-	/// friend who challenges; TestShop buys, which stays unpaid here.
+	/// friend who challenges; TestShop buys, which stays unpaid here. TestStaticData, TestDeck,
+	/// TestPack, TestRanking and TestClientVersion expect data the server stand-in does not hold
+	/// (cards CardHelpers.IsValid refuses, more than 40 cards, one starter pack, a ranked replay,
+	/// version 1.0.3 accepted).
 	/// </summary>
 	[Theory]
 	[MemberData(nameof(ModuleChecks))]
