@@ -255,7 +255,7 @@ namespace DeckEdit
             InitializeUIIcon();
 
             // お気に入り
-            m_BtnFavorite.Set(UserCard.IsFavourite);
+            m_BtnFavorite.Set(UserCard.IsFavourite, true);
 
             // BP初期化
             if (IsMonster(Card.Category))
@@ -505,7 +505,7 @@ namespace DeckEdit
 
         public void ChangeFavorite(bool isFavorite)
         {
-            m_BtnFavorite.Set(isFavorite);
+            m_BtnFavorite.Set(isFavorite, true);
         }
 
         /// <summary>

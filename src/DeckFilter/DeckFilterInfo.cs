@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using DeckEdit;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace DeckFilter
 {

@@ -14,6 +14,7 @@ using Alralin.Modules.Inventory;
 using Alralin.Modules.Inventory.Data;
 using Alralin.Modules.StaticData.Data;
 using DeckEdit;
+using UserDataManager = Alralin.Modules.Managers.UserDataManager;
 using General;
 using Mission;
 

@@ -180,7 +180,7 @@ namespace Result
             // 選択デッキの取得
             UserDeckData deckData = m_Controller.DeckData;
             int agentID = deckData.agentID;
-            PosessionAgentInfo AgentInfo = UserDataManager.Instance.m_PossesionAgentManager.GetPosessionAgentInfo(agentID);
+            PosessionAgentInfo AgentInfo = DeckEdit.UserDataManager.Instance.m_PossesionAgentManager.GetPosessionAgentInfo(agentID);
             int jokerID = AgentInfo.jokerID;
             int customID = deckData.customID;
             Debug.Log("deckID:" + deckData.deckID + " agentID:" + agentID + " jokerID:" + jokerID + " customID:" + customID);
