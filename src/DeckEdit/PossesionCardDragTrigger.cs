@@ -18,7 +18,7 @@ namespace DeckEdit
         [Tooltip("ドラッグを開始するまでの遊びのX軸の距離。")]
         int dragBeginLength = 50; // ドラッグを開始するまでの遊びのX軸の距離。
         private CardID CardId { get { return PossessionCardController.CardId; } }
-        private PosessionCardInfo CardInfo { get { return Alralin.Modules.Managers.UserPossessionCardDataManager.Instance.GetInfo(CardId); } }
+        private PosessionCardInfo CardInfo { get { return UserPossessionCardDataManager.Instance.GetInfo(CardId); } }
 
         void Awake()
         {
