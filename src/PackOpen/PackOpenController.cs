@@ -16,6 +16,7 @@ using Alralin.Modules.StaticData.Data;
 using DeckEdit;
 using General;
 using Mission;
+using UserDataManager = Alralin.Modules.Managers.UserDataManager;
 
 namespace PackOpen
 {

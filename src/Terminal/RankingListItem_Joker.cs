@@ -48,7 +48,7 @@ namespace Terminal
 		public void SetParam( IJokerRanking i_data )
 		{
 			var joker = StaticDataManager.Instance.GetJoker( i_data.JokerId, i_data.CustomId );
-			var pAgentInfo = UserDataManager.Instance.m_PossesionAgentManager.GetPosessionAgentInfo( i_data.JokerId );
+			var pAgentInfo = DeckEdit.UserDataManager.Instance.m_PossesionAgentManager.GetPosessionAgentInfo( i_data.JokerId );
 			var ability = StaticDataManager.Instance.GetAbility( joker.AbilityId );
 			if ( m_Order != null )
 			{
