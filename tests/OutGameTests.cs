@@ -284,4 +284,149 @@ public class OutGameTests : Stage
 		OutGame.Wait<string>(cb => AuthManager.Instance.DorbetorTakeover("agent@example", "wrong", "x", "Android", cb), out error);
 		Assert.NotNull(error);
 	}
+	/// <summary>Sets a component's serialized field, as the scene file would.</summary>
+	static void Wire(object component, string field, object value)
+	{
+		Type t = component.GetType();
+		System.Reflection.FieldInfo info = null;
+		while (info == null && t != null)
+		{
+			info = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
+			t = t.BaseType;
+		}
+		info.SetValue(component, value);
+	}
+
+	/// <summary>The DontDestroyOnLoad managers the boot scene holds: fade, loading window, asset loader.</summary>
+	static void SceneManagers()
+	{
+		var fade = new GameObject("Fade");
+		fade.AddComponent<Canvas>();
+		fade.AddComponent<Image>();
+		Wire(fade.AddComponent<General.FadeManager>(), "rootCanvas", fade.GetComponent<Canvas>());
+		var loading = new GameObject("Loading");
+		General.LoadingWindowManager window = loading.AddComponent<General.LoadingWindowManager>();
+		Wire(window, "rootCanvas", loading.AddComponent<Canvas>());
+		Wire(window, "loadingWindow", new GameObject("Window"));
+		Wire(window, "loadIcon", new GameObject("Icon"));
+		Wire(window, "loadText", new GameObject("LoadText"));
+		Wire(window, "connectText", new GameObject("ConnectText"));
+		Wire(window, "m_bgMask", new GameObject("Mask").AddComponent<Image>());
+		new GameObject("AssetLoader").AddComponent<AssetLoader>();
+	}
+
+	[Fact]
+	public void J20_StoryScenarioEndsAndCasualMenuIsRequested()
+	{
+		string next = null;
+		UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.Scene> onChanged = (a, b) => next = b.name;
+		UnityEngine.SceneManagement.SceneManager.activeSceneChanged += onChanged;
+		try
+		{
+			SceneManagers();
+			var story = new GameObject("Story");
+			Wire(story.AddComponent<Story.StoryController>(), "m_Engine", story.AddComponent<Utage.AdvEngine>());
+			Assert.True(PlayerLoop.RunUntil(() => next != null, 300), "no scene requested");
+			Assert.Equal("CasualMenu", next);
+		}
+		finally
+		{
+			UnityEngine.SceneManagement.SceneManager.activeSceneChanged -= onChanged;
+		}
+	}
+
+	[Fact]
+	public void J22_SettingsAreSavedReadBackAndVolumesApplied()
+	{
+		var env = new GameObject("Enviroment").AddComponent<Option.EnviromentManager>();
+		PlayerLoop.Frame();
+		Assert.True(env.IsInitialized);
+		Assert.True(env.Push);
+		Assert.True(env.PermissionFriendBattle);
+		Assert.Equal(1f, CriAtom.GetCategoryVolume("BGM"));
+
+		// The option screen's sliders and switches, then its Save (SoundVolumeManager, FriendSettingController, NotificationController).
+		env.MasterVolume = 0.5f;
+		env.BgmVolume = 0.8f;
+		env.SeVolume = 0.2f;
+		env.VoiceVolume = 0.6f;
+		env.MovieVolume = 0f;
+		env.Push = false;
+		env.PermissionFriendBattle = false;
+		env.Save();
+		env.SetVolume();
+		Assert.Equal(0.4f, CriAtom.GetCategoryVolume("BGM"), 3);
+		Assert.Equal(0.1f, CriAtom.GetCategoryVolume("SE"), 3);
+		Assert.Equal(0.3f, CriAtom.GetCategoryVolume("TOUCH_VOICE"), 3);
+
+		// The next launch reads them back from the saved preferences and applies the volumes again.
+		CriAtom.SetCategoryVolume("BGM", 1f);
+		PlayerLoop.Reset();
+		PlayerPrefs.Reload();
+		var again = new GameObject("Enviroment").AddComponent<Option.EnviromentManager>();
+		PlayerLoop.Frame();
+		Assert.False(again.Push);
+		Assert.False(again.PermissionFriendBattle);
+		Assert.True(again.PermissionMascotActis);
+		Assert.Equal(0.8f, again.BgmVolume);
+		Assert.Equal(0.4f, CriAtom.GetCategoryVolume("BGM"), 3);
+		Assert.Equal(0f, CriAtom.GetCategoryVolume("MOVIE"));
+	}
+
+	[Fact]
+	public void J10_PurchaseAfterIntentEndsUnpaidAndGrantsNothing()
+	{
+		OutGame.StartAndLogin();
+		SceneManagers();
+		var store = new GameObject("BillingStore");
+		store.AddComponent<Shop.BillingStore>();
+		var purchase = new GameObject("Purchase").AddComponent<Shop.PurchaseController>();
+		PlayerLoop.Frame();
+
+		// Shop start: the store's item list for the shop products.
+		bool listed = false;
+		purchase.StartCoroutine(Wrap(purchase.RequestProductData(false), () => listed = true));
+		Assert.True(OutGame.RunUntil(() => listed));
+		Assert.False(Shop.BillingStore.Instance.IsErrorRequestItemList());
+		string productId = StaticDataManager.Instance.GetShopProducts().First(p => p.Enabled).Id;
+		Assert.NotNull(Shop.BillingStore.Instance.FindItem(productId));
+
+		// ShopDetailBase: the intent is registered first.
+		Exception error;
+		string intent = OutGame.Wait<string>(cb => ShopManager.Instance.RegisterIntent(productId, StoreType.Android, cb), out error);
+		Assert.Null(error);
+		Assert.False(string.IsNullOrEmpty(intent));
+		Shop.PurchaseController.Instance.IntentId = intent;
+
+		int rp = UserDataManager.Instance.User.Rp;
+		int packs = UserDataManager.Instance.UserPacks.Packs.Count;
+		int spent = UserDataManager.Instance.User.ShopMonthSpent;
+		bool finished = false;
+		var logs = new List<string>();
+		Application.LogCallback onLog = (message, stack, type) => { lock (logs) logs.Add(message); };
+		Application.logMessageReceived += onLog;
+		try
+		{
+			purchase.StartCoroutine(Wrap(purchase.RequestPurchase(productId, 1), () => finished = true));
+			Assert.True(OutGame.RunUntil(() => finished));
+		}
+		finally
+		{
+			Application.logMessageReceived -= onLog;
+		}
+
+		// The store answered unpaid (the Android listener got the failure) and nothing was granted.
+		Assert.Contains(logs, l => l.StartsWith("purchaseFailedEvent: unpaid"));
+		Assert.DoesNotContain(logs, l => l.StartsWith("purchaseSucceededEvent"));
+		PlayerLoop.Run(5);
+		Assert.Equal(rp, UserDataManager.Instance.User.Rp);
+		Assert.Equal(packs, UserDataManager.Instance.UserPacks.Packs.Count);
+		Assert.Equal(spent, UserDataManager.Instance.User.ShopMonthSpent);
+	}
+
+	static IEnumerator Wrap(IEnumerator routine, Action done)
+	{
+		yield return routine;
+		done();
+	}
 }
