@@ -202,23 +202,37 @@ public class OutGameTests : Stage
 	public void J11_MissionProgressIsStoredAndItsRewardCollectedOnce()
 	{
 		OutGame.StartAndLogin();
-		IUserMissions missions = UserDataManager.Instance.Missions;
-		var update = new MissionUpdate("winBattle");
-		update.SetData(1);
-		Assert.Null(OutGame.Wait(cb => missions.Update(new List<MissionUpdate> { update }, cb)));
-		IUserMission done = null;
-		Assert.True(OutGame.RunUntil(() => (done = UserDataManager.Instance.Missions.Missions.FirstOrDefault(m => m.State == MissionState.Completed)) != null), "no mission completed");
+		SceneManagers();
+		new GameObject("ErrorLogging").AddComponent<General.ErrorLogging>();
+		Mission.MissionManager missions = new GameObject("MissionManager").AddComponent<Mission.MissionManager>();
+		PlayerLoop.Frame();
+
+		// A won battle queues its progress (GameSet), then the result screen sends it (UpdateMission).
+		missions.AddParam("winBattle");
+		bool sent = false;
+		missions.StartCoroutine(missions.UpdateMission(() => sent = true));
+		Assert.True(OutGame.RunUntil(() => sent), "progress not sent");
+		Assert.False(missions.IsUpdateMission());
+
+		// Title / TopMenu rebuild the lists from the missions tome; the mission is completed.
+		missions.SetupMission();
+		Assert.True(missions.IsCompletedMission());
+		Mission.MissionParam done = missions.GetCompletedMission();
+		Assert.NotNull(done);
 		int rp = UserDataManager.Instance.User.Rp;
 
+		// MissionDialogController.CollectMission: the reward once.
+		string category = done.type == Mission.eMissionType.Daily ? "daily" : "normal";
 		Exception error;
-		IReward reward = OutGame.Wait<IReward>(cb => missions.Collect(done.MissionId, done.Category, cb), out error);
+		IReward reward = OutGame.Wait<IReward>(cb => UserDataManager.Instance.Missions.Collect(done.id, category, cb), out error);
 		Assert.Null(error);
 		Assert.NotNull(reward);
 		Assert.True(OutGame.RunUntil(() => UserDataManager.Instance.User.Rp == rp + reward.Rp));
-		Assert.Equal(MissionState.Collected, UserDataManager.Instance.Missions.Missions.First(m => m.MissionId == done.MissionId && m.Category == done.Category).State);
+		missions.SetupMission();
+		Assert.True(missions.IsCollected(done.id, done.type));
 
 		// A second claim is refused and grants nothing.
-		OutGame.Wait<IReward>(cb => missions.Collect(done.MissionId, done.Category, cb), out error);
+		OutGame.Wait<IReward>(cb => UserDataManager.Instance.Missions.Collect(done.id, category, cb), out error);
 		Assert.NotNull(error);
 		PlayerLoop.Run(3);
 		Assert.Equal(rp + reward.Rp, UserDataManager.Instance.User.Rp);
@@ -297,7 +311,7 @@ public class OutGameTests : Stage
 		info.SetValue(component, value);
 	}
 
-	/// <summary>The DontDestroyOnLoad managers the boot scene holds: fade, loading window, asset loader.</summary>
+	/// <summary>The DontDestroyOnLoad managers the boot scene holds: fade, loading window, asset loader, settings.</summary>
 	static void SceneManagers()
 	{
 		var fade = new GameObject("Fade");
@@ -313,6 +327,9 @@ public class OutGameTests : Stage
 		Wire(window, "connectText", new GameObject("ConnectText"));
 		Wire(window, "m_bgMask", new GameObject("Mask").AddComponent<Image>());
 		new GameObject("AssetLoader").AddComponent<AssetLoader>();
+		// Its start reads the settings and the downloaded-scene list that AssetLoader consults.
+		new GameObject("Enviroment").AddComponent<Option.EnviromentManager>();
+		PlayerLoop.Frame();
 	}
 
 	[Fact]
@@ -428,5 +445,32 @@ public class OutGameTests : Stage
 	{
 		yield return routine;
 		done();
+	}
+	[Fact]
+	public void TutorialSkipIsStoredAndNameInputRequested()
+	{
+		OutGame.StartAndLogin();
+		SceneManagers();
+		var data = new GameObject("GameDataManager");
+		data.AddComponent<General.GameDataManager>();
+		UnityEngine.Object.DontDestroyOnLoad(data);
+		string next = null;
+		UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.Scene> onChanged = (a, b) => next = b.name;
+		UnityEngine.SceneManagement.SceneManager.activeSceneChanged += onChanged;
+		try
+		{
+			// The skip button's confirmed answer (the menu's UI parts are not needed for it).
+			Tutorial.TutorialMenuController menu = new GameObject("Tutorial").AddComponent<Tutorial.TutorialMenuController>();
+			menu.enabled = false;
+			menu.Skip();
+			Assert.True(OutGame.RunUntil(() => next != null), "no scene requested");
+			Assert.Equal("UserNameInput", next);
+			Assert.True(UserDataManager.Instance.Tutorial.HasSkipped);
+			Assert.Equal(General.GameDataManager.eTopMode.TUTORIAL_SKIP, General.GameDataManager.Instance.TopMode);
+		}
+		finally
+		{
+			UnityEngine.SceneManagement.SceneManager.activeSceneChanged -= onChanged;
+		}
 	}
 }
