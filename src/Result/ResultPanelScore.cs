@@ -1,4 +1,3 @@
-using Alralin.Modules.Data.apis;
 using Alralin.Modules.Data.interfaces;
 using Alralin.Modules.Game.Results;
 using Alralin.Modules.Managers;

@@ -1,5 +1,3 @@
-using Alralin.Modules.Data.apis;
-using Alralin.Modules.Game.Const;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
