@@ -17,6 +17,7 @@ using DeckEdit;
 using UserDataManager = Alralin.Modules.Managers.UserDataManager;
 using General;
 using Mission;
+using UserDataManager = Alralin.Modules.Managers.UserDataManager;
 
 namespace PackOpen
 {

@@ -1,0 +1,432 @@
+// J4, J5, J9, J10, J11, J14, J20, J22, J23: the out-game screens' jobs, through the classes the screens
+// call (managers, modules, the screens' own helpers) on the stand-ins, after Title's start and login.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Alralin.Modules;
+using Alralin.Modules.Data.Enums;
+using Alralin.Modules.Data.interfaces;
+using Alralin.Modules.Managers;
+using Alralin.Modules.Missions.Data;
+using Alralin.Modules.StaticData;
+using Dortario.Utils.ExtensionMethods;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Title's start and LoginManager's login, as the game does them, and the frame-loop waits.</summary>
+public static class OutGame
+{
+	/// <summary>Runs frames until the condition holds, at most about ten seconds.</summary>
+	public static bool RunUntil(Func<bool> condition)
+	{
+		DateTime end = DateTime.UtcNow.AddSeconds(10);
+		while (!condition())
+		{
+			if (DateTime.UtcNow > end) return false;
+			PlayerLoop.Frame();
+			System.Threading.Thread.Sleep(1);
+		}
+		return true;
+	}
+
+	/// <summary>Runs the call and the frame loop until its callback came; gives the callback's error.</summary>
+	public static Exception Wait(Action<Action<Exception>> call)
+	{
+		bool done = false;
+		Exception result = null;
+		call(e => { result = e; done = true; });
+		Assert.True(RunUntil(() => done), "no answer");
+		return result;
+	}
+
+	/// <summary>Runs the call and the frame loop until its callback came; gives the callback's value.</summary>
+	public static T Wait<T>(Action<Action<T, Exception>> call, out Exception error)
+	{
+		bool done = false;
+		T value = default(T);
+		Exception e2 = null;
+		call((v, e) => { value = v; e2 = e; done = true; });
+		Assert.True(RunUntil(() => done), "no answer");
+		error = e2;
+		return value;
+	}
+
+	/// <summary>Title: sources on Mage, Mage set up, static data loaded; then register and log in.</summary>
+	public static void StartAndLogin()
+	{
+		GameSettings.Environment = "QA";
+		AuthManager.Instance.SetSource(DataSource.Mage);
+		UserDataManager.Instance.SetSource(DataSource.Mage);
+		StaticDataManager.Instance.SetSource(DataSource.Mage);
+		FriendManager.Instance.SetSource(DataSource.Mage);
+		RankingManager.Instance.SetSource(DataSource.Mage);
+		ReplayManager.Instance.SetSource(DataSource.Mage);
+		RoomManager.Instance.SetSource(DataSource.Mage);
+		DobManager.Instance.SetSource(DataSource.Mage);
+		ShopManager.Instance.SetSource(DataSource.Mage);
+		Assert.Null(Wait(cb => AuthManager.Instance.Init(cb)));
+		Assert.Null(Wait(cb => StaticDataManager.Instance.Load(cb)));
+		Assert.True(RunUntil(() => StaticDataModule.Instance.State == ModuleState.Ready), "static data not ready");
+		if (string.IsNullOrEmpty(GameSettings.UserId))
+		{
+			string password = StringExtensions.GeneratePassword(32, true, true, true);
+			Assert.Null(Wait(cb => AuthManager.Instance.Register(password, string.Empty, string.Empty, cb)));
+		}
+		Assert.Null(Wait(cb => AuthManager.Instance.Login(GameSettings.UserId, GameSettings.UserPass, cb)));
+		Assert.True(RunUntil(() => AuthManager.Instance.IsDataReady()), "data not ready");
+	}
+
+	/// <summary>A second player on another install: a plain connection to the server stand-in, registered and logged in.</summary>
+	public static GameServer.Connection SecondUser(string name, out string userId)
+	{
+		GameServer.Connection c = GameServer.Server.Instance.Connect();
+		userId = (string)c.Call("user.register", new JObject { { "options", new JObject { { "password", "pw" }, { "name", name } } } });
+		c.Call("user.login", new JObject { { "userId", userId }, { "options", new JObject { { "password", "pw" } } } });
+		return c;
+	}
+}
+
+public class OutGameTests : Stage
+{
+	public OutGameTests()
+	{
+		GameServer.Server.Reset();
+	}
+
+	/// <summary>The name dialogs' shared check, as UserNameEditFirstController runs it.</summary>
+	class NameCheck : UserNameInput.UserNameEditControllerBase
+	{
+		public ErrorType Error { get { return m_errorType; } }
+		public IEnumerator Check(InputField field, Action<Exception> callback) { return CheckName(field, callback); }
+	}
+
+	static Exception CheckName(string text, out NameCheck check)
+	{
+		check = new GameObject("UserNameEdit").AddComponent<NameCheck>();
+		InputField field = new GameObject("Input").AddComponent<InputField>();
+		field.text = text;
+		NameCheck c = check;
+		return OutGame.Wait(cb => c.StartCoroutine(c.Check(field, cb)));
+	}
+
+	[Fact]
+	public void J4_PlayerNameIsCheckedAndStored()
+	{
+		OutGame.StartAndLogin();
+		NameCheck check;
+		Assert.Null(CheckName("Alice", out check));
+		Assert.Equal(UserNameInput.UserNameEditControllerBase.ErrorType.NONE, check.Error);
+		Assert.Equal("Alice", UserDataManager.Instance.User.Name);
+	}
+
+	[Fact]
+	public void J4_NgWordIsRefused()
+	{
+		OutGame.StartAndLogin();
+		NameCheck check;
+		Assert.NotNull(CheckName("a badword b", out check));
+		Assert.Equal(UserNameInput.UserNameEditControllerBase.ErrorType.NETWORK_ERROR, check.Error);
+		Assert.Equal(string.Empty, UserDataManager.Instance.User.Name);
+	}
+
+	[Fact]
+	public void J4_BlankNameIsRefusedWithoutAsking()
+	{
+		OutGame.StartAndLogin();
+		NameCheck check;
+		Assert.Null(CheckName(" 　 ", out check));
+		Assert.Equal(UserNameInput.UserNameEditControllerBase.ErrorType.EMPTY_NAME, check.Error);
+		Assert.Equal(string.Empty, UserDataManager.Instance.User.Name);
+	}
+	[Fact]
+	public void J5_ProfileNameCommentAndAvatarChangeTheUserTome()
+	{
+		OutGame.StartAndLogin();
+		IUser user = UserDataManager.Instance.User;
+		Assert.Null(OutGame.Wait(cb => user.SetName("Agent K", cb)));
+		Assert.Null(OutGame.Wait(cb => user.SetDescription("Hello there", cb)));
+		Assert.Null(OutGame.Wait(cb => user.SetAvatarId(3, cb)));
+		Assert.True(OutGame.RunUntil(() => user.AvatarId == 3));
+		Assert.Equal("Agent K", user.Name);
+		Assert.Equal("Hello there", user.Description);
+		// An NG word in the comment is refused and the comment kept.
+		Assert.NotNull(OutGame.Wait(cb => user.SetDescription("badword", cb)));
+		Assert.Equal("Hello there", UserDataManager.Instance.User.Description);
+	}
+
+	[Fact]
+	public void J9_OpeningPacksConsumesThemAndAddsTheirCards()
+	{
+		OutGame.StartAndLogin();
+		IUserPacks packs = UserDataManager.Instance.UserPacks;
+		int before = packs.Packs.Count;
+		Assert.True(before >= 2);
+		var ids = new List<int> { packs.Packs[0].PackId, packs.Packs[1].PackId };
+		Dictionary<int, int> counts = UserDataManager.Instance.Inventory.LoadAllCards().ToDictionary(p => p.Key, p => p.Value.Count);
+
+		Exception error;
+		List<IUserPackOpenResult> results = OutGame.Wait<List<IUserPackOpenResult>>(cb => packs.Open(ids, cb), out error);
+		Assert.Null(error);
+		Assert.Equal(2, results.Count);
+		Assert.True(OutGame.RunUntil(() => UserDataManager.Instance.UserPacks.Packs.Count == before - 2));
+		// Each drawn card is in the inventory now (or was dusted into RP when over the limit).
+		foreach (IUserPackOpenResult result in results)
+		{
+			Assert.NotEmpty(result.Cards);
+			foreach (var card in result.Cards)
+			{
+				int old;
+				counts.TryGetValue(card.Key, out old);
+				IUserCard now = UserDataManager.Instance.Inventory.LoadCard(card.Key);
+				int dusted = result.DustedCards != null && result.DustedCards.ContainsKey(card.Key) ? result.DustedCards[card.Key] : 0;
+				Assert.True(dusted > 0 || (now != null && now.Count > old), "card " + card.Key + " not added");
+			}
+		}
+	}
+
+	[Fact]
+	public void J9_OpeningAPackNotOwnedIsRefused()
+	{
+		OutGame.StartAndLogin();
+		int before = UserDataManager.Instance.UserPacks.Packs.Count;
+		Exception error;
+		OutGame.Wait<List<IUserPackOpenResult>>(cb => UserDataManager.Instance.UserPacks.Open(new List<int> { 999 }, cb), out error);
+		Assert.NotNull(error);
+		Assert.Equal(before, UserDataManager.Instance.UserPacks.Packs.Count);
+	}
+
+	[Fact]
+	public void J11_MissionProgressIsStoredAndItsRewardCollectedOnce()
+	{
+		OutGame.StartAndLogin();
+		IUserMissions missions = UserDataManager.Instance.Missions;
+		var update = new MissionUpdate("winBattle");
+		update.SetData(1);
+		Assert.Null(OutGame.Wait(cb => missions.Update(new List<MissionUpdate> { update }, cb)));
+		IUserMission done = null;
+		Assert.True(OutGame.RunUntil(() => (done = UserDataManager.Instance.Missions.Missions.FirstOrDefault(m => m.State == MissionState.Completed)) != null), "no mission completed");
+		int rp = UserDataManager.Instance.User.Rp;
+
+		Exception error;
+		IReward reward = OutGame.Wait<IReward>(cb => missions.Collect(done.MissionId, done.Category, cb), out error);
+		Assert.Null(error);
+		Assert.NotNull(reward);
+		Assert.True(OutGame.RunUntil(() => UserDataManager.Instance.User.Rp == rp + reward.Rp));
+		Assert.Equal(MissionState.Collected, UserDataManager.Instance.Missions.Missions.First(m => m.MissionId == done.MissionId && m.Category == done.Category).State);
+
+		// A second claim is refused and grants nothing.
+		OutGame.Wait<IReward>(cb => missions.Collect(done.MissionId, done.Category, cb), out error);
+		Assert.NotNull(error);
+		PlayerLoop.Run(3);
+		Assert.Equal(rp + reward.Rp, UserDataManager.Instance.User.Rp);
+	}
+
+	[Fact]
+	public void J14_RankingsAreListedAndTheSeasonRewardClaimedOnce()
+	{
+		OutGame.StartAndLogin();
+		string other;
+		OutGame.SecondUser("Rival", out other);
+		Exception error;
+		List<IPlayerRanking> ap = OutGame.Wait<List<IPlayerRanking>>(cb => RankingManager.Instance.GetApRanking(0, 10, cb), out error);
+		Assert.Null(error);
+		Assert.Contains(ap, r => r.UserId == GameSettings.UserId);
+		Assert.Contains(ap, r => r.UserId == other);
+		Assert.NotNull(OutGame.Wait<List<IWinLossRanking>>(cb => RankingManager.Instance.GetWinLossRanking(0, 10, cb), out error));
+		Assert.Null(error);
+		List<IPlayerRanking> friends = OutGame.Wait<List<IPlayerRanking>>(cb => RankingManager.Instance.GetApFriendRanking(cb), out error);
+		Assert.Null(error);
+		Assert.NotNull(friends);
+
+		// RankMatchAnnounce: the ended season's reward is granted once.
+		int rp = UserDataManager.Instance.User.Rp;
+		ISeasonReward first = OutGame.Wait<ISeasonReward>(cb => RankingManager.Instance.GetSeasonRewards(cb), out error);
+		Assert.Null(error);
+		Assert.NotNull(first.Reward);
+		Assert.True(OutGame.RunUntil(() => UserDataManager.Instance.User.Rp == rp + first.Reward.Rp));
+		ISeasonReward second = OutGame.Wait<ISeasonReward>(cb => RankingManager.Instance.GetSeasonRewards(cb), out error);
+		Assert.Null(error);
+		Assert.Null(second.Reward);
+		PlayerLoop.Run(3);
+		Assert.Equal(rp + first.Reward.Rp, UserDataManager.Instance.User.Rp);
+	}
+
+	[Fact]
+	public void J23_LinkedAccountIsTakenOverOnAnotherInstall()
+	{
+		OutGame.StartAndLogin();
+		string userId = GameSettings.UserId;
+		// Option: link the account (check first, then register), as DialogRegistrationController does.
+		Assert.Null(OutGame.Wait(cb => AuthManager.Instance.DorbetorLogin("agent@example", "secret", true, "Android", cb)));
+		Assert.Null(OutGame.Wait(cb => AuthManager.Instance.DorbetorLogin("agent@example", "secret", false, "Android", cb)));
+
+		// Another install: Title's takeover, then the credentials stored as DialogInheritanceController stores them.
+		PlayerLoop.Reset();
+		PlayerPrefs.DeleteAll();
+		GameSettings.UserId = string.Empty;
+		string newPassword = StringExtensions.GeneratePassword(32, true, true, true);
+		Exception error;
+		string taken = OutGame.Wait<string>(cb => AuthManager.Instance.DorbetorTakeover("agent@example", "secret", newPassword, "Android", cb), out error);
+		Assert.Null(error);
+		Assert.Equal(userId, taken);
+		GameSettings.UserId = taken;
+		GameSettings.UserPass = newPassword;
+		PlayerPrefs.Reload();
+		Assert.Equal(userId, GameSettings.UserId);
+		Assert.Equal(newPassword, GameSettings.UserPass);
+		OutGame.StartAndLogin();
+		Assert.Equal(userId, Dortario.MageSDK.MageClient.Mage.Instance.Session.GetActorId());
+
+		// Wrong credentials are refused.
+		OutGame.Wait<string>(cb => AuthManager.Instance.DorbetorTakeover("agent@example", "wrong", "x", "Android", cb), out error);
+		Assert.NotNull(error);
+	}
+	/// <summary>Sets a component's serialized field, as the scene file would.</summary>
+	static void Wire(object component, string field, object value)
+	{
+		Type t = component.GetType();
+		System.Reflection.FieldInfo info = null;
+		while (info == null && t != null)
+		{
+			info = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
+			t = t.BaseType;
+		}
+		info.SetValue(component, value);
+	}
+
+	/// <summary>The DontDestroyOnLoad managers the boot scene holds: fade, loading window, asset loader.</summary>
+	static void SceneManagers()
+	{
+		var fade = new GameObject("Fade");
+		fade.AddComponent<Canvas>();
+		fade.AddComponent<Image>();
+		Wire(fade.AddComponent<General.FadeManager>(), "rootCanvas", fade.GetComponent<Canvas>());
+		var loading = new GameObject("Loading");
+		General.LoadingWindowManager window = loading.AddComponent<General.LoadingWindowManager>();
+		Wire(window, "rootCanvas", loading.AddComponent<Canvas>());
+		Wire(window, "loadingWindow", new GameObject("Window"));
+		Wire(window, "loadIcon", new GameObject("Icon"));
+		Wire(window, "loadText", new GameObject("LoadText"));
+		Wire(window, "connectText", new GameObject("ConnectText"));
+		Wire(window, "m_bgMask", new GameObject("Mask").AddComponent<Image>());
+		new GameObject("AssetLoader").AddComponent<AssetLoader>();
+	}
+
+	[Fact]
+	public void J20_StoryScenarioEndsAndCasualMenuIsRequested()
+	{
+		string next = null;
+		UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.Scene> onChanged = (a, b) => next = b.name;
+		UnityEngine.SceneManagement.SceneManager.activeSceneChanged += onChanged;
+		try
+		{
+			SceneManagers();
+			var story = new GameObject("Story");
+			Wire(story.AddComponent<Story.StoryController>(), "m_Engine", story.AddComponent<Utage.AdvEngine>());
+			Assert.True(PlayerLoop.RunUntil(() => next != null, 300), "no scene requested");
+			Assert.Equal("CasualMenu", next);
+		}
+		finally
+		{
+			UnityEngine.SceneManagement.SceneManager.activeSceneChanged -= onChanged;
+		}
+	}
+
+	[Fact]
+	public void J22_SettingsAreSavedReadBackAndVolumesApplied()
+	{
+		var env = new GameObject("Enviroment").AddComponent<Option.EnviromentManager>();
+		PlayerLoop.Frame();
+		Assert.True(env.IsInitialized);
+		Assert.True(env.Push);
+		Assert.True(env.PermissionFriendBattle);
+		Assert.Equal(1f, CriAtom.GetCategoryVolume("BGM"));
+
+		// The option screen's sliders and switches, then its Save (SoundVolumeManager, FriendSettingController, NotificationController).
+		env.MasterVolume = 0.5f;
+		env.BgmVolume = 0.8f;
+		env.SeVolume = 0.2f;
+		env.VoiceVolume = 0.6f;
+		env.MovieVolume = 0f;
+		env.Push = false;
+		env.PermissionFriendBattle = false;
+		env.Save();
+		env.SetVolume();
+		Assert.Equal(0.4f, CriAtom.GetCategoryVolume("BGM"), 3);
+		Assert.Equal(0.1f, CriAtom.GetCategoryVolume("SE"), 3);
+		Assert.Equal(0.3f, CriAtom.GetCategoryVolume("TOUCH_VOICE"), 3);
+
+		// The next launch reads them back from the saved preferences and applies the volumes again.
+		CriAtom.SetCategoryVolume("BGM", 1f);
+		PlayerLoop.Reset();
+		PlayerPrefs.Reload();
+		var again = new GameObject("Enviroment").AddComponent<Option.EnviromentManager>();
+		PlayerLoop.Frame();
+		Assert.False(again.Push);
+		Assert.False(again.PermissionFriendBattle);
+		Assert.True(again.PermissionMascotActis);
+		Assert.Equal(0.8f, again.BgmVolume);
+		Assert.Equal(0.4f, CriAtom.GetCategoryVolume("BGM"), 3);
+		Assert.Equal(0f, CriAtom.GetCategoryVolume("MOVIE"));
+	}
+
+	[Fact]
+	public void J10_PurchaseAfterIntentEndsUnpaidAndGrantsNothing()
+	{
+		OutGame.StartAndLogin();
+		SceneManagers();
+		var store = new GameObject("BillingStore");
+		store.AddComponent<Shop.BillingStore>();
+		var purchase = new GameObject("Purchase").AddComponent<Shop.PurchaseController>();
+		PlayerLoop.Frame();
+
+		// Shop start: the store's item list for the shop products.
+		bool listed = false;
+		purchase.StartCoroutine(Wrap(purchase.RequestProductData(false), () => listed = true));
+		Assert.True(OutGame.RunUntil(() => listed));
+		Assert.False(Shop.BillingStore.Instance.IsErrorRequestItemList());
+		string productId = StaticDataManager.Instance.GetShopProducts().First(p => p.Enabled).Id;
+		Assert.NotNull(Shop.BillingStore.Instance.FindItem(productId));
+
+		// ShopDetailBase: the intent is registered first.
+		Exception error;
+		string intent = OutGame.Wait<string>(cb => ShopManager.Instance.RegisterIntent(productId, StoreType.Android, cb), out error);
+		Assert.Null(error);
+		Assert.False(string.IsNullOrEmpty(intent));
+		Shop.PurchaseController.Instance.IntentId = intent;
+
+		int rp = UserDataManager.Instance.User.Rp;
+		int packs = UserDataManager.Instance.UserPacks.Packs.Count;
+		int spent = UserDataManager.Instance.User.ShopMonthSpent;
+		bool finished = false;
+		var logs = new List<string>();
+		Application.LogCallback onLog = (message, stack, type) => { lock (logs) logs.Add(message); };
+		Application.logMessageReceived += onLog;
+		try
+		{
+			purchase.StartCoroutine(Wrap(purchase.RequestPurchase(productId, 1), () => finished = true));
+			Assert.True(OutGame.RunUntil(() => finished));
+		}
+		finally
+		{
+			Application.logMessageReceived -= onLog;
+		}
+
+		// The store answered unpaid (the Android listener got the failure) and nothing was granted.
+		Assert.Contains(logs, l => l.StartsWith("purchaseFailedEvent: unpaid"));
+		Assert.DoesNotContain(logs, l => l.StartsWith("purchaseSucceededEvent"));
+		PlayerLoop.Run(5);
+		Assert.Equal(rp, UserDataManager.Instance.User.Rp);
+		Assert.Equal(packs, UserDataManager.Instance.UserPacks.Packs.Count);
+		Assert.Equal(spent, UserDataManager.Instance.User.ShopMonthSpent);
+	}
+
+	static IEnumerator Wrap(IEnumerator routine, Action done)
+	{
+		yield return routine;
+		done();
+	}
+}
