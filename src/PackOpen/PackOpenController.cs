@@ -17,7 +17,6 @@ using DeckEdit;
 using UserDataManager = Alralin.Modules.Managers.UserDataManager;
 using General;
 using Mission;
-using UserDataManager = Alralin.Modules.Managers.UserDataManager;
 
 namespace PackOpen
 {
