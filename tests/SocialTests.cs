@@ -149,47 +149,59 @@ public class SocialTests : Stage
 		string me = GameSettings.UserId;
 		string bobId;
 		GameServer.Connection bob = Other("Bob", out bobId);
-		var joined = new List<string>();
-		var left = new List<string>();
-		bool kicked = false;
-		EventHandler<RoomJoinedData> onJoin = (s, a) => joined.Add(a.UserId);
-		EventHandler<RoomIdUserIdArgs> onLeave = (s, a) => left.Add(a.UserId);
-		RoomManager.Instance.RoomJoin += onJoin;
-		RoomManager.Instance.RoomLeave += onLeave;
+		var data = new GameObject("GameDataManager");
+		data.AddComponent<General.GameDataManager>();
+		PlayerLoop.Frame();
+
+		// RoomBattleEntryDialog creates the room as host; RoomBattleController listens for join and leave.
+		RoomBattle.RoomBattleHelper.Initialize();
+		General.GameDataManager.Instance.RoomBattlePlayerSide = RoomBattle.RoomPlayerSide.Host;
+		RoomBattle.RoomPlayerInfo opponent = null;
+		string leftName = null;
+		RoomBattle.RoomBattleHelper.SetEventRoomJoin(info => opponent = info);
+		RoomBattle.RoomBattleHelper.SetEventRoomLeave((side, name) => leftName = name);
 		try
 		{
-			// We host (RoomBattleEntryDialog → RoomBattleHelper.Create); Bob enters the 6-digit ID.
-			Exception error;
-			RoomJoinedData room = OutGame.Wait<RoomJoinedData>(cb => RoomManager.Instance.Create(cb), out error);
+			string roomId = null;
+			Exception error = OutGame.Wait(cb => RoomBattle.RoomBattleHelper.Create((e, id) => { roomId = id; cb(e); }));
 			Assert.Null(error);
-			Assert.Equal(6, room.RoomId.Length);
-			bob.Call("room.join", With("roomId", room.RoomId));
-			Assert.True(OutGame.RunUntil(() => joined.Contains(bobId)), "join not seen");
+			Assert.Equal(6, roomId.Length);
+			Assert.Equal(me, RoomBattle.RoomBattleHelper.MyPlayerInfo.GetPlayerData().UserId);
+
+			// Bob enters the 6-digit ID on his install.
+			bob.Call("room.join", With("roomId", roomId));
+			Assert.True(OutGame.RunUntil(() => opponent != null), "join not seen");
+			Assert.Equal(bobId, opponent.GetPlayerData().UserId);
 
 			// Ready: Bob sees our status.
-			Assert.Null(OutGame.Wait(cb => RoomManager.Instance.SetPlayerStatus(room.RoomId, true, cb)));
+			Assert.Null(OutGame.Wait(cb => RoomBattle.RoomBattleHelper.Ready(roomId, true, cb)));
+			Assert.True(RoomBattle.RoomBattleHelper.MyPlayerInfo.IsBattleRequested);
 			Assert.True(OutGame.RunUntil(() => { lock (otherEvents) return otherEvents.Contains("room.playerReady"); }));
 
-			// Kick: Bob is told and leaves the room.
-			Assert.Null(OutGame.Wait(cb => RoomManager.Instance.Kick(room.RoomId, bobId, cb)));
+			// Kick: Bob is told and is out of the room.
+			Assert.Null(OutGame.Wait(cb => RoomBattle.RoomBattleHelper.Kick(roomId, cb)));
+			Assert.Null(RoomBattle.RoomBattleHelper.OpponentPlayerInfo);
 			Assert.True(OutGame.RunUntil(() => { lock (otherEvents) return otherEvents.Contains("room.kick"); }));
-			Assert.True(OutGame.RunUntil(() => left.Contains(bobId)), "kick not seen");
+			Assert.True(OutGame.RunUntil(() => leftName != null), "kick's leave not seen");
 
-			// Bob comes back, then leaves himself; only the host may kick.
-			bob.Call("room.join", With("roomId", room.RoomId));
-			Assert.Throws<GameServer.ServerException>(() => bob.Call("room.kick", new JObject { { "roomId", room.RoomId }, { "userId", me } }));
-			left.Clear();
-			bob.Call("room.leave", With("roomId", room.RoomId));
-			Assert.True(OutGame.RunUntil(() => left.Contains(bobId)), "leave not seen");
+			// Bob comes back, may not kick the host, then leaves himself.
+			opponent = null;
+			leftName = null;
+			bob.Call("room.join", With("roomId", roomId));
+			Assert.True(OutGame.RunUntil(() => opponent != null), "second join not seen");
+			Assert.Throws<GameServer.ServerException>(() => bob.Call("room.kick", new JObject { { "roomId", roomId }, { "userId", me } }));
+			bob.Call("room.leave", With("roomId", roomId));
+			Assert.True(OutGame.RunUntil(() => leftName != null), "leave not seen");
+			Assert.Equal("Bob", leftName);
+			Assert.Null(RoomBattle.RoomBattleHelper.OpponentPlayerInfo);
 
 			// We leave too; the room is gone.
-			Assert.Null(OutGame.Wait(cb => RoomManager.Instance.Leave(room.RoomId, cb)));
-			Assert.Throws<GameServer.ServerException>(() => bob.Call("room.join", With("roomId", room.RoomId)));
+			Assert.Null(OutGame.Wait(cb => RoomBattle.RoomBattleHelper.Leave(roomId, cb)));
+			Assert.Throws<GameServer.ServerException>(() => bob.Call("room.join", With("roomId", roomId)));
 		}
 		finally
 		{
-			RoomManager.Instance.RoomJoin -= onJoin;
-			RoomManager.Instance.RoomLeave -= onLeave;
+			RoomBattle.RoomBattleHelper.FinalizeProcess();
 		}
 	}
 }
