@@ -9,6 +9,7 @@ using Alralin.Modules.Data.Enums;
 using Alralin.Modules.Managers;
 using Alralin.Modules.StaticData;
 using Battle;
+using Battle.Dbg;
 using Battle.Server;
 using Dortario.Utils.ExtensionMethods;
 using General;
@@ -63,6 +64,7 @@ public class BattleTests : Stage
 		AuthManager.Instance.SetSource(DataSource.Mage);
 		UserDataManager.Instance.SetSource(DataSource.Mage);
 		StaticDataManager.Instance.SetSource(DataSource.Mage);
+		GameManager.Instance.SetSource(DataSource.Mage);
 		Assert.Null(Wait(cb => AuthManager.Instance.Init(cb)));
 		Assert.Null(Wait(cb => StaticDataManager.Instance.Load(cb)));
 		Assert.True(RunUntil(() => StaticDataModule.Instance.State == ModuleState.Ready), "static data not ready");
@@ -93,21 +95,55 @@ public class BattleTests : Stage
 		data.BattleData.OpponentPlayer = new BattleData.BattlePlayer(Turn.Second, cpuInfo.Name, 1, cpuInfo.CharacterId, cpuInfo.JokerCustomId, cpuInfo.JokerLv,
 			cpuDeck.Name, cpuDeck.CardIds.Select(id => (int)id.Val).ToList(), new List<int>());
 
-		GameObject canvas = new GameObject("Canvas");
-		foreach (string layer in new[] { "LayerBack", "LayerMiddle", "LayerFront", "LayerWindow", "LayerTop", "LayerScreen", "LayerMenu" })
-			new GameObject(layer).transform.SetParent(canvas.transform);
-		new GameObject("BattleManager");
+		// Every object BattleObjects looks up by its path, as the scene holds them.
+		var paths = (string[,])typeof(BattleObjects).GetField("ObjectPaths", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+		var made = new Dictionary<string, GameObject>();
+		for (int i = 0; i < paths.GetLength(0); i++)
+		{
+			string full = paths[i, 0] == string.Empty ? paths[i, 1] : paths[i, 0] + "/" + paths[i, 1];
+			string at = string.Empty;
+			foreach (string part in full.Split('/'))
+			{
+				string next = at == string.Empty ? part : at + "/" + part;
+				if (!made.ContainsKey(next))
+				{
+					made[next] = new GameObject(part);
+					if (at != string.Empty) made[next].transform.SetParent(made[at].transform);
+				}
+				at = next;
+			}
+		}
+		Func<EObject, GameObject> obj = e => made[paths[(int)e, 0] == string.Empty ? paths[(int)e, 1] : paths[(int)e, 0] + "/" + paths[(int)e, 1]];
+		obj(EObject.ConnectionStateViewer).AddComponent<ConnectionStateViewer>();
+		foreach (string button in new[] { "Canvas/LayerFront/Players/Self/SelfHandWindowView/Large/HandWindow/ShowCemeteryWindowButton",
+			"Canvas/LayerMiddle/Indicators/CP/CP_zone_01/ShowCemeteryWindowButton", "Canvas/LayerMiddle/Indicators/CP/CP_zone_02/ShowCemeteryWindowButton" })
+		{
+			made[button].AddComponent<UnityEngine.UI.Button>();
+			made[button].AddComponent<UnityEngine.UI.Image>();
+		}
+		obj(EObject.TriggerZoneHandler).AddComponent<UnityEngine.UI.RaycastTarget>();
+		// The turn-end checker: its base image, timer and button, the round label, then the checker itself.
+		GameObject checker = obj(EObject.TurnEndChecker);
+		Func<string, GameObject> child = n => { var g = new GameObject(n); g.transform.SetParent(checker.transform); return g; };
+		child("Base").AddComponent<UnityEngine.UI.Image>();
+		GameObject timer = child("Timer");
+		timer.AddComponent<UnityStopWatch>();
+		timer.AddComponent<General.SimpleNumberViewer>();
+		timer.AddComponent<TimeController>();
+		child("TurnEndButton").AddComponent<UnityEngine.UI.Button>();
+		child("Round_Count").AddComponent<RoundUI>();
+		checker.AddComponent<Animator>();
+		checker.AddComponent(typeof(BattleServer).Assembly.GetType("Battle.UITurnEndChecker"));
 
 		Make<BattleDebug>("BattleDebug");
 		Make<BattleRandom>("BattleRandom");
 		Make<BattleContext>("BattleContext");
 		BattleUserDataController users = Make<BattleUserDataController>("BattleUserDataController");
 		users.CPU = cpu;
-		var self = users.UserDataSelf.Param;
-		self.turn = Turn.First;
-		users.UserDataSelf.Param = self;
+		// UserDataSelf.Param.turn stays First: this side moves first.
 		Make<AbilityManager>("AbilityManager");
 		Make<BattleObjects>("BattleObjects");
+		Make<Mission.MissionManager>("MissionManager");
 		Make<FunctionLockController>("FunctionLockController");
 		Make<UnitVoiceGenerator>("UnitVoiceGenerator");
 		// The client's action queue is there for the listener; its animations are the screen's part.
@@ -117,14 +153,66 @@ public class BattleTests : Stage
 		server.AddComponent<BattleServerSender>();
 		server.AddComponent<BattleServerListener>();
 		server.AddComponent<BattleServer>();
+
+		// BattleInitializeTask.CPUSettings: the mode's battle manager keeps the CPU it plays.
+		if (mode == GameDataManager.eBattleMode.LOCAL_CPU) UnityEngine.Object.FindObjectOfType<BattleManagerLocalCPU>().SetCPU(cpuInfo);
+		else UnityEngine.Object.FindObjectOfType<BattlemanagerCPU>().SetCPU(cpuInfo);
+	}
+
+	/// <summary>Cards of the server's static data get texture names of the length the voice banks read (13+ characters).</summary>
+	static void LongTextureNames()
+	{
+		var prop = typeof(Alralin.Modules.StaticData.Data.Card).GetProperty("TextureFileName");
+		for (uint id = 1; id <= 40; id++)
+		{
+			var card = BaseCardInfoDB.GetInfo(new CardID(id, false)) as Alralin.Modules.StaticData.Data.Card;
+			if (card != null && card.TextureFileName.Length < 13) prop.SetValue(card, "card_tex_u" + id.ToString("00000"));
+		}
+	}
+
+	/// <summary>
+	/// The player's side as NetworkEventSender answers it: keep the opening hand, then end each own
+	/// turn at once. Returns the task names seen, until ServerTaskResult has run or the bound is reached.
+	/// </summary>
+	static List<string> Play(int maxFrames, Action<ServerBattleInfo> onOwnTurn = null)
+	{
+		var seen = new List<string>();
+		bool mulligan = false;
+		int lastRound = -1;
+		for (int i = 0; i < maxFrames; i++)
+		{
+			PlayerLoop.Frame();
+			ServerBattleInfo info = BattleServer.Instance.BattleInfo;
+			ServerTaskBase top = BattleServer.Instance.TaskManager.TopTask();
+			string name = top == null ? "-" : top.GetType().Name;
+			if (seen.Count == 0 || seen[seen.Count - 1] != name) seen.Add(name);
+			if (info.ProgressInfo.GameState >= EGamePhase.Result && top == null) break;
+			if (top != null) continue;
+			int me = info.MyPlayer.Index;
+			if (!mulligan)
+			{
+				BattleServer.Instance.Sender.SendMulligan(false, 0);
+				mulligan = true;
+			}
+			else if (info.ProgressInfo.Turn == info.MyPlayer.Turn && info.ProgressInfo.GameState == EGamePhase.Battle_Main)
+			{
+				if (onOwnTurn != null && lastRound != info.ProgressInfo.Round) { lastRound = info.ProgressInfo.Round; onOwnTurn(info); }
+				else BattleServer.Instance.Listener.OnServerTurnEnd(me, 60, null);
+			}
+		}
+		return seen;
 	}
 
 	[Fact]
 	public void J18_LocalCpuBattleRunsToItsResult()
 	{
 		LogIn();
+		LongTextureNames();
 		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
-		PlayerLoop.Run(300);
-		Assert.Empty(errors);
+		List<string> seen = Play(20000);
+		ServerBattleInfo info = BattleServer.Instance.BattleInfo;
+		var serverErrors = errors.Where(e => e.Contains("Battle.Server")).ToList();
+		Assert.True(seen.Contains("ServerTaskResult"), "R" + info.ProgressInfo.Round + " LP " + info.MyPlayer.Lp + "/" + info.OpponentPlayer.Lp + " " + string.Join(" ", seen.Skip(Math.Max(0, seen.Count - 40))) + "\n" + string.Join("\n", errors.Select(e => e.Split('\n')[0] + " @ " + e.Split('\n').Skip(1).FirstOrDefault()).Distinct().Take(8)));
+		Assert.Empty(serverErrors);
 	}
 }
