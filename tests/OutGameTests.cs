@@ -202,23 +202,37 @@ public class OutGameTests : Stage
 	public void J11_MissionProgressIsStoredAndItsRewardCollectedOnce()
 	{
 		OutGame.StartAndLogin();
-		IUserMissions missions = UserDataManager.Instance.Missions;
-		var update = new MissionUpdate("winBattle");
-		update.SetData(1);
-		Assert.Null(OutGame.Wait(cb => missions.Update(new List<MissionUpdate> { update }, cb)));
-		IUserMission done = null;
-		Assert.True(OutGame.RunUntil(() => (done = UserDataManager.Instance.Missions.Missions.FirstOrDefault(m => m.State == MissionState.Completed)) != null), "no mission completed");
+		SceneManagers();
+		new GameObject("ErrorLogging").AddComponent<General.ErrorLogging>();
+		Mission.MissionManager missions = new GameObject("MissionManager").AddComponent<Mission.MissionManager>();
+		PlayerLoop.Frame();
+
+		// A won battle queues its progress (GameSet), then the result screen sends it (UpdateMission).
+		missions.AddParam("winBattle");
+		bool sent = false;
+		missions.StartCoroutine(missions.UpdateMission(() => sent = true));
+		Assert.True(OutGame.RunUntil(() => sent), "progress not sent");
+		Assert.False(missions.IsUpdateMission());
+
+		// Title / TopMenu rebuild the lists from the missions tome; the mission is completed.
+		missions.SetupMission();
+		Assert.True(missions.IsCompletedMission());
+		Mission.MissionParam done = missions.GetCompletedMission();
+		Assert.NotNull(done);
 		int rp = UserDataManager.Instance.User.Rp;
 
+		// MissionDialogController.CollectMission: the reward once.
+		string category = done.type == Mission.eMissionType.Daily ? "daily" : "normal";
 		Exception error;
-		IReward reward = OutGame.Wait<IReward>(cb => missions.Collect(done.MissionId, done.Category, cb), out error);
+		IReward reward = OutGame.Wait<IReward>(cb => UserDataManager.Instance.Missions.Collect(done.id, category, cb), out error);
 		Assert.Null(error);
 		Assert.NotNull(reward);
 		Assert.True(OutGame.RunUntil(() => UserDataManager.Instance.User.Rp == rp + reward.Rp));
-		Assert.Equal(MissionState.Collected, UserDataManager.Instance.Missions.Missions.First(m => m.MissionId == done.MissionId && m.Category == done.Category).State);
+		missions.SetupMission();
+		Assert.True(missions.IsCollected(done.id, done.type));
 
 		// A second claim is refused and grants nothing.
-		OutGame.Wait<IReward>(cb => missions.Collect(done.MissionId, done.Category, cb), out error);
+		OutGame.Wait<IReward>(cb => UserDataManager.Instance.Missions.Collect(done.id, category, cb), out error);
 		Assert.NotNull(error);
 		PlayerLoop.Run(3);
 		Assert.Equal(rp + reward.Rp, UserDataManager.Instance.User.Rp);
@@ -283,5 +297,180 @@ public class OutGameTests : Stage
 		// Wrong credentials are refused.
 		OutGame.Wait<string>(cb => AuthManager.Instance.DorbetorTakeover("agent@example", "wrong", "x", "Android", cb), out error);
 		Assert.NotNull(error);
+	}
+	/// <summary>Sets a component's serialized field, as the scene file would.</summary>
+	static void Wire(object component, string field, object value)
+	{
+		Type t = component.GetType();
+		System.Reflection.FieldInfo info = null;
+		while (info == null && t != null)
+		{
+			info = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
+			t = t.BaseType;
+		}
+		info.SetValue(component, value);
+	}
+
+	/// <summary>The DontDestroyOnLoad managers the boot scene holds: fade, loading window, asset loader, settings.</summary>
+	static void SceneManagers()
+	{
+		var fade = new GameObject("Fade");
+		fade.AddComponent<Canvas>();
+		fade.AddComponent<Image>();
+		Wire(fade.AddComponent<General.FadeManager>(), "rootCanvas", fade.GetComponent<Canvas>());
+		var loading = new GameObject("Loading");
+		General.LoadingWindowManager window = loading.AddComponent<General.LoadingWindowManager>();
+		Wire(window, "rootCanvas", loading.AddComponent<Canvas>());
+		Wire(window, "loadingWindow", new GameObject("Window"));
+		Wire(window, "loadIcon", new GameObject("Icon"));
+		Wire(window, "loadText", new GameObject("LoadText"));
+		Wire(window, "connectText", new GameObject("ConnectText"));
+		Wire(window, "m_bgMask", new GameObject("Mask").AddComponent<Image>());
+		new GameObject("AssetLoader").AddComponent<AssetLoader>();
+		// Its start reads the settings and the downloaded-scene list that AssetLoader consults.
+		new GameObject("Enviroment").AddComponent<Option.EnviromentManager>();
+		PlayerLoop.Frame();
+	}
+
+	[Fact]
+	public void J20_StoryScenarioEndsAndCasualMenuIsRequested()
+	{
+		string next = null;
+		UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.Scene> onChanged = (a, b) => next = b.name;
+		UnityEngine.SceneManagement.SceneManager.activeSceneChanged += onChanged;
+		try
+		{
+			SceneManagers();
+			var story = new GameObject("Story");
+			Wire(story.AddComponent<Story.StoryController>(), "m_Engine", story.AddComponent<Utage.AdvEngine>());
+			Assert.True(PlayerLoop.RunUntil(() => next != null, 300), "no scene requested");
+			Assert.Equal("CasualMenu", next);
+		}
+		finally
+		{
+			UnityEngine.SceneManagement.SceneManager.activeSceneChanged -= onChanged;
+		}
+	}
+
+	[Fact]
+	public void J22_SettingsAreSavedReadBackAndVolumesApplied()
+	{
+		var env = new GameObject("Enviroment").AddComponent<Option.EnviromentManager>();
+		PlayerLoop.Frame();
+		Assert.True(env.IsInitialized);
+		Assert.True(env.Push);
+		Assert.True(env.PermissionFriendBattle);
+		Assert.Equal(1f, CriAtom.GetCategoryVolume("BGM"));
+
+		// The option screen's sliders and switches, then its Save (SoundVolumeManager, FriendSettingController, NotificationController).
+		env.MasterVolume = 0.5f;
+		env.BgmVolume = 0.8f;
+		env.SeVolume = 0.2f;
+		env.VoiceVolume = 0.6f;
+		env.MovieVolume = 0f;
+		env.Push = false;
+		env.PermissionFriendBattle = false;
+		env.Save();
+		env.SetVolume();
+		Assert.Equal(0.4f, CriAtom.GetCategoryVolume("BGM"), 3);
+		Assert.Equal(0.1f, CriAtom.GetCategoryVolume("SE"), 3);
+		Assert.Equal(0.3f, CriAtom.GetCategoryVolume("TOUCH_VOICE"), 3);
+
+		// The next launch reads them back from the saved preferences and applies the volumes again.
+		CriAtom.SetCategoryVolume("BGM", 1f);
+		PlayerLoop.Reset();
+		PlayerPrefs.Reload();
+		var again = new GameObject("Enviroment").AddComponent<Option.EnviromentManager>();
+		PlayerLoop.Frame();
+		Assert.False(again.Push);
+		Assert.False(again.PermissionFriendBattle);
+		Assert.True(again.PermissionMascotActis);
+		Assert.Equal(0.8f, again.BgmVolume);
+		Assert.Equal(0.4f, CriAtom.GetCategoryVolume("BGM"), 3);
+		Assert.Equal(0f, CriAtom.GetCategoryVolume("MOVIE"));
+	}
+
+	[Fact]
+	public void J10_PurchaseAfterIntentEndsUnpaidAndGrantsNothing()
+	{
+		OutGame.StartAndLogin();
+		SceneManagers();
+		var store = new GameObject("BillingStore");
+		store.AddComponent<Shop.BillingStore>();
+		var purchase = new GameObject("Purchase").AddComponent<Shop.PurchaseController>();
+		PlayerLoop.Frame();
+
+		// Shop start: the store's item list for the shop products.
+		bool listed = false;
+		purchase.StartCoroutine(Wrap(purchase.RequestProductData(false), () => listed = true));
+		Assert.True(OutGame.RunUntil(() => listed));
+		Assert.False(Shop.BillingStore.Instance.IsErrorRequestItemList());
+		string productId = StaticDataManager.Instance.GetShopProducts().First(p => p.Enabled).Id;
+		Assert.NotNull(Shop.BillingStore.Instance.FindItem(productId));
+
+		// ShopDetailBase: the intent is registered first.
+		Exception error;
+		string intent = OutGame.Wait<string>(cb => ShopManager.Instance.RegisterIntent(productId, StoreType.Android, cb), out error);
+		Assert.Null(error);
+		Assert.False(string.IsNullOrEmpty(intent));
+		Shop.PurchaseController.Instance.IntentId = intent;
+
+		int rp = UserDataManager.Instance.User.Rp;
+		int packs = UserDataManager.Instance.UserPacks.Packs.Count;
+		int spent = UserDataManager.Instance.User.ShopMonthSpent;
+		bool finished = false;
+		var logs = new List<string>();
+		Application.LogCallback onLog = (message, stack, type) => { lock (logs) logs.Add(message); };
+		Application.logMessageReceived += onLog;
+		try
+		{
+			purchase.StartCoroutine(Wrap(purchase.RequestPurchase(productId, 1), () => finished = true));
+			Assert.True(OutGame.RunUntil(() => finished));
+		}
+		finally
+		{
+			Application.logMessageReceived -= onLog;
+		}
+
+		// The store answered unpaid (the Android listener got the failure) and nothing was granted.
+		Assert.Contains(logs, l => l.StartsWith("purchaseFailedEvent: unpaid"));
+		Assert.DoesNotContain(logs, l => l.StartsWith("purchaseSucceededEvent"));
+		PlayerLoop.Run(5);
+		Assert.Equal(rp, UserDataManager.Instance.User.Rp);
+		Assert.Equal(packs, UserDataManager.Instance.UserPacks.Packs.Count);
+		Assert.Equal(spent, UserDataManager.Instance.User.ShopMonthSpent);
+	}
+
+	static IEnumerator Wrap(IEnumerator routine, Action done)
+	{
+		yield return routine;
+		done();
+	}
+	[Fact]
+	public void TutorialSkipIsStoredAndNameInputRequested()
+	{
+		OutGame.StartAndLogin();
+		SceneManagers();
+		var data = new GameObject("GameDataManager");
+		data.AddComponent<General.GameDataManager>();
+		UnityEngine.Object.DontDestroyOnLoad(data);
+		string next = null;
+		UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.Scene> onChanged = (a, b) => next = b.name;
+		UnityEngine.SceneManagement.SceneManager.activeSceneChanged += onChanged;
+		try
+		{
+			// The skip button's confirmed answer (the menu's UI parts are not needed for it).
+			Tutorial.TutorialMenuController menu = new GameObject("Tutorial").AddComponent<Tutorial.TutorialMenuController>();
+			menu.enabled = false;
+			menu.Skip();
+			Assert.True(OutGame.RunUntil(() => next != null), "no scene requested");
+			Assert.Equal("UserNameInput", next);
+			Assert.True(UserDataManager.Instance.Tutorial.HasSkipped);
+			Assert.Equal(General.GameDataManager.eTopMode.TUTORIAL_SKIP, General.GameDataManager.Instance.TopMode);
+		}
+		finally
+		{
+			UnityEngine.SceneManagement.SceneManager.activeSceneChanged -= onChanged;
+		}
 	}
 }
