@@ -174,9 +174,12 @@ public class BattleTests : Stage
 	/// The player's side as NetworkEventSender answers it: keep the opening hand, then end each own
 	/// turn at once. Returns the task names seen, until ServerTaskResult has run or the bound is reached.
 	/// </summary>
+	static ServerTaskBase resultTask;
+
 	static List<string> Play(int maxFrames, Action<ServerBattleInfo> onOwnTurn = null)
 	{
 		var seen = new List<string>();
+		resultTask = null;
 		bool mulligan = false;
 		int lastRound = -1;
 		for (int i = 0; i < maxFrames; i++)
@@ -186,6 +189,7 @@ public class BattleTests : Stage
 			ServerTaskBase top = BattleServer.Instance.TaskManager.TopTask();
 			string name = top == null ? "-" : top.GetType().Name;
 			if (seen.Count == 0 || seen[seen.Count - 1] != name) seen.Add(name);
+			if (name == "ServerTaskResult") resultTask = top;
 			if (info.ProgressInfo.GameState >= EGamePhase.Result && top == null) break;
 			if (top != null) continue;
 			int me = info.MyPlayer.Index;
@@ -203,6 +207,14 @@ public class BattleTests : Stage
 		return seen;
 	}
 
+	/// <summary>ServerTaskResult's outcome: its result type and whether this side won.</summary>
+	static string Outcome()
+	{
+		Assert.NotNull(resultTask);
+		var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+		return resultTask.GetType().GetField("m_ResultType", flags).GetValue(resultTask) + " " + resultTask.GetType().GetField("m_Result", flags).GetValue(resultTask);
+	}
+
 	[Fact]
 	public void J18_LocalCpuBattleRunsToItsResult()
 	{
@@ -212,7 +224,82 @@ public class BattleTests : Stage
 		List<string> seen = Play(20000);
 		ServerBattleInfo info = BattleServer.Instance.BattleInfo;
 		var serverErrors = errors.Where(e => e.Contains("Battle.Server")).ToList();
-		Assert.True(seen.Contains("ServerTaskResult"), "R" + info.ProgressInfo.Round + " LP " + info.MyPlayer.Lp + "/" + info.OpponentPlayer.Lp + " " + string.Join(" ", seen.Skip(Math.Max(0, seen.Count - 40))) + "\n" + string.Join("\n", errors.Select(e => e.Split('\n')[0] + " @ " + e.Split('\n').Skip(1).FirstOrDefault()).Distinct().Take(8)));
+		Assert.True(seen.Contains("ServerTaskCPUCommand"), string.Join(" ", seen.Take(40)));
 		Assert.Empty(serverErrors);
+		// The player never summons, so the CPU's units bring this side's LP to 0: a KO.
+		Assert.Equal(EGamePhase.End, info.ProgressInfo.GameState);
+		Assert.Equal(0, info.MyPlayer.Lp);
+		Assert.True(info.OpponentPlayer.Lp > 0);
+		Assert.Equal("KO Lose", Outcome());
+	}
+
+	[Fact]
+	public void J24_DebugCommandChangesTheLp()
+	{
+		LogIn();
+		LongTextureNames();
+		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
+		DebugCommands debug = Make<DebugCommands>("DebugCommands");
+		int before = -1, after = -1;
+		List<string> seen = Play(3000, info =>
+		{
+			// The panel's player index (the turn value it shows): one point of damage to that player.
+			if (before != -1) return;
+			before = info.PlayerInfo(debug.GetPlayerIndex()).Lp;
+			debug.OnLpDamage();
+			after = info.PlayerInfo(debug.GetPlayerIndex()).Lp;
+		});
+		Assert.Equal(7, before);
+		Assert.Equal(6, after);
+	}
+
+	[Fact]
+	public void Surrender_EndsTheBattleLostForTheOneWhoGivesUp()
+	{
+		LogIn();
+		LongTextureNames();
+		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
+		Play(20000, info => BattleServer.Instance.Listener.OnServerSurrender(info.MyPlayer.Index, 60));
+		ServerBattleInfo battle = BattleServer.Instance.BattleInfo;
+		Assert.Equal(1, battle.ProgressInfo.Round);
+		Assert.Equal(0, battle.MyPlayer.Lp);
+		Assert.Equal("KO Lose", Outcome());
+	}
+
+	[Fact]
+	public void DoubleKo_IsALossForBoth()
+	{
+		LogIn();
+		LongTextureNames();
+		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
+		Play(20000, info =>
+		{
+			for (int i = 0; i < 7; i++)
+			{
+				BattleServer.Instance.Listener.OnDebugLpDamage(60, info.MyPlayer.Index);
+				BattleServer.Instance.Listener.OnDebugLpDamage(60, info.OpponentPlayer.Index);
+			}
+		});
+		ServerBattleInfo battle = BattleServer.Instance.BattleInfo;
+		Assert.Equal(0, battle.MyPlayer.Lp);
+		Assert.Equal(0, battle.OpponentPlayer.Lp);
+		Assert.Equal("DoubleKO Lose", Outcome());
+	}
+
+	[Fact]
+	public void RoundLimit_TieGoesToTheSecondPlayer()
+	{
+		LogIn();
+		LongTextureNames();
+		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
+		// The CPU does nothing (the debug switch), so both sides reach the last round untouched.
+		BattleServer.Instance.BattleInfo.SetCPUInvalidation(true);
+		Play(60000);
+		ServerBattleInfo battle = BattleServer.Instance.BattleInfo;
+		Assert.Equal(10, battle.ProgressInfo.Round);
+		Assert.Equal(7, battle.MyPlayer.Lp);
+		Assert.Equal(7, battle.OpponentPlayer.Lp);
+		// This side moved first, so the tie is lost.
+		Assert.Equal("RoundLimit Lose", Outcome());
 	}
 }
