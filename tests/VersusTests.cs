@@ -203,7 +203,11 @@ public class VersusTests : Stage
 	public void J15_AFinishedBattleIsReplayedFromItsHistory()
 	{
 		LogIn();
-		var history = new List<ReplayHistory> { new ReplayHistory(0.5f, 3, "{\"a\":1}"), new ReplayHistory(2f, 9, "{\"b\":2}") };
+		// Mulligan, a check message the log drops, and a turn end, as the battle sent them.
+		var history = new List<ReplayHistory> {
+			new ReplayHistory(0.5f, (int)GameEventOps.Mulligan, "{\"sendPlayer\":0,\"remainingSecond\":30,\"cards\":[1,3]}"),
+			new ReplayHistory(1f, (int)GameEventOps.CheckParameter, "{\"sendPlayer\":1,\"remainingSecond\":30}"),
+			new ReplayHistory(2f, (int)GameEventOps.TurnEnd, "{\"sendPlayer\":0,\"remainingSecond\":12}") };
 		PlayCpuGame(history, false);
 		string gameId = GameModule.Instance.CurrentGame.Id;
 
@@ -211,8 +215,17 @@ public class VersusTests : Stage
 		Assert.Null(Wait(cb => ReplayManager.Instance.GetLastUserReplay((r, e) => { replay = r; cb(e); })));
 		Assert.Equal(gameId, replay.GameId);
 		Assert.Equal(7, replay.Rounds);
-		Assert.Equal(new[] { 3, 9 }, replay.History.Select(h => h.OpCode));
-		Assert.Equal("{\"b\":2}", replay.History[1].RawData);
+		Assert.Equal(new[] { 18, 12, 16 }, replay.History.Select(h => h.OpCode));
+
+		// The Terminal's replay player turns it into the battle log that BattleSetUpManager plays in REPLAY mode.
+		Battle.BattleLogData log = Battle.BattleLogData.IReplayToData(replay, true);
+		Assert.Equal(gameId, log.InitParam.GameId);
+		Assert.Equal(UserDataManager.Instance.User.Name, log.Players.Players[0].PlayerName);
+		Assert.Equal("CPU", log.Players.Players[1].PlayerName);
+		Assert.Equal(40, log.Players.Players[1].Deck.Count);
+		Assert.Equal(new[] { 0, 11 }, log.Commands.Commands.Select(c => c.CommandType));
+		Assert.Equal(new[] { 1, 3 }, log.Commands.Commands[0].Parameters);
+		Assert.Equal(12, log.Commands.Commands[1].Time);
 
 		List<IReplayMeta> ranking = null;
 		Assert.Null(Wait(cb => ReplayManager.Instance.GetRankingList((r, e) => { ranking = r; cb(e); })));
