@@ -30,6 +30,7 @@ public class VersusTests : Stage
 
 	public override void Dispose()
 	{
+		GameManager.Instance.Cleanup();
 		GameModule.Instance.CleanupCurrentGame();
 		MatchMakingModule.Instance.AcceptMatchRequest = false;
 		base.Dispose();
@@ -64,6 +65,8 @@ public class VersusTests : Stage
 		UserDataManager.Instance.SetSource(DataSource.Mage);
 		StaticDataManager.Instance.SetSource(DataSource.Mage);
 		ReplayManager.Instance.SetSource(DataSource.Mage);
+		GameManager.Instance.SetSource(DataSource.Mage);
+		MatchManager.Instance.SetSource(DataSource.Mage);
 		Assert.Null(Wait(cb => AuthManager.Instance.Init(cb)));
 		Assert.Null(Wait(cb => StaticDataManager.Instance.Load(cb)));
 		Assert.True(RunUntil(() => StaticDataModule.Instance.State == ModuleState.Ready), "static data not ready");
@@ -104,24 +107,25 @@ public class VersusTests : Stage
 		LogIn();
 		GameServer.Connection rival = Rival();
 
-		// The matching screen queues and accepts what it is offered (MatchManager.Join keeps IsQueued here).
-		MatchMakingModule.Instance.AcceptMatchRequest = true;
+		// The matching screen joins the ranked queue; the server answers with a search to widen.
 		bool accepted = false;
 		EventHandler onAccepted = (s, e) => accepted = true;
-		MatchMakingModule.Instance.GameAccepted += onAccepted;
-		MatchingResult queued = null;
-		Assert.Null(Wait(cb => MatchMakingModule.Instance.Queue("casual", 0, (r, e) => { queued = r; cb(e); })));
-		Assert.False(queued.IsCpu);
+		MatchManager.Instance.GameAccepted += onAccepted;
+		MatchManager.Instance.Join(BattleType.Ranked, 0, false, e => Assert.Null(e));
+		Assert.True(MatchMakingModule.Instance.AcceptMatchRequest);
+		for (int i = 0; i < 5; i++) PlayerLoop.Frame();
 
 		// The rival queues too: the game is created for both; the client accepts, then the rival.
-		rival.Call("matchMaking.queue", new JObject { { "type", "casual" }, { "deckId", 0 } });
+		rival.Call("matchMaking.queue", new JObject { { "type", "ranked" }, { "deckId", 0 } });
 		var gameId = (string)RivalEvent("game.created")["id"];
 		Assert.True(RunUntil(() => rivalEvents.Any(e => e.Key == "game.accepted" && (string)e.Value["userId"] == GameSettings.UserId)), "client did not accept");
 		rival.Call("game.accept", new JObject { { "gameId", gameId } });
 		Assert.True(RunUntil(() => accepted), "game not accepted");
-		MatchMakingModule.Instance.GameAccepted -= onAccepted;
-		Assert.Equal(gameId, GameModule.Instance.CurrentGame.Id);
-		Assert.False(GameModule.Instance.CurrentGame.IsCpu);
+		MatchManager.Instance.GameAccepted -= onAccepted;
+		Assert.False(MatchMakingModule.Instance.AcceptMatchRequest);
+		Assert.Equal(gameId, GameManager.Instance.GameId);
+		Assert.False(GameManager.Instance.IsCpu);
+		Assert.Equal("ranked", (string)RivalEvent("game.created")["type"]);
 
 		// Battle messages go each way; a ping is answered with a pong.
 		GameModule.Instance.RegisterMessageStream();
@@ -155,11 +159,15 @@ public class VersusTests : Stage
 	public void J17_RankedCpuFallbackStartsACpuGame()
 	{
 		LogIn();
-		MatchingResult result = null;
-		Assert.Null(Wait(cb => MatchMakingModule.Instance.RankedCPU(0, (r, e) => { result = r; cb(e); })));
-		Assert.True(result.IsCpu);
-		Assert.True(RunUntil(() => GameModule.Instance.CurrentGame != null), "no CPU game");
-		Assert.True(GameModule.Instance.CurrentGame.IsCpu);
+		bool toCpu = false;
+		EventHandler onCpu = (s, e) => toCpu = true;
+		MatchManager.Instance.GameToCpu += onCpu;
+		MatchManager.Instance.Join(BattleType.Ranked, 0, true, e => Assert.Null(e));
+		Assert.True(RunUntil(() => toCpu), "no CPU fallback");
+		MatchManager.Instance.GameToCpu -= onCpu;
+		Assert.False(MatchMakingModule.Instance.AcceptMatchRequest);
+		Assert.True(RunUntil(() => GameManager.Instance.IsInGame), "no CPU game");
+		Assert.True(GameManager.Instance.IsCpu);
 	}
 
 	[Fact]
@@ -167,8 +175,10 @@ public class VersusTests : Stage
 	{
 		LogIn();
 		GameServer.Connection rival = Rival();
-		Assert.Null(Wait(cb => MatchMakingModule.Instance.Queue("ranked", 0, (r, e) => cb(e))));
-		Assert.Null(Wait(cb => MatchMakingModule.Instance.Cancel(cb)));
+		MatchManager.Instance.Join(BattleType.Ranked, 0, false, e => Assert.Null(e));
+		for (int i = 0; i < 5; i++) PlayerLoop.Frame();
+		Assert.Null(Wait(cb => MatchManager.Instance.Cancel(cb)));
+		Assert.False(MatchMakingModule.Instance.AcceptMatchRequest);
 		rival.Call("matchMaking.queue", new JObject { { "type", "ranked" }, { "deckId", 0 } });
 		Assert.Null(RivalEvent("game.created"));
 		// Expanding a search that is not queued is refused.
@@ -179,24 +189,35 @@ public class VersusTests : Stage
 	public void J21_ResultValuesComeFromGameResultAndTheScoreIsStored()
 	{
 		LogIn();
-		GameResult result = PlayCpuGame(new List<ReplayHistory>(), true);
+		// A ranked game against the CPU, ended as ServerTaskResult confirms it.
+		bool toCpu = false;
+		EventHandler onCpu = (s, e) => toCpu = true;
+		MatchManager.Instance.GameToCpu += onCpu;
+		MatchManager.Instance.Join(BattleType.Ranked, 0, true, e => Assert.Null(e));
+		Assert.True(RunUntil(() => toCpu && GameManager.Instance.IsInGame), "no CPU game");
+		MatchManager.Instance.GameToCpu -= onCpu;
+		Assert.Null(Wait(cb => GameManager.Instance.ConfirmResult(true, false, 7, cb)));
+
+		// What ResultPanelAgentRank, ResultPanelJokerGrowth and the reward dialog read.
+		IGameResult result = GameManager.Instance.GameResult;
 		Assert.True(result.Won);
+		Assert.Equal(0, result.ApResult.ApFrom);
+		Assert.Equal(11, result.ApResult.ApTo);          // rank 1 wins 11 AP
 		Assert.Equal(result.JokerResult.ExpFrom + 20, result.JokerResult.ExpTo);
-		Assert.Equal(result.ApResult.ApFrom, result.ApResult.ApTo);   // AP moves in ranked games only
 		Assert.NotNull(result.Reward);
 
+		// ResultPanelScore sends the battle mode's name and its grade.
 		var score = new GameScore();
 		score.SetScore(1234);
 		score.SetRank(Result.ResultDefine.eTotalRank.A_PLUS);
-		string gameId = GameModule.Instance.CurrentGame.Id;
-		Assert.Null(Wait(cb => GameModule.Instance.SendScore(gameId, "cpu", score, cb)));
+		Assert.Null(Wait(cb => GameManager.Instance.SendScore(General.GameDataManager.eBattleMode.RANK.ToString().ToLowerInvariant(), score, cb)));
 		JToken stats = GameServer.Server.Instance.Connect().Get("stats", new JObject { { "userId", GameSettings.UserId } });
 		Assert.Equal(1234, (int)stats["score"]);
 		Assert.Equal(1, (int)stats["grades"]["A+"]);
 
 		// A score goes in once a game; an empty one never leaves the client.
-		Assert.NotNull(Wait(cb => GameModule.Instance.SendScore(gameId, "cpu", score, cb)));
-		Assert.NotNull(Wait(cb => GameModule.Instance.SendScore(gameId, "cpu", new GameScore(), cb)));
+		Assert.NotNull(Wait(cb => GameManager.Instance.SendScore("rank", score, cb)));
+		Assert.NotNull(Wait(cb => GameModule.Instance.SendScore(GameManager.Instance.GameId, "rank", new GameScore(), cb)));
 	}
 
 	[Fact]
@@ -235,5 +256,55 @@ public class VersusTests : Stage
 		Assert.Equal(replay.History.Count, ranked.History.Count);
 
 		Assert.NotNull(Wait(cb => ReplayManager.Instance.GetRankingReplay("0", (r, e) => cb(e))));
+	}
+
+	/// <summary>Sets a component's serialized field, as the scene file would.</summary>
+	static void Wire(object component, string field, object value)
+	{
+		component.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(component, value);
+	}
+
+	/// <summary>The boot scene's managers a scene change goes through: fade and asset loader.</summary>
+	static void SceneManagers()
+	{
+		var fade = new GameObject("Fade");
+		Wire(fade.AddComponent<General.FadeManager>(), "rootCanvas", fade.AddComponent<Canvas>());
+		fade.AddComponent<UnityEngine.UI.Image>();
+		var loading = new GameObject("Loading");
+		General.LoadingWindowManager window = loading.AddComponent<General.LoadingWindowManager>();
+		Wire(window, "rootCanvas", loading.AddComponent<Canvas>());
+		foreach (string part in new[] { "loadingWindow", "loadIcon", "loadText", "connectText" })
+			Wire(window, part, new GameObject(part));
+		Wire(window, "m_bgMask", new GameObject("Mask").AddComponent<UnityEngine.UI.Image>());
+		new GameObject("AssetLoader").AddComponent<AssetLoader>();
+		new GameObject("Enviroment").AddComponent<Option.EnviromentManager>();
+		PlayerLoop.Frame();
+	}
+
+	[Fact]
+	public void J17_ChoosingADeckForARankedMatchGoesToMatching()
+	{
+		SceneManagers();
+		string next = null;
+		UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.Scene> onChanged = (a, b) => next = b.name;
+		UnityEngine.SceneManagement.SceneManager.activeSceneChanged += onChanged;
+		try
+		{
+			// Footer's RANK button, then a deck cell of DeckSelect.
+			new GameObject("GameDataManager").AddComponent<General.GameDataManager>().BattleMode = General.GameDataManager.eBattleMode.RANK;
+			var scene = new GameObject("DeckSelect");
+			var select = scene.AddComponent<DeckSelect.DeckSelectController>();
+			select.enabled = false;
+			Wire(select, "m_DataManager", scene.AddComponent<DeckSelect.DeckSelectListDataManager>());
+			Wire(select, "m_GridManager", scene.AddComponent<DeckSelect.DeckSelectGridManager>());
+			select.SelectDeck(2);
+			Assert.True(PlayerLoop.RunUntil(() => next != null, 300), "no scene requested");
+			Assert.Equal("Matching", next);
+			Assert.Equal(2, PlayerPrefs.GetInt(DeckEdit.DeckEditDefine.KEY_LOAD_DECK_ID));
+		}
+		finally
+		{
+			UnityEngine.SceneManagement.SceneManager.activeSceneChanged -= onChanged;
+		}
 	}
 }
