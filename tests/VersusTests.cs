@@ -248,6 +248,13 @@ public class VersusTests : Stage
 		Assert.Equal(new[] { 1, 3 }, log.Commands.Commands[0].Parameters);
 		Assert.Equal(12, log.Commands.Commands[1].Time);
 
+		// In REPLAY mode the battle's tasks take the recorded commands by their timing, each side in order.
+		var commands = new Battle.Replay.CommandData(log);
+		Assert.Equal(new[] { 1, 3 }, commands.GetCommand(Battle.Replay.CommandData.Timing.Mulligan, 0).Parameters);
+		Assert.Null(commands.GetCommand(Battle.Replay.CommandData.Timing.Mulligan, 1));
+		Assert.Equal(11, commands.GetCommand(Battle.Replay.CommandData.Timing.Main, 0).CommandType);
+		Assert.Null(commands.GetCommand(Battle.Replay.CommandData.Timing.Main, 0));
+
 		List<IReplayMeta> ranking = null;
 		Assert.Null(Wait(cb => ReplayManager.Instance.GetRankingList((r, e) => { ranking = r; cb(e); })));
 		Assert.Single(ranking);
