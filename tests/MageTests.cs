@@ -183,6 +183,8 @@ public class MageTests : Stage
 		yield return new object[] { "TestTurorial", "[Tutorial] Test Complete !!!" };
 		yield return new object[] { "TestDob", "[Dob] Jop Complete !!!" };
 		yield return new object[] { "TestRoomManager", "[Room] Test Complete !!!" };
+		yield return new object[] { "TestGameCpu", "[Test Game CPU] Test Complete !!!" };
+		yield return new object[] { "TestMatchManager", "[Deck] Test Complete !!!" };
 	}
 
 	/// <summary>
@@ -208,6 +210,7 @@ public class MageTests : Stage
 			AuthManager.Instance.SetSource(DataSource.Mage);
 			UserDataManager.Instance.SetSource(DataSource.Mage);
 			StaticDataManager.Instance.SetSource(DataSource.Mage);
+			MatchManager.Instance.SetSource(DataSource.Mage);
 			FriendManager.Instance.SetSource(DataSource.Mage);
 			RankingManager.Instance.SetSource(DataSource.Mage);
 			ReplayManager.Instance.SetSource(DataSource.Mage);
@@ -231,6 +234,8 @@ public class MageTests : Stage
 			case "TestTurorial": new TestTurorial(); break;
 			case "TestDob": new TestDob(); break;
 			case "TestRoomManager": new TestRoomManager(); break;
+			case "TestGameCpu": new TestGameCpu(); break;
+			case "TestMatchManager": new TestMatchManager(); break;
 		}
 
 		Assert.True(RunUntil(() => { lock (logs) return errors.Count > 0 || logs.Exists(l => l.Contains(completeLine)); }), check + " did not complete");

@@ -161,18 +161,21 @@ namespace Alralin.Modules.Managers
             case DataSource.Mage:
                 GameModule.Instance.CleanupCurrentGame();
 
-                // On an error or null result the callback only logs, so the player stays marked as
-                // queued until Cancel or an event clears it.
+                // An error leaves the queue and is passed on, so the caller can rejoin.
                 Action<MatchingResult, Exception> gameJoin = (MatchingResult result, Exception error) => {
                     if (error != null) {
                         Log.Error (error);
+                        IsQueued = false;
+                        callback (error);
                         return;
                     }
                     if (result == null) {
                         Log.Info ("No result");
+                        callback (null);
                         return;
                     }
                     PostJoin(result);
+                    callback (null);
                 };
 
                 if (forceCPU) {
@@ -185,9 +188,11 @@ namespace Alralin.Modules.Managers
                         }
                         if (result == null) {
                             Log.Info ("No result");
+                            callback (null);
                             return;
                         }
                         PostJoin(result);
+                        callback (null);
                     });
                 } else {
                     MatchMakingModule.Instance.Queue(type.ToString().ToLowerInvariant(), deckId, gameJoin);
