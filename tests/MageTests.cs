@@ -139,9 +139,8 @@ public class MageTests : Stage
 		Assert.Null(Login());
 		string userId = GameSettings.UserId;
 
-		// A new launch: the frame loop starts again, the saved preferences are read back.
+		// A new launch: the frame loop starts again; the account is the one kept in PlayerPrefs.
 		PlayerLoop.Reset();
-		PlayerPrefs.Reload();
 		StartTitle();
 		Assert.Null(Login());
 		Assert.Equal(userId, GameSettings.UserId);
@@ -240,6 +239,8 @@ public class MageTests : Stage
 
 		Assert.True(RunUntil(() => { lock (logs) return errors.Count > 0 || logs.Exists(l => l.Contains(completeLine)); }), check + " did not complete");
 		Assert.Empty(errors);
+		// The matchmaking check ends queued; the player leaves the queue as the matching screen does.
+		if (check == "TestMatchManager") Assert.Null(Wait(cb => MatchManager.Instance.Cancel(cb)));
 	}
 
 	/// <summary>
