@@ -1,8 +1,10 @@
 // J2, J3, J25: the game's MAGE modules and managers against the in-process server stand-in, driven
 // as Title, LoginManager and the module test scene drive them.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using Alralin.Modules;
+using General;
 using Alralin.Modules.Data.Enums;
 using Alralin.Modules.Managers;
 using Alralin.Modules.StaticData;
@@ -87,17 +89,42 @@ public class MageTests : Stage
 		Assert.True(RunUntil(() => StaticDataModule.Instance.State == ModuleState.Ready), "static data not ready");
 	}
 
-	/// <summary>LoginManager's register (first launch only) and login, waiting as it does for IsDataReady.</summary>
+	/// <summary>The Title scene's LoginManager, beside the ErrorLogging it reports to.</summary>
+	static LoginManager TitleLogin()
+	{
+		LoginManager login = UnityEngine.Object.FindObjectOfType<LoginManager>();
+		if (login != null) return login;
+		GameObject title = new GameObject("Title");
+		title.AddComponent<ErrorLogging>();
+		return title.AddComponent<LoginManager>();
+	}
+
+	/// <summary>Runs one of LoginManager's coroutines as Title starts them, until it ends.</summary>
+	static void Run(LoginManager login, IEnumerator routine)
+	{
+		bool done = false;
+		login.StartCoroutine(Then(routine, () => done = true));
+		Assert.True(RunUntil(() => done), "the login step did not end");
+	}
+
+	static IEnumerator Then(IEnumerator routine, Action after)
+	{
+		yield return routine;
+		after();
+	}
+
+	/// <summary>Title's account steps: LoginManager registers on a first launch, then logs in (waiting for IsDataReady).</summary>
 	static Exception Login()
 	{
+		LoginManager login = TitleLogin();
+		Exception error = null;
 		if (string.IsNullOrEmpty(GameSettings.UserId))
 		{
-			string password = StringExtensions.GeneratePassword(32, true, true, true);
-			Exception registered = Wait(cb => AuthManager.Instance.Register(password, string.Empty, "Hello", cb));
-			if (registered != null) return registered;
+			Run(login, login.RegisterUser(e => error = e));
+			if (error != null) return error;
 		}
-		Exception error = Wait(cb => AuthManager.Instance.Login(GameSettings.UserId, GameSettings.UserPass, cb));
-		if (error == null) Assert.True(RunUntil(() => AuthManager.Instance.IsDataReady()), "data not ready");
+		Run(login, login.LoginUser(e => error = e));
+		if (error == null) Assert.True(AuthManager.Instance.IsDataReady(), "data not ready");
 		return error;
 	}
 
@@ -116,7 +143,7 @@ public class MageTests : Stage
 		Assert.False(string.IsNullOrEmpty(userId));
 		Assert.False(string.IsNullOrEmpty(GameSettings.UserPass));
 		Assert.Equal(userId, Dortario.MageSDK.MageClient.Mage.Instance.Session.GetActorId());
-		Assert.Equal("Hello", UserModule.Instance.UserData.Description);
+		Assert.Equal(Title.TitleDefine.TEXT_REGISTER_DEFAULT_MESSAGE, UserModule.Instance.UserData.Description);
 
 		// Every card, ability and joker of the server's data set is parsed.
 		string data = System.IO.Path.Combine(AppContext.BaseDirectory, "GameServer", "data");
@@ -156,21 +183,30 @@ public class MageTests : Stage
 
 		PlayerLoop.Reset();
 		GameSettings.UserPass = "not the password";
-		Exception error = Wait(cb => AuthManager.Instance.Login(userId, GameSettings.UserPass, cb));
+		LoginManager login = TitleLogin();
+		Exception error = null;
+		Run(login, login.LoginUser(e => error = e));
 		Assert.NotNull(error);
+		Assert.True(login.IsSystemError);
 	}
 
 	[Fact]
 	public void J3_ClientVersionCheckAnswersCurrentAndOutdated()
 	{
 		StartTitle();
-		bool? current = null, outdated = null;
+		LoginManager login = TitleLogin();
+		bool current = false;
 		Exception error = null;
-		UserDataManager.Instance.IsValidClientVersion(General.AppVersion.GetVersion(), (ok, e) => { current = ok; error = e; });
-		UserDataManager.Instance.IsValidClientVersion("0.1.0", (ok, e) => { outdated = ok; error = error ?? e; });
-		Assert.True(RunUntil(() => current.HasValue && outdated.HasValue));
+		Run(login, login.CheckGameVersion((ok, e) => { current = ok; error = e; }));
 		Assert.Null(error);
-		Assert.True(current.Value);
+		Assert.True(current);
+		Assert.False(login.IsSystemError || login.IsMaintenance);
+
+		// An older install asks the same question with its own version.
+		bool? outdated = null;
+		UserDataManager.Instance.IsValidClientVersion("0.1.0", (ok, e) => { outdated = ok; error = e; });
+		Assert.True(RunUntil(() => outdated.HasValue));
+		Assert.Null(error);
 		Assert.False(outdated.Value);
 	}
 
