@@ -234,6 +234,23 @@ public class BattleTests : Stage
 	}
 
 	[Fact]
+	public void J18_CpuGameFromGameManagerIsConfirmedByTheServer()
+	{
+		LogIn();
+		LongTextureNames();
+		// DeckSelect: game.startCpuGame, then the battle with the game id's seed; the result goes to game.confirmResult.
+		Assert.Null(Wait(cb => GameManager.Instance.StartCpuGame(0, cb)));
+		Assert.True(RunUntil(() => Alralin.Modules.Game.GameModule.Instance.CurrentGame != null), "no CPU game");
+		BattleScene(GameDataManager.eBattleMode.CPU, 1);
+		List<string> seen = Play(20000);
+		ServerBattleInfo info = BattleServer.Instance.BattleInfo;
+		Assert.True(seen.Contains("ServerTaskResult"), string.Join(" ", seen.Skip(Math.Max(0, seen.Count - 20))));
+		Assert.Equal(EGamePhase.End, info.ProgressInfo.GameState);
+		Assert.NotNull(Alralin.Modules.Game.GameModule.Instance.GameResult);
+		Assert.False(Alralin.Modules.Game.GameModule.Instance.GameResult.Won);
+	}
+
+	[Fact]
 	public void J24_DebugCommandChangesTheLp()
 	{
 		LogIn();
