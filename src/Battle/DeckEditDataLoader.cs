@@ -51,7 +51,7 @@ namespace Battle
             // default overload.
             if(IsExistDeck(deckNo))
             {
-                string saveData = LoadTextData(DeckFilePathHelper.GetDeckFilePlayerPrefsSaveKey(deckNo));
+                string saveData = LoadTextData(DeckFilePathHelper.GetDeckFilePlayerPrefsSaveKey(deckNo, GAME_TYPE.NORMAL));
                 // The result is stored on the cached instance, not on this object, so Data on the
                 // found instance reflects the last load.
                 _instance.m_Data= JsonUtility.FromJson<UserDeckData>(saveData);
