@@ -362,19 +362,32 @@ public class OutGameTests : Stage
 		Assert.True(env.PermissionFriendBattle);
 		Assert.Equal(1f, CriAtom.GetCategoryVolume("BGM"));
 
-		// The option screen's sliders and switches, then its Save (SoundVolumeManager, FriendSettingController, NotificationController).
-		env.MasterVolume = 0.5f;
-		env.BgmVolume = 0.8f;
-		env.SeVolume = 0.2f;
-		env.VoiceVolume = 0.6f;
-		env.MovieVolume = 0f;
+		// The option screen: the friend-battle and push switches (FriendSettingController, NotificationController
+		// keep them in memory), then the sound panel's sliders, which apply at once, and its Save.
 		env.Push = false;
 		env.PermissionFriendBattle = false;
-		env.Save();
-		env.SetVolume();
+		var panel = new GameObject("SoundPanel");
+		var sound = new GameObject("Sound");
+		sound.transform.SetParent(panel.transform);
+		Option.SoundVolumeManager volumes = sound.AddComponent<Option.SoundVolumeManager>();
+		var sliders = new Dictionary<string, Slider>();
+		foreach (string name in new[] { "masterVolumeSlider", "bgmVolumeSlider", "seVolumeSlider", "voiceVolumeSlider", "movieVolumeSlider" })
+		{
+			sliders[name] = new GameObject(name).AddComponent<Slider>();
+			Wire(volumes, name, sliders[name]);
+		}
+		foreach (string name in new[] { "okButton", "defaultButton", "closeButton" })
+			Wire(volumes, name, new GameObject(name).AddComponent<Button>());
+		PlayerLoop.Frame();
+		sliders["masterVolumeSlider"].value = 0.5f;
+		sliders["bgmVolumeSlider"].value = 0.8f;
+		sliders["seVolumeSlider"].value = 0.2f;
+		sliders["voiceVolumeSlider"].value = 0.6f;
 		Assert.Equal(0.4f, CriAtom.GetCategoryVolume("BGM"), 3);
 		Assert.Equal(0.1f, CriAtom.GetCategoryVolume("SE"), 3);
 		Assert.Equal(0.3f, CriAtom.GetCategoryVolume("TOUCH_VOICE"), 3);
+		sliders["movieVolumeSlider"].value = 0f;
+		volumes.Save();
 
 		// The next launch reads them back from the saved preferences and applies the volumes again.
 		CriAtom.SetCategoryVolume("BGM", 1f);
