@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Alralin.Wcg.Modules.Api.Enums;
 using UnityEngine.UI;
-using Alralin.Wcg.Modules.Api.DBData;
 
 namespace Battle
 {
@@ -41,7 +39,7 @@ namespace Battle
 
         private Unit Create()
         {
-            GameObject cloneObject = Instantiate(prefab);
+            GameObject cloneObject = UnityEngine.Object.Instantiate(prefab);
 
             Unit unit = cloneObject.GetComponent<Unit>();
             unit.ViewController.Load();

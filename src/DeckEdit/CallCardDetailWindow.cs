@@ -1,8 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using UniRx;
 using Alralin.Modules.StaticData.Types;
-using Alralin.Modules.Code.GameData.Enum;
 
 namespace DeckEdit
 {

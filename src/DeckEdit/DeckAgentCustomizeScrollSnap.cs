@@ -1,10 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using UnityEx;
 using System;
 using System.Linq;
-using Cj;
 
 namespace DeckEdit
 {

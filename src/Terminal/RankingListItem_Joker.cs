@@ -1,21 +1,12 @@
 using System;
 using UnityEngine;
-using UnityEx;
-using UnityEx.Protocol;
-using UnityEx.RX;
 using UniRx;
 using UnityEngine.Networking;
-using Cyvatix.LuaFramework;
 using UnityEngine.UI;
 using Alralin.Modules.Managers;
-using Alralin.Modules.Define;
 using Alralin.Modules.Data.interfaces;
-using Alralin.Modules.Utility;
 using General;
-using GameServerRestCode.model;
 using DeckEdit;
-using TextureRoot;
-using HttpManager;
 
 namespace Terminal
 {
@@ -57,7 +48,7 @@ namespace Terminal
 		public void SetParam( IJokerRanking i_data )
 		{
 			var joker = StaticDataManager.Instance.GetJoker( i_data.JokerId, i_data.CustomId );
-			var pAgentInfo = UserDataManager.Instance.m_PossesionAgentManager.GetPosessionAgentInfo( i_data.JokerId );
+			var pAgentInfo = DeckEdit.UserDataManager.Instance.m_PossesionAgentManager.GetPosessionAgentInfo( i_data.JokerId );
 			var ability = StaticDataManager.Instance.GetAbility( joker.AbilityId );
 			if ( m_Order != null )
 			{
@@ -85,8 +76,8 @@ namespace Terminal
 				} ).AddTo( this );
 			m_JokerName.text = ability.Name;
 			m_CharaName.text = pAgentInfo.name;
-			m_JOP.text = i_data.Jop.ValueToCommaString();
-			m_Point.text = i_data.Point.ValueToCommaString();
+			m_JOP.text = TerminalUtility.ValueToCommaString(i_data.Jop);
+			m_Point.text = TerminalUtility.ValueToCommaString(i_data.Point);
 		}
 	}
 }

@@ -2,12 +2,10 @@ using System.Collections;
 using Alralin.Modules.Managers;
 using Mission;
 using General;
-using TownMap;
 using UniRx;
 using UniRx.Triggers;
 using UnityEngine;
 using UnityEngine.Events;
-using MissionData = Alralin.Modules.Network.Api.Requests.MissionComplete;
 
 namespace TopMenu
 {

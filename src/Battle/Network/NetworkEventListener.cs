@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Battle.Server;
 using Alralin.Modules.Game.Network;
-using Alralin.Modules.Game.Network.GameMessages;
 using Alralin.Modules.Replay.Data;
 using UnityEngine;
 using UnityEngine.Events;
@@ -275,6 +274,13 @@ namespace Battle.Network
         /// Nothing is subscribed here, so there is nothing to clean up.
         /// </summary>
         public void CleanUpEvents()
+        {
+        }
+
+        /// <summary>
+        /// A local battle sends nothing over the network, so no game message reaches this listener.
+        /// </summary>
+        public void MessageReceived(GameMessageReceived message)
         {
         }
 

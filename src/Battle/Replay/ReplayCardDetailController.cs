@@ -1,6 +1,4 @@
-using Message;
 using UnityEngine;
-using static Const;
 
 namespace Battle.Replay
 {

@@ -35,7 +35,7 @@ namespace Battle.Server
 			if (
 				!GameManager.Instance.MageNetwork
 				&&
-				SingletonMonoBehaviour<General.GameDataManager>.Instance.BattleData.BattlePlayerMode == General.GameDataManager.eBattlePlayerMode.AI
+				SingletonMonoBehaviour<General.GameDataManager>.Instance.BattleData.BattlePlayerMode == General.BattleData.eBattlePlayerMode.BATTLE
 				)
 			{
 				CreateAI();
@@ -231,7 +231,7 @@ namespace Battle.Server
 					SingletonMonoBehaviour<Battle.Dbg.BattleDebug>.Instance.AddLog("マリガン開始："+m_PlayerId);
 					// The first mulligan call waits on the rival with a timeout of 5 seconds.
 					// Redraws pass 0.
-					BattleServer.Instance.Listener.RivalConnectionCheck(m_PlayerId, Battle.ConnectionCheck.RivalConnection.EType.Mulligan, 5f );
+					BattleServer.Instance.Listener.RivalConnectionCheck(m_PlayerId, ConnectionCheck.RivalConnection.EType.Mulligan, 5f );
 				}
 				else if( m_CallState == ECallState.End )
 				{
@@ -413,7 +413,7 @@ namespace Battle.Server
 				{
 					m_Result								= Result.Win;
 
-					if( m_ResultType == ResultType.LpDefeat )
+					if( m_ResultType == ResultType.KO )
 					{
 						// When both players reach 0 LP together, the result type becomes DoubleKO
 						// and m_Result becomes Lose. Because of the check below, m_My and m_Op
@@ -485,7 +485,7 @@ namespace Battle.Server
 					}
 					else
 					{
-						if( SingletonMonoBehaviour<General.GameDataManager>.Instance.BattleData.BattlePlayerMode == General.GameDataManager.eBattlePlayerMode.AI )
+						if( SingletonMonoBehaviour<General.GameDataManager>.Instance.BattleData.BattlePlayerMode == General.BattleData.eBattlePlayerMode.BATTLE )
 						{
 							if( SingletonMonoBehaviour<General.GameDataManager>.Instance.BattleMode == General.GameDataManager.eBattleMode.CPU )
 							{

@@ -9,8 +9,8 @@ namespace Battle.Server
 	/// </summary>
 	public class ServerTaskCheckAbilitySpan : ServerTaskBase
 	{
-		private Turn m_SelfPlayer = Turn.None;
-		private Ability_EffectSpan m_Span = Ability_EffectSpan.None;
+		private Turn m_SelfPlayer;
+		private Ability_EffectSpan m_Span = Ability_EffectSpan.Dummy;
 
 		/// <summary>
 		/// コンストラクタ
@@ -18,7 +18,7 @@ namespace Battle.Server
 		/// <param name="selfPlayer">処理する側</param>
 		/// <param name="span">タイミング</param>
 		/// <param name="nextTask">次のタスク</param>
-		public ServerTaskCheckAbilitySpan(Turn selfPlayer, Ability_EffectSpan span, ServerTaskBase nextTask)
+		public ServerTaskCheckAbilitySpan(Turn selfPlayer, Ability_EffectSpan span, ServerTaskBase nextTask = null)
 		{
 			m_SelfPlayer = selfPlayer;
 			m_Span = span;

@@ -101,7 +101,7 @@ namespace Battle.Server.Ability
             {
                 if (this.mTmpEffectType.Count > 0)
                 {
-                    if (this.m_Ability.FieldEfficacy == Ability_FieldEfficacy.None)
+                    if (this.m_Ability.FieldEfficacy == Ability_FieldEffectType.None)
                     {
                         ServerCardInfo c = this.GetPlayerInfo(selfPlayer).SearchCardByHandle(cardHandle);
                         if (c != null)
@@ -286,7 +286,7 @@ namespace Battle.Server.Ability
         /// </summary>
         private void CheckNormalAction()
         {
-            if (this.m_Ability.FieldEfficacy != Ability_FieldEfficacy.None)
+            if (this.m_Ability.FieldEfficacy != Ability_FieldEffectType.None)
             {
                 this.m_IsNormalAction = false;
             }
@@ -297,7 +297,7 @@ namespace Battle.Server.Ability
         /// </summary>
         private void AddPackBpList(int abilityId, System.Collections.Generic.List<ServerUnitInfo> tarUnitList, System.Collections.Generic.List<int> tarBpList)
         {
-            if (this.m_Ability.FieldEfficacy == Ability_FieldEfficacy.None)
+            if (this.m_Ability.FieldEfficacy == Ability_FieldEffectType.None)
             {
                 return;
             }
@@ -372,7 +372,7 @@ namespace Battle.Server.Ability
             // Without field efficacy, packs are grouped by exact label. With field efficacy, they
             // are grouped by buff or debuff type, so different buff labels share one pack that
             // keeps the first label's efficacy.
-            if (this.m_Ability.FieldEfficacy == Ability_FieldEfficacy.None)
+            if (this.m_Ability.FieldEfficacy == Ability_FieldEffectType.None)
             {
                 foreach (BattleServerAbilityManager.SpEffectActionPackData current in this.m_PackSpEfectList)
                 {
@@ -775,7 +775,7 @@ namespace Battle.Server.Ability
         /// A count of 0 means every unit in the list. For example, num = 0 with 5 units gives 5,
         /// and num = 2 gives 2, even when the list is shorter.
         /// </summary>
-        private int GetSelectNum(System.Collections.Generic.List<ServerUnitInfo> unitList, int num)
+        private int GetSelectNum(System.Collections.Generic.List<ServerUnitInfo> unitList, int num = 0)
         {
             if (num == 0)
             {
@@ -786,7 +786,7 @@ namespace Battle.Server.Ability
         /// <summary>
         /// The same rule as the unit overload applies: a count of 0 means every card in the list.
         /// </summary>
-        private int GetSelectNum(System.Collections.Generic.List<ServerCardInfo> cardList, int num)
+        private int GetSelectNum(System.Collections.Generic.List<ServerCardInfo> cardList, int num = 0)
         {
             if (num == 0)
             {

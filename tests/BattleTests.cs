@@ -1,0 +1,322 @@
+// J18, J24 and the result rules: battles run by BattleServer on the frame loop, with the client
+// singletons it finds built as the battle scene holds them; the CPU plays its AI script and the
+// player's side is answered through BattleServer.Instance.Listener as NetworkEventSender does.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Alralin.Modules;
+using Alralin.Modules.Data.Enums;
+using Alralin.Modules.Managers;
+using Alralin.Modules.StaticData;
+using Battle;
+using Battle.Dbg;
+using Battle.Server;
+using Dortario.Utils.ExtensionMethods;
+using General;
+using UnityEngine;
+using Xunit;
+
+public class BattleTests : Stage
+{
+	readonly List<string> errors = new List<string>();
+
+	public BattleTests()
+	{
+		GameServer.Server.Reset();
+		Application.logMessageReceived += OnLog;
+	}
+
+	public override void Dispose()
+	{
+		Application.logMessageReceived -= OnLog;
+		base.Dispose();
+	}
+
+	void OnLog(string text, string stack, LogType type)
+	{
+		if (type == LogType.Exception) errors.Add(text + "\n" + stack);
+	}
+
+	static bool RunUntil(Func<bool> condition, int seconds = 20)
+	{
+		DateTime end = DateTime.UtcNow.AddSeconds(seconds);
+		while (!condition())
+		{
+			if (DateTime.UtcNow > end) return false;
+			PlayerLoop.Frame();
+		}
+		return true;
+	}
+
+	static Exception Wait(Action<Action<Exception>> call)
+	{
+		bool done = false;
+		Exception result = null;
+		call(e => { result = e; done = true; });
+		Assert.True(RunUntil(() => done), "no answer");
+		return result;
+	}
+
+	/// <summary>Log in as the title does, so that static cards, abilities and jokers are there.</summary>
+	static void LogIn()
+	{
+		GameSettings.Environment = "QA";
+		AuthManager.Instance.SetSource(DataSource.Mage);
+		UserDataManager.Instance.SetSource(DataSource.Mage);
+		StaticDataManager.Instance.SetSource(DataSource.Mage);
+		GameManager.Instance.SetSource(DataSource.Mage);
+		Assert.Null(Wait(cb => AuthManager.Instance.Init(cb)));
+		Assert.Null(Wait(cb => StaticDataManager.Instance.Load(cb)));
+		Assert.True(RunUntil(() => StaticDataModule.Instance.State == ModuleState.Ready), "static data not ready");
+		if (string.IsNullOrEmpty(GameSettings.UserId))
+			Assert.Null(Wait(cb => AuthManager.Instance.Register(StringExtensions.GeneratePassword(32, true, true, true), string.Empty, "Hello", cb)));
+		Assert.Null(Wait(cb => AuthManager.Instance.Login(GameSettings.UserId, GameSettings.UserPass, cb)));
+		Assert.True(RunUntil(() => AuthManager.Instance.IsDataReady()), "data not ready");
+	}
+
+	static T Make<T>(string name) where T : Component
+	{
+		return new GameObject(name).AddComponent<T>();
+	}
+
+	/// <summary>The battle scene: the client singletons, the named roots BattleObjects finds, then BattleServer.</summary>
+	static void BattleScene(GameDataManager.eBattleMode mode, int cpu)
+	{
+		GameDataManager data = Make<GameDataManager>("GameDataManager");
+		data.BattleMode = mode;
+		data.BattleData.BattlePlayerMode = BattleData.eBattlePlayerMode.BATTLE;
+		GameManager.Instance.MageNetwork = false;
+
+		// BattleSetUpManager's LOCAL_CPU branch: the player's deck against CPU 5 + CPU - 1 and its deck.
+		var cpuInfo = new CPUInfo(CPUInfoDB.GetInfo(5 + cpu - 1));
+		var cpuDeck = new CPUDeckInfo(CPUDeckInfoDB.GetInfo(cpuInfo.DeckId));
+		List<int> myDeck = Enumerable.Range(21, 10).SelectMany(id => Enumerable.Repeat(id, 4)).ToList();
+		data.BattleData.MyPlayer = new BattleData.BattlePlayer(Turn.First, "Me", 0, 1, 0, 1, "Deck", myDeck, new List<int>());
+		data.BattleData.OpponentPlayer = new BattleData.BattlePlayer(Turn.Second, cpuInfo.Name, 1, cpuInfo.CharacterId, cpuInfo.JokerCustomId, cpuInfo.JokerLv,
+			cpuDeck.Name, cpuDeck.CardIds.Select(id => (int)id.Val).ToList(), new List<int>());
+
+		// Every object BattleObjects looks up by its path, as the scene holds them.
+		var paths = (string[,])typeof(BattleObjects).GetField("ObjectPaths", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+		var made = new Dictionary<string, GameObject>();
+		for (int i = 0; i < paths.GetLength(0); i++)
+		{
+			string full = paths[i, 0] == string.Empty ? paths[i, 1] : paths[i, 0] + "/" + paths[i, 1];
+			string at = string.Empty;
+			foreach (string part in full.Split('/'))
+			{
+				string next = at == string.Empty ? part : at + "/" + part;
+				if (!made.ContainsKey(next))
+				{
+					made[next] = new GameObject(part);
+					if (at != string.Empty) made[next].transform.SetParent(made[at].transform);
+				}
+				at = next;
+			}
+		}
+		Func<EObject, GameObject> obj = e => made[paths[(int)e, 0] == string.Empty ? paths[(int)e, 1] : paths[(int)e, 0] + "/" + paths[(int)e, 1]];
+		obj(EObject.ConnectionStateViewer).AddComponent<ConnectionStateViewer>();
+		foreach (string button in new[] { "Canvas/LayerFront/Players/Self/SelfHandWindowView/Large/HandWindow/ShowCemeteryWindowButton",
+			"Canvas/LayerMiddle/Indicators/CP/CP_zone_01/ShowCemeteryWindowButton", "Canvas/LayerMiddle/Indicators/CP/CP_zone_02/ShowCemeteryWindowButton" })
+		{
+			made[button].AddComponent<UnityEngine.UI.Button>();
+			made[button].AddComponent<UnityEngine.UI.Image>();
+		}
+		obj(EObject.TriggerZoneHandler).AddComponent<UnityEngine.UI.RaycastTarget>();
+		// The turn-end checker: its base image, timer and button, the round label, then the checker itself.
+		GameObject checker = obj(EObject.TurnEndChecker);
+		Func<string, GameObject> child = n => { var g = new GameObject(n); g.transform.SetParent(checker.transform); return g; };
+		child("Base").AddComponent<UnityEngine.UI.Image>();
+		GameObject timer = child("Timer");
+		timer.AddComponent<UnityStopWatch>();
+		timer.AddComponent<General.SimpleNumberViewer>();
+		timer.AddComponent<TimeController>();
+		child("TurnEndButton").AddComponent<UnityEngine.UI.Button>();
+		child("Round_Count").AddComponent<RoundUI>();
+		checker.AddComponent<Animator>();
+		checker.AddComponent(typeof(BattleServer).Assembly.GetType("Battle.UITurnEndChecker"));
+
+		Make<BattleDebug>("BattleDebug");
+		Make<BattleRandom>("BattleRandom");
+		Make<BattleContext>("BattleContext");
+		BattleUserDataController users = Make<BattleUserDataController>("BattleUserDataController");
+		users.CPU = cpu;
+		// UserDataSelf.Param.turn stays First: this side moves first.
+		Make<AbilityManager>("AbilityManager");
+		Make<BattleObjects>("BattleObjects");
+		Make<Mission.MissionManager>("MissionManager");
+		Make<FunctionLockController>("FunctionLockController");
+		Make<UnitVoiceGenerator>("UnitVoiceGenerator");
+		// The client's action queue is there for the listener; its animations are the screen's part.
+		Make<BattleActionManager>("BattleActionManager").enabled = false;
+
+		GameObject server = new GameObject("BattleServer");
+		server.AddComponent<BattleServerSender>();
+		server.AddComponent<BattleServerListener>();
+		server.AddComponent<BattleServer>();
+
+		// BattleInitializeTask.CPUSettings: the mode's battle manager keeps the CPU it plays.
+		if (mode == GameDataManager.eBattleMode.LOCAL_CPU) UnityEngine.Object.FindObjectOfType<BattleManagerLocalCPU>().SetCPU(cpuInfo);
+		else UnityEngine.Object.FindObjectOfType<BattlemanagerCPU>().SetCPU(cpuInfo);
+	}
+
+	/// <summary>Cards of the server's static data get texture names of the length the voice banks read (13+ characters).</summary>
+	static void LongTextureNames()
+	{
+		var prop = typeof(Alralin.Modules.StaticData.Data.Card).GetProperty("TextureFileName");
+		for (uint id = 1; id <= 40; id++)
+		{
+			var card = BaseCardInfoDB.GetInfo(new CardID(id, false)) as Alralin.Modules.StaticData.Data.Card;
+			if (card != null && card.TextureFileName.Length < 13) prop.SetValue(card, "card_tex_u" + id.ToString("00000"));
+		}
+	}
+
+	/// <summary>
+	/// The player's side as NetworkEventSender answers it: keep the opening hand, then end each own
+	/// turn at once. Returns the task names seen, until ServerTaskResult has run or the bound is reached.
+	/// </summary>
+	static ServerTaskBase resultTask;
+
+	static List<string> Play(int maxFrames, Action<ServerBattleInfo> onOwnTurn = null)
+	{
+		var seen = new List<string>();
+		resultTask = null;
+		bool mulligan = false;
+		int lastRound = -1;
+		for (int i = 0; i < maxFrames; i++)
+		{
+			PlayerLoop.Frame();
+			ServerBattleInfo info = BattleServer.Instance.BattleInfo;
+			ServerTaskBase top = BattleServer.Instance.TaskManager.TopTask();
+			string name = top == null ? "-" : top.GetType().Name;
+			if (seen.Count == 0 || seen[seen.Count - 1] != name) seen.Add(name);
+			if (name == "ServerTaskResult") resultTask = top;
+			if (info.ProgressInfo.GameState >= EGamePhase.Result && top == null) break;
+			if (top != null) continue;
+			int me = info.MyPlayer.Index;
+			if (!mulligan)
+			{
+				BattleServer.Instance.Sender.SendMulligan(false, 0);
+				mulligan = true;
+			}
+			else if (info.ProgressInfo.Turn == info.MyPlayer.Turn && info.ProgressInfo.GameState == EGamePhase.Battle_Main)
+			{
+				if (onOwnTurn != null && lastRound != info.ProgressInfo.Round) { lastRound = info.ProgressInfo.Round; onOwnTurn(info); }
+				else BattleServer.Instance.Listener.OnServerTurnEnd(me, 60, null);
+			}
+		}
+		return seen;
+	}
+
+	/// <summary>ServerTaskResult's outcome: its result type and whether this side won.</summary>
+	static string Outcome()
+	{
+		Assert.NotNull(resultTask);
+		var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+		return resultTask.GetType().GetField("m_ResultType", flags).GetValue(resultTask) + " " + resultTask.GetType().GetField("m_Result", flags).GetValue(resultTask);
+	}
+
+	[Fact]
+	public void J18_LocalCpuBattleRunsToItsResult()
+	{
+		LogIn();
+		LongTextureNames();
+		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
+		List<string> seen = Play(20000);
+		ServerBattleInfo info = BattleServer.Instance.BattleInfo;
+		var serverErrors = errors.Where(e => e.Contains("Battle.Server")).ToList();
+		Assert.True(seen.Contains("ServerTaskCPUCommand"), string.Join(" ", seen.Take(40)));
+		Assert.Empty(serverErrors);
+		// The player never summons, so the CPU's units bring this side's LP to 0: a KO.
+		Assert.Equal(EGamePhase.End, info.ProgressInfo.GameState);
+		Assert.Equal(0, info.MyPlayer.Lp);
+		Assert.True(info.OpponentPlayer.Lp > 0);
+		Assert.Equal("KO Lose", Outcome());
+	}
+
+	[Fact]
+	public void J18_CpuGameFromGameManagerIsConfirmedByTheServer()
+	{
+		LogIn();
+		LongTextureNames();
+		// DeckSelect: game.startCpuGame, then the battle with the game id's seed; the result goes to game.confirmResult.
+		Assert.Null(Wait(cb => GameManager.Instance.StartCpuGame(0, cb)));
+		Assert.True(RunUntil(() => Alralin.Modules.Game.GameModule.Instance.CurrentGame != null), "no CPU game");
+		BattleScene(GameDataManager.eBattleMode.CPU, 1);
+		List<string> seen = Play(20000);
+		ServerBattleInfo info = BattleServer.Instance.BattleInfo;
+		Assert.True(seen.Contains("ServerTaskResult"), string.Join(" ", seen.Skip(Math.Max(0, seen.Count - 20))));
+		Assert.Equal(EGamePhase.End, info.ProgressInfo.GameState);
+		Assert.NotNull(Alralin.Modules.Game.GameModule.Instance.GameResult);
+		Assert.False(Alralin.Modules.Game.GameModule.Instance.GameResult.Won);
+	}
+
+	[Fact]
+	public void J24_DebugCommandChangesTheLp()
+	{
+		LogIn();
+		LongTextureNames();
+		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
+		DebugCommands debug = Make<DebugCommands>("DebugCommands");
+		int before = -1, after = -1;
+		List<string> seen = Play(3000, info =>
+		{
+			// The panel's player index (the turn value it shows): one point of damage to that player.
+			if (before != -1) return;
+			before = info.PlayerInfo(debug.GetPlayerIndex()).Lp;
+			debug.OnLpDamage();
+			after = info.PlayerInfo(debug.GetPlayerIndex()).Lp;
+		});
+		Assert.Equal(7, before);
+		Assert.Equal(6, after);
+	}
+
+	[Fact]
+	public void Surrender_EndsTheBattleLostForTheOneWhoGivesUp()
+	{
+		LogIn();
+		LongTextureNames();
+		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
+		Play(20000, info => BattleServer.Instance.Listener.OnServerSurrender(info.MyPlayer.Index, 60));
+		ServerBattleInfo battle = BattleServer.Instance.BattleInfo;
+		Assert.Equal(1, battle.ProgressInfo.Round);
+		Assert.Equal(0, battle.MyPlayer.Lp);
+		Assert.Equal("KO Lose", Outcome());
+	}
+
+	[Fact]
+	public void DoubleKo_IsALossForBoth()
+	{
+		LogIn();
+		LongTextureNames();
+		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
+		Play(20000, info =>
+		{
+			for (int i = 0; i < 7; i++)
+			{
+				BattleServer.Instance.Listener.OnDebugLpDamage(60, info.MyPlayer.Index);
+				BattleServer.Instance.Listener.OnDebugLpDamage(60, info.OpponentPlayer.Index);
+			}
+		});
+		ServerBattleInfo battle = BattleServer.Instance.BattleInfo;
+		Assert.Equal(0, battle.MyPlayer.Lp);
+		Assert.Equal(0, battle.OpponentPlayer.Lp);
+		Assert.Equal("DoubleKO Lose", Outcome());
+	}
+
+	[Fact]
+	public void RoundLimit_TieGoesToTheSecondPlayer()
+	{
+		LogIn();
+		LongTextureNames();
+		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
+		// The CPU does nothing (the debug switch), so both sides reach the last round untouched.
+		BattleServer.Instance.BattleInfo.SetCPUInvalidation(true);
+		Play(60000);
+		ServerBattleInfo battle = BattleServer.Instance.BattleInfo;
+		Assert.Equal(10, battle.ProgressInfo.Round);
+		Assert.Equal(7, battle.MyPlayer.Lp);
+		Assert.Equal(7, battle.OpponentPlayer.Lp);
+		// This side moved first, so the tie is lost.
+		Assert.Equal("RoundLimit Lose", Outcome());
+	}
+}

@@ -1,0 +1,311 @@
+// J2, J3, J25: the game's MAGE modules and managers against the in-process server stand-in, driven
+// as Title, LoginManager and the module test scene drive them.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Alralin.Modules;
+using General;
+using Alralin.Modules.Data.Enums;
+using Alralin.Modules.Managers;
+using Alralin.Modules.StaticData;
+using Alralin.Modules.User;
+using Dortario.Utils.ExtensionMethods;
+using Alralin.Modules.Tests;
+using Dortario.Utils.Logger;
+using Dortario.Utils.Logger.Service;
+using UnityEngine;
+using Xunit;
+
+public class MageTests : Stage
+{
+	readonly List<string> errors = new List<string>();
+	readonly List<string> logs = new List<string>();
+
+	public MageTests()
+	{
+		GameServer.Server.Reset();
+		Application.logMessageReceived += OnLog;
+	}
+
+	public override void Dispose()
+	{
+		Application.logMessageReceived -= OnLog;
+		Log.ClearServices();
+		Log.AddService(new ConsoleService(LogLevel.Info));
+		base.Dispose();
+	}
+
+	void OnLog(string message, string stack, LogType type)
+	{
+		// Worker threads log too.
+		lock (logs)
+		{
+			logs.Add(message);
+			if (type == LogType.Error || type == LogType.Exception) errors.Add(message);
+		}
+	}
+
+	/// <summary>
+	/// Runs frames until the condition holds, at most about ten seconds: static data is parsed on
+	/// worker threads that the game polls once a frame, so frames here take a little real time.
+	/// </summary>
+	static bool RunUntil(Func<bool> condition)
+	{
+		DateTime end = DateTime.UtcNow.AddSeconds(10);
+		while (!condition())
+		{
+			if (DateTime.UtcNow > end) return false;
+			PlayerLoop.Frame();
+			System.Threading.Thread.Sleep(1);
+		}
+		return true;
+	}
+
+	/// <summary>Runs the call and the frame loop until its callback came.</summary>
+	static Exception Wait(Action<Action<Exception>> call)
+	{
+		bool done = false;
+		Exception result = null;
+		call(e => { result = e; done = true; });
+		Assert.True(RunUntil(() => done), "no answer");
+		return result;
+	}
+
+	/// <summary>Title's start: sources on Mage, the environment by name, Mage set up, static data loaded.</summary>
+	static void StartTitle()
+	{
+		GameSettings.Environment = "QA";
+		AuthManager.Instance.SetSource(DataSource.Mage);
+		UserDataManager.Instance.SetSource(DataSource.Mage);
+		StaticDataManager.Instance.SetSource(DataSource.Mage);
+		FriendManager.Instance.SetSource(DataSource.Mage);
+		RankingManager.Instance.SetSource(DataSource.Mage);
+		ReplayManager.Instance.SetSource(DataSource.Mage);
+		RoomManager.Instance.SetSource(DataSource.Mage);
+		DobManager.Instance.SetSource(DataSource.Mage);
+		ShopManager.Instance.SetSource(DataSource.Mage);
+		Assert.Null(Wait(cb => AuthManager.Instance.Init(cb)));
+		Assert.Null(Wait(cb => StaticDataManager.Instance.Load(cb)));
+		Assert.True(RunUntil(() => StaticDataModule.Instance.State == ModuleState.Ready), "static data not ready");
+	}
+
+	/// <summary>The Title scene's LoginManager, beside the ErrorLogging it reports to.</summary>
+	static LoginManager TitleLogin()
+	{
+		LoginManager login = UnityEngine.Object.FindObjectOfType<LoginManager>();
+		if (login != null) return login;
+		GameObject title = new GameObject("Title");
+		title.AddComponent<ErrorLogging>();
+		return title.AddComponent<LoginManager>();
+	}
+
+	/// <summary>Runs one of LoginManager's coroutines as Title starts them, until it ends.</summary>
+	static void Run(LoginManager login, IEnumerator routine)
+	{
+		bool done = false;
+		login.StartCoroutine(Then(routine, () => done = true));
+		Assert.True(RunUntil(() => done), "the login step did not end");
+	}
+
+	static IEnumerator Then(IEnumerator routine, Action after)
+	{
+		yield return routine;
+		after();
+	}
+
+	/// <summary>Title's account steps: LoginManager registers on a first launch, then logs in (waiting for IsDataReady).</summary>
+	static Exception Login()
+	{
+		LoginManager login = TitleLogin();
+		Exception error = null;
+		if (string.IsNullOrEmpty(GameSettings.UserId))
+		{
+			Run(login, login.RegisterUser(e => error = e));
+			if (error != null) return error;
+		}
+		Run(login, login.LoginUser(e => error = e));
+		if (error == null) Assert.True(AuthManager.Instance.IsDataReady(), "data not ready");
+		return error;
+	}
+
+	[Fact]
+	public void J2_FirstLaunchRegistersLogsInAndLoadsData()
+	{
+		StartTitle();
+		int sessions = 0;
+		Action<object, Newtonsoft.Json.Linq.JToken> onSession = (sender, session) => sessions++;
+		Dortario.MageSDK.MageClient.Mage.Instance.EventManager.On("session.set", onSession);
+		Assert.Null(Login());
+		Dortario.MageSDK.MageClient.Mage.Instance.EventManager.Off("session.set", onSession);
+		Assert.Equal(1, sessions);
+
+		string userId = GameSettings.UserId;
+		Assert.False(string.IsNullOrEmpty(userId));
+		Assert.False(string.IsNullOrEmpty(GameSettings.UserPass));
+		Assert.Equal(userId, Dortario.MageSDK.MageClient.Mage.Instance.Session.GetActorId());
+		Assert.Equal(Title.TitleDefine.TEXT_REGISTER_DEFAULT_MESSAGE, UserModule.Instance.UserData.Description);
+
+		// Every card, ability and joker of the server's data set is parsed.
+		string data = System.IO.Path.Combine(AppContext.BaseDirectory, "GameServer", "data");
+		Func<string, Newtonsoft.Json.Linq.JObject> read = name => Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(data, name)));
+		int jokers = 0;
+		foreach (var joker in read("jokers.json").Properties()) jokers += ((Newtonsoft.Json.Linq.JObject)joker.Value).Count;
+		Assert.Equal(read("cards.json").Count, StaticDataManager.Instance.GetCardIds(null, true).Count);
+		Assert.Equal(read("abilities.json").Count, StaticDataManager.Instance.GetAbilityIds().Count);
+		Assert.Equal(jokers, StaticDataManager.Instance.GetJokers().Count);
+		Assert.NotNull(StaticDataManager.Instance.GetCard(2));
+		Assert.NotNull(StaticDataManager.Instance.GetJoker(1, 0));
+		Assert.NotEmpty(UserDataManager.Instance.Inventory.GetIds());
+		Assert.Empty(errors);
+	}
+
+	[Fact]
+	public void J2_SecondLaunchLogsInWithStoredAccount()
+	{
+		StartTitle();
+		Assert.Null(Login());
+		string userId = GameSettings.UserId;
+
+		// A new launch: the frame loop starts again; the account is the one kept in PlayerPrefs.
+		PlayerLoop.Reset();
+		StartTitle();
+		Assert.Null(Login());
+		Assert.Equal(userId, GameSettings.UserId);
+		Assert.Equal(userId, Dortario.MageSDK.MageClient.Mage.Instance.Session.GetActorId());
+	}
+
+	[Fact]
+	public void J2_WrongPasswordIsRefused()
+	{
+		StartTitle();
+		Assert.Null(Login());
+		string userId = GameSettings.UserId;
+
+		PlayerLoop.Reset();
+		GameSettings.UserPass = "not the password";
+		LoginManager login = TitleLogin();
+		Exception error = null;
+		Run(login, login.LoginUser(e => error = e));
+		Assert.NotNull(error);
+		Assert.True(login.IsSystemError);
+	}
+
+	[Fact]
+	public void J3_ClientVersionCheckAnswersCurrentAndOutdated()
+	{
+		StartTitle();
+		LoginManager login = TitleLogin();
+		bool current = false;
+		Exception error = null;
+		Run(login, login.CheckGameVersion((ok, e) => { current = ok; error = e; }));
+		Assert.Null(error);
+		Assert.True(current);
+		Assert.False(login.IsSystemError || login.IsMaintenance);
+
+		// An older install asks the same question with its own version.
+		bool? outdated = null;
+		UserDataManager.Instance.IsValidClientVersion("0.1.0", (ok, e) => { outdated = ok; error = e; });
+		Assert.True(RunUntil(() => outdated.HasValue));
+		Assert.Null(error);
+		Assert.False(outdated.Value);
+	}
+
+	public static IEnumerable<object[]> ModuleChecks()
+	{
+		yield return new object[] { "TestCheatNotify", "[CheatNotify] Test Complete !!!" };
+		yield return new object[] { "TestInventory", "[Inventory] Test Complete !!!" };
+		yield return new object[] { "TestMissions", "[Missions] Test Complete !!!" };
+		yield return new object[] { "TestTurorial", "[Tutorial] Test Complete !!!" };
+		yield return new object[] { "TestDob", "[Dob] Jop Complete !!!" };
+		yield return new object[] { "TestRoomManager", "[Room] Test Complete !!!" };
+		yield return new object[] { "TestGameCpu", "[Test Game CPU] Test Complete !!!" };
+		yield return new object[] { "TestMatchManager", "[Deck] Test Complete !!!" };
+	}
+
+	/// <summary>
+	/// The debug scene's module checks, each started as TestModulesScript starts: verbose console
+	/// log, sources on Mage, the server picked on the debug server select (which signs in a test
+	/// account), static data, data ready. TestAuth needs a real sign-in account and TestFriend a
+	/// friend who challenges; TestShop buys, which stays unpaid here. TestStaticData, TestDeck,
+	/// TestPack, TestRanking and TestClientVersion expect data the server stand-in does not hold
+	/// (cards CardHelpers.IsValid refuses, more than 40 cards, one starter pack, a ranked replay,
+	/// version 1.0.3 accepted).
+	/// </summary>
+	[Theory]
+	[MemberData(nameof(ModuleChecks))]
+	public void J25_ModuleCheckCompletes(string check, string completeLine)
+	{
+		Log.ClearServices();
+		Log.AddService(new ConsoleService(LogLevel.Verbose));
+		EventHandler select = (sender, e) => AuthManager.Instance.Mage.SetEnvironment("QA");
+		AuthManager.Instance.Mage.SetupDebugServerSelect += select;
+		try
+		{
+			GameSettings.Environment = null;
+			AuthManager.Instance.SetSource(DataSource.Mage);
+			UserDataManager.Instance.SetSource(DataSource.Mage);
+			StaticDataManager.Instance.SetSource(DataSource.Mage);
+			MatchManager.Instance.SetSource(DataSource.Mage);
+			FriendManager.Instance.SetSource(DataSource.Mage);
+			RankingManager.Instance.SetSource(DataSource.Mage);
+			ReplayManager.Instance.SetSource(DataSource.Mage);
+			RoomManager.Instance.SetSource(DataSource.Mage);
+			DobManager.Instance.SetSource(DataSource.Mage);
+			ShopManager.Instance.SetSource(DataSource.Mage);
+			Assert.Null(Wait(cb => AuthManager.Instance.Init(cb)));
+			Assert.Null(Wait(cb => StaticDataManager.Instance.Load(cb)));
+			Assert.True(RunUntil(() => AuthManager.Instance.IsDataReady()), "data not ready");
+		}
+		finally
+		{
+			AuthManager.Instance.Mage.SetupDebugServerSelect -= select;
+		}
+
+		switch (check)
+		{
+			case "TestCheatNotify": new TestCheatNotify(); break;
+			case "TestInventory": new TestInventory(); break;
+			case "TestMissions": new TestMissions(); break;
+			case "TestTurorial": new TestTurorial(); break;
+			case "TestDob": new TestDob(); break;
+			case "TestRoomManager": new TestRoomManager(); break;
+			case "TestGameCpu": new TestGameCpu(); break;
+			case "TestMatchManager": new TestMatchManager(); break;
+		}
+
+		Assert.True(RunUntil(() => { lock (logs) return errors.Count > 0 || logs.Exists(l => l.Contains(completeLine)); }), check + " did not complete");
+		Assert.Empty(errors);
+		// The matchmaking check ends queued; the player leaves the queue as the matching screen does.
+		if (check == "TestMatchManager") Assert.Null(Wait(cb => MatchManager.Instance.Cancel(cb)));
+	}
+
+	/// <summary>
+	/// The card commands behind the inventory: a favourite flag and a dust reach the cached card
+	/// and the RP, each through the server's event and the tome change that follows.
+	/// </summary>
+	[Fact]
+	public void CardModuleFavouriteAndDustReachTheInventory()
+	{
+		StartTitle();
+		Assert.Null(Login());
+		var inventory = UserDataManager.Instance.Inventory;
+		int cardId = inventory.GetIds()[0];
+		var card = inventory.LoadCard(cardId);
+		int count = card.Count;
+		int rp = UserDataManager.Instance.User.Rp;
+
+		Assert.Null(Wait(cb => inventory.SetFavourites(new List<int> { cardId }, true, cb)));
+		Assert.True(RunUntil(() => inventory.LoadCard(cardId).IsFavourite));
+
+		Dictionary<int, Alralin.Modules.Inventory.Data.CardRP> prices = null;
+		Assert.Null(Wait(cb => inventory.GetRP(new List<int> { cardId }, (e, p) => { prices = p; cb(e); })));
+		int dust = prices[cardId].DustRP;
+		Assert.Null(Wait(cb => inventory.Dust(cardId, 1, dust, cb)));
+		Assert.Equal(count - 1, inventory.LoadCard(cardId).Count);
+		Assert.Equal(rp + dust, UserDataManager.Instance.User.Rp);
+
+		// A price the server does not hold is refused.
+		Assert.NotNull(Wait(cb => inventory.Dust(cardId, 1, dust + 1, cb)));
+		Assert.Empty(errors);
+	}
+}
