@@ -1,0 +1,247 @@
+// J6, J7, J8: the deck screens' managers (UserDeckDataManager, UserPossessionCardDataManager,
+// DeckFilterProcess) on the MAGE modules and the in-process server stand-in, called as DeckList,
+// DeckEdit and the card detail window call them.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Alralin.Modules;
+using Alralin.Modules.Data.Enums;
+using Alralin.Modules.Data.interfaces;
+using Alralin.Modules.Managers;
+using Alralin.Modules.StaticData;
+using Alralin.Modules.StaticData.Types;
+using DeckEdit;
+using DeckFilter;
+using DeckList;
+using Dortario.Utils.ExtensionMethods;
+using General;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+using UserDataManager = Alralin.Modules.Managers.UserDataManager;
+
+public class DeckTests : Stage
+{
+	public DeckTests()
+	{
+		GameServer.Server.Reset();
+	}
+
+	static bool RunUntil(Func<bool> condition)
+	{
+		DateTime end = DateTime.UtcNow.AddSeconds(10);
+		while (!condition())
+		{
+			if (DateTime.UtcNow > end) return false;
+			PlayerLoop.Frame();
+			System.Threading.Thread.Sleep(1);
+		}
+		return true;
+	}
+
+	static Exception Wait(Action<Action<Exception>> call)
+	{
+		bool done = false;
+		Exception result = null;
+		call(e => { result = e; done = true; });
+		Assert.True(RunUntil(() => done), "no answer");
+		return result;
+	}
+
+	/// <summary>Title and LoginManager as the MAGE tests drive them: sources on Mage, static data, register, login.</summary>
+	static void LogIn()
+	{
+		GameSettings.Environment = "QA";
+		AuthManager.Instance.SetSource(DataSource.Mage);
+		UserDataManager.Instance.SetSource(DataSource.Mage);
+		StaticDataManager.Instance.SetSource(DataSource.Mage);
+		Assert.Null(Wait(cb => AuthManager.Instance.Init(cb)));
+		Assert.Null(Wait(cb => StaticDataManager.Instance.Load(cb)));
+		Assert.True(RunUntil(() => StaticDataModule.Instance.State == ModuleState.Ready), "static data not ready");
+		string password = StringExtensions.GeneratePassword(32, true, true, true);
+		Assert.Null(Wait(cb => AuthManager.Instance.Register(password, string.Empty, "Hello", cb)));
+		Assert.Null(Wait(cb => AuthManager.Instance.Login(GameSettings.UserId, GameSettings.UserPass, cb)));
+		Assert.True(RunUntil(() => AuthManager.Instance.IsDataReady()), "data not ready");
+	}
+
+	/// <summary>What the deck screens start with: the possession list and the user's normal decks.</summary>
+	static void OpenDeckScreens()
+	{
+		LogIn();
+		UserPossessionCardDataManager.Instance.Initialize(GAME_TYPE.NORMAL);
+		Assert.True(RunUntil(() => UserPossessionCardDataManager.Instance.m_IsInitialized), "possession cards not ready");
+		UserDeckDataManager.Instance.Initialize(GAME_TYPE.NORMAL);
+		UserDeckDataManager.Instance.EventDeckNumChanged = () => { };
+	}
+
+	static JArray DecksTome()
+	{
+		return (JArray)GameServer.Server.Instance.Connect().Get("user", null)["decks"];
+	}
+
+	static IDecks Decks { get { return UserDataManager.Instance.LoadDecks(UserDeckType.Normal); } }
+
+	/// <summary>A deck as the sample deck window builds it: one entry a card, each at count 1.</summary>
+	static UserDeckData DeckFrom(int agentId, int customId, string name, IEnumerable<int> cardIds)
+	{
+		UserDeckData deck = new UserDeckData(DeckEditDefine.INVALID_DECK_ID, GAME_TYPE.NORMAL);
+		deck.agentID = agentId;
+		deck.customID = customId;
+		deck.DeckName = name;
+		foreach (int id in cardIds)
+		{
+			EditDeckCardInfo info = new EditDeckCardInfo(id);
+			info.DefaultUserSetting();
+			deck.DeckCardInfos.Add(info);
+		}
+		return deck;
+	}
+
+	[Fact]
+	public void J6_CreateRenameEditAndDeleteDecks()
+	{
+		OpenDeckScreens();
+		int before = Decks.Decks.Count;
+
+		// An empty deck (DeckListDataManager.CreateDeck → deck edit → save).
+		UserDeckDataManager.Instance.Load(DeckEditDefine.INVALID_DECK_ID);
+		UserDeckDataManager.Instance.ChangeAgent(2, 0);
+		Assert.Null(Wait(cb => UserDeckDataManager.Instance.Save(cb)));
+		Assert.Equal(before + 1, Decks.Decks.Count);
+		int emptyId = before;
+		Assert.Equal("デッキ" + (emptyId + 1), (string)DecksTome()[emptyId]["name"]);
+		Assert.Equal(2, (int)DecksTome()[emptyId]["jokerId"]);
+		Assert.False((bool)DecksTome()[emptyId]["isValid"]);
+
+		// A deck from the sample data file (SelectSampleDeckEnd: LoadDeck, Save).
+		SampleDeckDatas samples = AssetManager.Instance.LoadDeckEditSync<SampleDeckDatas>(DeckEditDefine.PATH_SAMPLE_DECK_DATAS, DeckEditDefine.FILE_NAME_SAMPLE_DECK_DATAS);
+		SampleDeckData sample = samples.SampleDeckList[0];
+		UserDeckDataManager.Instance.LoadDeck(DeckFrom(sample.AgentId, sample.AbilityId, sample.Name, sample.CardIds));
+		Assert.Null(Wait(cb => UserDeckDataManager.Instance.Save(cb)));
+		int sampleId = before + 1;
+		JObject sampleTome = (JObject)DecksTome()[sampleId];
+		Assert.Equal(40, ((JObject)sampleTome["cards"]).Properties().Sum(p => (int)p.Value));
+		Assert.Equal(sample.AgentId, (int)sampleTome["jokerId"]);
+
+		// Rename (DeckListController.EditDeckNameProcess).
+		Assert.Null(Wait(cb => UserDeckDataManager.Instance.SaveDeckName(emptyId, "My deck", cb)));
+		Assert.Equal("My deck", (string)DecksTome()[emptyId]["name"]);
+		Assert.Equal("My deck", Decks.Decks[emptyId].Name);
+
+		// Cards, joker and customisation of the empty deck: 4 each of cards 1..10, joker 3.
+		UserDeckDataManager.Instance.LoadDeck(Decks.Decks[emptyId]);
+		for (int id = 1; id <= 10; id++)
+			UserDeckDataManager.Instance.SetPossesionCount(id, 4);
+		UserDeckDataManager.Instance.ChangeAgent(3, 0);
+		Assert.Equal(40, UserDeckDataManager.Instance.GetTotalCardNum());
+		Assert.Null(Wait(cb => UserDeckDataManager.Instance.Save(cb)));
+		JObject edited = (JObject)DecksTome()[emptyId];
+		Assert.Equal(4, (int)edited["cards"]["7"]);
+		Assert.Equal(3, (int)edited["jokerId"]);
+		Assert.True((bool)edited["isValid"]);
+		Assert.True(Decks.Decks[emptyId].IsValid);
+
+		// Delete the sample deck (DeleteDeckDialog).
+		Assert.Null(Wait(cb => UserDeckDataManager.Instance.Delete(sampleId, UserDeckType.Normal, cb)));
+		Assert.Equal(before + 1, DecksTome().Count);
+		Assert.Equal(before + 1, Decks.Decks.Count);
+	}
+
+	[Fact]
+	public void J6_DeckBreakingTheRulesIsCaughtOrFlagged()
+	{
+		OpenDeckScreens();
+
+		// Too few cards: the save process's count check refuses it.
+		UserDeckDataManager.Instance.LoadDeck(DeckFrom(1, 0, "short", Enumerable.Range(1, 10)));
+		Assert.Equal(DeckRegulationState.CardSumCountLess, DeckRegulationCheckerFactry.CheckCardNum.Check(UserDeckDataManager.Instance.GetCardIds()));
+
+		// Cards not owned (the sample deck uses cards 15..30): the ownership check refuses it,
+		// and saved anyway the server flags it not valid.
+		SampleDeckData sample = AssetManager.Instance.LoadDeckEditSync<SampleDeckDatas>(DeckEditDefine.PATH_SAMPLE_DECK_DATAS, DeckEditDefine.FILE_NAME_SAMPLE_DECK_DATAS).SampleDeckList[0];
+		UserDeckDataManager.Instance.LoadDeck(DeckFrom(sample.AgentId, sample.AbilityId, sample.Name, sample.CardIds));
+		IEnumerable<int> ids = UserDeckDataManager.Instance.GetCardIds();
+		Assert.Equal(DeckRegulationState.Ok, DeckRegulationCheckerFactry.CheckCardNum.Check(ids));
+		Assert.Equal(DeckRegulationState.CardNotHave, DeckRegulationCheckerFactry.CheckCardIsHave.Check(ids));
+		Assert.Null(Wait(cb => UserDeckDataManager.Instance.Save(cb)));
+		Assert.False(Decks.Decks[Decks.Decks.Count - 1].IsValid);
+	}
+
+	[Fact]
+	public void J7_FilterAndSortTheCardPool()
+	{
+		OpenDeckScreens();
+		List<PosessionCardInfo> pool = UserPossessionCardDataManager.Instance.GetInfos().Where(i => !i.UserCard.IsFoil).ToList();
+		DeckFilterProcess process = DeckFilterProcess.Instance;
+		Func<IEnumerable<ICard>> shown = () => pool.Where(i => i.ActiveInHierarchy).Select(i => i.Card);
+
+		// Colour (the simple filter), then cost and category through the filter info.
+		process.AllClear();
+		process.ProcessSimpleFilter(pool, CardColor.Red, null);
+		Assert.NotEmpty(shown());
+		Assert.All(shown(), c => Assert.Equal(CardColor.Red, c.Color));
+		Assert.Equal(pool.Count(i => i.Card.Color == CardColor.Red), shown().Count());
+
+		process.AllClear();
+		DeckFilterInfo.Instance.AddFilter(FILTER_TYPE.Cost, 2);
+		DeckFilterInfo.Instance.AddFilter(FILTER_TYPE.Cost, 3);
+		process.ProcessDetailFilter(pool, null);
+		Assert.Equal(pool.Count(i => i.Card.Cost == 2 || i.Card.Cost == 3), shown().Count());
+		Assert.All(shown(), c => Assert.Contains(c.Cost, new[] { 2, 3 }));
+
+		process.AllClear();
+		CardCategory category = pool[0].Card.Category;
+		DeckFilterInfo.Instance.AddFilter(FILTER_TYPE.Category, (int)category);
+		process.ProcessDetailFilter(pool, null);
+		Assert.Equal(pool.Count(i => (int)i.Card.Category == (int)category || ((int)category == 1 && i.Card.Category != CardCategory.Trigger && i.Card.Category != CardCategory.Intercept)), shown().Count());
+
+		// Text: name, text or ability text.
+		process.AllClear();
+		string name = pool[3].Card.Name;
+		DeckFilterInfo.Instance.SetFilterText(name);
+		process.ProcessDetailFilter(pool, null);
+		Assert.Contains(pool[3].Card, shown());
+		Assert.All(shown(), c => Assert.True(c.Name.Contains(name) || (c.Text ?? "").Contains(name) || c.Abilities.Any(a => a != null && a.Contains(name))));
+
+		// Sort by cost, both ways.
+		process.AllClear();
+		process.ProcessSimpleSort(pool, SIMPLE_SORT_COMMAND_ALL.COST, true);
+		Assert.True(pool.Zip(pool.Skip(1), (a, b) => a.Card.Cost <= b.Card.Cost).All(x => x));
+		process.ProcessSimpleSort(pool, SIMPLE_SORT_COMMAND_ALL.COST, false);
+		Assert.True(pool.Zip(pool.Skip(1), (a, b) => a.Card.Cost >= b.Card.Cost).All(x => x));
+	}
+
+	[Fact]
+	public void J8_CraftDismantleFavouriteGoldAndClearNew()
+	{
+		OpenDeckScreens();
+		IUserInventory inventory = UserDataManager.Instance.Inventory;
+		int rp = UserDataManager.Instance.User.Rp;
+
+		// Craft card 20 (not owned) with RP, as EventDialogEndToCreate does.
+		int craftRp = UserPossessionCardDataManager.Instance.GetCardRP(20).CreateRP;
+		Assert.True(craftRp > 0 && craftRp <= rp);
+		Assert.Null(Wait(cb => inventory.CreateWithRp(20, 1, craftRp, cb)));
+		Assert.Equal(1, inventory.LoadCard(20).Count);
+		Assert.Equal(rp - craftRp, UserDataManager.Instance.User.Rp);
+
+		// Dismantle one card 1, as EventDialogEndToDust does.
+		int count1 = inventory.LoadCard(1).Count;
+		int dustRp = UserPossessionCardDataManager.Instance.GetCardRP(1).DustRP;
+		Assert.Null(Wait(cb => inventory.Dust(1, 1, dustRp, cb)));
+		Assert.Equal(count1 - 1, inventory.LoadCard(1).Count);
+		Assert.Equal(rp - craftRp + dustRp, UserDataManager.Instance.User.Rp);
+
+		// Favourite and gold frame (the card detail's buttons).
+		Assert.Null(Wait(cb => UserPossessionCardDataManager.Instance.SaveFavorite(2, true, cb)));
+		Assert.True(UserPossessionCardDataManager.Instance.IsFavorite(2));
+		Assert.True(inventory.LoadCard(2).IsFavourite);
+		Assert.Null(Wait(cb => UserPossessionCardDataManager.Instance.UseGold(1, cb)));
+		Assert.True(UserPossessionCardDataManager.Instance.IsGold(1));
+
+		// "New" flags cleared (DeckEditManager on leaving the pool).
+		Assert.Contains(inventory.GetIds(), id => inventory.LoadCard(id).Status != CardStatus.Normal);
+		Assert.Null(Wait(cb => UserPossessionCardDataManager.Instance.ClearStatus(cb)));
+		Assert.All(inventory.GetIds(), id => Assert.Equal(CardStatus.Normal, inventory.LoadCard(id).Status));
+	}
+}
