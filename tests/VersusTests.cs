@@ -314,4 +314,41 @@ public class VersusTests : Stage
 			UnityEngine.SceneManagement.SceneManager.activeSceneChanged -= onChanged;
 		}
 	}
+
+	[Fact]
+	public void J21_AfterARoomBattleTheResultReturnsToTheRoom()
+	{
+		SceneManagers();
+		string next = null;
+		UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.Scene> onChanged = (a, b) => next = b.name;
+		UnityEngine.SceneManagement.SceneManager.activeSceneChanged += onChanged;
+		try
+		{
+			// The result scene after a room battle, its panels already out of view, waiting for the last tap.
+			var scene = new GameObject("Result");
+			var result = scene.AddComponent<Result.ResultController>();
+			result.enabled = false;
+			var panels = scene.AddComponent<Result.ResultPanelController>();
+			var hidden = new GameObject("Panels");
+			hidden.SetActive(false);
+			Wire(panels, "m_ScoreResult", hidden.AddComponent<Result.ResultPanelScore>());
+			Wire(panels, "m_EventResult", hidden.AddComponent<Result.ResultPanelEvent>());
+			Wire(panels, "m_AgentRankResult", hidden.AddComponent<Result.ResultPanelAgentRank>());
+			Wire(panels, "m_JokerGrowthResult", hidden.AddComponent<Result.ResultPanelJokerGrowth>());
+			var character = scene.AddComponent<Result.ResultCharacterController>();
+			Wire(character, "m_Animator", new GameObject("Character").AddComponent<Animator>());
+			Wire(result, "m_PanelController", panels);
+			Wire(result, "m_CharacterController", character);
+			Wire(result, "m_ResultTitleAnimator", new GameObject("Title").AddComponent<Animator>());
+			Wire(result, "m_BattleMode", General.GameDataManager.eBattleMode.ROOM);
+			Wire(result, "m_Sequence", Result.ResultController.eSequence.WAIT);
+			result.GotoNextSequence();
+			Assert.True(PlayerLoop.RunUntil(() => next != null, 300), "no scene requested");
+			Assert.Equal(RoomBattle.RoomBattleDefine.SCENE_NAME_ROOM_BATTLE, next);
+		}
+		finally
+		{
+			UnityEngine.SceneManagement.SceneManager.activeSceneChanged -= onChanged;
+		}
+	}
 }
