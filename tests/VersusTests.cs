@@ -351,4 +351,67 @@ public class VersusTests : Stage
 			UnityEngine.SceneManagement.SceneManager.activeSceneChanged -= onChanged;
 		}
 	}
+
+	[Fact]
+	public void J15_TheEngineReplaysTheRecordedBattleToItsResult()
+	{
+		LogIn();
+		// The recorded battle: both keep their hands, then this side surrenders with 55 s of its turn left.
+		var history = new List<ReplayHistory> {
+			new ReplayHistory(0.5f, (int)GameEventOps.Mulligan, "{\"sendPlayer\":0,\"remainingSecond\":30,\"isDone\":false}"),
+			new ReplayHistory(0.6f, (int)GameEventOps.Mulligan, "{\"sendPlayer\":1,\"remainingSecond\":30,\"isDone\":false}"),
+			new ReplayHistory(3f, (int)GameEventOps.Surrender, "{\"sendPlayer\":0,\"remainingSecond\":5500}") };
+		PlayCpuGame(history, false);
+		GameModule.Instance.CleanupCurrentGame();
+		IReplay replay = null;
+		Assert.Null(Wait(cb => ReplayManager.Instance.GetLastUserReplay((r, e) => { replay = r; cb(e); })));
+
+		// The battle scene as BattleTests builds it, then switched to REPLAY as the Terminal's replay player does.
+		typeof(BattleTests).GetMethod("LongTextureNames", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, null);
+		typeof(BattleTests).GetMethod("BattleScene", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+			.Invoke(null, new object[] { General.GameDataManager.eBattleMode.LOCAL_CPU, 1 });
+		General.GameDataManager.Instance.BattleData.BattlePlayerMode = General.BattleData.eBattlePlayerMode.REPLAY;
+		General.GameDataManager.Instance.BattleData.ReplayData = Battle.BattleLogData.IReplayToData(replay, true);
+		// The self player's controller the battle scene wires into BattleContext.
+		var self = new GameObject("Self");
+		Battle.PlayerController selfPlayer = self.AddComponent<Battle.PlayerController>();
+		Wire(Battle.BattleContext.Instance, "m_playerSelf", selfPlayer);
+		// BattleServer picks the operation controller by the player mode; the scene above was made for BATTLE.
+		var battleControls = UnityEngine.Object.FindObjectOfType<Battle.OperationControllerBattle>();
+		GameObject battleManager = battleControls.gameObject;
+		UnityEngine.Object.DestroyImmediate(battleControls);
+		battleManager.AddComponent<Battle.OperationControllerReplay>();
+
+		// The mulligan window's part: this side's recorded mulligan, sent as the window sends it.
+		var controller = (Battle.OperationControllerReplay)Battle.OperationControllerBase.Instance;
+		var info = Battle.Server.BattleServer.Instance.BattleInfo;
+		var seen = new List<string>();
+		bool mulligan = false, timer = false;
+		for (int i = 0; i < 6000; i++)
+		{
+			PlayerLoop.Frame();
+			var top = Battle.Server.BattleServer.Instance.TaskManager.TopTask();
+			string name = top == null ? "-" : top.GetType().Name;
+			if (seen.Count == 0 || seen[seen.Count - 1] != name) seen.Add(name);
+			if (seen.Contains("ServerTaskResult") && top == null) break;
+			// The turn-start action's part: the turn timer runs, and the recorded command fires at its time.
+			if (name == "ServerTaskToBattleMainAction" && !timer)
+			{
+				Component checker = (Component)UnityEngine.Object.FindObjectOfType(typeof(Battle.Server.BattleServer).Assembly.GetType("Battle.UITurnEndChecker"));
+				checker.GetType().GetMethod("OnTimerStart").Invoke(checker, null);
+				timer = true;
+			}
+			if (top == null && !mulligan && seen.Contains("ServerTaskMulligan"))
+			{
+				var command = controller.GetCommnad(Battle.Replay.CommandData.Timing.Mulligan, info.MyPlayer.Index);
+				Battle.Server.BattleServer.Instance.Sender.SendMulligan(command.Parameters[0] == 1, command.Time);
+				mulligan = true;
+			}
+		}
+		Assert.True(seen.Contains("ServerTaskResult"), string.Join(" ", seen.Take(60)));
+		// The same result as recorded: this side lost by its surrender.
+		Assert.False(replay.Results[replay.Players.FindIndex(p => p.Id == GameSettings.UserId)].Won);
+		Assert.Equal(0, info.MyPlayer.Lp);
+		Assert.True(info.OpponentPlayer.Lp > 0);
+	}
 }
