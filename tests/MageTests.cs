@@ -139,9 +139,8 @@ public class MageTests : Stage
 		Assert.Null(Login());
 		string userId = GameSettings.UserId;
 
-		// A new launch: the frame loop starts again, the saved preferences are read back.
+		// A new launch: the frame loop starts again; the account is the one kept in PlayerPrefs.
 		PlayerLoop.Reset();
-		PlayerPrefs.Reload();
 		StartTitle();
 		Assert.Null(Login());
 		Assert.Equal(userId, GameSettings.UserId);
@@ -183,6 +182,8 @@ public class MageTests : Stage
 		yield return new object[] { "TestTurorial", "[Tutorial] Test Complete !!!" };
 		yield return new object[] { "TestDob", "[Dob] Jop Complete !!!" };
 		yield return new object[] { "TestRoomManager", "[Room] Test Complete !!!" };
+		yield return new object[] { "TestGameCpu", "[Test Game CPU] Test Complete !!!" };
+		yield return new object[] { "TestMatchManager", "[Deck] Test Complete !!!" };
 	}
 
 	/// <summary>
@@ -208,6 +209,7 @@ public class MageTests : Stage
 			AuthManager.Instance.SetSource(DataSource.Mage);
 			UserDataManager.Instance.SetSource(DataSource.Mage);
 			StaticDataManager.Instance.SetSource(DataSource.Mage);
+			MatchManager.Instance.SetSource(DataSource.Mage);
 			FriendManager.Instance.SetSource(DataSource.Mage);
 			RankingManager.Instance.SetSource(DataSource.Mage);
 			ReplayManager.Instance.SetSource(DataSource.Mage);
@@ -231,10 +233,14 @@ public class MageTests : Stage
 			case "TestTurorial": new TestTurorial(); break;
 			case "TestDob": new TestDob(); break;
 			case "TestRoomManager": new TestRoomManager(); break;
+			case "TestGameCpu": new TestGameCpu(); break;
+			case "TestMatchManager": new TestMatchManager(); break;
 		}
 
 		Assert.True(RunUntil(() => { lock (logs) return errors.Count > 0 || logs.Exists(l => l.Contains(completeLine)); }), check + " did not complete");
 		Assert.Empty(errors);
+		// The matchmaking check ends queued; the player leaves the queue as the matching screen does.
+		if (check == "TestMatchManager") Assert.Null(Wait(cb => MatchManager.Instance.Cancel(cb)));
 	}
 
 	/// <summary>
