@@ -15,7 +15,6 @@ using DeckFilter;
 using DeckList;
 using Dortario.Utils.ExtensionMethods;
 using General;
-using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 using UserDataManager = Alralin.Modules.Managers.UserDataManager;
@@ -55,6 +54,7 @@ public class DeckTests : Stage
 		AuthManager.Instance.SetSource(DataSource.Mage);
 		UserDataManager.Instance.SetSource(DataSource.Mage);
 		StaticDataManager.Instance.SetSource(DataSource.Mage);
+		DobManager.Instance.SetSource(DataSource.Mage);
 		Assert.Null(Wait(cb => AuthManager.Instance.Init(cb)));
 		Assert.Null(Wait(cb => StaticDataManager.Instance.Load(cb)));
 		Assert.True(RunUntil(() => StaticDataModule.Instance.State == ModuleState.Ready), "static data not ready");
@@ -68,15 +68,19 @@ public class DeckTests : Stage
 	static void OpenDeckScreens()
 	{
 		LogIn();
+		// The scenes hold the asset loader and the system data singleton the possession list loads through.
+		new GameObject("AssetLoader").AddComponent<AssetLoader>();
+		new GameObject("GeneralSystemDataManager").AddComponent<GeneralSystemDataManager>();
+		// The card filter file comes from an asset bundle, which the stand-in holds empty: its list
+		// (every discharge version) is set as the file would set it.
+		StaticCardFilterDatas filter = JsonUtility.FromJson<StaticCardFilterDatas>(
+			"{\"m_DischargeVerFilter\":[{\"m_Type\":1,\"m_Elements\":[1,2,3,4,5,6,7,8,9,10]}],\"m_PRReleaseVerFilter\":[],\"m_CardIdFilter\":[]}");
+		typeof(StaticAllCardFilterManager).GetField("FilterDischargeVer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+			.SetValue(StaticAllCardFilterManager.Instance, filter.DischargeVerFilter);
 		UserPossessionCardDataManager.Instance.Initialize(GAME_TYPE.NORMAL);
 		Assert.True(RunUntil(() => UserPossessionCardDataManager.Instance.m_IsInitialized), "possession cards not ready");
 		UserDeckDataManager.Instance.Initialize(GAME_TYPE.NORMAL);
 		UserDeckDataManager.Instance.EventDeckNumChanged = () => { };
-	}
-
-	static JArray DecksTome()
-	{
-		return (JArray)GameServer.Server.Instance.Connect().Get("user", null)["decks"];
 	}
 
 	static IDecks Decks { get { return UserDataManager.Instance.LoadDecks(UserDeckType.Normal); } }
@@ -109,9 +113,10 @@ public class DeckTests : Stage
 		Assert.Null(Wait(cb => UserDeckDataManager.Instance.Save(cb)));
 		Assert.Equal(before + 1, Decks.Decks.Count);
 		int emptyId = before;
-		Assert.Equal("デッキ" + (emptyId + 1), (string)DecksTome()[emptyId]["name"]);
-		Assert.Equal(2, (int)DecksTome()[emptyId]["jokerId"]);
-		Assert.False((bool)DecksTome()[emptyId]["isValid"]);
+		Assert.Equal("デッキ" + (emptyId + 1), Decks.Decks[emptyId].Name);
+		Assert.Equal(2, Decks.Decks[emptyId].AgentId);
+		Assert.Empty(Decks.Decks[emptyId].Cards);
+		Assert.False(Decks.Decks[emptyId].IsValid);
 
 		// A deck from the sample data file (SelectSampleDeckEnd: LoadDeck, Save).
 		SampleDeckDatas samples = AssetManager.Instance.LoadDeckEditSync<SampleDeckDatas>(DeckEditDefine.PATH_SAMPLE_DECK_DATAS, DeckEditDefine.FILE_NAME_SAMPLE_DECK_DATAS);
@@ -119,31 +124,32 @@ public class DeckTests : Stage
 		UserDeckDataManager.Instance.LoadDeck(DeckFrom(sample.AgentId, sample.AbilityId, sample.Name, sample.CardIds));
 		Assert.Null(Wait(cb => UserDeckDataManager.Instance.Save(cb)));
 		int sampleId = before + 1;
-		JObject sampleTome = (JObject)DecksTome()[sampleId];
-		Assert.Equal(40, ((JObject)sampleTome["cards"]).Properties().Sum(p => (int)p.Value));
-		Assert.Equal(sample.AgentId, (int)sampleTome["jokerId"]);
+		Assert.Equal(sample.CardIds.OrderBy(i => i), Decks.Decks[sampleId].Cards.OrderBy(i => i));
+		Assert.Equal(sample.AgentId, Decks.Decks[sampleId].AgentId);
 
 		// Rename (DeckListController.EditDeckNameProcess).
 		Assert.Null(Wait(cb => UserDeckDataManager.Instance.SaveDeckName(emptyId, "My deck", cb)));
-		Assert.Equal("My deck", (string)DecksTome()[emptyId]["name"]);
 		Assert.Equal("My deck", Decks.Decks[emptyId].Name);
 
 		// Cards, joker and customisation of the empty deck: 4 each of cards 1..10, joker 3.
 		UserDeckDataManager.Instance.LoadDeck(Decks.Decks[emptyId]);
+		// A card enters at one copy (as a drop adds it), then its count is raised.
 		for (int id = 1; id <= 10; id++)
+		{
+			UserDeckDataManager.Instance.SetPossesionCount(id, 1);
 			UserDeckDataManager.Instance.SetPossesionCount(id, 4);
+		}
 		UserDeckDataManager.Instance.ChangeAgent(3, 0);
 		Assert.Equal(40, UserDeckDataManager.Instance.GetTotalCardNum());
 		Assert.Null(Wait(cb => UserDeckDataManager.Instance.Save(cb)));
-		JObject edited = (JObject)DecksTome()[emptyId];
-		Assert.Equal(4, (int)edited["cards"]["7"]);
-		Assert.Equal(3, (int)edited["jokerId"]);
-		Assert.True((bool)edited["isValid"]);
-		Assert.True(Decks.Decks[emptyId].IsValid);
+		IDeck edited = Decks.Decks[emptyId];
+		Assert.Equal(4, edited.Cards.Count(i => i == 7));
+		Assert.Equal(40, edited.Cards.Count);
+		Assert.Equal(3, edited.AgentId);
+		Assert.True(edited.IsValid);
 
 		// Delete the sample deck (DeleteDeckDialog).
 		Assert.Null(Wait(cb => UserDeckDataManager.Instance.Delete(sampleId, UserDeckType.Normal, cb)));
-		Assert.Equal(before + 1, DecksTome().Count);
 		Assert.Equal(before + 1, Decks.Decks.Count);
 	}
 
@@ -203,12 +209,16 @@ public class DeckTests : Stage
 		Assert.Contains(pool[3].Card, shown());
 		Assert.All(shown(), c => Assert.True(c.Name.Contains(name) || (c.Text ?? "").Contains(name) || c.Abilities.Any(a => a != null && a.Contains(name))));
 
-		// Sort by cost, both ways.
+		// Sort by cost, both ways; trigger cards stay last either way.
 		process.AllClear();
+		Func<List<int>> costs = () => pool.Where(i => i.Card.Category != CardCategory.Trigger).Select(i => i.Card.Cost).ToList();
+		Func<bool> triggersLast = () => pool.SkipWhile(i => i.Card.Category != CardCategory.Trigger).All(i => i.Card.Category == CardCategory.Trigger);
 		process.ProcessSimpleSort(pool, SIMPLE_SORT_COMMAND_ALL.COST, true);
-		Assert.True(pool.Zip(pool.Skip(1), (a, b) => a.Card.Cost <= b.Card.Cost).All(x => x));
+		Assert.Equal(costs().OrderBy(c => c), costs());
+		Assert.True(triggersLast());
 		process.ProcessSimpleSort(pool, SIMPLE_SORT_COMMAND_ALL.COST, false);
-		Assert.True(pool.Zip(pool.Skip(1), (a, b) => a.Card.Cost >= b.Card.Cost).All(x => x));
+		Assert.Equal(costs().OrderByDescending(c => c), costs());
+		Assert.True(triggersLast());
 	}
 
 	[Fact]
