@@ -132,7 +132,7 @@ public class DeckTests : Stage
 		Assert.Equal("My deck", Decks.Decks[emptyId].Name);
 
 		// Cards, joker and customisation of the empty deck: 4 each of cards 1..10, joker 3.
-		UserDeckDataManager.Instance.LoadDeck(Decks.Decks[emptyId]);
+		UserDeckDataManager.Instance.Load(emptyId, GAME_TYPE.NORMAL);
 		// A card enters at one copy (as a drop adds it), then its count is raised.
 		for (int id = 1; id <= 10; id++)
 		{
