@@ -68,15 +68,10 @@ public class DeckTests : Stage
 	static void OpenDeckScreens()
 	{
 		LogIn();
-		// The scenes hold the asset loader and the system data singleton the possession list loads through.
+		// The scenes hold the asset loader and the system data singleton the possession list loads
+		// through (its card filter file and tips come through the asset bundle load).
 		new GameObject("AssetLoader").AddComponent<AssetLoader>();
 		new GameObject("GeneralSystemDataManager").AddComponent<GeneralSystemDataManager>();
-		// The card filter file comes from an asset bundle, which the stand-in holds empty: its list
-		// (every discharge version) is set as the file would set it.
-		StaticCardFilterDatas filter = JsonUtility.FromJson<StaticCardFilterDatas>(
-			"{\"m_DischargeVerFilter\":[{\"m_Type\":1,\"m_Elements\":[1,2,3,4,5,6,7,8,9,10]}],\"m_PRReleaseVerFilter\":[],\"m_CardIdFilter\":[]}");
-		typeof(StaticAllCardFilterManager).GetField("FilterDischargeVer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-			.SetValue(StaticAllCardFilterManager.Instance, filter.DischargeVerFilter);
 		UserPossessionCardDataManager.Instance.Initialize(GAME_TYPE.NORMAL);
 		Assert.True(RunUntil(() => UserPossessionCardDataManager.Instance.m_IsInitialized), "possession cards not ready");
 		UserDeckDataManager.Instance.Initialize(GAME_TYPE.NORMAL);
@@ -118,9 +113,13 @@ public class DeckTests : Stage
 		Assert.Empty(Decks.Decks[emptyId].Cards);
 		Assert.False(Decks.Decks[emptyId].IsValid);
 
-		// A deck from the sample data file (SelectSampleDeckEnd: LoadDeck, Save).
+		// A deck from the sample data file (SelectSampleDeckEnd: LoadDeck, Save); the deck list's
+		// start loads the same file through the asset bundle load for the sample's description.
 		SampleDeckDatas samples = AssetManager.Instance.LoadDeckEditSync<SampleDeckDatas>(DeckEditDefine.PATH_SAMPLE_DECK_DATAS, DeckEditDefine.FILE_NAME_SAMPLE_DECK_DATAS);
 		SampleDeckData sample = samples.SampleDeckList[0];
+		AssetLoader.Instance.StartCoroutine(DeckListSampleDeckDataManager.Instance.Initialize());
+		Assert.True(RunUntil(() => DeckListSampleDeckDataManager.Instance.SampleDeckDatas != null), "sample decks not loaded");
+		Assert.Equal(sample.Description, DeckListSampleDeckDataManager.Instance.SampleDeckDatas.SampleDeckList.First(d => d.AgentId == sample.AgentId).Description);
 		UserDeckDataManager.Instance.LoadDeck(DeckFrom(sample.AgentId, sample.AbilityId, sample.Name, sample.CardIds));
 		Assert.Null(Wait(cb => UserDeckDataManager.Instance.Save(cb)));
 		int sampleId = before + 1;
@@ -180,6 +179,18 @@ public class DeckTests : Stage
 		List<PosessionCardInfo> pool = UserPossessionCardDataManager.Instance.GetInfos().Where(i => !i.UserCard.IsFoil).ToList();
 		DeckFilterProcess process = DeckFilterProcess.Instance;
 		Func<IEnumerable<ICard>> shown = () => pool.Where(i => i.ActiveInHierarchy).Select(i => i.Card);
+
+		// The deck edit screen's start (DeckEditManager: LoadDataList, SetDefaultFilter): the filter
+		// list file turns every element on, and of the options only owned cards.
+		process.AllClear();
+		System.Collections.IEnumerator load = DeckFilterInfo.Instance.LoadDataList();
+		while (load.MoveNext()) { }
+		DeckFilterInfo.Instance.SetDefaultFilter();
+		process.ProcessDetailFilter(pool, null);
+		List<ICard> owned = pool.Where(i => UserPossessionCardDataManager.Instance.IsHave(i.UserCard.CardIdArt)).Select(i => i.Card).ToList();
+		Assert.NotEmpty(owned);
+		Assert.True(owned.Count < pool.Count);
+		Assert.Equal(owned, shown());
 
 		// Colour (the simple filter), then cost and category through the filter info.
 		process.AllClear();

@@ -89,12 +89,20 @@ namespace UnityEngine
 			return o;
 		}
 
+		/// <summary>As in Unity, the path is not case-sensitive (asset bundle names come lower-cased).</summary>
 		private static string Find(string path)
 		{
-			string dir = Path.Combine(Root, Path.GetDirectoryName(path) ?? string.Empty);
-			if (!Directory.Exists(dir)) return null;
-			string name = Path.GetFileName(path);
-			return Directory.GetFiles(dir).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == name);
+			string dir = Root;
+			string[] parts = path.Split('/');
+			for (int i = 0; i < parts.Length && dir != null; i++)
+			{
+				if (!Directory.Exists(dir)) return null;
+				string part = parts[i];
+				string[] entries = i < parts.Length - 1 ? Directory.GetDirectories(dir) : Directory.GetFiles(dir);
+				Func<string, string> nameOf = i < parts.Length - 1 ? (Func<string, string>)Path.GetFileName : Path.GetFileNameWithoutExtension;
+				dir = entries.FirstOrDefault(e => nameOf(e) == part) ?? entries.FirstOrDefault(e => string.Equals(nameOf(e), part, StringComparison.OrdinalIgnoreCase));
+			}
+			return dir;
 		}
 	}
 }
