@@ -421,37 +421,100 @@ public class OutGameTests : Stage
 		string productId = StaticDataManager.Instance.GetShopProducts().First(p => p.Enabled).Id;
 		Assert.NotNull(Shop.BillingStore.Instance.FindItem(productId));
 
-		// ShopDetailBase: the intent is registered first.
-		Exception error;
-		string intent = OutGame.Wait<string>(cb => ShopManager.Instance.RegisterIntent(productId, StoreType.Android, cb), out error);
-		Assert.Null(error);
-		Assert.False(string.IsNullOrEmpty(intent));
-		Shop.PurchaseController.Instance.IntentId = intent;
+		// The Shop screen's detail for the product's group, built by ShopUtil as the list builds it.
+		Dialogs();
+		var group = StaticDataManager.Instance.GetProducts().First(g => g.Products.Any(p => p.Id == productId));
+		var param = new Shop.ShopDefine.Param { DetailItemList = new List<Shop.ShopDefine.Item>() };
+		Shop.ShopUtil.AddCategoryItem(param, group);
+		Shop.ShopDefine.Item item = param.DetailItemList[0];
+		int index = item.PriceDataList.FindIndex(d => d.ProductId == productId);
+		var detail = new GameObject("ShopDetail").AddComponent<Shop.ShopDetailCardset>();
+		detail.Open(item);
 
 		int rp = UserDataManager.Instance.User.Rp;
 		int packs = UserDataManager.Instance.UserPacks.Packs.Count;
 		int spent = UserDataManager.Instance.User.ShopMonthSpent;
-		bool finished = false;
 		var logs = new List<string>();
 		Application.LogCallback onLog = (message, stack, type) => { lock (logs) logs.Add(message); };
 		Application.logMessageReceived += onLog;
+		var intents = (JObject)typeof(GameServer.Server).GetField("intents", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(GameServer.Server.Instance);
 		try
 		{
-			purchase.StartCoroutine(Wrap(purchase.RequestPurchase(productId, 1), () => finished = true));
-			Assert.True(OutGame.RunUntil(() => finished));
+			// The buy button: CheckOverBillingTotal registers the intent (monthly cap, age) and asks the store.
+			detail.OnClickSelectProduct(index);
+			Assert.True(OutGame.RunUntil(() => General.CommonDialogManager.Instance.DialogOK.IsOpen()), "no purchase error dialog");
 		}
 		finally
 		{
 			Application.logMessageReceived -= onLog;
 		}
 
-		// The store answered unpaid (the Android listener got the failure) and nothing was granted.
+		// The intent stands in the server; the store answered unpaid and the error was traced to the intent.
+		string intent = Shop.PurchaseController.Instance.IntentId;
+		Assert.False(string.IsNullOrEmpty(intent));
+		Assert.Equal(productId, (string)intents[intent]["productId"]);
 		Assert.Contains(logs, l => l.StartsWith("purchaseFailedEvent: unpaid"));
 		Assert.DoesNotContain(logs, l => l.StartsWith("purchaseSucceededEvent"));
+		Assert.Equal(string.Format(Shop.ShopDefine.KEY_TRACE_ERROR_MESSAGE, "unpaid: " + productId), (string)intents[intent]["error"]);
+		// Nothing was granted.
 		PlayerLoop.Run(5);
 		Assert.Equal(rp, UserDataManager.Instance.User.Rp);
 		Assert.Equal(packs, UserDataManager.Instance.UserPacks.Packs.Count);
 		Assert.Equal(spent, UserDataManager.Instance.User.ShopMonthSpent);
+	}
+
+	/// <summary>The scene's CommonDialogManager with its dialog prefabs (the OK dialog with its text and buttons), a main camera and the common SE.</summary>
+	static void Dialogs()
+	{
+		var camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		new GameObject("CommonSE").AddComponent<General.CommonSEManager>();
+		GameObject ok = Prefab<General.CommonDialogOK>();
+		var buttons = new Button[5];
+		for (int i = 0; i < buttons.Length; i++)
+		{
+			buttons[i] = new GameObject("Button" + i).AddComponent<Button>();
+			buttons[i].transform.SetParent(ok.transform, false);
+		}
+		var contents = new GameObject("Contents").AddComponent<Text>();
+		contents.transform.SetParent(ok.transform, false);
+		var window = new GameObject("Window");
+		window.transform.SetParent(ok.transform, false);
+		Wire(ok.GetComponent<General.CommonDialogOK>(), "m_ButtonList", buttons);
+		Wire(ok.GetComponent<General.CommonDialogOK>(), "m_Contents", contents);
+		Wire(ok.GetComponent<General.CommonDialogOK>(), "m_Window", window.transform);
+		var holder = new GameObject("CommonDialog");
+		holder.SetActive(false);
+		var manager = holder.AddComponent<General.CommonDialogManager>();
+		Wire(manager, "rootCanvas", holder.AddComponent<Canvas>());
+		Wire(manager, "dialogOK", ok);
+		Wire(manager, "dialogSelect", Prefab<General.CommonDialogSelect>());
+		Wire(manager, "dialogMission", Prefab<Mission.MissionDialogController>());
+		Wire(manager, "dialogAnnouncement", Prefab<General.CommonDialogAnnouncement>());
+		Wire(manager, "dialogReward", Prefab<General.CommonDialogReward>());
+		Wire(manager, "dialogInputOK", Prefab<General.CommonDialogInputOK>());
+		Wire(manager, "dialogInputSelect", Prefab<General.CommonDialogInputSelect>());
+		Wire(manager, "dialogInheritance", Prefab<General.DialogInheritanceController>());
+		Wire(manager, "dialogRegistration", Prefab<General.DialogRegistrationController>());
+		Wire(manager, "dialogRegistrationConfirm", Prefab<General.CommonDialogRegistrationConfirm>());
+		Wire(manager, "dialogInheritanceConfirm", Prefab<General.CommonDialogConfirmInherit>());
+		Wire(manager, "dialogNoticePackOpen", Prefab<General.CommonDialogNoticePackOpen>());
+		Wire(manager, "dialogDisconnect", Prefab<General.CommonDialogDisconnect>());
+		Wire(manager, "dialogReview", Prefab<General.CommonDialogReview>());
+		Wire(manager, "webViewHeader", Prefab<General.WebViewHeaderController>());
+		holder.SetActive(true);
+		PlayerLoop.Frame();
+		Assert.NotNull(General.CommonDialogManager.Instance.DialogOK);
+	}
+
+	/// <summary>A prefab as the scene references it: an inactive object holding the component.</summary>
+	static GameObject Prefab<T>() where T : Component
+	{
+		var prefab = new GameObject(typeof(T).Name);
+		prefab.SetActive(false);
+		prefab.AddComponent<T>();
+		return prefab;
 	}
 
 	static IEnumerator Wrap(IEnumerator routine, Action done)
