@@ -220,16 +220,18 @@ public class MageTests : Stage
 		yield return new object[] { "TestRoomManager", "[Room] Test Complete !!!" };
 		yield return new object[] { "TestGameCpu", "[Test Game CPU] Test Complete !!!" };
 		yield return new object[] { "TestMatchManager", "[Deck] Test Complete !!!" };
+		yield return new object[] { "TestStaticData", "[Static Data] Test Complete !!!" };
+		yield return new object[] { "TestDeck", "[Deck] Test Complete !!!" };
+		yield return new object[] { "TestPack", "[Pack] Basic Test Complete !!!" };
+		yield return new object[] { "TestRanking", "[Ranking] Test Complete !!!" };
+		yield return new object[] { "TestClientVersion", "[ClientVersion] Test Complete !!!" };
 	}
 
 	/// <summary>
 	/// The debug scene's module checks, each started as TestModulesScript starts: verbose console
 	/// log, sources on Mage, the server picked on the debug server select (which signs in a test
 	/// account), static data, data ready. TestAuth needs a real sign-in account and TestFriend a
-	/// friend who challenges; TestShop buys, which stays unpaid here. TestStaticData, TestDeck,
-	/// TestPack, TestRanking and TestClientVersion expect data the server stand-in does not hold
-	/// (cards CardHelpers.IsValid refuses, more than 40 cards, one starter pack, a ranked replay,
-	/// version 1.0.3 accepted).
+	/// friend who challenges; TestShop buys, which stays unpaid here; TestGame has no completion line.
 	/// </summary>
 	[Theory]
 	[MemberData(nameof(ModuleChecks))]
@@ -271,12 +273,23 @@ public class MageTests : Stage
 			case "TestRoomManager": new TestRoomManager(); break;
 			case "TestGameCpu": new TestGameCpu(); break;
 			case "TestMatchManager": new TestMatchManager(); break;
+			case "TestStaticData": new TestStaticData(); break;
+			case "TestDeck": new TestDeck(); break;
+			case "TestPack": new TestPack(); break;
+			case "TestRanking": new TestRanking(); break;
+			case "TestClientVersion": new TestClientVersion(); break;
 		}
 
 		Assert.True(RunUntil(() => { lock (logs) return errors.Count > 0 || logs.Exists(l => l.Contains(completeLine)); }), check + " did not complete");
 		Assert.Empty(errors);
 		// The matchmaking check ends queued; the player leaves the queue as the matching screen does.
 		if (check == "TestMatchManager") Assert.Null(Wait(cb => MatchManager.Instance.Cancel(cb)));
+		// The pack check goes on to buy packs for stones (shop.buy), which billing refuses here.
+		if (check == "TestPack")
+		{
+			Assert.True(RunUntil(() => { lock (logs) return errors.Count > 0; }), "the purchase got no answer");
+			Assert.Contains("paymentRequired", errors[0]);
+		}
 	}
 
 	/// <summary>

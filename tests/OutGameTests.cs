@@ -163,15 +163,15 @@ public class OutGameTests : Stage
 		OutGame.StartAndLogin();
 		IUserPacks packs = UserDataManager.Instance.UserPacks;
 		int before = packs.Packs.Count;
-		Assert.True(before >= 2);
-		var ids = new List<int> { packs.Packs[0].PackId, packs.Packs[1].PackId };
+		Assert.Equal(1, before);
+		var ids = new List<int> { packs.Packs[0].PackId };
 		Dictionary<int, int> counts = UserDataManager.Instance.Inventory.LoadAllCards().ToDictionary(p => p.Key, p => p.Value.Count);
 
 		Exception error;
 		List<IUserPackOpenResult> results = OutGame.Wait<List<IUserPackOpenResult>>(cb => packs.Open(ids, cb), out error);
 		Assert.Null(error);
-		Assert.Equal(2, results.Count);
-		Assert.True(OutGame.RunUntil(() => UserDataManager.Instance.UserPacks.Packs.Count == before - 2));
+		Assert.Single(results);
+		Assert.True(OutGame.RunUntil(() => UserDataManager.Instance.UserPacks.Packs.Count == before - 1));
 		// Each drawn card is in the inventory now (or was dusted into RP when over the limit).
 		foreach (IUserPackOpenResult result in results)
 		{

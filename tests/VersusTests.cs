@@ -257,7 +257,7 @@ public class VersusTests : Stage
 
 		List<IReplayMeta> ranking = null;
 		Assert.Null(Wait(cb => ReplayManager.Instance.GetRankingList((r, e) => { ranking = r; cb(e); })));
-		Assert.Single(ranking);
+		Assert.Contains(ranking, m => m.ReplayId == gameId);
 		IReplay ranked = null;
 		Assert.Null(Wait(cb => ReplayManager.Instance.GetRankingReplay(gameId, (r, e) => { ranked = r; cb(e); })));
 		Assert.Equal(replay.History.Count, ranked.History.Count);

@@ -17,6 +17,9 @@ namespace GameServer
 
 		void AddGameCommands()
 		{
+			// Replays of games played before, from the data set.
+			if (Settings["replays"] != null)
+				replays.AddRange(Settings["replays"].Select(r => (JObject)r.DeepClone()));
 			On("game.startCpuGame", (c, p) =>
 			{
 				JObject user = Me(c);

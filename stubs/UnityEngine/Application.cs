@@ -29,7 +29,8 @@ namespace UnityEngine
 
 		public static event LogCallback logMessageReceived;
 
-		private static readonly string s_Root = Path.Combine(Path.GetTempPath(), "Assembly-CSharp");
+		// Beside the build, so test runs of other checkouts never share the saved files.
+		private static readonly string s_Root = Path.Combine(System.AppContext.BaseDirectory, "Application");
 
 		public static bool isShowingSplashScreen { get { return false; } }
 

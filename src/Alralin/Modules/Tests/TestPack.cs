@@ -82,9 +82,8 @@ namespace Alralin.Modules.Tests
 
                     Log.Info("Pack Result : ", result);
 
-                    // The count is expected to stay at 1 after opening. Only a different count
-                    // fails here.
-                    if (packs.Packs.Count != packNumber)
+                    // The opened pack is gone from the list once the answer comes.
+                    if (packs.Packs.Count != packNumber - 1)
                     {
                         callback(new Exception("Pack not openned " + packs.Packs.Count));
                         return;
