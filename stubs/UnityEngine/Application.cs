@@ -29,8 +29,9 @@ namespace UnityEngine
 
 		public static event LogCallback logMessageReceived;
 
-		// Beside the build, so test runs of other checkouts never share the saved files.
-		private static readonly string s_Root = Path.Combine(System.AppContext.BaseDirectory, "Application");
+		// Under the temp folder, one folder a build, so test runs of other checkouts never share the saved files.
+		private static readonly string s_Root = Path.Combine(Path.GetTempPath(), "Assembly-CSharp",
+			System.AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar).Replace(Path.DirectorySeparatorChar, '_'));
 
 		public static bool isShowingSplashScreen { get { return false; } }
 
