@@ -29,13 +29,15 @@ namespace UnityEngine
 
 		public static event LogCallback logMessageReceived;
 
-		private static readonly string s_Root = Path.Combine(Path.GetTempPath(), "Assembly-CSharp");
+		// Under the temp folder, one folder a build, so test runs of other checkouts never share the saved files.
+		private static readonly string s_Root = Path.Combine(Path.GetTempPath(), "Assembly-CSharp",
+			System.AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar).Replace(Path.DirectorySeparatorChar, '_'));
 
 		public static bool isShowingSplashScreen { get { return false; } }
 
 		public static bool isPlaying { get { return true; } }
 
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
