@@ -5,8 +5,9 @@ using UnityEngine;
 
 /// <summary>
 /// Loads asset bundles and the assets and scenes in them, and drives the operations in progress
-/// each frame. No bundle is downloaded here: a bundle is the engine's empty AssetBundle, its assets
-/// are the engine's blank placeholders, and a scene is loaded by name.
+/// each frame. No bundle is downloaded here: a bundle is the engine's empty AssetBundle, its text
+/// assets ship under Resources (see AssetBundleLoadAssetOperationFull), its other assets are the
+/// engine's blank placeholders, and a scene is loaded by name.
 /// </summary>
 public class AssetBundleManager : MonoBehaviour
 {

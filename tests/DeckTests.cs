@@ -72,8 +72,15 @@ public class DeckTests : Stage
 		// through (its card filter file and tips come through the asset bundle load).
 		new GameObject("AssetLoader").AddComponent<AssetLoader>();
 		new GameObject("GeneralSystemDataManager").AddComponent<GeneralSystemDataManager>();
+		// A data file missing or wrong makes its parser throw, which the frame loop logs.
+		List<string> errors = new List<string>();
+		Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
+		Application.logMessageReceived += onLog;
 		UserPossessionCardDataManager.Instance.Initialize(GAME_TYPE.NORMAL);
 		Assert.True(RunUntil(() => UserPossessionCardDataManager.Instance.m_IsInitialized), "possession cards not ready");
+		Application.logMessageReceived -= onLog;
+		Assert.Empty(errors);
+		Assert.True(GeneralSystemDataManager.Instance.IsLoaded);
 		UserDeckDataManager.Instance.Initialize(GAME_TYPE.NORMAL);
 		UserDeckDataManager.Instance.EventDeckNumChanged = () => { };
 	}
