@@ -159,17 +159,6 @@ public class BattleTests : Stage
 		else UnityEngine.Object.FindObjectOfType<BattlemanagerCPU>().SetCPU(cpuInfo);
 	}
 
-	/// <summary>Cards of the server's static data get texture names of the length the voice banks read (13+ characters).</summary>
-	static void LongTextureNames()
-	{
-		var prop = typeof(Alralin.Modules.StaticData.Data.Card).GetProperty("TextureFileName");
-		for (uint id = 1; id <= 40; id++)
-		{
-			var card = BaseCardInfoDB.GetInfo(new CardID(id, false)) as Alralin.Modules.StaticData.Data.Card;
-			if (card != null && card.TextureFileName.Length < 13) prop.SetValue(card, "card_tex_u" + id.ToString("00000"));
-		}
-	}
-
 	/// <summary>
 	/// The player's side as NetworkEventSender answers it: keep the opening hand, then end each own
 	/// turn at once. Returns the task names seen, until ServerTaskResult has run or the bound is reached.
@@ -219,7 +208,6 @@ public class BattleTests : Stage
 	public void J18_LocalCpuBattleRunsToItsResult()
 	{
 		LogIn();
-		LongTextureNames();
 		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
 		List<string> seen = Play(20000);
 		ServerBattleInfo info = BattleServer.Instance.BattleInfo;
@@ -237,7 +225,6 @@ public class BattleTests : Stage
 	public void J18_CpuGameFromGameManagerIsConfirmedByTheServer()
 	{
 		LogIn();
-		LongTextureNames();
 		// DeckSelect: game.startCpuGame, then the battle with the game id's seed; the result goes to game.confirmResult.
 		Assert.Null(Wait(cb => GameManager.Instance.StartCpuGame(0, cb)));
 		Assert.True(RunUntil(() => Alralin.Modules.Game.GameModule.Instance.CurrentGame != null), "no CPU game");
@@ -254,7 +241,6 @@ public class BattleTests : Stage
 	public void J24_DebugCommandChangesTheLp()
 	{
 		LogIn();
-		LongTextureNames();
 		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
 		DebugCommands debug = Make<DebugCommands>("DebugCommands");
 		int before = -1, after = -1;
@@ -274,7 +260,6 @@ public class BattleTests : Stage
 	public void Surrender_EndsTheBattleLostForTheOneWhoGivesUp()
 	{
 		LogIn();
-		LongTextureNames();
 		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
 		Play(20000, info => BattleServer.Instance.Listener.OnServerSurrender(info.MyPlayer.Index, 60));
 		ServerBattleInfo battle = BattleServer.Instance.BattleInfo;
@@ -287,7 +272,6 @@ public class BattleTests : Stage
 	public void DoubleKo_IsALossForBoth()
 	{
 		LogIn();
-		LongTextureNames();
 		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
 		Play(20000, info =>
 		{
@@ -307,7 +291,6 @@ public class BattleTests : Stage
 	public void RoundLimit_TieGoesToTheSecondPlayer()
 	{
 		LogIn();
-		LongTextureNames();
 		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
 		// The CPU does nothing (the debug switch), so both sides reach the last round untouched.
 		BattleServer.Instance.BattleInfo.SetCPUInvalidation(true);

@@ -367,7 +367,6 @@ public class VersusTests : Stage
 		Assert.Null(Wait(cb => ReplayManager.Instance.GetLastUserReplay((r, e) => { replay = r; cb(e); })));
 
 		// The battle scene as BattleTests builds it, then switched to REPLAY as the Terminal's replay player does.
-		typeof(BattleTests).GetMethod("LongTextureNames", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, null);
 		typeof(BattleTests).GetMethod("BattleScene", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
 			.Invoke(null, new object[] { General.GameDataManager.eBattleMode.LOCAL_CPU, 1 });
 		General.GameDataManager.Instance.BattleData.BattlePlayerMode = General.BattleData.eBattlePlayerMode.REPLAY;
