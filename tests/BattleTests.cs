@@ -87,10 +87,14 @@ public class BattleTests : Stage
 		data.BattleData.BattlePlayerMode = BattleData.eBattlePlayerMode.BATTLE;
 		GameManager.Instance.MageNetwork = false;
 
-		// BattleSetUpManager's LOCAL_CPU branch: the player's deck against CPU 5 + CPU - 1 and its deck.
-		var cpuInfo = new CPUInfo(CPUInfoDB.GetInfo(5 + cpu - 1));
+		// BattleSetUpManager's LOCAL_CPU branch: the player's deck against CPU 5 + CPU - 1 and its deck;
+		// its TUTORIAL branch: tutorial CPU (the tutorial's number) against the deck of the tutorial's player data.
+		bool tutorial = mode == GameDataManager.eBattleMode.TUTORIAL;
+		data.SelectTutorialBattleNo = cpu;
+		var cpuInfo = new CPUInfo(CPUInfoDB.GetInfo(tutorial ? cpu : 5 + cpu - 1));
 		var cpuDeck = new CPUDeckInfo(CPUDeckInfoDB.GetInfo(cpuInfo.DeckId));
-		List<int> myDeck = Enumerable.Range(21, 10).SelectMany(id => Enumerable.Repeat(id, 4)).ToList();
+		List<int> myDeck = tutorial ? new CPUDeckInfo(CPUDeckInfoDB.GetInfo(TutorialDataLoader.GetData(cpu).MyPlayer.UseDeckNo)).CardIds.Select(id => (int)id.Val).ToList()
+			: Enumerable.Range(21, 10).SelectMany(id => Enumerable.Repeat(id, 4)).ToList();
 		data.BattleData.MyPlayer = new BattleData.BattlePlayer(Turn.First, "Me", 0, 1, 0, 1, "Deck", myDeck, new List<int>());
 		data.BattleData.OpponentPlayer = new BattleData.BattlePlayer(Turn.Second, cpuInfo.Name, 1, cpuInfo.CharacterId, cpuInfo.JokerCustomId, cpuInfo.JokerLv,
 			cpuDeck.Name, cpuDeck.CardIds.Select(id => (int)id.Val).ToList(), new List<int>());
@@ -148,6 +152,7 @@ public class BattleTests : Stage
 		Make<UnitVoiceGenerator>("UnitVoiceGenerator");
 		// The client's action queue is there for the listener; its animations are the screen's part.
 		Make<BattleActionManager>("BattleActionManager").enabled = false;
+		if (tutorial) TutorialObjects(obj);
 
 		GameObject server = new GameObject("BattleServer");
 		server.AddComponent<BattleServerSender>();
@@ -155,17 +160,68 @@ public class BattleTests : Stage
 		server.AddComponent<BattleServer>();
 
 		// BattleInitializeTask.CPUSettings: the mode's battle manager keeps the CPU it plays.
-		if (mode == GameDataManager.eBattleMode.LOCAL_CPU) UnityEngine.Object.FindObjectOfType<BattleManagerLocalCPU>().SetCPU(cpuInfo);
+		if (tutorial) UnityEngine.Object.FindObjectOfType<BattleManagerTutorial>().SetCPU(cpuInfo);
+		else if (mode == GameDataManager.eBattleMode.LOCAL_CPU) UnityEngine.Object.FindObjectOfType<BattleManagerLocalCPU>().SetCPU(cpuInfo);
 		else UnityEngine.Object.FindObjectOfType<BattlemanagerCPU>().SetCPU(cpuInfo);
+	}
+
+	/// <summary>The child at path under root, made where missing, with the components given.</summary>
+	static GameObject Kid(GameObject root, string path, params Type[] components)
+	{
+		Transform at = root.transform;
+		foreach (string part in path.Split('/'))
+		{
+			Transform next = at.Find(part);
+			if (next == null) { next = new GameObject(part).transform; next.SetParent(at); }
+			at = next;
+		}
+		foreach (Type t in components) at.gameObject.AddComponent(t);
+		return at.gameObject;
+	}
+
+	/// <summary>
+	/// What the tutorial battle finds: the mulligan window and the Actis panel of the scene, and the
+	/// TutorialObjects prefab (TutorialController with its Actis window, image, touch area and cursors)
+	/// that BattleSetUpManager.LoadTutorial puts in BattleResource.
+	/// </summary>
+	static void TutorialObjects(Func<EObject, GameObject> obj)
+	{
+		GameObject mulligan = obj(EObject.MulliganWindow);
+		foreach (string button in new[] { "YesDrawButton", "NoDrawButton" })
+			Kid(mulligan, button, typeof(UnityEngine.UI.Button), typeof(UnityEngine.UI.Image));
+		Kid(mulligan, "TextWindow");
+		Kid(mulligan, "Timer", typeof(TimeController));
+		Kid(mulligan, "WindowObjects/Base/Window", typeof(Animator));
+		Kid(mulligan, "WindowObjects/CardBlanks");
+		mulligan.AddComponent<MulliganViewController>();
+		var actis = new GameObject("ActisWindow");
+		Kid(actis, "text_actis", typeof(UnityEngine.UI.Text));
+		actis.AddComponent<ActisWindowController>();
+
+		var prefab = new GameObject("TutorialObjects");
+		GameObject window = Kid(prefab, "ActisWindow");
+		Kid(window, "Window/text_actis", typeof(UnityEngine.UI.Text));
+		Kid(window, "ActisTouchArea");
+		window.AddComponent<TutorialActis>();
+		Kid(prefab, "Image", typeof(UnityEngine.UI.Image));
+		Kid(prefab, "TouchArea");
+		Kid(prefab, "Objects", typeof(TutorialCursorController));
+		prefab.AddComponent<TutorialController>();
+		prefab.SetActive(false);
+		BattleResource resource = Make<BattleResource>("BattleResource");
+		var prefabs = (Dictionary<BattleResource.ERes, GameObject>)typeof(ResourceManager<BattleResource.ERes, GameObject>)
+			.GetField("m_Prefabs", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(resource);
+		prefabs[BattleResource.ERes.TutorialCtrl] = prefab;
 	}
 
 	/// <summary>
 	/// The player's side as NetworkEventSender answers it: keep the opening hand, then end each own
-	/// turn at once. Returns the task names seen, until ServerTaskResult has run or the bound is reached.
+	/// turn at once (with eachMove, onOwnTurn answers each pause of an own turn). Returns the task names
+	/// seen, until ServerTaskResult has run or the bound is reached.
 	/// </summary>
 	static ServerTaskBase resultTask;
 
-	static List<string> Play(int maxFrames, Action<ServerBattleInfo> onOwnTurn = null)
+	static List<string> Play(int maxFrames, Action<ServerBattleInfo> onOwnTurn = null, bool eachMove = false)
 	{
 		var seen = new List<string>();
 		resultTask = null;
@@ -189,7 +245,7 @@ public class BattleTests : Stage
 			}
 			else if (info.ProgressInfo.Turn == info.MyPlayer.Turn && info.ProgressInfo.GameState == EGamePhase.Battle_Main)
 			{
-				if (onOwnTurn != null && lastRound != info.ProgressInfo.Round) { lastRound = info.ProgressInfo.Round; onOwnTurn(info); }
+				if (onOwnTurn != null && (eachMove || lastRound != info.ProgressInfo.Round)) { lastRound = info.ProgressInfo.Round; onOwnTurn(info); }
 				else BattleServer.Instance.Listener.OnServerTurnEnd(me, 60, null);
 			}
 		}
@@ -219,6 +275,37 @@ public class BattleTests : Stage
 		Assert.Equal(0, info.MyPlayer.Lp);
 		Assert.True(info.OpponentPlayer.Lp > 0);
 		Assert.Equal("KO Lose", Outcome());
+	}
+
+	[Fact]
+	public void J19_TutorialBattleWonIsStoredAsTheCompletedStep()
+	{
+		LogIn();
+		// TutorialMenuController's battle button: the mode and the tutorial's number, then the battle scene.
+		BattleScene(GameDataManager.eBattleMode.TUTORIAL, 1);
+		Assert.IsType<BattleManagerTutorial>(BattleServer.Instance.BattleManager);
+		List<string> seen = Play(20000, Attack, true);
+		Assert.True(seen.Contains("ServerTaskResult"), string.Join(" ", seen.Skip(Math.Max(0, seen.Count - 20))));
+		// The tutorial's settings and controller: no time limit, TutorialObjects under LayerTop.
+		Assert.False(FunctionLockController.Instance.Timer);
+		Assert.NotNull(BattleObjects.Get(EObject.LayerTop).GetComponentInChildren<TutorialController>(true));
+		Assert.Empty(errors.Where(e => e.Contains("Battle.Server")));
+		Assert.Equal("KO Win", Outcome());
+		Assert.True(RunUntil(() => UserDataManager.Instance.Tutorial.LastCompletedStep == 1), "step not completed");
+		string me = Dortario.MageSDK.MageClient.Mage.Instance.Session.GetActorId();
+		var tome = GameServer.Server.Instance.Connect().Get("tutorial", new Newtonsoft.Json.Linq.JObject { { "userId", me } });
+		Assert.Equal(1, (int)tome["lastCompletedStep"]);
+	}
+
+	/// <summary>The player's turn: summon what the CP allows, then attack with every unit that can.</summary>
+	static void Attack(ServerBattleInfo info)
+	{
+		var me = info.MyPlayer;
+		for (int i = 0; i < me.HandInfo.CardList.Count; i++)
+			if (me.HandInfo.CardList[i].IsSummons) { BattleServer.Instance.Listener.OnServerUnitDrive(me.Index, 60, me.HandInfo.CardList[i].Index); return; }
+		for (int i = 0; i < me.FieldInfo.UnitList.Count; i++)
+			if (me.FieldInfo.UnitList[i] != null && me.FieldInfo.UnitList[i].IsAttack) { BattleServer.Instance.Listener.OnServerUnitAttack(me.Index, 60, me.FieldInfo.UnitList[i].Index); return; }
+		BattleServer.Instance.Listener.OnServerTurnEnd(me.Index, 60, null);
 	}
 
 	[Fact]
