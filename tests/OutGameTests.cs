@@ -479,6 +479,9 @@ public class OutGameTests : Stage
 			Assert.True(OutGame.RunUntil(() => next != null), "no scene requested");
 			Assert.Equal("UserNameInput", next);
 			Assert.True(UserDataManager.Instance.Tutorial.HasSkipped);
+			// tutorial.skip as the server stored it in the user's tutorial tome.
+			string me = Dortario.MageSDK.MageClient.Mage.Instance.Session.GetActorId();
+			Assert.True((bool)GameServer.Server.Instance.Connect().Get("tutorial", new JObject { { "userId", me } })["skipped"]);
 			Assert.Equal(General.GameDataManager.eTopMode.TUTORIAL_SKIP, General.GameDataManager.Instance.TopMode);
 		}
 		finally
