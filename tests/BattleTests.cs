@@ -289,7 +289,7 @@ public class BattleTests : Stage
 		// The tutorial's settings and controller: no time limit, TutorialObjects under LayerTop.
 		Assert.False(FunctionLockController.Instance.Timer);
 		Assert.NotNull(BattleObjects.Get(EObject.LayerTop).GetComponentInChildren<TutorialController>(true));
-		Assert.Empty(errors.Where(e => e.Contains("Battle.Server")));
+		Assert.DoesNotContain(errors, e => e.Contains("Battle.Server"));
 		Assert.Equal("KO Win", Outcome());
 		Assert.True(RunUntil(() => UserDataManager.Instance.Tutorial.LastCompletedStep == 1), "step not completed");
 		string me = Dortario.MageSDK.MageClient.Mage.Instance.Session.GetActorId();
