@@ -22,7 +22,6 @@ public class BattleTests : Stage
 
 	public BattleTests()
 	{
-		GameServer.Server.Reset();
 		Application.logMessageReceived += OnLog;
 	}
 
@@ -37,7 +36,8 @@ public class BattleTests : Stage
 		if (type == LogType.Exception) errors.Add(text + "\n" + stack);
 	}
 
-	static bool RunUntil(Func<bool> condition, int seconds = 20)
+	/// <summary>Runs frames as fast as they go: a battle takes thousands of them.</summary>
+	new static bool RunUntil(Func<bool> condition, int seconds = 20)
 	{
 		DateTime end = DateTime.UtcNow.AddSeconds(seconds);
 		while (!condition())
@@ -48,39 +48,13 @@ public class BattleTests : Stage
 		return true;
 	}
 
-	static Exception Wait(Action<Action<Exception>> call)
-	{
-		bool done = false;
-		Exception result = null;
-		call(e => { result = e; done = true; });
-		Assert.True(RunUntil(() => done), "no answer");
-		return result;
-	}
-
-	/// <summary>Log in as the title does, so that static cards, abilities and jokers are there.</summary>
-	static void LogIn()
-	{
-		GameSettings.Environment = "QA";
-		AuthManager.Instance.SetSource(DataSource.Mage);
-		UserDataManager.Instance.SetSource(DataSource.Mage);
-		StaticDataManager.Instance.SetSource(DataSource.Mage);
-		GameManager.Instance.SetSource(DataSource.Mage);
-		Assert.Null(Wait(cb => AuthManager.Instance.Init(cb)));
-		Assert.Null(Wait(cb => StaticDataManager.Instance.Load(cb)));
-		Assert.True(RunUntil(() => StaticDataModule.Instance.State == ModuleState.Ready), "static data not ready");
-		if (string.IsNullOrEmpty(GameSettings.UserId))
-			Assert.Null(Wait(cb => AuthManager.Instance.Register(StringExtensions.GeneratePassword(32, true, true, true), string.Empty, "Hello", cb)));
-		Assert.Null(Wait(cb => AuthManager.Instance.Login(GameSettings.UserId, GameSettings.UserPass, cb)));
-		Assert.True(RunUntil(() => AuthManager.Instance.IsDataReady()), "data not ready");
-	}
-
 	static T Make<T>(string name) where T : Component
 	{
 		return new GameObject(name).AddComponent<T>();
 	}
 
 	/// <summary>The battle scene: the client singletons, the named roots BattleObjects finds, then BattleServer.</summary>
-	static void BattleScene(GameDataManager.eBattleMode mode, int cpu)
+	internal static void BattleScene(GameDataManager.eBattleMode mode, int cpu)
 	{
 		GameDataManager data = Make<GameDataManager>("GameDataManager");
 		data.BattleMode = mode;
@@ -263,7 +237,7 @@ public class BattleTests : Stage
 	[Fact]
 	public void J18_LocalCpuBattleRunsToItsResult()
 	{
-		LogIn();
+		StartAndLogin();
 		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
 		List<string> seen = Play(20000);
 		ServerBattleInfo info = BattleServer.Instance.BattleInfo;
@@ -280,7 +254,7 @@ public class BattleTests : Stage
 	[Fact]
 	public void J19_TutorialBattleWonIsStoredAsTheCompletedStep()
 	{
-		LogIn();
+		StartAndLogin();
 		// TutorialMenuController's battle button: the mode and the tutorial's number, then the battle scene.
 		BattleScene(GameDataManager.eBattleMode.TUTORIAL, 1);
 		Assert.IsType<BattleManagerTutorial>(BattleServer.Instance.BattleManager);
@@ -311,7 +285,7 @@ public class BattleTests : Stage
 	[Fact]
 	public void J18_CpuGameFromGameManagerIsConfirmedByTheServer()
 	{
-		LogIn();
+		StartAndLogin();
 		// DeckSelect: game.startCpuGame, then the battle with the game id's seed; the result goes to game.confirmResult.
 		Assert.Null(Wait(cb => GameManager.Instance.StartCpuGame(0, cb)));
 		Assert.True(RunUntil(() => Alralin.Modules.Game.GameModule.Instance.CurrentGame != null), "no CPU game");
@@ -327,7 +301,7 @@ public class BattleTests : Stage
 	[Fact]
 	public void J24_DebugCommandChangesTheLp()
 	{
-		LogIn();
+		StartAndLogin();
 		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
 		DebugCommands debug = Make<DebugCommands>("DebugCommands");
 		int before = -1, after = -1;
@@ -346,7 +320,7 @@ public class BattleTests : Stage
 	[Fact]
 	public void Surrender_EndsTheBattleLostForTheOneWhoGivesUp()
 	{
-		LogIn();
+		StartAndLogin();
 		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
 		Play(20000, info => BattleServer.Instance.Listener.OnServerSurrender(info.MyPlayer.Index, 60));
 		ServerBattleInfo battle = BattleServer.Instance.BattleInfo;
@@ -358,7 +332,7 @@ public class BattleTests : Stage
 	[Fact]
 	public void DoubleKo_IsALossForBoth()
 	{
-		LogIn();
+		StartAndLogin();
 		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
 		Play(20000, info =>
 		{
@@ -377,7 +351,7 @@ public class BattleTests : Stage
 	[Fact]
 	public void RoundLimit_TieGoesToTheSecondPlayer()
 	{
-		LogIn();
+		StartAndLogin();
 		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
 		// The CPU does nothing (the debug switch), so both sides reach the last round untouched.
 		BattleServer.Instance.BattleInfo.SetCPUInvalidation(true);

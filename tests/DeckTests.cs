@@ -21,53 +21,10 @@ using UserDataManager = Alralin.Modules.Managers.UserDataManager;
 
 public class DeckTests : Stage
 {
-	public DeckTests()
-	{
-		GameServer.Server.Reset();
-	}
-
-	static bool RunUntil(Func<bool> condition)
-	{
-		DateTime end = DateTime.UtcNow.AddSeconds(10);
-		while (!condition())
-		{
-			if (DateTime.UtcNow > end) return false;
-			PlayerLoop.Frame();
-			System.Threading.Thread.Sleep(1);
-		}
-		return true;
-	}
-
-	static Exception Wait(Action<Action<Exception>> call)
-	{
-		bool done = false;
-		Exception result = null;
-		call(e => { result = e; done = true; });
-		Assert.True(RunUntil(() => done), "no answer");
-		return result;
-	}
-
-	/// <summary>Title and LoginManager as the MAGE tests drive them: sources on Mage, static data, register, login.</summary>
-	static void LogIn()
-	{
-		GameSettings.Environment = "QA";
-		AuthManager.Instance.SetSource(DataSource.Mage);
-		UserDataManager.Instance.SetSource(DataSource.Mage);
-		StaticDataManager.Instance.SetSource(DataSource.Mage);
-		DobManager.Instance.SetSource(DataSource.Mage);
-		Assert.Null(Wait(cb => AuthManager.Instance.Init(cb)));
-		Assert.Null(Wait(cb => StaticDataManager.Instance.Load(cb)));
-		Assert.True(RunUntil(() => StaticDataModule.Instance.State == ModuleState.Ready), "static data not ready");
-		string password = StringExtensions.GeneratePassword(32, true, true, true);
-		Assert.Null(Wait(cb => AuthManager.Instance.Register(password, string.Empty, "Hello", cb)));
-		Assert.Null(Wait(cb => AuthManager.Instance.Login(GameSettings.UserId, GameSettings.UserPass, cb)));
-		Assert.True(RunUntil(() => AuthManager.Instance.IsDataReady()), "data not ready");
-	}
-
 	/// <summary>What the deck screens start with: the possession list and the user's normal decks.</summary>
 	static void OpenDeckScreens()
 	{
-		LogIn();
+		StartAndLogin();
 		// The scenes hold the asset loader and the system data singleton the possession list loads
 		// through (its card filter file and tips come through the asset bundle load).
 		new GameObject("AssetLoader").AddComponent<AssetLoader>();

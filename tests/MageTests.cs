@@ -23,7 +23,6 @@ public class MageTests : Stage
 
 	public MageTests()
 	{
-		GameServer.Server.Reset();
 		Application.logMessageReceived += OnLog;
 	}
 
@@ -43,50 +42,6 @@ public class MageTests : Stage
 			logs.Add(message);
 			if (type == LogType.Error || type == LogType.Exception) errors.Add(message);
 		}
-	}
-
-	/// <summary>
-	/// Runs frames until the condition holds, at most about ten seconds: static data is parsed on
-	/// worker threads that the game polls once a frame, so frames here take a little real time.
-	/// </summary>
-	static bool RunUntil(Func<bool> condition)
-	{
-		DateTime end = DateTime.UtcNow.AddSeconds(10);
-		while (!condition())
-		{
-			if (DateTime.UtcNow > end) return false;
-			PlayerLoop.Frame();
-			System.Threading.Thread.Sleep(1);
-		}
-		return true;
-	}
-
-	/// <summary>Runs the call and the frame loop until its callback came.</summary>
-	static Exception Wait(Action<Action<Exception>> call)
-	{
-		bool done = false;
-		Exception result = null;
-		call(e => { result = e; done = true; });
-		Assert.True(RunUntil(() => done), "no answer");
-		return result;
-	}
-
-	/// <summary>Title's start: sources on Mage, the environment by name, Mage set up, static data loaded.</summary>
-	static void StartTitle()
-	{
-		GameSettings.Environment = "QA";
-		AuthManager.Instance.SetSource(DataSource.Mage);
-		UserDataManager.Instance.SetSource(DataSource.Mage);
-		StaticDataManager.Instance.SetSource(DataSource.Mage);
-		FriendManager.Instance.SetSource(DataSource.Mage);
-		RankingManager.Instance.SetSource(DataSource.Mage);
-		ReplayManager.Instance.SetSource(DataSource.Mage);
-		RoomManager.Instance.SetSource(DataSource.Mage);
-		DobManager.Instance.SetSource(DataSource.Mage);
-		ShopManager.Instance.SetSource(DataSource.Mage);
-		Assert.Null(Wait(cb => AuthManager.Instance.Init(cb)));
-		Assert.Null(Wait(cb => StaticDataManager.Instance.Load(cb)));
-		Assert.True(RunUntil(() => StaticDataModule.Instance.State == ModuleState.Ready), "static data not ready");
 	}
 
 	/// <summary>The Title scene's LoginManager, beside the ErrorLogging it reports to.</summary>

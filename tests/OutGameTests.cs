@@ -16,86 +16,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Title's start and LoginManager's login, as the game does them, and the frame-loop waits.</summary>
-public static class OutGame
-{
-	/// <summary>Runs frames until the condition holds, at most about ten seconds.</summary>
-	public static bool RunUntil(Func<bool> condition)
-	{
-		DateTime end = DateTime.UtcNow.AddSeconds(10);
-		while (!condition())
-		{
-			if (DateTime.UtcNow > end) return false;
-			PlayerLoop.Frame();
-			System.Threading.Thread.Sleep(1);
-		}
-		return true;
-	}
-
-	/// <summary>Runs the call and the frame loop until its callback came; gives the callback's error.</summary>
-	public static Exception Wait(Action<Action<Exception>> call)
-	{
-		bool done = false;
-		Exception result = null;
-		call(e => { result = e; done = true; });
-		Assert.True(RunUntil(() => done), "no answer");
-		return result;
-	}
-
-	/// <summary>Runs the call and the frame loop until its callback came; gives the callback's value.</summary>
-	public static T Wait<T>(Action<Action<T, Exception>> call, out Exception error)
-	{
-		bool done = false;
-		T value = default(T);
-		Exception e2 = null;
-		call((v, e) => { value = v; e2 = e; done = true; });
-		Assert.True(RunUntil(() => done), "no answer");
-		error = e2;
-		return value;
-	}
-
-	/// <summary>Title: sources on Mage, Mage set up, static data loaded; then register and log in.</summary>
-	public static void StartAndLogin()
-	{
-		GameSettings.Environment = "QA";
-		AuthManager.Instance.SetSource(DataSource.Mage);
-		UserDataManager.Instance.SetSource(DataSource.Mage);
-		StaticDataManager.Instance.SetSource(DataSource.Mage);
-		FriendManager.Instance.SetSource(DataSource.Mage);
-		RankingManager.Instance.SetSource(DataSource.Mage);
-		ReplayManager.Instance.SetSource(DataSource.Mage);
-		RoomManager.Instance.SetSource(DataSource.Mage);
-		DobManager.Instance.SetSource(DataSource.Mage);
-		ShopManager.Instance.SetSource(DataSource.Mage);
-		Assert.Null(Wait(cb => AuthManager.Instance.Init(cb)));
-		Assert.Null(Wait(cb => StaticDataManager.Instance.Load(cb)));
-		Assert.True(RunUntil(() => StaticDataModule.Instance.State == ModuleState.Ready), "static data not ready");
-		if (string.IsNullOrEmpty(GameSettings.UserId))
-		{
-			string password = StringExtensions.GeneratePassword(32, true, true, true);
-			Assert.Null(Wait(cb => AuthManager.Instance.Register(password, string.Empty, string.Empty, cb)));
-		}
-		Assert.Null(Wait(cb => AuthManager.Instance.Login(GameSettings.UserId, GameSettings.UserPass, cb)));
-		Assert.True(RunUntil(() => AuthManager.Instance.IsDataReady()), "data not ready");
-	}
-
-	/// <summary>A second player on another install: a plain connection to the server stand-in, registered and logged in.</summary>
-	public static GameServer.Connection SecondUser(string name, out string userId)
-	{
-		GameServer.Connection c = GameServer.Server.Instance.Connect();
-		userId = (string)c.Call("user.register", new JObject { { "options", new JObject { { "password", "pw" }, { "name", name } } } });
-		c.Call("user.login", new JObject { { "userId", userId }, { "options", new JObject { { "password", "pw" } } } });
-		return c;
-	}
-}
-
 public class OutGameTests : Stage
 {
-	public OutGameTests()
-	{
-		GameServer.Server.Reset();
-	}
-
 	/// <summary>The name dialogs' shared check, as UserNameEditFirstController runs it.</summary>
 	class NameCheck : UserNameInput.UserNameEditControllerBase
 	{
@@ -109,13 +31,13 @@ public class OutGameTests : Stage
 		InputField field = new GameObject("Input").AddComponent<InputField>();
 		field.text = text;
 		NameCheck c = check;
-		return OutGame.Wait(cb => c.StartCoroutine(c.Check(field, cb)));
+		return Wait(cb => c.StartCoroutine(c.Check(field, cb)));
 	}
 
 	[Fact]
 	public void J4_PlayerNameIsCheckedAndStored()
 	{
-		OutGame.StartAndLogin();
+		StartAndLogin();
 		NameCheck check;
 		Assert.Null(CheckName("Alice", out check));
 		Assert.Equal(UserNameInput.UserNameEditControllerBase.ErrorType.NONE, check.Error);
@@ -125,7 +47,7 @@ public class OutGameTests : Stage
 	[Fact]
 	public void J4_NgWordIsRefused()
 	{
-		OutGame.StartAndLogin();
+		StartAndLogin();
 		NameCheck check;
 		Assert.NotNull(CheckName("a badword b", out check));
 		Assert.Equal(UserNameInput.UserNameEditControllerBase.ErrorType.NETWORK_ERROR, check.Error);
@@ -135,7 +57,7 @@ public class OutGameTests : Stage
 	[Fact]
 	public void J4_BlankNameIsRefusedWithoutAsking()
 	{
-		OutGame.StartAndLogin();
+		StartAndLogin();
 		NameCheck check;
 		Assert.Null(CheckName(" 　 ", out check));
 		Assert.Equal(UserNameInput.UserNameEditControllerBase.ErrorType.EMPTY_NAME, check.Error);
@@ -144,23 +66,23 @@ public class OutGameTests : Stage
 	[Fact]
 	public void J5_ProfileNameCommentAndAvatarChangeTheUserTome()
 	{
-		OutGame.StartAndLogin();
+		StartAndLogin();
 		IUser user = UserDataManager.Instance.User;
-		Assert.Null(OutGame.Wait(cb => user.SetName("Agent K", cb)));
-		Assert.Null(OutGame.Wait(cb => user.SetDescription("Hello there", cb)));
-		Assert.Null(OutGame.Wait(cb => user.SetAvatarId(3, cb)));
-		Assert.True(OutGame.RunUntil(() => user.AvatarId == 3));
+		Assert.Null(Wait(cb => user.SetName("Agent K", cb)));
+		Assert.Null(Wait(cb => user.SetDescription("Hello there", cb)));
+		Assert.Null(Wait(cb => user.SetAvatarId(3, cb)));
+		Assert.True(RunUntil(() => user.AvatarId == 3));
 		Assert.Equal("Agent K", user.Name);
 		Assert.Equal("Hello there", user.Description);
 		// An NG word in the comment is refused and the comment kept.
-		Assert.NotNull(OutGame.Wait(cb => user.SetDescription("badword", cb)));
+		Assert.NotNull(Wait(cb => user.SetDescription("badword", cb)));
 		Assert.Equal("Hello there", UserDataManager.Instance.User.Description);
 	}
 
 	[Fact]
 	public void J9_OpeningPacksConsumesThemAndAddsTheirCards()
 	{
-		OutGame.StartAndLogin();
+		StartAndLogin();
 		IUserPacks packs = UserDataManager.Instance.UserPacks;
 		int before = packs.Packs.Count;
 		Assert.Equal(1, before);
@@ -168,10 +90,10 @@ public class OutGameTests : Stage
 		Dictionary<int, int> counts = UserDataManager.Instance.Inventory.LoadAllCards().ToDictionary(p => p.Key, p => p.Value.Count);
 
 		Exception error;
-		List<IUserPackOpenResult> results = OutGame.Wait<List<IUserPackOpenResult>>(cb => packs.Open(ids, cb), out error);
+		List<IUserPackOpenResult> results = Wait<List<IUserPackOpenResult>>(cb => packs.Open(ids, cb), out error);
 		Assert.Null(error);
 		Assert.Single(results);
-		Assert.True(OutGame.RunUntil(() => UserDataManager.Instance.UserPacks.Packs.Count == before - 1));
+		Assert.True(RunUntil(() => UserDataManager.Instance.UserPacks.Packs.Count == before - 1));
 		// Each drawn card is in the inventory now (or was dusted into RP when over the limit).
 		foreach (IUserPackOpenResult result in results)
 		{
@@ -190,10 +112,10 @@ public class OutGameTests : Stage
 	[Fact]
 	public void J9_OpeningAPackNotOwnedIsRefused()
 	{
-		OutGame.StartAndLogin();
+		StartAndLogin();
 		int before = UserDataManager.Instance.UserPacks.Packs.Count;
 		Exception error;
-		OutGame.Wait<List<IUserPackOpenResult>>(cb => UserDataManager.Instance.UserPacks.Open(new List<int> { 999 }, cb), out error);
+		Wait<List<IUserPackOpenResult>>(cb => UserDataManager.Instance.UserPacks.Open(new List<int> { 999 }, cb), out error);
 		Assert.NotNull(error);
 		Assert.Equal(before, UserDataManager.Instance.UserPacks.Packs.Count);
 	}
@@ -201,7 +123,7 @@ public class OutGameTests : Stage
 	[Fact]
 	public void J11_MissionProgressIsStoredAndItsRewardCollectedOnce()
 	{
-		OutGame.StartAndLogin();
+		StartAndLogin();
 		SceneManagers();
 		new GameObject("ErrorLogging").AddComponent<General.ErrorLogging>();
 		Mission.MissionManager missions = new GameObject("MissionManager").AddComponent<Mission.MissionManager>();
@@ -211,7 +133,7 @@ public class OutGameTests : Stage
 		missions.AddParam("winBattle");
 		bool sent = false;
 		missions.StartCoroutine(missions.UpdateMission(() => sent = true));
-		Assert.True(OutGame.RunUntil(() => sent), "progress not sent");
+		Assert.True(RunUntil(() => sent), "progress not sent");
 		Assert.False(missions.IsUpdateMission());
 
 		// Title / TopMenu rebuild the lists from the missions tome; the mission is completed.
@@ -224,15 +146,15 @@ public class OutGameTests : Stage
 		// MissionDialogController.CollectMission: the reward once.
 		string category = done.type == Mission.eMissionType.Daily ? "daily" : "normal";
 		Exception error;
-		IReward reward = OutGame.Wait<IReward>(cb => UserDataManager.Instance.Missions.Collect(done.id, category, cb), out error);
+		IReward reward = Wait<IReward>(cb => UserDataManager.Instance.Missions.Collect(done.id, category, cb), out error);
 		Assert.Null(error);
 		Assert.NotNull(reward);
-		Assert.True(OutGame.RunUntil(() => UserDataManager.Instance.User.Rp == rp + reward.Rp));
+		Assert.True(RunUntil(() => UserDataManager.Instance.User.Rp == rp + reward.Rp));
 		missions.SetupMission();
 		Assert.True(missions.IsCollected(done.id, done.type));
 
 		// A second claim is refused and grants nothing.
-		OutGame.Wait<IReward>(cb => UserDataManager.Instance.Missions.Collect(done.id, category, cb), out error);
+		Wait<IReward>(cb => UserDataManager.Instance.Missions.Collect(done.id, category, cb), out error);
 		Assert.NotNull(error);
 		PlayerLoop.Run(3);
 		Assert.Equal(rp + reward.Rp, UserDataManager.Instance.User.Rp);
@@ -241,27 +163,27 @@ public class OutGameTests : Stage
 	[Fact]
 	public void J14_RankingsAreListedAndTheSeasonRewardClaimedOnce()
 	{
-		OutGame.StartAndLogin();
+		StartAndLogin();
 		string other;
-		OutGame.SecondUser("Rival", out other);
+		SecondUser("Rival", out other);
 		Exception error;
-		List<IPlayerRanking> ap = OutGame.Wait<List<IPlayerRanking>>(cb => RankingManager.Instance.GetApRanking(0, 10, cb), out error);
+		List<IPlayerRanking> ap = Wait<List<IPlayerRanking>>(cb => RankingManager.Instance.GetApRanking(0, 10, cb), out error);
 		Assert.Null(error);
 		Assert.Contains(ap, r => r.UserId == GameSettings.UserId);
 		Assert.Contains(ap, r => r.UserId == other);
-		Assert.NotNull(OutGame.Wait<List<IWinLossRanking>>(cb => RankingManager.Instance.GetWinLossRanking(0, 10, cb), out error));
+		Assert.NotNull(Wait<List<IWinLossRanking>>(cb => RankingManager.Instance.GetWinLossRanking(0, 10, cb), out error));
 		Assert.Null(error);
-		List<IPlayerRanking> friends = OutGame.Wait<List<IPlayerRanking>>(cb => RankingManager.Instance.GetApFriendRanking(cb), out error);
+		List<IPlayerRanking> friends = Wait<List<IPlayerRanking>>(cb => RankingManager.Instance.GetApFriendRanking(cb), out error);
 		Assert.Null(error);
 		Assert.NotNull(friends);
 
 		// RankMatchAnnounce: the ended season's reward is granted once.
 		int rp = UserDataManager.Instance.User.Rp;
-		ISeasonReward first = OutGame.Wait<ISeasonReward>(cb => RankingManager.Instance.GetSeasonRewards(cb), out error);
+		ISeasonReward first = Wait<ISeasonReward>(cb => RankingManager.Instance.GetSeasonRewards(cb), out error);
 		Assert.Null(error);
 		Assert.NotNull(first.Reward);
-		Assert.True(OutGame.RunUntil(() => UserDataManager.Instance.User.Rp == rp + first.Reward.Rp));
-		ISeasonReward second = OutGame.Wait<ISeasonReward>(cb => RankingManager.Instance.GetSeasonRewards(cb), out error);
+		Assert.True(RunUntil(() => UserDataManager.Instance.User.Rp == rp + first.Reward.Rp));
+		ISeasonReward second = Wait<ISeasonReward>(cb => RankingManager.Instance.GetSeasonRewards(cb), out error);
 		Assert.Null(error);
 		Assert.Null(second.Reward);
 		PlayerLoop.Run(3);
@@ -271,11 +193,11 @@ public class OutGameTests : Stage
 	[Fact]
 	public void J23_LinkedAccountIsTakenOverOnAnotherInstall()
 	{
-		OutGame.StartAndLogin();
+		StartAndLogin();
 		string userId = GameSettings.UserId;
 		// Option: link the account (check first, then register), as DialogRegistrationController does.
-		Assert.Null(OutGame.Wait(cb => AuthManager.Instance.DorbetorLogin("agent@example", "secret", true, "Android", cb)));
-		Assert.Null(OutGame.Wait(cb => AuthManager.Instance.DorbetorLogin("agent@example", "secret", false, "Android", cb)));
+		Assert.Null(Wait(cb => AuthManager.Instance.DorbetorLogin("agent@example", "secret", true, "Android", cb)));
+		Assert.Null(Wait(cb => AuthManager.Instance.DorbetorLogin("agent@example", "secret", false, "Android", cb)));
 
 		// Another install: Title's takeover, then the credentials stored as DialogInheritanceController stores them.
 		PlayerLoop.Reset();
@@ -283,7 +205,7 @@ public class OutGameTests : Stage
 		GameSettings.UserId = string.Empty;
 		string newPassword = StringExtensions.GeneratePassword(32, true, true, true);
 		Exception error;
-		string taken = OutGame.Wait<string>(cb => AuthManager.Instance.DorbetorTakeover("agent@example", "secret", newPassword, "Android", cb), out error);
+		string taken = Wait<string>(cb => AuthManager.Instance.DorbetorTakeover("agent@example", "secret", newPassword, "Android", cb), out error);
 		Assert.Null(error);
 		Assert.Equal(userId, taken);
 		GameSettings.UserId = taken;
@@ -291,11 +213,11 @@ public class OutGameTests : Stage
 		PlayerPrefs.Reload();
 		Assert.Equal(userId, GameSettings.UserId);
 		Assert.Equal(newPassword, GameSettings.UserPass);
-		OutGame.StartAndLogin();
+		StartAndLogin();
 		Assert.Equal(userId, Dortario.MageSDK.MageClient.Mage.Instance.Session.GetActorId());
 
 		// Wrong credentials are refused.
-		OutGame.Wait<string>(cb => AuthManager.Instance.DorbetorTakeover("agent@example", "wrong", "x", "Android", cb), out error);
+		Wait<string>(cb => AuthManager.Instance.DorbetorTakeover("agent@example", "wrong", "x", "Android", cb), out error);
 		Assert.NotNull(error);
 	}
 	/// <summary>Sets a component's serialized field, as the scene file would.</summary>
@@ -406,7 +328,7 @@ public class OutGameTests : Stage
 	[Fact]
 	public void J10_PurchaseAfterIntentEndsUnpaidAndGrantsNothing()
 	{
-		OutGame.StartAndLogin();
+		StartAndLogin();
 		SceneManagers();
 		var store = new GameObject("BillingStore");
 		store.AddComponent<Shop.BillingStore>();
@@ -416,7 +338,7 @@ public class OutGameTests : Stage
 		// Shop start: the store's item list for the shop products.
 		bool listed = false;
 		purchase.StartCoroutine(Wrap(purchase.RequestProductData(false), () => listed = true));
-		Assert.True(OutGame.RunUntil(() => listed));
+		Assert.True(RunUntil(() => listed));
 		Assert.False(Shop.BillingStore.Instance.IsErrorRequestItemList());
 		string productId = StaticDataManager.Instance.GetShopProducts().First(p => p.Enabled).Id;
 		Assert.NotNull(Shop.BillingStore.Instance.FindItem(productId));
@@ -442,7 +364,7 @@ public class OutGameTests : Stage
 		{
 			// The buy button: CheckOverBillingTotal registers the intent (monthly cap, age) and asks the store.
 			detail.OnClickSelectProduct(index);
-			Assert.True(OutGame.RunUntil(() => General.CommonDialogManager.Instance.DialogOK.IsOpen()), "no purchase error dialog");
+			Assert.True(RunUntil(() => General.CommonDialogManager.Instance.DialogOK.IsOpen()), "no purchase error dialog");
 		}
 		finally
 		{
@@ -525,7 +447,7 @@ public class OutGameTests : Stage
 	[Fact]
 	public void TutorialSkipIsStoredAndNameInputRequested()
 	{
-		OutGame.StartAndLogin();
+		StartAndLogin();
 		SceneManagers();
 		var data = new GameObject("GameDataManager");
 		data.AddComponent<General.GameDataManager>();
@@ -539,7 +461,7 @@ public class OutGameTests : Stage
 			Tutorial.TutorialMenuController menu = new GameObject("Tutorial").AddComponent<Tutorial.TutorialMenuController>();
 			menu.enabled = false;
 			menu.Skip();
-			Assert.True(OutGame.RunUntil(() => next != null), "no scene requested");
+			Assert.True(RunUntil(() => next != null), "no scene requested");
 			Assert.Equal("UserNameInput", next);
 			Assert.True(UserDataManager.Instance.Tutorial.HasSkipped);
 			// tutorial.skip as the server stored it in the user's tutorial tome.

@@ -14,14 +14,9 @@ public class SocialTests : Stage
 {
 	readonly List<string> otherEvents = new List<string>();
 
-	public SocialTests()
-	{
-		GameServer.Server.Reset();
-	}
-
 	GameServer.Connection Other(string name, out string userId)
 	{
-		GameServer.Connection c = OutGame.SecondUser(name, out userId);
+		GameServer.Connection c = SecondUser(name, out userId);
 		c.EventReceived += (e, data) => { lock (otherEvents) otherEvents.Add(e); };
 		return c;
 	}
@@ -34,69 +29,69 @@ public class SocialTests : Stage
 	[Fact]
 	public void J12_FriendsBetweenTwoPlayers()
 	{
-		OutGame.StartAndLogin();
+		StartAndLogin();
 		string me = GameSettings.UserId;
 		string bobId;
 		GameServer.Connection bob = Other("Bob", out bobId);
 
 		// Found by friend ID, as FriendSearchDialog does, then asked.
 		Exception error;
-		var detail = OutGame.Wait<Alralin.Modules.Data.interfaces.IFriendDetail>(cb => FriendManager.Instance.GetDetailsByFriendId("F" + bobId, (e, d) => cb(d, e)), out error);
+		var detail = Wait<Alralin.Modules.Data.interfaces.IFriendDetail>(cb => FriendManager.Instance.GetDetailsByFriendId("F" + bobId, (e, d) => cb(d, e)), out error);
 		Assert.Null(error);
 		Assert.NotNull(detail);
-		Assert.Null(OutGame.Wait(cb => FriendManager.Instance.SendFriendRequest(bobId, cb)));
-		Assert.True(OutGame.RunUntil(() => FriendManager.Instance.Requests.Any(f => f.UserId == bobId)));
+		Assert.Null(Wait(cb => FriendManager.Instance.SendFriendRequest(bobId, cb)));
+		Assert.True(RunUntil(() => FriendManager.Instance.Requests.Any(f => f.UserId == bobId)));
 		Assert.Contains(bob.Call("friend.list", new JObject())["received"], f => (string)f["userId"] == me);
 
 		// Bob accepts: both lists change.
 		bob.Call("friend.accept", With("userId", me));
-		Assert.True(OutGame.RunUntil(() => FriendManager.Instance.Friends.Any(f => f.UserId == bobId)), "friend not added");
+		Assert.True(RunUntil(() => FriendManager.Instance.Friends.Any(f => f.UserId == bobId)), "friend not added");
 		Assert.Empty(FriendManager.Instance.Requests);
 		Assert.Contains(bob.Call("friend.list", new JObject())["friends"], f => (string)f["userId"] == me);
 
 		// The daily bonus once a day.
-		var bonus = OutGame.Wait<Alralin.Modules.Data.interfaces.IReward>(cb => FriendManager.Instance.GetBonus((e, r) => cb(r, e)), out error);
+		var bonus = Wait<Alralin.Modules.Data.interfaces.IReward>(cb => FriendManager.Instance.GetBonus((e, r) => cb(r, e)), out error);
 		Assert.Null(error);
 		Assert.NotNull(bonus);
 
 		// Removed: gone on both sides.
-		Assert.Null(OutGame.Wait(cb => FriendManager.Instance.DeleteFriend(bobId, cb)));
-		Assert.True(OutGame.RunUntil(() => !FriendManager.Instance.Friends.Any(f => f.UserId == bobId)));
+		Assert.Null(Wait(cb => FriendManager.Instance.DeleteFriend(bobId, cb)));
+		Assert.True(RunUntil(() => !FriendManager.Instance.Friends.Any(f => f.UserId == bobId)));
 		Assert.Empty(bob.Call("friend.list", new JObject())["friends"]);
 	}
 
 	[Fact]
 	public void J12_RequestsAreRejectedAndCancelled()
 	{
-		OutGame.StartAndLogin();
+		StartAndLogin();
 		string me = GameSettings.UserId;
 		string bobId, carolId;
 		GameServer.Connection bob = Other("Bob", out bobId);
 		Other("Carol", out carolId);
 
 		bob.Call("friend.request", With("userId", me));
-		Assert.True(OutGame.RunUntil(() => FriendManager.Instance.Invitations.Any(f => f.UserId == bobId)), "invitation not received");
-		Assert.Null(OutGame.Wait(cb => FriendManager.Instance.RejectFriendRequest(bobId, cb)));
-		Assert.True(OutGame.RunUntil(() => FriendManager.Instance.Invitations.Count == 0));
+		Assert.True(RunUntil(() => FriendManager.Instance.Invitations.Any(f => f.UserId == bobId)), "invitation not received");
+		Assert.Null(Wait(cb => FriendManager.Instance.RejectFriendRequest(bobId, cb)));
+		Assert.True(RunUntil(() => FriendManager.Instance.Invitations.Count == 0));
 		Assert.Empty(bob.Call("friend.list", new JObject())["sent"]);
 
-		Assert.Null(OutGame.Wait(cb => FriendManager.Instance.SendFriendRequest(carolId, cb)));
-		Assert.NotNull(OutGame.Wait(cb => FriendManager.Instance.SendFriendRequest(carolId, cb)));
-		Assert.Null(OutGame.Wait(cb => FriendManager.Instance.CancelFriendRequest(carolId, cb)));
-		Assert.True(OutGame.RunUntil(() => FriendManager.Instance.Requests.Count == 0));
+		Assert.Null(Wait(cb => FriendManager.Instance.SendFriendRequest(carolId, cb)));
+		Assert.NotNull(Wait(cb => FriendManager.Instance.SendFriendRequest(carolId, cb)));
+		Assert.Null(Wait(cb => FriendManager.Instance.CancelFriendRequest(carolId, cb)));
+		Assert.True(RunUntil(() => FriendManager.Instance.Requests.Count == 0));
 		Assert.Empty(FriendManager.Instance.Friends);
 	}
 
 	[Fact]
 	public void J13_FriendBattleRequestAcceptedLeadsToAGame()
 	{
-		OutGame.StartAndLogin();
+		StartAndLogin();
 		string me = GameSettings.UserId;
 		string bobId;
 		GameServer.Connection bob = Other("Bob", out bobId);
 		bob.Call("friend.request", With("userId", me));
-		Assert.True(OutGame.RunUntil(() => FriendManager.Instance.Invitations.Any(f => f.UserId == bobId)));
-		Assert.Null(OutGame.Wait(cb => FriendManager.Instance.AcceptFriendRequest(bobId, cb)));
+		Assert.True(RunUntil(() => FriendManager.Instance.Invitations.Any(f => f.UserId == bobId)));
+		Assert.Null(Wait(cb => FriendManager.Instance.AcceptFriendRequest(bobId, cb)));
 
 		// Bob challenges; the request reaches us (FriendBattleRequestReceiver listens for it).
 		string battleId = null;
@@ -110,17 +105,17 @@ public class SocialTests : Stage
 		try
 		{
 			string requested = (string)bob.Call("friend.battleRequest", With("userId", me));
-			Assert.True(OutGame.RunUntil(() => battleId != null), "request not received");
+			Assert.True(RunUntil(() => battleId != null), "request not received");
 			Assert.Equal(requested, battleId);
 
-			Assert.Null(OutGame.Wait(cb => FriendManager.Instance.AcceptBattleRequest(battleId, cb)));
-			Assert.True(OutGame.RunUntil(() => accepted), "accept not seen");
+			Assert.Null(Wait(cb => FriendManager.Instance.AcceptBattleRequest(battleId, cb)));
+			Assert.True(RunUntil(() => accepted), "accept not seen");
 			Assert.Contains("friend.battle.accept", otherEvents);
 
 			// Both pick a deck (DeckSelect in FRIEND mode): the server creates the game.
-			Assert.Null(OutGame.Wait(cb => FriendManager.Instance.SelectBattleDeck(0, cb)));
+			Assert.Null(Wait(cb => FriendManager.Instance.SelectBattleDeck(0, cb)));
 			bob.Call("friend.battleSetDeck", new JObject { { "battleId", battleId }, { "deckIndex", 0 } });
-			Assert.True(OutGame.RunUntil(() => started), "game.created not seen");
+			Assert.True(RunUntil(() => started), "game.created not seen");
 			Assert.Contains("game.created", otherEvents);
 		}
 		finally
@@ -134,18 +129,18 @@ public class SocialTests : Stage
 	[Fact]
 	public void J13_OnlyFriendsCanBeChallenged()
 	{
-		OutGame.StartAndLogin();
+		StartAndLogin();
 		string bobId;
 		Other("Bob", out bobId);
 		Exception error;
-		OutGame.Wait<string>(cb => FriendManager.Instance.RequestBattle(bobId, cb), out error);
+		Wait<string>(cb => FriendManager.Instance.RequestBattle(bobId, cb), out error);
 		Assert.NotNull(error);
 	}
 
 	[Fact]
 	public void J16_RoomCreateJoinReadyKickLeave()
 	{
-		OutGame.StartAndLogin();
+		StartAndLogin();
 		string me = GameSettings.UserId;
 		string bobId;
 		GameServer.Connection bob = Other("Bob", out bobId);
@@ -163,40 +158,40 @@ public class SocialTests : Stage
 		try
 		{
 			string roomId = null;
-			Exception error = OutGame.Wait(cb => RoomBattle.RoomBattleHelper.Create((e, id) => { roomId = id; cb(e); }));
+			Exception error = Wait(cb => RoomBattle.RoomBattleHelper.Create((e, id) => { roomId = id; cb(e); }));
 			Assert.Null(error);
 			Assert.Equal(6, roomId.Length);
 			Assert.Equal(me, RoomBattle.RoomBattleHelper.MyPlayerInfo.GetPlayerData().UserId);
 
 			// Bob enters the 6-digit ID on his install.
 			bob.Call("room.join", With("roomId", roomId));
-			Assert.True(OutGame.RunUntil(() => opponent != null), "join not seen");
+			Assert.True(RunUntil(() => opponent != null), "join not seen");
 			Assert.Equal(bobId, opponent.GetPlayerData().UserId);
 
 			// Ready: Bob sees our status.
-			Assert.Null(OutGame.Wait(cb => RoomBattle.RoomBattleHelper.Ready(roomId, true, cb)));
+			Assert.Null(Wait(cb => RoomBattle.RoomBattleHelper.Ready(roomId, true, cb)));
 			Assert.True(RoomBattle.RoomBattleHelper.MyPlayerInfo.IsBattleRequested);
-			Assert.True(OutGame.RunUntil(() => { lock (otherEvents) return otherEvents.Contains("room.playerReady"); }));
+			Assert.True(RunUntil(() => { lock (otherEvents) return otherEvents.Contains("room.playerReady"); }));
 
 			// Kick: Bob is told and is out of the room.
-			Assert.Null(OutGame.Wait(cb => RoomBattle.RoomBattleHelper.Kick(roomId, cb)));
+			Assert.Null(Wait(cb => RoomBattle.RoomBattleHelper.Kick(roomId, cb)));
 			Assert.Null(RoomBattle.RoomBattleHelper.OpponentPlayerInfo);
-			Assert.True(OutGame.RunUntil(() => { lock (otherEvents) return otherEvents.Contains("room.kick"); }));
-			Assert.True(OutGame.RunUntil(() => leftName != null), "kick's leave not seen");
+			Assert.True(RunUntil(() => { lock (otherEvents) return otherEvents.Contains("room.kick"); }));
+			Assert.True(RunUntil(() => leftName != null), "kick's leave not seen");
 
 			// Bob comes back, may not kick the host, then leaves himself.
 			opponent = null;
 			leftName = null;
 			bob.Call("room.join", With("roomId", roomId));
-			Assert.True(OutGame.RunUntil(() => opponent != null), "second join not seen");
+			Assert.True(RunUntil(() => opponent != null), "second join not seen");
 			Assert.Throws<GameServer.ServerException>(() => bob.Call("room.kick", new JObject { { "roomId", roomId }, { "userId", me } }));
 			bob.Call("room.leave", With("roomId", roomId));
-			Assert.True(OutGame.RunUntil(() => leftName != null), "leave not seen");
+			Assert.True(RunUntil(() => leftName != null), "leave not seen");
 			Assert.Equal("Bob", leftName);
 			Assert.Null(RoomBattle.RoomBattleHelper.OpponentPlayerInfo);
 
 			// We leave too; the room is gone.
-			Assert.Null(OutGame.Wait(cb => RoomBattle.RoomBattleHelper.Leave(roomId, cb)));
+			Assert.Null(Wait(cb => RoomBattle.RoomBattleHelper.Leave(roomId, cb)));
 			Assert.Throws<GameServer.ServerException>(() => bob.Call("room.join", With("roomId", roomId)));
 		}
 		finally

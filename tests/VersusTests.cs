@@ -23,57 +23,12 @@ public class VersusTests : Stage
 {
 	readonly List<KeyValuePair<string, JToken>> rivalEvents = new List<KeyValuePair<string, JToken>>();
 
-	public VersusTests()
-	{
-		GameServer.Server.Reset();
-	}
-
 	public override void Dispose()
 	{
 		GameManager.Instance.Cleanup();
 		GameModule.Instance.CleanupCurrentGame();
 		MatchMakingModule.Instance.AcceptMatchRequest = false;
 		base.Dispose();
-	}
-
-	static bool RunUntil(Func<bool> condition)
-	{
-		DateTime end = DateTime.UtcNow.AddSeconds(10);
-		while (!condition())
-		{
-			if (DateTime.UtcNow > end) return false;
-			PlayerLoop.Frame();
-			System.Threading.Thread.Sleep(1);
-		}
-		return true;
-	}
-
-	static Exception Wait(Action<Action<Exception>> call)
-	{
-		bool done = false;
-		Exception result = null;
-		call(e => { result = e; done = true; });
-		Assert.True(RunUntil(() => done), "no answer");
-		return result;
-	}
-
-	/// <summary>Title and LoginManager: sources on Mage, static data, register and log in.</summary>
-	static void LogIn()
-	{
-		GameSettings.Environment = "QA";
-		AuthManager.Instance.SetSource(DataSource.Mage);
-		UserDataManager.Instance.SetSource(DataSource.Mage);
-		StaticDataManager.Instance.SetSource(DataSource.Mage);
-		ReplayManager.Instance.SetSource(DataSource.Mage);
-		GameManager.Instance.SetSource(DataSource.Mage);
-		MatchManager.Instance.SetSource(DataSource.Mage);
-		Assert.Null(Wait(cb => AuthManager.Instance.Init(cb)));
-		Assert.Null(Wait(cb => StaticDataManager.Instance.Load(cb)));
-		Assert.True(RunUntil(() => StaticDataModule.Instance.State == ModuleState.Ready), "static data not ready");
-		if (string.IsNullOrEmpty(GameSettings.UserId))
-			Assert.Null(Wait(cb => AuthManager.Instance.Register(StringExtensions.GeneratePassword(32, true, true, true), string.Empty, "Hello", cb)));
-		Assert.Null(Wait(cb => AuthManager.Instance.Login(GameSettings.UserId, GameSettings.UserPass, cb)));
-		Assert.True(RunUntil(() => AuthManager.Instance.IsDataReady()), "data not ready");
 	}
 
 	/// <summary>The other player: a second install, registered and logged in, its events recorded.</summary>
@@ -104,7 +59,7 @@ public class VersusTests : Stage
 	[Fact]
 	public void J17_TwoPlayersAreMatchedAndTheirMessagesRelayed()
 	{
-		LogIn();
+		StartAndLogin();
 		GameServer.Connection rival = Rival();
 
 		// The matching screen joins the ranked queue; the server answers with a search to widen.
@@ -158,7 +113,7 @@ public class VersusTests : Stage
 	[Fact]
 	public void J17_RankedCpuFallbackStartsACpuGame()
 	{
-		LogIn();
+		StartAndLogin();
 		bool toCpu = false;
 		EventHandler onCpu = (s, e) => toCpu = true;
 		MatchManager.Instance.GameToCpu += onCpu;
@@ -173,7 +128,7 @@ public class VersusTests : Stage
 	[Fact]
 	public void J17_CancelLeavesTheQueueSoNoOneIsMatched()
 	{
-		LogIn();
+		StartAndLogin();
 		GameServer.Connection rival = Rival();
 		MatchManager.Instance.Join(BattleType.Ranked, 0, false, e => Assert.Null(e));
 		for (int i = 0; i < 5; i++) PlayerLoop.Frame();
@@ -188,7 +143,7 @@ public class VersusTests : Stage
 	[Fact]
 	public void J21_ResultValuesComeFromGameResultAndTheScoreIsStored()
 	{
-		LogIn();
+		StartAndLogin();
 		// A ranked game against the CPU, ended as ServerTaskResult confirms it.
 		bool toCpu = false;
 		EventHandler onCpu = (s, e) => toCpu = true;
@@ -223,7 +178,7 @@ public class VersusTests : Stage
 	[Fact]
 	public void J15_AFinishedBattleIsReplayedFromItsHistory()
 	{
-		LogIn();
+		StartAndLogin();
 		// Mulligan, a check message the log drops, and a turn end, as the battle sent them.
 		var history = new List<ReplayHistory> {
 			new ReplayHistory(0.5f, (int)GameEventOps.Mulligan, "{\"sendPlayer\":0,\"remainingSecond\":30,\"cards\":[1,3]}"),
@@ -355,7 +310,7 @@ public class VersusTests : Stage
 	[Fact]
 	public void J15_TheEngineReplaysTheRecordedBattleToItsResult()
 	{
-		LogIn();
+		StartAndLogin();
 		// The recorded battle: both keep their hands, then this side surrenders with 55 s of its turn left.
 		var history = new List<ReplayHistory> {
 			new ReplayHistory(0.5f, (int)GameEventOps.Mulligan, "{\"sendPlayer\":0,\"remainingSecond\":30,\"isDone\":false}"),
@@ -367,8 +322,7 @@ public class VersusTests : Stage
 		Assert.Null(Wait(cb => ReplayManager.Instance.GetLastUserReplay((r, e) => { replay = r; cb(e); })));
 
 		// The battle scene as BattleTests builds it, then switched to REPLAY as the Terminal's replay player does.
-		typeof(BattleTests).GetMethod("BattleScene", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
-			.Invoke(null, new object[] { General.GameDataManager.eBattleMode.LOCAL_CPU, 1 });
+		BattleTests.BattleScene(General.GameDataManager.eBattleMode.LOCAL_CPU, 1);
 		General.GameDataManager.Instance.BattleData.BattlePlayerMode = General.BattleData.eBattlePlayerMode.REPLAY;
 		General.GameDataManager.Instance.BattleData.ReplayData = Battle.BattleLogData.IReplayToData(replay, true);
 		// The self player's controller the battle scene wires into BattleContext.
