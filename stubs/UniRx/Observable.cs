@@ -64,13 +64,6 @@ namespace UniRx
 			});
 		}
 
-		public static IObservable<long> EveryUpdate() { return IntervalFrame(1); }
-
-		public static IObservable<Unit> NextFrame(FrameCountType frameCountType = FrameCountType.Update)
-		{
-			return TimerFrame(1, frameCountType).Select(_ => Unit.Default);
-		}
-
 		public static IObservable<T> Merge<T>(params IObservable<T>[] sources) { return Rx.Merge(sources); }
 
 		public static IObservable<T> Merge<T>(this IEnumerable<IObservable<T>> sources) { return Rx.Merge(sources); }
@@ -135,8 +128,6 @@ namespace UniRx
 		public static IObservable<T> TakeUntil<T, TOther>(this IObservable<T> source, IObservable<TOther> other) { return Rx.TakeUntil(source, other); }
 
 		public static IObservable<T> TakeUntilDisable<T>(this IObservable<T> source, Component target) { return source.TakeUntil(target.OnDisableAsObservable()); }
-
-		public static IObservable<T> TakeUntilDestroy<T>(this IObservable<T> source, Component target) { return source.TakeUntil(target.OnDestroyAsObservable()); }
 
 		public static IObservable<T> Skip<T>(this IObservable<T> source, int count) { return Rx.Skip(source, count); }
 

@@ -24,8 +24,6 @@ namespace UniRx
 
 		public string RawErrorMessage { get; private set; }
 
-		public bool HasResponse { get { return false; } }
-
 		public string Text { get { return null; } }
 
 		public WWW WWW { get; private set; }

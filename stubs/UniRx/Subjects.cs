@@ -11,8 +11,6 @@ namespace UniRx
 	{
 		private readonly RxSubject.Subject<T> m_Inner = new RxSubject.Subject<T>();
 
-		public bool HasObservers { get { return m_Inner.HasObservers; } }
-
 		public void OnNext(T value) { m_Inner.OnNext(value); }
 
 		public void OnError(Exception error) { m_Inner.OnError(error); }

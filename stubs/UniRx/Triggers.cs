@@ -49,8 +49,6 @@ namespace UniRx.Triggers
 		private readonly List<IDisposable> m_Disposables = new List<IDisposable>();
 		private bool m_Called;
 
-		public bool IsCalledOnDestroy { get { return m_Called; } }
-
 		internal override void DestroyComponent(bool wasActive)
 		{
 			base.DestroyComponent(wasActive);
