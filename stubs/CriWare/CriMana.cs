@@ -37,7 +37,6 @@ namespace CriMana
 
 		internal bool loop;
 		internal float volume = 1f;
-		internal int seekPosition;
 
 		public Status status
 		{
@@ -66,7 +65,6 @@ namespace CriMana
 
 		public void SetSeekPosition(int frameNumber)
 		{
-			seekPosition = frameNumber;
 		}
 
 		public void Prepare()

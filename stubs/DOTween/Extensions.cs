@@ -1,6 +1,6 @@
 // Stand-in for DOTween's extension methods (DG.Tweening, Unity plug-in): the settings (SetEase,
 // SetDelay, SetLoops, SetTarget, OnComplete), the controls (Play, Kill, IsPlaying), the Sequence
-// builders (Append, Join, Insert, AppendCallback) and the shortcuts on Transform that tween its values.
+// builders (Append, Join, Insert) and the shortcuts on Transform that tween its values.
 using System;
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
@@ -63,18 +63,6 @@ namespace DG.Tweening
 			s.m_LastStart = atPosition;
 			s.Add(atPosition, t);
 			return s;
-		}
-
-		public static Sequence AppendCallback(this Sequence s, TweenCallback callback)
-		{
-			s.m_LastStart = s.m_Duration;
-			s.Add(s.m_Duration, new CallbackTween { m_OnComplete = callback });
-			return s;
-		}
-
-		private sealed class CallbackTween : Tween
-		{
-			internal override void Apply(float t, int loop) { }
 		}
 	}
 
