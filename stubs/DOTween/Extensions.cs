@@ -16,13 +16,6 @@ namespace DG.Tweening
 			return t;
 		}
 
-		public static T SetDelay<T>(this T t, float delay) where T : Tween
-		{
-			t.m_Delay = delay;
-			if (t.m_Parent != null) t.m_Parent.m_Duration = Math.Max(t.m_Parent.m_Duration, t.FullDuration);
-			return t;
-		}
-
 		/// <summary>loops -1 repeats for ever.</summary>
 		public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween
 		{
@@ -48,20 +41,6 @@ namespace DG.Tweening
 		{
 			s.m_LastStart = s.m_Duration;
 			s.Add(s.m_Duration, t);
-			return s;
-		}
-
-		/// <summary>Adds the tween at the start of the last one added, so that they run together.</summary>
-		public static Sequence Join(this Sequence s, Tween t)
-		{
-			s.Add(s.m_LastStart, t);
-			return s;
-		}
-
-		public static Sequence Insert(this Sequence s, float atPosition, Tween t)
-		{
-			s.m_LastStart = atPosition;
-			s.Add(atPosition, t);
 			return s;
 		}
 	}
@@ -141,19 +120,6 @@ namespace DG.Tweening
 		public static TweenerCore<Vector3, Vector3, VectorOptions> DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
 		{
 			return Vector(target, () => target.eulerAngles, v => target.eulerAngles = v, endValue, duration);
-		}
-
-		/// <summary>Shakes around the start position, less and less, and ends back on it.</summary>
-		public static Tweener DOShakePosition(this Transform target, float duration, float strength = 1f, int vibrato = 10, float randomness = 90f, bool snapping = false, bool fadeOut = true)
-		{
-			Vector3 origin = Vector3.zero;
-			System.Random random = new System.Random(vibrato);
-			return Float(target, () => { origin = target.localPosition; return 0f; }, t =>
-			{
-				if (t >= 1f) { target.localPosition = origin; return; }
-				float size = strength * (fadeOut ? 1f - t : 1f);
-				target.localPosition = origin + new Vector3((float)(random.NextDouble() * 2 - 1) * size, (float)(random.NextDouble() * 2 - 1) * size, 0f);
-			}, 1f, duration).SetEase(Ease.Linear);
 		}
 
 		/// <summary>Shakes with a strength per axis (Battle/BattleDirectionController calls it).</summary>

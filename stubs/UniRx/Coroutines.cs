@@ -17,16 +17,6 @@ namespace UniRx
 			return FromCoroutine<Unit>((observer, cancel) => WrapUnit(coroutine(), observer, cancel));
 		}
 
-		public static IObservable<Unit> FromCoroutine(Func<CancellationToken, IEnumerator> coroutine, bool publishEveryYield = false)
-		{
-			return FromCoroutine<Unit>((observer, cancel) => WrapUnit(coroutine(cancel), observer, cancel));
-		}
-
-		public static IObservable<T> FromCoroutine<T>(Func<IObserver<T>, IEnumerator> coroutine)
-		{
-			return FromCoroutine<T>((observer, cancel) => coroutine(observer));
-		}
-
 		/// <summary>Each subscription starts the coroutine on the dispatcher; disposing stops it.</summary>
 		public static IObservable<T> FromCoroutine<T>(Func<IObserver<T>, CancellationToken, IEnumerator> coroutine)
 		{

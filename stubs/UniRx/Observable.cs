@@ -64,8 +64,6 @@ namespace UniRx
 			});
 		}
 
-		public static IObservable<T> Merge<T>(params IObservable<T>[] sources) { return Rx.Merge(sources); }
-
 		public static IObservable<T> Merge<T>(this IEnumerable<IObservable<T>> sources) { return Rx.Merge(sources); }
 
 		public static IObservable<T> Merge<T>(this IObservable<T> first, params IObservable<T>[] seconds)
@@ -119,8 +117,6 @@ namespace UniRx
 
 		public static IObservable<TR> SelectMany<T, TR>(this IObservable<T> source, Func<T, IObservable<TR>> selector) { return Rx.SelectMany(source, selector); }
 
-		public static IObservable<TR> SelectMany<T, TR>(this IObservable<T> source, IObservable<TR> other) { return Rx.SelectMany(source, other); }
-
 		public static IObservable<T> Take<T>(this IObservable<T> source, int count) { return Rx.Take(source, count); }
 
 		public static IObservable<T> TakeWhile<T>(this IObservable<T> source, Func<T, bool> predicate) { return Rx.TakeWhile(source, predicate); }
@@ -134,10 +130,6 @@ namespace UniRx
 		public static IObservable<T> SkipWhile<T>(this IObservable<T> source, Func<T, bool> predicate) { return Rx.SkipWhile(source, predicate); }
 
 		public static IObservable<T> First<T>(this IObservable<T> source) { return Rx.FirstAsync(source); }
-
-		public static IObservable<T> First<T>(this IObservable<T> source, Func<T, bool> predicate) { return Rx.FirstAsync(source, predicate); }
-
-		public static IObservable<T> Last<T>(this IObservable<T> source) { return Rx.LastAsync(source); }
 
 		public static IObservable<T> DistinctUntilChanged<T>(this IObservable<T> source) { return Rx.DistinctUntilChanged(source); }
 
@@ -154,9 +146,6 @@ namespace UniRx
 		}
 
 		public static IConnectableObservable<T> Publish<T>(this IObservable<T> source) { return new ConnectableObservable<T>(Rx.Publish(source)); }
-
-		/// <summary>Ends the sequence quietly on an error.</summary>
-		public static IObservable<T> CatchIgnore<T>(this IObservable<T> source) { return Rx.Catch(source, Rx.Empty<T>(ImmediateScheduler.Instance)); }
 
 		/// <summary>Ends the sequence quietly on an error of type TException, after handing it to errorAction.</summary>
 		public static IObservable<T> CatchIgnore<T, TException>(this IObservable<T> source, Action<TException> errorAction) where TException : Exception
@@ -212,8 +201,6 @@ namespace UniRx
 				});
 			});
 		}
-
-		public static IObservable<T> ToObservable<T>(this IEnumerable<T> source) { return Rx.ToObservable(source, CurrentThreadScheduler.Instance); }
 
 		// ---- value watch ----
 

@@ -24,8 +24,6 @@ namespace UniRx
 
 		public string RawErrorMessage { get; private set; }
 
-		public string Text { get { return null; } }
-
 		public WWW WWW { get; private set; }
 
 		public override string ToString() { return RawErrorMessage; }

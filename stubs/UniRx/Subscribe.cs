@@ -26,45 +26,19 @@ namespace UniRx
 			return RxSubscribe.Subscribe(source, onNext, s_Throw, s_Nop);
 		}
 
-		public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError)
-		{
-			return RxSubscribe.Subscribe(source, onNext, onError, s_Nop);
-		}
-
 		public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action onCompleted)
 		{
 			return RxSubscribe.Subscribe(source, onNext, s_Throw, onCompleted);
-		}
-
-		public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError, Action onCompleted)
-		{
-			return RxSubscribe.Subscribe(source, onNext, onError, onCompleted);
 		}
 
 		public static IDisposable SubscribeWithState<T, TState>(this IObservable<T> source, TState state, Action<T, TState> onNext)
 		{
 			return RxSubscribe.Subscribe(source, v => onNext(v, state), s_Throw, s_Nop);
 		}
-
-		public static IDisposable SubscribeWithState<T, TState>(this IObservable<T> source, TState state, Action<T, TState> onNext, Action<Exception, TState> onError)
-		{
-			return RxSubscribe.Subscribe(source, v => onNext(v, state), e => onError(e, state), s_Nop);
-		}
-
-		public static IDisposable SubscribeWithState<T, TState>(this IObservable<T> source, TState state, Action<T, TState> onNext, Action<Exception, TState> onError, Action<TState> onCompleted)
-		{
-			return RxSubscribe.Subscribe(source, v => onNext(v, state), e => onError(e, state), () => onCompleted(state));
-		}
 	}
 
 	public static class DisposableExtensions
 	{
-		public static T AddTo<T>(this T disposable, ICollection<IDisposable> container) where T : IDisposable
-		{
-			container.Add(disposable);
-			return disposable;
-		}
-
 		/// <summary>Disposes when the GameObject is destroyed (at once if it already is).</summary>
 		public static T AddTo<T>(this T disposable, GameObject gameObject) where T : IDisposable
 		{
