@@ -11,8 +11,6 @@ namespace CriMana
 		public enum Status
 		{
 			Stop,
-			Dechead,
-			WaitPrep,
 			Prep,
 			Ready,
 			Playing,
@@ -23,8 +21,7 @@ namespace CriMana
 		public enum SetMode
 		{
 			New,
-			Append,
-			AppendRepeatedly
+			Append
 		}
 
 		/// <summary>How long a movie that does not loop plays, in seconds of game time.</summary>

@@ -12,7 +12,7 @@ namespace DG.Tweening
 
 	public enum LoopType { Restart, Yoyo, Incremental }
 
-	public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+	public enum RotateMode { Fast, FastBeyond360 }
 
 	public enum LogBehaviour { Default, Verbose, ErrorsOnly }
 
@@ -245,7 +245,7 @@ namespace DG.Tweening.Core
 
 namespace DG.Tweening.Core.Enums
 {
-	public enum UpdateMode { Update, Goto, IgnoreOnUpdate, IgnoreOnComplete }
+	public enum UpdateMode { Update }
 }
 
 namespace DG.Tweening.Plugins.Options

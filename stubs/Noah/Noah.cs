@@ -40,10 +40,7 @@ namespace NoahUnity
 
 		public enum Orientation
 		{
-			PORTRAIT_UPRIGHT,
-			PORTRAIT_UPSIDEDOWN,
-			LANDSCAPE_LEFT,
-			LANDSCAPE_RIGHT
+			PORTRAIT_UPRIGHT
 		}
 
 		public enum BannerSize

@@ -18,13 +18,10 @@ namespace UniRx
 	{
 		public WWWErrorException(WWW www, string errorMessage) : base(errorMessage)
 		{
-			WWW = www;
 			RawErrorMessage = errorMessage;
 		}
 
 		public string RawErrorMessage { get; private set; }
-
-		public WWW WWW { get; private set; }
 
 		public override string ToString() { return RawErrorMessage; }
 	}

@@ -59,6 +59,5 @@ namespace UniRx
 	{
 		Update,
 		FixedUpdate,
-		EndOfFrame,
 	}
 }
