@@ -1,6 +1,6 @@
 // Stand-in for DOTween's extension methods (DG.Tweening, Unity plug-in): the settings (SetEase,
-// SetDelay, SetLoops, SetTarget, OnComplete), the controls (Play, Kill, IsPlaying), the Sequence
-// builders (Append, Join, Insert) and the shortcuts on Transform that tween its values.
+// SetLoops, SetTarget, OnComplete), the controls (Play, Kill, IsPlaying), the Sequence
+// builders (Append) and the shortcuts on Transform that tween its values.
 using System;
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;

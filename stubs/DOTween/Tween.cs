@@ -22,7 +22,6 @@ namespace DG.Tweening
 
 		internal object m_Target;
 		internal float m_Duration;
-		internal float m_Delay;
 		internal int m_Loops = 1;
 		internal LoopType m_LoopType;
 		internal Ease m_Ease = Ease.OutQuad;
@@ -32,27 +31,18 @@ namespace DG.Tweening
 		internal bool m_Killed;
 		internal bool m_Begun;
 		private float m_Elapsed;
-		private float m_DelayLeft = -1f;
 
-		/// <summary>Called once, when the tween first plays (after its delay): tweeners read their start value here.</summary>
+		/// <summary>Called once, when the tween first plays: tweeners read their start value here.</summary>
 		internal virtual void Begin() { }
 
 		/// <summary>Sets the value for the eased position t (0..1) in loop number loop.</summary>
 		internal abstract void Apply(float t, int loop);
 
-		internal float FullDuration { get { return m_Loops < 0 ? float.PositiveInfinity : m_Delay + m_Duration * Math.Max(m_Loops, 1); } }
+		internal float FullDuration { get { return m_Loops < 0 ? float.PositiveInfinity : m_Duration * Math.Max(m_Loops, 1); } }
 
 		/// <summary>Advances by dt; true once the tween (all its loops) has finished.</summary>
 		internal bool Advance(float dt)
 		{
-			if (m_DelayLeft < 0f) m_DelayLeft = m_Delay;
-			if (m_DelayLeft > 0f)
-			{
-				m_DelayLeft -= dt;
-				if (m_DelayLeft > 0f) return false;
-				dt = -m_DelayLeft;
-				m_DelayLeft = 0f;
-			}
 			if (!m_Begun) { m_Begun = true; Begin(); }
 			m_Elapsed += dt;
 			int loops = m_Loops < 0 ? int.MaxValue : Math.Max(m_Loops, 1);

@@ -13,8 +13,6 @@ namespace Utage
 {
 	public interface AssetFile
 	{
-		string FileName { get; }
-		AssetFileType FileType { get; }
 		AssetFileLoadFlags LoadFlags { get; }
 		UnityEngine.Object UnityObject { get; }
 	}
