@@ -8,7 +8,6 @@ namespace UnityEngine
 {
 	public class RuntimeAnimatorController : Object
 	{
-		public AnimationClip[] animationClips { get { return new AnimationClip[0]; } }
 	}
 
 	public class AnimationClip : Object
@@ -37,16 +36,10 @@ namespace UnityEngine
 		internal AnimatorStateInfo(int hash, float normalizedTime) { m_Hash = hash; m_NormalizedTime = normalizedTime; }
 
 		public int shortNameHash { get { return m_Hash; } }
-		public int fullPathHash { get { return m_Hash; } }
-		public int nameHash { get { return m_Hash; } }
 		public float normalizedTime { get { return m_NormalizedTime; } }
 		public float length { get { return Animator.StateLength; } }
 		public float speed { get { return 1f; } }
 		public bool loop { get { return false; } }
-
-		public bool IsName(string name) { return Animator.StringToHash(name) == m_Hash; }
-
-		public bool IsTag(string tag) { return false; }
 	}
 
 	public class Animator : Behaviour
@@ -99,8 +92,6 @@ namespace UnityEngine
 			Restart(float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime);
 		}
 
-		public void CrossFade(string stateName, float normalizedTransitionDuration) { Play(stateName, -1, 0f); }
-
 		public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
 
 		/// <summary>A trigger moves the graph to a new state: its clock starts again.</summary>
@@ -120,14 +111,6 @@ namespace UnityEngine
 
 		public float GetFloat(string name) { return Get<float>(StringToHash(name)); }
 
-		public void SetBool(string name, bool value) { m_Parameters[StringToHash(name)] = value; }
-
-		public bool GetBool(string name) { return Get<bool>(StringToHash(name)); }
-
-		public void SetInteger(string name, int value) { m_Parameters[StringToHash(name)] = value; }
-
-		public int GetInteger(string name) { return Get<int>(StringToHash(name)); }
-
 		private T Get<T>(int id)
 		{
 			object v;
@@ -136,8 +119,6 @@ namespace UnityEngine
 
 		/// <summary>Moves the clock on by deltaTime at once (Update(0) only applies a pending Play).</summary>
 		public void Update(float deltaTime) { m_Advanced += deltaTime * speed; }
-
-		public void Rebind() { m_State = 0; Restart(0f); }
 
 		public void Stop() { }
 

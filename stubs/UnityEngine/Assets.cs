@@ -20,19 +20,11 @@ namespace UnityEngine
 
 	public sealed class AssetBundle : Object
 	{
-		public bool isStreamedSceneAssetBundle { get; internal set; }
-
 		public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
 
 		public Object LoadAsset(string name, Type type) { return Resources.Placeholder(name, type); }
 
 		public AssetBundleRequest LoadAssetAsync(string name, Type type) { return new AssetBundleRequest(LoadAsset(name, type)); }
-
-		public AssetBundleRequest LoadAssetWithSubAssetsAsync(string name, Type type) { return LoadAssetAsync(name, type); }
-
-		public string[] GetAllAssetNames() { return new string[0]; }
-
-		public string[] GetAllScenePaths() { return new string[0]; }
 
 		public void Unload(bool unloadAllLoadedObjects) { m_Destroyed = true; }
 	}
@@ -53,10 +45,6 @@ namespace UnityEngine
 	public sealed class AssetBundleManifest : Object
 	{
 		public string[] GetAllAssetBundles() { return new string[0]; }
-
-		public string[] GetAllDependencies(string assetBundleName) { return new string[0]; }
-
-		public string[] GetDirectDependencies(string assetBundleName) { return new string[0]; }
 	}
 
 	public static class Caching
@@ -80,12 +68,9 @@ namespace UnityEngine
 		public string text { get { return string.Empty; } }
 		public byte[] bytes { get { return new byte[0]; } }
 		public Texture2D texture { get { return new Texture2D(2, 2); } }
-		public Dictionary<string, string> responseHeaders { get { return new Dictionary<string, string>(); } }
 
 		public override bool keepWaiting { get { return false; } }
 
 		public void Dispose() { }
-
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
 	}
 }

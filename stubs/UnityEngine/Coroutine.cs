@@ -89,8 +89,6 @@ namespace UnityEngine
 
 		public float progress { get { return isDone ? 1f : 0f; } }
 
-		public bool allowSceneActivation { get; set; } = true;
-
 		public int priority { get; set; }
 	}
 }

@@ -29,8 +29,6 @@ namespace UnityEngine
 
 		public static ILogger logger { get { return s_Logger; } }
 
-		public static ILogger unityLogger { get { return s_Logger; } }
-
 		/// <summary>A development build, as in the editor: logging stays on.</summary>
 		public static bool isDebugBuild { get { return true; } }
 
@@ -38,19 +36,13 @@ namespace UnityEngine
 
 		public static void Log(object message, Object context) { Write(LogType.Log, message); }
 
-		public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
-
 		public static void LogWarning(object message) { Write(LogType.Warning, message); }
 
 		public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
 
-		public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
-
 		public static void LogError(object message) { Write(LogType.Error, message); }
 
 		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
-
-		public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
 
 		public static void LogException(Exception exception) { LogException(exception, null); }
 

@@ -23,7 +23,6 @@ namespace UnityEngine
 	{
 		public delegate void WindowFunction(int id);
 
-		public static GUISkin skin { get; set; } = new GUISkin();
 		public static Color color { get; set; } = Color.white;
 		public static bool enabled { get; set; } = true;
 

@@ -13,11 +13,8 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -64,15 +61,11 @@ namespace UnityEngine
 
 		public static bool anyKey { get { return false; } }
 
-		public static bool anyKeyDown { get { return false; } }
-
 		public static Touch GetTouch(int index) { throw new System.ArgumentException("Index out of bounds."); }
 
 		public static bool GetKey(KeyCode key) { return false; }
 
 		public static bool GetKeyDown(KeyCode key) { return false; }
-
-		public static bool GetKeyUp(KeyCode key) { return false; }
 
 		public static bool GetMouseButton(int button) { return false; }
 

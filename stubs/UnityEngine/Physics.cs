@@ -10,8 +10,6 @@ namespace UnityEngine
 
 		public Vector3 origin { get; set; }
 		public Vector3 direction { get; set; }
-
-		public Vector3 GetPoint(float distance) { return origin + direction * distance; }
 	}
 
 	public struct RaycastHit
@@ -27,18 +25,13 @@ namespace UnityEngine
 		public bool enabled { get; set; } = true;
 	}
 
-	public class BoxCollider : Collider { }
-
 	public class Collider2D : Behaviour
 	{
 		public bool OverlapPoint(Vector2 point) { return false; }
 	}
 
-	public class BoxCollider2D : Collider2D { }
-
 	public class CircleCollider2D : Collider2D
 	{
-		public float radius { get; set; } = 0.5f;
 	}
 
 	public static class Physics
@@ -77,19 +70,6 @@ namespace UnityEngine
 			if (s_Names.Count >= 32 || string.IsNullOrEmpty(layerName)) return -1;
 			s_Names.Add(layerName);
 			return s_Names.Count - 1;
-		}
-
-		public static string LayerToName(int layer) { return layer >= 0 && layer < s_Names.Count ? s_Names[layer] ?? string.Empty : string.Empty; }
-
-		public static int GetMask(params string[] layerNames)
-		{
-			int mask = 0;
-			foreach (string n in layerNames)
-			{
-				int l = NameToLayer(n);
-				if (l >= 0) mask |= 1 << l;
-			}
-			return mask;
 		}
 	}
 }

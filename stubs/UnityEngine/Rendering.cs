@@ -49,8 +49,6 @@ namespace UnityEngine
 		public bool useOcclusionCulling { get; set; } = true;
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 		public float aspect { get { return (float)Screen.width / Screen.height; } set { } }
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
 
 		private float UnitsPerPixel { get { return 2f * orthographicSize / Screen.height; } }
 
@@ -68,8 +66,6 @@ namespace UnityEngine
 			return new Vector3((position.x - c.x) / u + Screen.width / 2f, (position.y - c.y) / u + Screen.height / 2f, position.z - c.z);
 		}
 
-		public Vector3 ScreenToViewportPoint(Vector3 position) { return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z); }
-
 		public Ray ScreenPointToRay(Vector3 position) { return new Ray(ScreenToWorldPoint(position), Vector3.forward); }
 	}
 
@@ -82,7 +78,6 @@ namespace UnityEngine
 		public string sortingLayerName { get; set; } = "Default";
 		public bool overrideSorting { get; set; }
 		public float scaleFactor { get; set; } = 1f;
-		public bool isRootCanvas { get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; } }
 	}
 
 	public sealed class CanvasGroup : Behaviour
@@ -90,7 +85,6 @@ namespace UnityEngine
 		public float alpha { get; set; } = 1f;
 		public bool interactable { get; set; } = true;
 		public bool blocksRaycasts { get; set; } = true;
-		public bool ignoreParentGroups { get; set; }
 	}
 
 	public class Renderer : Component
@@ -119,8 +113,6 @@ namespace UnityEngine
 	{
 		public Sprite sprite { get; set; }
 		public Color color { get; set; } = Color.white;
-		public bool flipX { get; set; }
-		public bool flipY { get; set; }
 	}
 
 	public sealed class MeshFilter : Component
@@ -147,10 +139,6 @@ namespace UnityEngine
 			colors = new Color[0];
 			triangles = new int[0];
 		}
-
-		public void RecalculateBounds() { }
-
-		public void RecalculateNormals() { }
 	}
 
 	public sealed class Shader : Object
@@ -190,8 +178,6 @@ namespace UnityEngine
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 		public Vector2 mainTextureScale { get { return Get("_MainTex_ST_S", Vector2.one); } set { SetTextureScale("_MainTex", value); } }
-		public int renderQueue { get; set; } = -1;
-		public string[] shaderKeywords { get { return m_Keywords.ToArray(); } }
 
 		private T Get<T>(string name, T fallback)
 		{
@@ -201,8 +187,6 @@ namespace UnityEngine
 
 		private void Put(string name, object value) { m_Values[Shader.PropertyToID(name)] = value; }
 
-		public bool HasProperty(string name) { return m_Values.ContainsKey(Shader.PropertyToID(name)); }
-
 		public void SetFloat(string name, float value) { Put(name, value); }
 		public void SetFloat(int nameID, float value) { m_Values[nameID] = value; }
 		public float GetFloat(string name) { return Get(name, 0f); }
@@ -210,7 +194,6 @@ namespace UnityEngine
 		public void SetColor(string name, Color value) { Put(name, value); }
 		public void SetColor(int nameID, Color value) { m_Values[nameID] = value; }
 		public Color GetColor(string name) { return Get(name, Color.white); }
-		public void SetVector(string name, Vector4 value) { Put(name, value); }
 		public void SetTexture(string name, Texture value) { Put(name, value); }
 		public void SetTexture(int nameID, Texture value) { m_Values[nameID] = value; }
 		public Texture GetTexture(string name) { return Get<Texture>(name, null); }
@@ -220,15 +203,12 @@ namespace UnityEngine
 		public void SetTextureScale(string name, Vector2 value) { Put(name + "_ST_S", value); }
 		public void EnableKeyword(string keyword) { m_Keywords.Add(keyword); }
 		public void DisableKeyword(string keyword) { m_Keywords.Remove(keyword); }
-		public bool IsKeywordEnabled(string keyword) { return m_Keywords.Contains(keyword); }
 	}
 
 	public class Texture : Object
 	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
-		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-		public TextureWrapMode wrapMode { get; set; }
 	}
 
 	public sealed class Texture2D : Texture
@@ -238,8 +218,6 @@ namespace UnityEngine
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height) { }
 
 		internal Texture2D() : this(2, 2) { }
-
-		public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
 
 		public void Apply() { }
 	}
@@ -251,7 +229,6 @@ namespace UnityEngine
 		public Texture2D texture { get { if (m_Texture == null) m_Texture = new Texture2D { name = name }; return m_Texture; } }
 		public Rect rect { get; private set; } = new Rect(0f, 0f, 2f, 2f);
 		public Vector2 pivot { get; private set; }
-		public Rect textureRect { get { return rect; } }
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
@@ -279,7 +256,6 @@ namespace UnityEngine
 		private bool m_Emitting = true;
 
 		public bool isPlaying { get; private set; }
-		public bool isStopped { get { return !isPlaying; } }
 		public float duration { get; set; } = 5f;
 		public float startLifetime { get; set; } = 5f;
 		public bool loop { get; set; }

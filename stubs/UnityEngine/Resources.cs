@@ -77,8 +77,6 @@ namespace UnityEngine
 				.Select(f => (Object)new TextAsset(File.ReadAllBytes(f)) { name = Path.GetFileNameWithoutExtension(f) }).ToArray();
 		}
 
-		public static void UnloadUnusedAssets() { }
-
 		internal static Object Placeholder(string path, Type type)
 		{
 			string name = Path.GetFileName(path);

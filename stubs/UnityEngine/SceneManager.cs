@@ -59,12 +59,6 @@ namespace UnityEngine.SceneManagement
 			return true;
 		}
 
-		public static AsyncOperation UnloadSceneAsync(string sceneName)
-		{
-			UnloadScene(sceneName);
-			return new AsyncOperation();
-		}
-
 		internal static void LoadPending()
 		{
 			foreach (KeyValuePair<string, LoadSceneMode> load in s_Pending.ToArray())

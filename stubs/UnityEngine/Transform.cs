@@ -41,15 +41,11 @@ namespace UnityEngine
 
 		public bool hasChanged { get; set; } = true;
 
-		public Vector3 TransformPoint(Vector3 p) { return position + Vector3.Scale(lossyScale, p); }
-
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 d = p - position, s = lossyScale;
 			return new Vector3(s.x != 0f ? d.x / s.x : 0f, s.y != 0f ? d.y / s.y : 0f, s.z != 0f ? d.z / s.z : 0f);
 		}
-
-		public Vector3 TransformVector(Vector3 v) { return Vector3.Scale(lossyScale, v); }
 
 		public Vector3 InverseTransformVector(Vector3 v) { return InverseTransformPoint(position + v); }
 

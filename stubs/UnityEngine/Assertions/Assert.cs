@@ -7,9 +7,5 @@ namespace UnityEngine.Assertions
 		public static void IsTrue(bool condition) { IsTrue(condition, null); }
 
 		public static void IsTrue(bool condition, string message) { if (!condition) Debug.LogError("Assertion failed. " + message); }
-
-		public static void IsFalse(bool condition) { IsTrue(!condition, null); }
-
-		public static void IsNotNull(object value) { IsTrue(value != null, "Value was Null"); }
 	}
 }

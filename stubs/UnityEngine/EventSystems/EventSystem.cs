@@ -41,12 +41,6 @@ namespace UnityEngine.EventSystems
 
 		public GameObject currentSelectedGameObject { get; private set; }
 
-		public bool sendNavigationEvents { get; set; } = true;
-
-		public int pixelDragThreshold { get; set; } = 10;
-
-		public bool alreadySelecting { get { return false; } }
-
 		public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
 
 		public void SetSelectedGameObject(GameObject selected, BaseEventData pointer) { currentSelectedGameObject = selected; }

@@ -12,8 +12,6 @@ namespace UnityEngine.Events
 
 		public void RemoveAllListeners() { m_Calls.Clear(); }
 
-		public int GetPersistentEventCount() { return 0; }
-
 		internal Delegate[] Calls() { return m_Calls.ToArray(); }
 	}
 

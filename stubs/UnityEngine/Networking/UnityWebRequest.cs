@@ -9,17 +9,8 @@ namespace UnityEngine.Networking
 		public string url { get; set; }
 		public bool isDone { get; private set; }
 		public string error { get; private set; }
-		public bool isNetworkError { get { return error != null; } }
-		public long responseCode { get { return 0; } }
 
 		public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri); }
-
-		public AsyncOperation SendWebRequest()
-		{
-			isDone = true;
-			error = "Cannot connect to destination host";
-			return new AsyncOperation();
-		}
 
 		public void Dispose() { }
 	}

@@ -31,27 +31,17 @@ namespace UnityEngine.UI
 			get { if (s_DefaultUI == null) s_DefaultUI = new Material((Shader)null) { name = "Default UI Material" }; return s_DefaultUI; }
 		}
 
-		public virtual Material materialForRendering { get { return material; } }
-
 		public virtual Texture mainTexture { get { return null; } }
 
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
 
 		public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
 
-		public virtual void SetAllDirty() { }
-
-		public virtual void SetLayoutDirty() { }
-
 		public virtual void SetVerticesDirty() { }
 
 		public virtual void SetMaterialDirty() { }
 
-		public virtual void SetNativeSize() { }
-
 		public virtual void Rebuild(CanvasUpdate update) { }
-
-		public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) { color = targetColor; }
 
 		public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
 		{
@@ -77,7 +67,6 @@ namespace UnityEngine.UI
 
 	public abstract class MaskableGraphic : Graphic
 	{
-		public bool maskable { get; set; } = true;
 	}
 
 	public class Text : MaskableGraphic
@@ -89,15 +78,8 @@ namespace UnityEngine.UI
 
 		public Font font { get; set; }
 		public int fontSize { get; set; } = 14;
-		public FontStyle fontStyle { get; set; }
 		public float lineSpacing { get; set; } = 1f;
-		public bool supportRichText { get; set; } = true;
-		public bool resizeTextForBestFit { get; set; }
-		public int resizeTextMinSize { get; set; }
-		public int resizeTextMaxSize { get; set; }
 		public TextAnchor alignment { get; set; }
-		public HorizontalWrapMode horizontalOverflow { get; set; }
-		public VerticalWrapMode verticalOverflow { get; set; }
 
 		/// <summary>No font is measured: a line is fontSize high and a character half of it wide.</summary>
 		public virtual float preferredWidth
@@ -145,11 +127,6 @@ namespace UnityEngine.UI
 		public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
 
 		public Type type { get; set; }
-		public FillMethod fillMethod { get; set; }
-		public int fillOrigin { get; set; }
-		public bool fillClockwise { get; set; } = true;
-		public bool preserveAspect { get; set; }
-		public bool fillCenter { get; set; } = true;
 
 		public override Texture mainTexture { get { return m_Sprite != null ? m_Sprite.texture : null; } }
 	}
@@ -160,8 +137,6 @@ namespace UnityEngine.UI
 		private Texture m_Texture;
 
 		public Texture texture { get { return m_Texture; } set { m_Texture = value; } }
-
-		public Rect uvRect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 
 		public override Texture mainTexture { get { return m_Texture; } }
 	}

@@ -52,15 +52,9 @@ namespace UnityEngine.UI
 
 		public ContentType contentType { get; set; }
 
-		public LineType lineType { get; set; }
-
 		public Text textComponent { get; set; }
 
 		public Graphic placeholder { get; set; }
-
-		public bool readOnly { get; set; }
-
-		public bool isFocused { get { return false; } }
 
 		public string text
 		{
@@ -75,10 +69,6 @@ namespace UnityEngine.UI
 				m_OnValueChanged.Invoke(v);
 			}
 		}
-
-		public void ActivateInputField() { }
-
-		public void DeactivateInputField() { }
 	}
 
 	public class Dropdown : Selectable
@@ -146,7 +136,5 @@ namespace UnityEngine.UI
 			foreach (string s in options) m_Options.Add(new OptionData(s));
 			RefreshShownValue();
 		}
-
-		public void ClearOptions() { m_Options.Clear(); m_Value = 0; RefreshShownValue(); }
 	}
 }

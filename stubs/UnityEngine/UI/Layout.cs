@@ -10,28 +10,12 @@ namespace UnityEngine.UI
 		protected RectOffset m_Padding = new RectOffset();
 
 		public RectOffset padding { get { return m_Padding; } set { m_Padding = value; } }
-
-		public TextAnchor childAlignment { get; set; }
-
-		public virtual void CalculateLayoutInputHorizontal() { }
-
-		public virtual void CalculateLayoutInputVertical() { }
-
-		public virtual void SetLayoutHorizontal() { }
-
-		public virtual void SetLayoutVertical() { }
 	}
 
 	public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
 	{
 		public float spacing { get; set; }
-		public bool childForceExpandWidth { get; set; } = true;
-		public bool childForceExpandHeight { get; set; } = true;
-		public bool childControlWidth { get; set; } = true;
-		public bool childControlHeight { get; set; } = true;
 	}
-
-	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 
 	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 
@@ -43,8 +27,6 @@ namespace UnityEngine.UI
 
 		public enum Constraint { Flexible = 0, FixedColumnCount = 1, FixedRowCount = 2 }
 
-		public Corner startCorner { get; set; }
-		public Axis startAxis { get; set; }
 		public Vector2 cellSize { get; set; } = new Vector2(100f, 100f);
 		public Vector2 spacing { get; set; }
 		public Constraint constraint { get; set; }
@@ -53,27 +35,14 @@ namespace UnityEngine.UI
 
 	public class LayoutElement : UIBehaviour
 	{
-		public virtual bool ignoreLayout { get; set; }
 		public virtual float minWidth { get; set; } = -1f;
 		public virtual float minHeight { get; set; } = -1f;
 		public virtual float preferredWidth { get; set; } = -1f;
 		public virtual float preferredHeight { get; set; } = -1f;
-		public virtual float flexibleWidth { get; set; } = -1f;
-		public virtual float flexibleHeight { get; set; } = -1f;
 	}
 
 	public class ContentSizeFitter : UIBehaviour
 	{
 		public enum FitMode { Unconstrained = 0, MinSize = 1, PreferredSize = 2 }
-
-		public FitMode horizontalFit { get; set; }
-		public FitMode verticalFit { get; set; }
-	}
-
-	public static class LayoutRebuilder
-	{
-		public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
-
-		public static void MarkLayoutForRebuild(RectTransform rect) { }
 	}
 }

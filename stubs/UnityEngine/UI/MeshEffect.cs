@@ -24,19 +24,7 @@ namespace UnityEngine.UI
 		private readonly List<UIVertex> m_Vertices = new List<UIVertex>();
 		private readonly List<int> m_Indices = new List<int>();
 
-		public int currentVertCount { get { return m_Vertices.Count; } }
-
-		public int currentIndexCount { get { return m_Indices.Count; } }
-
 		public void Clear() { m_Vertices.Clear(); m_Indices.Clear(); }
-
-		public void AddVert(UIVertex v) { m_Vertices.Add(v); }
-
-		public void AddTriangle(int idx0, int idx1, int idx2) { m_Indices.Add(idx0); m_Indices.Add(idx1); m_Indices.Add(idx2); }
-
-		public void PopulateUIVertex(ref UIVertex vertex, int i) { vertex = m_Vertices[i]; }
-
-		public void SetUIVertex(UIVertex vertex, int i) { m_Vertices[i] = vertex; }
 
 		/// <summary>The vertices as a triangle list (three a triangle), as Unity hands them to effects.</summary>
 		public void GetUIVertexStream(List<UIVertex> stream)

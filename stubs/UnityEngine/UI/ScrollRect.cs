@@ -16,13 +16,6 @@ namespace UnityEngine.UI
 			Clamped = 2
 		}
 
-		public enum ScrollbarVisibility
-		{
-			Permanent = 0,
-			AutoHide = 1,
-			AutoHideAndExpandViewport = 2
-		}
-
 		[Serializable]
 		public class ScrollRectEvent : UnityEvent<Vector2> { }
 
@@ -50,19 +43,9 @@ namespace UnityEngine.UI
 
 		public MovementType movementType { get; set; } = MovementType.Elastic;
 
-		public float elasticity { get; set; } = 0.1f;
-
 		public bool inertia { get; set; } = true;
 
-		public float decelerationRate { get; set; } = 0.135f;
-
-		public float scrollSensitivity { get; set; } = 1f;
-
 		public Vector2 velocity { get; set; }
-
-		public Scrollbar horizontalScrollbar { get; set; }
-
-		public Scrollbar verticalScrollbar { get; set; }
 
 		public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 

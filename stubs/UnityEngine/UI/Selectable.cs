@@ -14,18 +14,12 @@ namespace UnityEngine.UI
 	{
 		public Sprite highlightedSprite { get; set; }
 		public Sprite pressedSprite { get; set; }
-		public Sprite selectedSprite { get; set; }
 		public Sprite disabledSprite { get; set; }
 	}
 
 	[Serializable]
 	public struct ColorBlock
 	{
-		public Color normalColor { get; set; }
-		public Color highlightedColor { get; set; }
-		public Color pressedColor { get; set; }
-		public Color disabledColor { get; set; }
-		public float colorMultiplier { get; set; }
 		public float fadeDuration { get; set; }
 	}
 
@@ -117,8 +111,6 @@ namespace UnityEngine.UI
 
 		public Graphic graphic;
 
-		public ToggleTransition toggleTransition = ToggleTransition.Fade;
-
 		public bool isOn { get { return m_IsOn; } set { SetValue(value, true); } }
 
 		public ToggleGroup group
@@ -187,16 +179,6 @@ namespace UnityEngine.UI
 		}
 
 		public IEnumerable<Toggle> ActiveToggles() { return m_Toggles.Where(t => t.isOn); }
-
-		public bool AnyTogglesOn() { return m_Toggles.Any(t => t.isOn); }
-
-		public void SetAllTogglesOff()
-		{
-			bool old = m_AllowSwitchOff;
-			m_AllowSwitchOff = true;
-			foreach (Toggle t in m_Toggles.ToArray()) t.isOn = false;
-			m_AllowSwitchOff = old;
-		}
 	}
 
 	public class Slider : Selectable
@@ -225,8 +207,6 @@ namespace UnityEngine.UI
 
 		public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value); } }
 
-		public bool wholeNumbers { get { return m_WholeNumbers; } set { m_WholeNumbers = value; Set(m_Value); } }
-
 		public virtual float value { get { return m_Value; } set { Set(value); } }
 
 		public float normalizedValue
@@ -234,8 +214,6 @@ namespace UnityEngine.UI
 			get { return Mathf.Approximately(m_MinValue, m_MaxValue) ? 0f : Mathf.InverseLerp(m_MinValue, m_MaxValue, value); }
 			set { this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value); }
 		}
-
-		public virtual void SetValueWithoutNotify(float input) { Set(input, false); }
 
 		protected virtual void Set(float input) { Set(input, true); }
 
