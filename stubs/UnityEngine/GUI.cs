@@ -8,17 +8,6 @@ namespace UnityEngine
 		internal GUILayoutOption() { }
 	}
 
-	public class GUIStyle
-	{
-		public int fontSize { get; set; }
-	}
-
-	public class GUISkin : Object
-	{
-		public GUIStyle label { get; } = new GUIStyle();
-		public GUIStyle button { get; } = new GUIStyle();
-	}
-
 	public static class GUI
 	{
 		public delegate void WindowFunction(int id);

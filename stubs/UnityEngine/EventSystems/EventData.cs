@@ -33,7 +33,6 @@ namespace UnityEngine.EventSystems
 
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
-		public GameObject pointerPress { get; set; }
 		public GameObject pointerDrag { get; set; }
 		public RaycastResult pointerPressRaycast { get; set; }
 		public int pointerId { get; set; }

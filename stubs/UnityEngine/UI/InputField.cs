@@ -22,13 +22,6 @@ namespace UnityEngine.UI
 			Custom = 9
 		}
 
-		public enum LineType
-		{
-			SingleLine = 0,
-			MultiLineSubmit = 1,
-			MultiLineNewline = 2
-		}
-
 		[Serializable]
 		public class SubmitEvent : UnityEvent<string> { }
 

@@ -21,8 +21,6 @@ namespace UnityEngine.UI
 
 	public class GridLayoutGroup : LayoutGroup
 	{
-		public enum Corner { UpperLeft = 0, UpperRight = 1, LowerLeft = 2, LowerRight = 3 }
-
 		public enum Axis { Horizontal = 0, Vertical = 1 }
 
 		public enum Constraint { Flexible = 0, FixedColumnCount = 1, FixedRowCount = 2 }
@@ -43,6 +41,5 @@ namespace UnityEngine.UI
 
 	public class ContentSizeFitter : UIBehaviour
 	{
-		public enum FitMode { Unconstrained = 0, MinSize = 1, PreferredSize = 2 }
 	}
 }

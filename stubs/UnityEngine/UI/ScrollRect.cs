@@ -84,16 +84,4 @@ namespace UnityEngine.UI
 
 		public virtual void OnScroll(PointerEventData data) { }
 	}
-
-	public class Scrollbar : Selectable
-	{
-		[Serializable]
-		public class ScrollEvent : UnityEvent<float> { }
-
-		public ScrollEvent onValueChanged = new ScrollEvent();
-
-		public float value { get; set; }
-
-		public float size { get; set; }
-	}
 }
