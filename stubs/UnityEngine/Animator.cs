@@ -101,10 +101,6 @@ namespace UnityEngine
 			Restart(0f);
 		}
 
-		public void ResetTrigger(string name) { }
-
-		public void ResetTrigger(int id) { }
-
 		public void SetFloat(string name, float value) { m_Parameters[StringToHash(name)] = value; }
 
 		public void SetFloat(int id, float value) { m_Parameters[id] = value; }

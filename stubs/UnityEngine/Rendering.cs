@@ -65,7 +65,6 @@ namespace UnityEngine
 		public Camera worldCamera { get; set; }
 		public float planeDistance { get; set; } = 100f;
 		public int sortingOrder { get; set; }
-		public string sortingLayerName { get; set; } = "Default";
 		public bool overrideSorting { get; set; }
 		public float scaleFactor { get; set; } = 1f;
 	}
@@ -83,7 +82,6 @@ namespace UnityEngine
 
 		public bool enabled { get; set; } = true;
 		public int sortingOrder { get; set; }
-		public string sortingLayerName { get; set; } = "Default";
 		public bool isVisible { get { return false; } }
 
 		public Material sharedMaterial { get { return m_Materials.Length > 0 ? m_Materials[0] : null; } set { m_Materials = new[] { value }; } }
@@ -96,7 +94,6 @@ namespace UnityEngine
 
 	public class SkinnedMeshRenderer : Renderer
 	{
-		public Mesh sharedMesh { get; set; }
 	}
 
 	public sealed class SpriteRenderer : Renderer
@@ -110,7 +107,6 @@ namespace UnityEngine
 		private Mesh m_Mesh;
 
 		public Mesh mesh { get { if (m_Mesh == null) m_Mesh = new Mesh(); return m_Mesh; } set { m_Mesh = value; } }
-		public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; } }
 	}
 
 	public sealed class Mesh : Object

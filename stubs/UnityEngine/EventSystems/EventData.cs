@@ -35,7 +35,6 @@ namespace UnityEngine.EventSystems
 
 		public GameObject pointerDrag { get; set; }
 		public RaycastResult pointerPressRaycast { get; set; }
-		public int pointerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 delta { get; set; }
 		public Vector2 pressPosition { get; set; }

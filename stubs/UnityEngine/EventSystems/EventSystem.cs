@@ -48,10 +48,6 @@ namespace UnityEngine.EventSystems
 		/// <summary>Nothing is rendered, so no graphic lies under a point: the list stays empty.</summary>
 		public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { raycastResults.Clear(); }
 
-		public bool IsPointerOverGameObject() { return false; }
-
-		public bool IsPointerOverGameObject(int pointerId) { return false; }
-
 		protected override void OnEnable() { current = this; }
 
 		protected override void OnDisable() { s_Systems.Remove(this); }

@@ -121,13 +121,5 @@ namespace UnityEngine.UI
 			if (captionText != null) captionText.text = data != null ? data.text ?? string.Empty : string.Empty;
 			if (captionImage != null) captionImage.sprite = data != null ? data.image : null;
 		}
-
-		public void AddOptions(List<OptionData> options) { m_Options.AddRange(options); RefreshShownValue(); }
-
-		public void AddOptions(List<string> options)
-		{
-			foreach (string s in options) m_Options.Add(new OptionData(s));
-			RefreshShownValue();
-		}
 	}
 }
