@@ -13,8 +13,6 @@ namespace UnityEngine
 	public class AnimationClip : Object
 	{
 		public float frameRate { get; set; } = 30f;
-
-		public float length { get { return Animator.StateLength; } }
 	}
 
 	public struct AnimatorClipInfo
@@ -24,8 +22,6 @@ namespace UnityEngine
 		internal AnimatorClipInfo(AnimationClip clip) { m_Clip = clip; }
 
 		public AnimationClip clip { get { return m_Clip; } }
-
-		public float weight { get { return 1f; } }
 	}
 
 	public struct AnimatorStateInfo
@@ -38,8 +34,6 @@ namespace UnityEngine
 		public int shortNameHash { get { return m_Hash; } }
 		public float normalizedTime { get { return m_NormalizedTime; } }
 		public float length { get { return Animator.StateLength; } }
-		public float speed { get { return 1f; } }
-		public bool loop { get { return false; } }
 	}
 
 	public class Animator : Behaviour
@@ -59,8 +53,6 @@ namespace UnityEngine
 
 		public int layerCount { get { return 1; } }
 
-		public bool isInitialized { get { return true; } }
-
 		/// <summary>The last trigger set (there is no graph to follow it through).</summary>
 		public int lastTrigger { get; private set; }
 
@@ -76,13 +68,9 @@ namespace UnityEngine
 
 		public void Play(string stateName) { Play(StringToHash(stateName), -1, float.NegativeInfinity); }
 
-		public void Play(string stateName, int layer) { Play(StringToHash(stateName), layer, float.NegativeInfinity); }
-
 		public void Play(string stateName, int layer, float normalizedTime) { Play(StringToHash(stateName), layer, normalizedTime); }
 
 		public void Play(int stateNameHash) { Play(stateNameHash, -1, float.NegativeInfinity); }
-
-		public void Play(int stateNameHash, int layer) { Play(stateNameHash, layer, float.NegativeInfinity); }
 
 		/// <summary>A state already playing goes on unless a time is given, as in Unity.</summary>
 		public void Play(int stateNameHash, int layer, float normalizedTime)
@@ -100,12 +88,6 @@ namespace UnityEngine
 			lastTrigger = id;
 			Restart(0f);
 		}
-
-		public void SetFloat(string name, float value) { m_Parameters[StringToHash(name)] = value; }
-
-		public void SetFloat(int id, float value) { m_Parameters[id] = value; }
-
-		public float GetFloat(string name) { return Get<float>(StringToHash(name)); }
 
 		private T Get<T>(int id)
 		{

@@ -8,20 +8,15 @@ namespace UnityEngine
 {
 	public sealed class AudioClip : Object
 	{
-		public float length { get { return 0f; } }
 	}
 
 	public class ScriptableObject : Object
 	{
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-
 		public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
 	}
 
 	public sealed class AssetBundle : Object
 	{
-		public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
-
 		public Object LoadAsset(string name, Type type) { return Resources.Placeholder(name, type); }
 
 		public AssetBundleRequest LoadAssetAsync(string name, Type type) { return new AssetBundleRequest(LoadAsset(name, type)); }
@@ -62,11 +57,8 @@ namespace UnityEngine
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url) { }
 
 		public string url { get; private set; }
-		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
 		public string error { get { return "Cannot connect to destination host"; } }
 		public string text { get { return string.Empty; } }
-		public byte[] bytes { get { return new byte[0]; } }
 		public Texture2D texture { get { return new Texture2D(2, 2); } }
 
 		public override bool keepWaiting { get { return false; } }

@@ -88,7 +88,5 @@ namespace UnityEngine
 		public bool isDone { get { return m_IsDone(); } }
 
 		public float progress { get { return isDone ? 1f : 0f; } }
-
-		public int priority { get; set; }
 	}
 }

@@ -38,11 +38,7 @@ namespace UnityEngine
 
 		public static void LogWarning(object message) { Write(LogType.Warning, message); }
 
-		public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
-
 		public static void LogError(object message) { Write(LogType.Error, message); }
-
-		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
 
 		public static void LogException(Exception exception) { LogException(exception, null); }
 
@@ -51,16 +47,6 @@ namespace UnityEngine
 			if (!s_Logger.logEnabled) return;
 			Console.WriteLine(exception);
 			Application.RaiseLog(exception.GetType().Name + ": " + exception.Message, exception.StackTrace, LogType.Exception);
-		}
-
-		public static void Assert(bool condition)
-		{
-			if (!condition) Write(LogType.Assert, "Assertion failed");
-		}
-
-		public static void Assert(bool condition, object message)
-		{
-			if (!condition) Write(LogType.Assert, message);
 		}
 
 		private static void Write(LogType type, object message)

@@ -12,18 +12,11 @@ namespace UnityEngine
 	{
 		public delegate void WindowFunction(int id);
 
-		public static Color color { get; set; } = Color.white;
-		public static bool enabled { get; set; } = true;
-
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) { return clientRect; }
 
 		public static void DragWindow() { }
 
-		public static void DragWindow(Rect position) { }
-
 		public static void Box(Rect position, string text) { }
-
-		public static void Label(Rect position, string text) { }
 
 		public static bool Button(Rect position, string text) { return false; }
 	}
@@ -31,8 +24,6 @@ namespace UnityEngine
 	public static class GUILayout
 	{
 		public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
-
-		public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
 
 		public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, params GUILayoutOption[] options) { return screenRect; }
 

@@ -14,8 +14,6 @@ namespace UnityEngine
 	public struct Touch
 	{
 		public Vector2 position { get; set; }
-		public float deltaTime { get; set; }
-		public TouchPhase phase { get; set; }
 	}
 
 	public enum KeyCode

@@ -42,10 +42,6 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original, null, false); }
 
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent, false); }
-
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
-
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			T clone = (T)Instantiate((Object)original, null, false);
@@ -54,17 +50,7 @@ namespace UnityEngine
 			return clone;
 		}
 
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			T clone = (T)Instantiate((Object)original, parent, false);
-			Transform t = TransformOf(clone);
-			if (t != null) { t.position = position; t.rotation = rotation; }
-			return clone;
-		}
-
 		public static Object Instantiate(Object original) { return Instantiate(original, null, false); }
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Instantiate<Object>(original, position, rotation); }
 
 		public static Object Instantiate(Object original, Transform parent, bool worldPositionStays)
 		{

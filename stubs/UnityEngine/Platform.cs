@@ -39,7 +39,6 @@ namespace UnityEngine
 		public static int height { get { return 1080; } }
 		public static float dpi { get { return 440f; } }
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
 		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
 	}
 
@@ -67,11 +66,7 @@ namespace UnityEngine
 
 		public ReturnType Call<ReturnType>(string methodName, params object[] args) { return default(ReturnType); }
 
-		public void CallStatic(string methodName, params object[] args) { }
-
 		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return default(ReturnType); }
-
-		public FieldType Get<FieldType>(string fieldName) { return default(FieldType); }
 
 		public FieldType GetStatic<FieldType>(string fieldName) { return default(FieldType); }
 

@@ -36,10 +36,6 @@ namespace UnityEngine
 			return Values.TryGetValue(key, out v) && v is long ? (int)(long)v : defaultValue;
 		}
 
-		public static void SetFloat(string key, float value) { Values[key] = (double)value; }
-
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-
 		public static float GetFloat(string key, float defaultValue)
 		{
 			object v;

@@ -65,7 +65,6 @@ namespace UnityEngine
 		public Camera worldCamera { get; set; }
 		public float planeDistance { get; set; } = 100f;
 		public int sortingOrder { get; set; }
-		public bool overrideSorting { get; set; }
 		public float scaleFactor { get; set; } = 1f;
 	}
 
@@ -81,8 +80,6 @@ namespace UnityEngine
 		private Material[] m_Materials = { new Material((Shader)null) };
 
 		public bool enabled { get; set; } = true;
-		public int sortingOrder { get; set; }
-		public bool isVisible { get { return false; } }
 
 		public Material sharedMaterial { get { return m_Materials.Length > 0 ? m_Materials[0] : null; } set { m_Materials = new[] { value }; } }
 		public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
@@ -99,7 +96,6 @@ namespace UnityEngine
 	public sealed class SpriteRenderer : Renderer
 	{
 		public Sprite sprite { get; set; }
-		public Color color { get; set; } = Color.white;
 	}
 
 	public sealed class MeshFilter : Component
@@ -160,7 +156,6 @@ namespace UnityEngine
 
 		public Shader shader { get; set; }
 
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 		public Vector2 mainTextureScale { get { return Get("_MainTex_ST_S", Vector2.one); } set { SetTextureScale("_MainTex", value); } }
@@ -174,17 +169,12 @@ namespace UnityEngine
 		private void Put(string name, object value) { m_Values[Shader.PropertyToID(name)] = value; }
 
 		public void SetFloat(string name, float value) { Put(name, value); }
-		public void SetFloat(int nameID, float value) { m_Values[nameID] = value; }
-		public float GetFloat(string name) { return Get(name, 0f); }
-		public void SetInt(string name, int value) { Put(name, value); }
 		public void SetColor(string name, Color value) { Put(name, value); }
-		public void SetColor(int nameID, Color value) { m_Values[nameID] = value; }
 		public Color GetColor(string name) { return Get(name, Color.white); }
 		public void SetTexture(string name, Texture value) { Put(name, value); }
 		public void SetTexture(int nameID, Texture value) { m_Values[nameID] = value; }
 		public Texture GetTexture(string name) { return Get<Texture>(name, null); }
 		public void SetTextureOffset(string name, Vector2 value) { Put(name + "_ST_O", value); }
-		public void SetTextureOffset(int nameID, Vector2 value) { m_Values[-nameID] = value; }
 		public Vector2 GetTextureOffset(string name) { return Get(name + "_ST_O", Vector2.zero); }
 		public void SetTextureScale(string name, Vector2 value) { Put(name + "_ST_S", value); }
 		public void EnableKeyword(string keyword) { m_Keywords.Add(keyword); }
@@ -204,8 +194,6 @@ namespace UnityEngine
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height) { }
 
 		internal Texture2D() : this(2, 2) { }
-
-		public void Apply() { }
 	}
 
 	public sealed class Sprite : Object
@@ -224,7 +212,6 @@ namespace UnityEngine
 
 	public sealed class Font : Object
 	{
-		public int fontSize { get { return 14; } }
 	}
 
 	public sealed class ParticleSystem : Component
@@ -244,14 +231,11 @@ namespace UnityEngine
 		public bool isPlaying { get; private set; }
 		public float duration { get; set; } = 5f;
 		public float startLifetime { get; set; } = 5f;
-		public bool loop { get; set; }
 		public EmissionModule emission { get { return new EmissionModule(this); } }
 
 		public void Play() { Play(true); }
 		public void Play(bool withChildren) { isPlaying = true; }
 		public void Stop() { Stop(true); }
 		public void Stop(bool withChildren) { isPlaying = false; }
-		public void Clear() { }
-		public bool IsAlive() { return false; }
 	}
 }

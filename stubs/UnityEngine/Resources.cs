@@ -25,8 +25,6 @@ namespace UnityEngine
 				return Encoding.UTF8.GetString(m_Bytes, skip, m_Bytes.Length - skip);
 			}
 		}
-
-		public byte[] bytes { get { return m_Bytes; } }
 	}
 
 	public class ResourceRequest : AsyncOperation
@@ -60,8 +58,6 @@ namespace UnityEngine
 		}
 
 		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
-
-		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
 
 		public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest(Load(path, type)); }
 

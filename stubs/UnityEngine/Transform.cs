@@ -49,7 +49,6 @@ namespace UnityEngine
 
 		public Vector3 InverseTransformVector(Vector3 v) { return InverseTransformPoint(position + v); }
 
-		public Vector3 forward { get { return Vector3.forward; } }
 		public Vector3 up { get { return Vector3.up; } }
 		public Vector3 right { get { return Vector3.right; } }
 
@@ -117,8 +116,6 @@ namespace UnityEngine
 		public void Rotate(Vector3 eulers) { localEulerAngles += eulers; }
 
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-
-		public void Rotate(Vector3 eulers, Space relativeTo) { Rotate(eulers); }
 
 		public void Rotate(Vector3 axis, float angle) { Rotate(axis.normalized * angle); }
 

@@ -38,19 +38,10 @@ namespace UnityEngine.EventSystems
 		public Vector2 position { get; set; }
 		public Vector2 delta { get; set; }
 		public Vector2 pressPosition { get; set; }
-		public bool dragging { get; set; }
-		public InputButton button { get; set; }
 	}
 
 	public struct RaycastResult
 	{
 		public GameObject gameObject;
-		public float distance;
-		public int depth;
-		public int sortingOrder;
-
-		public bool isValid { get { return gameObject != null; } }
-
-		public void Clear() { this = new RaycastResult(); }
 	}
 }

@@ -25,8 +25,6 @@ namespace UnityEngine.EventSystems
 		protected virtual void OnTransformParentChanged() { }
 
 		protected virtual void OnCanvasGroupChanged() { }
-
-		public bool IsDestroyed() { return this == null; }
 	}
 
 	public class EventSystem : UIBehaviour
@@ -42,8 +40,6 @@ namespace UnityEngine.EventSystems
 		public GameObject currentSelectedGameObject { get; private set; }
 
 		public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
-
-		public void SetSelectedGameObject(GameObject selected, BaseEventData pointer) { currentSelectedGameObject = selected; }
 
 		/// <summary>Nothing is rendered, so no graphic lies under a point: the list stays empty.</summary>
 		public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { raycastResults.Clear(); }

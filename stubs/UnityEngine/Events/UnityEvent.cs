@@ -46,8 +46,6 @@ namespace UnityEngine.Events
 	{
 		public void AddListener(UnityAction<T0, T1> call) { m_Calls.Add(call); }
 
-		public void RemoveListener(UnityAction<T0, T1> call) { m_Calls.Remove(call); }
-
 		public void Invoke(T0 arg0, T1 arg1)
 		{
 			foreach (Delegate d in Calls()) ((UnityAction<T0, T1>)d)(arg0, arg1);
@@ -58,8 +56,6 @@ namespace UnityEngine.Events
 	public class UnityEvent<T0, T1, T2> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0, T1, T2> call) { m_Calls.Add(call); }
-
-		public void RemoveListener(UnityAction<T0, T1, T2> call) { m_Calls.Remove(call); }
 
 		public void Invoke(T0 arg0, T1 arg1, T2 arg2)
 		{

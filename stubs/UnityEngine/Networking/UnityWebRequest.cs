@@ -7,10 +7,6 @@ namespace UnityEngine.Networking
 		public UnityWebRequest(string url) { this.url = url; }
 
 		public string url { get; set; }
-		public bool isDone { get; private set; }
-		public string error { get; private set; }
-
-		public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri); }
 
 		public void Dispose() { }
 	}

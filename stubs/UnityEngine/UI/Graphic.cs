@@ -41,8 +41,6 @@ namespace UnityEngine.UI
 
 		public virtual void SetMaterialDirty() { }
 
-		public virtual void Rebuild(CanvasUpdate update) { }
-
 		public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
 		{
 			Color c = color;
@@ -76,21 +74,9 @@ namespace UnityEngine.UI
 
 		public virtual string text { get { return m_Text; } set { m_Text = value ?? string.Empty; } }
 
-		public Font font { get; set; }
 		public int fontSize { get; set; } = 14;
 		public float lineSpacing { get; set; } = 1f;
 		public TextAnchor alignment { get; set; }
-
-		/// <summary>No font is measured: a line is fontSize high and a character half of it wide.</summary>
-		public virtual float preferredWidth
-		{
-			get
-			{
-				int longest = 0;
-				foreach (string line in text.Split('\n')) longest = Math.Max(longest, line.Length);
-				return longest * fontSize * 0.5f;
-			}
-		}
 
 		public virtual float preferredHeight { get { return text.Split('\n').Length * fontSize * lineSpacing; } }
 	}
@@ -113,11 +99,7 @@ namespace UnityEngine.UI
 
 		public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
 
-		public Sprite overrideSprite { get { return m_Sprite; } set { m_Sprite = value; } }
-
 		public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
-
-		public Type type { get; set; }
 
 		public override Texture mainTexture { get { return m_Sprite != null ? m_Sprite.texture : null; } }
 	}

@@ -47,8 +47,6 @@ namespace UnityEngine.UI
 
 		public Text textComponent { get; set; }
 
-		public Graphic placeholder { get; set; }
-
 		public string text
 		{
 			get { return m_Text; }
@@ -99,8 +97,6 @@ namespace UnityEngine.UI
 		public Image captionImage { get; set; }
 
 		public List<OptionData> options { get { return m_Options; } set { m_Options = value; RefreshShownValue(); } }
-
-		public DropdownEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
 		public int value
 		{

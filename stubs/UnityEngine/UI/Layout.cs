@@ -14,20 +14,16 @@ namespace UnityEngine.UI
 
 	public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
 	{
-		public float spacing { get; set; }
 	}
 
 	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 
 	public class GridLayoutGroup : LayoutGroup
 	{
-		public enum Axis { Horizontal = 0, Vertical = 1 }
-
 		public enum Constraint { Flexible = 0, FixedColumnCount = 1, FixedRowCount = 2 }
 
 		public Vector2 cellSize { get; set; } = new Vector2(100f, 100f);
 		public Vector2 spacing { get; set; }
-		public Constraint constraint { get; set; }
 		public int constraintCount { get; set; } = 2;
 	}
 
@@ -37,9 +33,5 @@ namespace UnityEngine.UI
 		public virtual float minHeight { get; set; } = -1f;
 		public virtual float preferredWidth { get; set; } = -1f;
 		public virtual float preferredHeight { get; set; } = -1f;
-	}
-
-	public class ContentSizeFitter : UIBehaviour
-	{
 	}
 }

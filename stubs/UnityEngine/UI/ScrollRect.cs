@@ -35,19 +35,13 @@ namespace UnityEngine.UI
 
 		public RectTransform content { get { return m_Content; } set { m_Content = value; } }
 
-		public RectTransform viewport { get; set; }
-
 		public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
 
 		public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
 
 		public MovementType movementType { get; set; } = MovementType.Elastic;
 
-		public bool inertia { get; set; } = true;
-
 		public Vector2 velocity { get; set; }
-
-		public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
 		public Vector2 normalizedPosition
 		{

@@ -20,7 +20,6 @@ namespace UnityEngine.UI
 	[Serializable]
 	public struct ColorBlock
 	{
-		public float fadeDuration { get; set; }
 	}
 
 	public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
@@ -49,16 +48,7 @@ namespace UnityEngine.UI
 
 		public SpriteState spriteState { get; set; }
 
-		public ColorBlock colors { get; set; }
-
-		public Animator animator { get { return GetComponent<Animator>(); } }
-
 		public virtual bool IsInteractable() { return m_Interactable; }
-
-		public virtual void Select()
-		{
-			if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject);
-		}
 
 		protected override void Awake()
 		{
@@ -106,17 +96,6 @@ namespace UnityEngine.UI
 		public Graphic graphic;
 
 		public bool isOn { get { return m_IsOn; } set { SetValue(value, true); } }
-
-		public ToggleGroup group
-		{
-			get { return m_Group; }
-			set
-			{
-				if (m_Group != null) m_Group.UnregisterToggle(this);
-				m_Group = value;
-				if (m_Group != null) { m_Group.RegisterToggle(this); if (m_IsOn) m_Group.NotifyToggleOn(this); }
-			}
-		}
 
 		public void SetIsOnWithoutNotify(bool value) { SetValue(value, false); }
 
@@ -197,17 +176,7 @@ namespace UnityEngine.UI
 
 		public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
-		public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value); } }
-
-		public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value); } }
-
 		public virtual float value { get { return m_Value; } set { Set(value); } }
-
-		public float normalizedValue
-		{
-			get { return Mathf.Approximately(m_MinValue, m_MaxValue) ? 0f : Mathf.InverseLerp(m_MinValue, m_MaxValue, value); }
-			set { this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value); }
-		}
 
 		protected virtual void Set(float input) { Set(input, true); }
 
