@@ -2,15 +2,6 @@
 // mouse presses; the mouse rests at the origin.
 namespace UnityEngine
 {
-	public enum TouchPhase
-	{
-		Began = 0,
-		Moved = 1,
-		Stationary = 2,
-		Ended = 3,
-		Canceled = 4
-	}
-
 	public struct Touch
 	{
 		public Vector2 position { get; set; }

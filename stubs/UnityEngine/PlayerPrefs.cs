@@ -36,12 +36,6 @@ namespace UnityEngine
 			return Values.TryGetValue(key, out v) && v is long ? (int)(long)v : defaultValue;
 		}
 
-		public static float GetFloat(string key, float defaultValue)
-		{
-			object v;
-			return Values.TryGetValue(key, out v) && v is double ? (float)(double)v : defaultValue;
-		}
-
 		public static void SetString(string key, string value) { Values[key] = value; }
 
 		public static string GetString(string key) { return GetString(key, string.Empty); }

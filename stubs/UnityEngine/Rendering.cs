@@ -169,8 +169,6 @@ namespace UnityEngine
 		private void Put(string name, object value) { m_Values[Shader.PropertyToID(name)] = value; }
 
 		public void SetFloat(string name, float value) { Put(name, value); }
-		public void SetColor(string name, Color value) { Put(name, value); }
-		public Color GetColor(string name) { return Get(name, Color.white); }
 		public void SetTexture(string name, Texture value) { Put(name, value); }
 		public void SetTexture(int nameID, Texture value) { m_Values[nameID] = value; }
 		public Texture GetTexture(string name) { return Get<Texture>(name, null); }
@@ -208,10 +206,6 @@ namespace UnityEngine
 		{
 			return new Sprite { m_Texture = texture, rect = rect, pivot = pivot, name = texture != null ? texture.name : "Sprite" };
 		}
-	}
-
-	public sealed class Font : Object
-	{
 	}
 
 	public sealed class ParticleSystem : Component

@@ -7,12 +7,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum Space
-	{
-		World = 0,
-		Self = 1
-	}
-
 	public class Transform : Component, IEnumerable
 	{
 		internal readonly List<Transform> m_Children = new List<Transform>();

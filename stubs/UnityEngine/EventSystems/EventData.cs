@@ -24,13 +24,6 @@ namespace UnityEngine.EventSystems
 
 	public class PointerEventData : BaseEventData
 	{
-		public enum InputButton
-		{
-			Left = 0,
-			Right = 1,
-			Middle = 2
-		}
-
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
 		public GameObject pointerDrag { get; set; }

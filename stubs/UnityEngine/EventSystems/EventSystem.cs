@@ -37,10 +37,6 @@ namespace UnityEngine.EventSystems
 			set { s_Systems.Remove(value); if (value != null) s_Systems.Add(value); }
 		}
 
-		public GameObject currentSelectedGameObject { get; private set; }
-
-		public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
-
 		/// <summary>Nothing is rendered, so no graphic lies under a point: the list stays empty.</summary>
 		public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { raycastResults.Clear(); }
 

@@ -54,15 +54,6 @@ namespace UnityEngine.UI
 		protected virtual void OnPopulateMesh(Mesh m) { }
 	}
 
-	public enum CanvasUpdate
-	{
-		Prelayout = 0,
-		Layout = 1,
-		PostLayout = 2,
-		PreRender = 3,
-		LatePreRender = 4
-	}
-
 	public abstract class MaskableGraphic : Graphic
 	{
 	}
@@ -83,14 +74,6 @@ namespace UnityEngine.UI
 
 	public class Image : MaskableGraphic
 	{
-		public enum Type
-		{
-			Simple = 0,
-			Sliced = 1,
-			Tiled = 2,
-			Filled = 3
-		}
-
 		[SerializeField]
 		private Sprite m_Sprite;
 

@@ -1,5 +1,5 @@
-// Stand-in for the UnityEngine.UI layout components (Unity engine): layout groups, LayoutElement and
-// ContentSizeFitter hold their settings; no layout is computed.
+// Stand-in for the UnityEngine.UI layout components (Unity engine): layout groups and LayoutElement
+// hold their settings; no layout is computed.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -20,8 +20,6 @@ namespace UnityEngine.UI
 
 	public class GridLayoutGroup : LayoutGroup
 	{
-		public enum Constraint { Flexible = 0, FixedColumnCount = 1, FixedRowCount = 2 }
-
 		public Vector2 cellSize { get; set; } = new Vector2(100f, 100f);
 		public Vector2 spacing { get; set; }
 		public int constraintCount { get; set; } = 2;

@@ -17,11 +17,6 @@ namespace UnityEngine.UI
 		public Sprite disabledSprite { get; set; }
 	}
 
-	[Serializable]
-	public struct ColorBlock
-	{
-	}
-
 	public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
 	{
 		public enum Transition
@@ -138,8 +133,6 @@ namespace UnityEngine.UI
 		public void RegisterToggle(Toggle toggle) { if (!m_Toggles.Contains(toggle)) m_Toggles.Add(toggle); }
 
 		public void UnregisterToggle(Toggle toggle) { m_Toggles.Remove(toggle); }
-
-		public void NotifyToggleOn(Toggle toggle) { NotifyToggleOn(toggle, true); }
 
 		public void NotifyToggleOn(Toggle toggle, bool sendCallback)
 		{
