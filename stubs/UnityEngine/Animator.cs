@@ -1,9 +1,7 @@
 // Stand-in for UnityEngine.Animator (Unity engine) and its state and clip info. There is no animation
 // graph: Play records the state, which then runs for a fixed length of game time, so
 // GetCurrentAnimatorStateInfo(...).normalizedTime passes 1 (the state has finished) a few frames
-// later. Update(deltaTime) moves the clock on at once; parameters and triggers are only kept.
-using System.Collections.Generic;
-
+// later. Update(deltaTime) moves the clock on at once; a trigger starts it again.
 namespace UnityEngine
 {
 	public class RuntimeAnimatorController : Object
@@ -41,7 +39,6 @@ namespace UnityEngine
 		/// <summary>How long every state plays, in seconds of game time.</summary>
 		internal const float StateLength = 1f / 3f;
 
-		private readonly Dictionary<int, object> m_Parameters = new Dictionary<int, object>();
 		private int m_State;
 		private float m_Start = Time.time;
 		private float m_Offset;
@@ -87,12 +84,6 @@ namespace UnityEngine
 		{
 			lastTrigger = id;
 			Restart(0f);
-		}
-
-		private T Get<T>(int id)
-		{
-			object v;
-			return m_Parameters.TryGetValue(id, out v) && v is T ? (T)v : default(T);
 		}
 
 		/// <summary>Moves the clock on by deltaTime at once (Update(0) only applies a pending Play).</summary>

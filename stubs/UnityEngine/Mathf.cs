@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Mathf and UnityEngine.Random (Unity engine). Random draws from
-// System.Random; InitState seeds it, so runs can be repeated.
+// System.Random.
 using System;
 
 namespace UnityEngine

@@ -1,5 +1,5 @@
 // Stand-in for Unity's rendering types (Unity engine): Camera, Canvas, CanvasGroup, renderers,
-// Material, Shader, Mesh, Texture, Sprite, Font and ParticleSystem. Nothing is drawn; they keep the
+// Material, Shader, Mesh, Texture, Sprite and ParticleSystem. Nothing is drawn; they keep the
 // values set on them. A camera maps screen points to world points as an orthographic view would.
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,5 @@
 // Stand-in for the UnityEngine.EventSystems event data (Unity engine): what a pointer event carries,
 // as plain values the caller sets and reads back, and the result of a raycast.
-using System.Collections.Generic;
-
 namespace UnityEngine.EventSystems
 {
 	public abstract class AbstractEventData

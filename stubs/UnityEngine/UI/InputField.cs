@@ -80,17 +80,11 @@ namespace UnityEngine.UI
 			public Sprite image { get; set; }
 		}
 
-		[Serializable]
-		public class DropdownEvent : UnityEvent<int> { }
-
 		[SerializeField]
 		private List<OptionData> m_Options = new List<OptionData>();
 
 		[SerializeField]
 		private int m_Value;
-
-		[SerializeField]
-		private DropdownEvent m_OnValueChanged = new DropdownEvent();
 
 		public Text captionText { get; set; }
 
@@ -107,7 +101,6 @@ namespace UnityEngine.UI
 				if (m_Value == v) return;
 				m_Value = v;
 				RefreshShownValue();
-				m_OnValueChanged.Invoke(v);
 			}
 		}
 

@@ -1,8 +1,5 @@
-// Stand-in for UnityEngine.UI.ScrollRect (Unity engine): the scroll settings and positions as set,
-// with onValueChanged raised when a position is set. There is no drag physics: velocity is kept as
-// set and StopMovement clears it.
-using System;
-using UnityEngine.Events;
+// Stand-in for UnityEngine.UI.ScrollRect (Unity engine): the scroll settings and positions as set.
+// There is no drag physics: velocity is kept as set and StopMovement clears it.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -16,9 +13,6 @@ namespace UnityEngine.UI
 			Clamped = 2
 		}
 
-		[Serializable]
-		public class ScrollRectEvent : UnityEvent<Vector2> { }
-
 		[SerializeField]
 		private RectTransform m_Content;
 
@@ -27,9 +21,6 @@ namespace UnityEngine.UI
 
 		[SerializeField]
 		private bool m_Vertical = true;
-
-		[SerializeField]
-		private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
 
 		private Vector2 m_NormalizedPosition = new Vector2(0f, 1f);
 
@@ -50,7 +41,6 @@ namespace UnityEngine.UI
 			{
 				if (m_NormalizedPosition == value) return;
 				m_NormalizedPosition = value;
-				m_OnValueChanged.Invoke(value);
 			}
 		}
 
