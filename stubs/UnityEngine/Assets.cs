@@ -2,7 +2,6 @@
 // AssetBundle and its manifest, Caching and WWW. There is no network: a WWW finishes at once with an
 // error; an asset bundle holds blank placeholders.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -50,10 +49,6 @@ namespace UnityEngine
 	public class WWW : CustomYieldInstruction, IDisposable
 	{
 		public WWW(string url) { this.url = url; }
-
-		public WWW(string url, byte[] postData) : this(url) { }
-
-		public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url) { }
 
 		public string url { get; private set; }
 		public string error { get { return "Cannot connect to destination host"; } }

@@ -15,13 +15,10 @@ namespace UnityEngine
 	{
 		internal readonly Type m_Type0;
 		internal readonly Type m_Type1;
-		internal readonly Type m_Type2;
 
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
 
 		public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
 	}
 
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
@@ -32,13 +29,6 @@ namespace UnityEngine
 		public readonly string tooltip;
 
 		public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
-	}
-
-	public class HeaderAttribute : PropertyAttribute
-	{
-		public readonly string header;
-
-		public HeaderAttribute(string header) { this.header = header; }
 	}
 
 	public sealed class RangeAttribute : PropertyAttribute
@@ -58,21 +48,10 @@ namespace UnityEngine
 		public MultilineAttribute(int lines) { this.lines = lines; }
 	}
 
-	public sealed class SpaceAttribute : PropertyAttribute
-	{
-		public readonly float height;
-
-		public SpaceAttribute() : this(8f) { }
-
-		public SpaceAttribute(float height) { this.height = height; }
-	}
-
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class AddComponentMenu : Attribute
 	{
 		public AddComponentMenu(string menuName) { }
-
-		public AddComponentMenu(string menuName, int order) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]

@@ -77,7 +77,7 @@ namespace UnityEngine
 			foreach (object a in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 			{
 				RequireComponent req = (RequireComponent)a;
-				foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+				foreach (Type t in new[] { req.m_Type0, req.m_Type1 })
 				{
 					if (t != null && GetComponent(t) == null) AddComponent(t);
 				}

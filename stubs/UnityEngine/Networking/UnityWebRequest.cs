@@ -1,13 +1,8 @@
-// Stand-in for UnityEngine.Networking.UnityWebRequest (Unity engine): a request that never reaches a
-// network; sending it finishes at once with an error.
+// Stand-in for UnityEngine.Networking (Unity engine): scripts import the namespace but use nothing of
+// it, so UnityWebRequest stands empty.
 namespace UnityEngine.Networking
 {
-	public class UnityWebRequest : System.IDisposable
+	public class UnityWebRequest
 	{
-		public UnityWebRequest(string url) { this.url = url; }
-
-		public string url { get; set; }
-
-		public void Dispose() { }
 	}
 }

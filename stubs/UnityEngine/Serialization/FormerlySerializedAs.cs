@@ -1,14 +1,10 @@
-// Stand-in for UnityEngine.Serialization.FormerlySerializedAsAttribute (Unity engine): an inspector
-// marker for a renamed field; only a marker here.
+// Stand-in for UnityEngine.Serialization (Unity engine): a script imports the namespace but marks no
+// field with FormerlySerializedAs, so the attribute stands empty.
 using System;
 
 namespace UnityEngine.Serialization
 {
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public class FormerlySerializedAsAttribute : Attribute
 	{
-		public FormerlySerializedAsAttribute(string oldName) { this.oldName = oldName; }
-
-		public string oldName { get; private set; }
 	}
 }
