@@ -10,29 +10,14 @@ namespace UnityEngine
 	public enum KeyCode
 	{
 		None = 0,
-		Backspace = 8,
-		Tab = 9,
-		Return = 13,
 		Escape = 27,
-		Space = 32,
-		Alpha0 = 48,
-		Alpha1 = 49,
-		Alpha2 = 50,
 		Alpha3 = 51,
-		A = 97,
 		B = 98,
-		C = 99,
-		D = 100,
 		E = 101,
 		I = 105,
-		Q = 113,
 		R = 114,
-		S = 115,
 		W = 119,
-		F1 = 282,
-		F2 = 283,
 		F3 = 284,
-		RightShift = 303,
 		LeftShift = 304
 	}
 

@@ -7,15 +7,12 @@ namespace UnityEngine
 {
 	public enum SystemLanguage
 	{
-		Chinese = 6,
 		English = 10,
 		French = 14,
 		German = 15,
 		Italian = 21,
 		Japanese = 22,
-		Korean = 23,
-		Spanish = 34,
-		Unknown = 42
+		Spanish = 34
 	}
 
 	public struct Resolution

@@ -6,15 +6,15 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+	public enum CameraClearFlags { Skybox = 1, Color = 2 }
 
-	public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
+	public enum DepthTextureMode { None = 0 }
 
-	public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2, DeferredShading = 3 }
+	public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0 }
 
-	public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
+	public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1 }
 
-	public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
+	public enum TextAnchor { UpperLeft = 0, MiddleLeft = 3, MiddleCenter = 4 }
 
 	public sealed class Camera : Behaviour
 	{

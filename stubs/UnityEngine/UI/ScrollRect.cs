@@ -9,8 +9,7 @@ namespace UnityEngine.UI
 		public enum MovementType
 		{
 			Unrestricted = 0,
-			Elastic = 1,
-			Clamped = 2
+			Elastic = 1
 		}
 
 		[SerializeField]

@@ -22,9 +22,7 @@ namespace UnityEngine.UI
 		public enum Transition
 		{
 			None = 0,
-			ColorTint = 1,
-			SpriteSwap = 2,
-			Animation = 3
+			ColorTint = 1
 		}
 
 		[SerializeField]
