@@ -7,15 +7,12 @@ namespace UnityEngine
 {
 	public enum SystemLanguage
 	{
-		Chinese = 6,
 		English = 10,
 		French = 14,
 		German = 15,
 		Italian = 21,
 		Japanese = 22,
-		Korean = 23,
-		Spanish = 34,
-		Unknown = 42
+		Spanish = 34
 	}
 
 	public struct Resolution
@@ -31,28 +28,19 @@ namespace UnityEngine
 		public const int SystemSetting = -2;
 	}
 
-	public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
-
 	public static class Screen
 	{
 		public static int width { get { return 1920; } }
 		public static int height { get { return 1080; } }
 		public static float dpi { get { return 440f; } }
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-		public static bool fullScreen { get; set; } = true;
 		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
-
-		public static void SetResolution(int width, int height, bool fullscreen) { }
 	}
 
 	public static class SystemInfo
 	{
 		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
 		public static string deviceModel { get { return "Stand-in"; } }
-		public static string deviceName { get { return Environment.MachineName; } }
-		public static string deviceUniqueIdentifier { get { return "00000000000000000000000000000000"; } }
-		public static int systemMemorySize { get { return 4096; } }
 	}
 
 	public static class Profiler
@@ -73,11 +61,7 @@ namespace UnityEngine
 
 		public ReturnType Call<ReturnType>(string methodName, params object[] args) { return default(ReturnType); }
 
-		public void CallStatic(string methodName, params object[] args) { }
-
 		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return default(ReturnType); }
-
-		public FieldType Get<FieldType>(string fieldName) { return default(FieldType); }
 
 		public FieldType GetStatic<FieldType>(string fieldName) { return default(FieldType); }
 

@@ -1,32 +1,20 @@
 // Stand-in for Unity's rendering types (Unity engine): Camera, Canvas, CanvasGroup, renderers,
-// Material, Shader, Mesh, Texture, Sprite, Font and ParticleSystem. Nothing is drawn; they keep the
+// Material, Shader, Mesh, Texture, Sprite and ParticleSystem. Nothing is drawn; they keep the
 // values set on them. A camera maps screen points to world points as an orthographic view would.
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+	public enum CameraClearFlags { Skybox = 1, Color = 2 }
 
-	public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
+	public enum DepthTextureMode { None = 0 }
 
-	public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2, DeferredShading = 3 }
+	public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0 }
 
-	public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
+	public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1 }
 
-	public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
-
-	public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
-
-	public enum HorizontalWrapMode { Wrap = 0, Overflow = 1 }
-
-	public enum VerticalWrapMode { Truncate = 0, Overflow = 1 }
-
-	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-
-	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
-
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum TextAnchor { UpperLeft = 0, MiddleLeft = 3, MiddleCenter = 4 }
 
 	public sealed class Camera : Behaviour
 	{
@@ -49,8 +37,6 @@ namespace UnityEngine
 		public bool useOcclusionCulling { get; set; } = true;
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 		public float aspect { get { return (float)Screen.width / Screen.height; } set { } }
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
 
 		private float UnitsPerPixel { get { return 2f * orthographicSize / Screen.height; } }
 
@@ -68,8 +54,6 @@ namespace UnityEngine
 			return new Vector3((position.x - c.x) / u + Screen.width / 2f, (position.y - c.y) / u + Screen.height / 2f, position.z - c.z);
 		}
 
-		public Vector3 ScreenToViewportPoint(Vector3 position) { return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z); }
-
 		public Ray ScreenPointToRay(Vector3 position) { return new Ray(ScreenToWorldPoint(position), Vector3.forward); }
 	}
 
@@ -79,10 +63,7 @@ namespace UnityEngine
 		public Camera worldCamera { get; set; }
 		public float planeDistance { get; set; } = 100f;
 		public int sortingOrder { get; set; }
-		public string sortingLayerName { get; set; } = "Default";
-		public bool overrideSorting { get; set; }
 		public float scaleFactor { get; set; } = 1f;
-		public bool isRootCanvas { get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; } }
 	}
 
 	public sealed class CanvasGroup : Behaviour
@@ -90,7 +71,6 @@ namespace UnityEngine
 		public float alpha { get; set; } = 1f;
 		public bool interactable { get; set; } = true;
 		public bool blocksRaycasts { get; set; } = true;
-		public bool ignoreParentGroups { get; set; }
 	}
 
 	public class Renderer : Component
@@ -98,9 +78,6 @@ namespace UnityEngine
 		private Material[] m_Materials = { new Material((Shader)null) };
 
 		public bool enabled { get; set; } = true;
-		public int sortingOrder { get; set; }
-		public string sortingLayerName { get; set; } = "Default";
-		public bool isVisible { get { return false; } }
 
 		public Material sharedMaterial { get { return m_Materials.Length > 0 ? m_Materials[0] : null; } set { m_Materials = new[] { value }; } }
 		public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
@@ -112,15 +89,11 @@ namespace UnityEngine
 
 	public class SkinnedMeshRenderer : Renderer
 	{
-		public Mesh sharedMesh { get; set; }
 	}
 
 	public sealed class SpriteRenderer : Renderer
 	{
 		public Sprite sprite { get; set; }
-		public Color color { get; set; } = Color.white;
-		public bool flipX { get; set; }
-		public bool flipY { get; set; }
 	}
 
 	public sealed class MeshFilter : Component
@@ -128,7 +101,6 @@ namespace UnityEngine
 		private Mesh m_Mesh;
 
 		public Mesh mesh { get { if (m_Mesh == null) m_Mesh = new Mesh(); return m_Mesh; } set { m_Mesh = value; } }
-		public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; } }
 	}
 
 	public sealed class Mesh : Object
@@ -147,10 +119,6 @@ namespace UnityEngine
 			colors = new Color[0];
 			triangles = new int[0];
 		}
-
-		public void RecalculateBounds() { }
-
-		public void RecalculateNormals() { }
 	}
 
 	public sealed class Shader : Object
@@ -186,12 +154,9 @@ namespace UnityEngine
 
 		public Shader shader { get; set; }
 
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 		public Vector2 mainTextureScale { get { return Get("_MainTex_ST_S", Vector2.one); } set { SetTextureScale("_MainTex", value); } }
-		public int renderQueue { get; set; } = -1;
-		public string[] shaderKeywords { get { return m_Keywords.ToArray(); } }
 
 		private T Get<T>(string name, T fallback)
 		{
@@ -201,47 +166,28 @@ namespace UnityEngine
 
 		private void Put(string name, object value) { m_Values[Shader.PropertyToID(name)] = value; }
 
-		public bool HasProperty(string name) { return m_Values.ContainsKey(Shader.PropertyToID(name)); }
-
 		public void SetFloat(string name, float value) { Put(name, value); }
-		public void SetFloat(int nameID, float value) { m_Values[nameID] = value; }
-		public float GetFloat(string name) { return Get(name, 0f); }
-		public void SetInt(string name, int value) { Put(name, value); }
-		public void SetColor(string name, Color value) { Put(name, value); }
-		public void SetColor(int nameID, Color value) { m_Values[nameID] = value; }
-		public Color GetColor(string name) { return Get(name, Color.white); }
-		public void SetVector(string name, Vector4 value) { Put(name, value); }
 		public void SetTexture(string name, Texture value) { Put(name, value); }
 		public void SetTexture(int nameID, Texture value) { m_Values[nameID] = value; }
 		public Texture GetTexture(string name) { return Get<Texture>(name, null); }
 		public void SetTextureOffset(string name, Vector2 value) { Put(name + "_ST_O", value); }
-		public void SetTextureOffset(int nameID, Vector2 value) { m_Values[-nameID] = value; }
 		public Vector2 GetTextureOffset(string name) { return Get(name + "_ST_O", Vector2.zero); }
 		public void SetTextureScale(string name, Vector2 value) { Put(name + "_ST_S", value); }
 		public void EnableKeyword(string keyword) { m_Keywords.Add(keyword); }
 		public void DisableKeyword(string keyword) { m_Keywords.Remove(keyword); }
-		public bool IsKeywordEnabled(string keyword) { return m_Keywords.Contains(keyword); }
 	}
 
 	public class Texture : Object
 	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
-		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-		public TextureWrapMode wrapMode { get; set; }
 	}
 
 	public sealed class Texture2D : Texture
 	{
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 
-		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height) { }
-
 		internal Texture2D() : this(2, 2) { }
-
-		public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
-
-		public void Apply() { }
 	}
 
 	public sealed class Sprite : Object
@@ -251,17 +197,11 @@ namespace UnityEngine
 		public Texture2D texture { get { if (m_Texture == null) m_Texture = new Texture2D { name = name }; return m_Texture; } }
 		public Rect rect { get; private set; } = new Rect(0f, 0f, 2f, 2f);
 		public Vector2 pivot { get; private set; }
-		public Rect textureRect { get { return rect; } }
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
 			return new Sprite { m_Texture = texture, rect = rect, pivot = pivot, name = texture != null ? texture.name : "Sprite" };
 		}
-	}
-
-	public sealed class Font : Object
-	{
-		public int fontSize { get { return 14; } }
 	}
 
 	public sealed class ParticleSystem : Component
@@ -279,17 +219,13 @@ namespace UnityEngine
 		private bool m_Emitting = true;
 
 		public bool isPlaying { get; private set; }
-		public bool isStopped { get { return !isPlaying; } }
 		public float duration { get; set; } = 5f;
 		public float startLifetime { get; set; } = 5f;
-		public bool loop { get; set; }
 		public EmissionModule emission { get { return new EmissionModule(this); } }
 
 		public void Play() { Play(true); }
 		public void Play(bool withChildren) { isPlaying = true; }
 		public void Stop() { Stop(true); }
 		public void Stop(bool withChildren) { isPlaying = false; }
-		public void Clear() { }
-		public bool IsAlive() { return false; }
 	}
 }

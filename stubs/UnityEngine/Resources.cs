@@ -25,8 +25,6 @@ namespace UnityEngine
 				return Encoding.UTF8.GetString(m_Bytes, skip, m_Bytes.Length - skip);
 			}
 		}
-
-		public byte[] bytes { get { return m_Bytes; } }
 	}
 
 	public class ResourceRequest : AsyncOperation
@@ -61,8 +59,6 @@ namespace UnityEngine
 
 		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
 
-		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-
 		public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest(Load(path, type)); }
 
 		/// <summary>Text assets: every file of the folder; other assets: one placeholder named after the path.</summary>
@@ -76,8 +72,6 @@ namespace UnityEngine
 			return Directory.GetFiles(dir).OrderBy(f => f, StringComparer.Ordinal)
 				.Select(f => (Object)new TextAsset(File.ReadAllBytes(f)) { name = Path.GetFileNameWithoutExtension(f) }).ToArray();
 		}
-
-		public static void UnloadUnusedAssets() { }
 
 		internal static Object Placeholder(string path, Type type)
 		{

@@ -7,12 +7,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum Space
-	{
-		World = 0,
-		Self = 1
-	}
-
 	public class Transform : Component, IEnumerable
 	{
 		internal readonly List<Transform> m_Children = new List<Transform>();
@@ -41,19 +35,14 @@ namespace UnityEngine
 
 		public bool hasChanged { get; set; } = true;
 
-		public Vector3 TransformPoint(Vector3 p) { return position + Vector3.Scale(lossyScale, p); }
-
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 d = p - position, s = lossyScale;
 			return new Vector3(s.x != 0f ? d.x / s.x : 0f, s.y != 0f ? d.y / s.y : 0f, s.z != 0f ? d.z / s.z : 0f);
 		}
 
-		public Vector3 TransformVector(Vector3 v) { return Vector3.Scale(lossyScale, v); }
-
 		public Vector3 InverseTransformVector(Vector3 v) { return InverseTransformPoint(position + v); }
 
-		public Vector3 forward { get { return Vector3.forward; } }
 		public Vector3 up { get { return Vector3.up; } }
 		public Vector3 right { get { return Vector3.right; } }
 
@@ -121,8 +110,6 @@ namespace UnityEngine
 		public void Rotate(Vector3 eulers) { localEulerAngles += eulers; }
 
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-
-		public void Rotate(Vector3 eulers, Space relativeTo) { Rotate(eulers); }
 
 		public void Rotate(Vector3 axis, float angle) { Rotate(axis.normalized * angle); }
 

@@ -25,8 +25,6 @@ namespace UnityEngine.EventSystems
 		protected virtual void OnTransformParentChanged() { }
 
 		protected virtual void OnCanvasGroupChanged() { }
-
-		public bool IsDestroyed() { return this == null; }
 	}
 
 	public class EventSystem : UIBehaviour
@@ -39,24 +37,8 @@ namespace UnityEngine.EventSystems
 			set { s_Systems.Remove(value); if (value != null) s_Systems.Add(value); }
 		}
 
-		public GameObject currentSelectedGameObject { get; private set; }
-
-		public bool sendNavigationEvents { get; set; } = true;
-
-		public int pixelDragThreshold { get; set; } = 10;
-
-		public bool alreadySelecting { get { return false; } }
-
-		public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
-
-		public void SetSelectedGameObject(GameObject selected, BaseEventData pointer) { currentSelectedGameObject = selected; }
-
 		/// <summary>Nothing is rendered, so no graphic lies under a point: the list stays empty.</summary>
 		public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { raycastResults.Clear(); }
-
-		public bool IsPointerOverGameObject() { return false; }
-
-		public bool IsPointerOverGameObject(int pointerId) { return false; }
 
 		protected override void OnEnable() { current = this; }
 
@@ -66,22 +48,9 @@ namespace UnityEngine.EventSystems
 	public enum EventTriggerType
 	{
 		PointerEnter = 0,
-		PointerExit = 1,
 		PointerDown = 2,
 		PointerUp = 3,
-		PointerClick = 4,
-		Drag = 5,
-		Drop = 6,
-		Scroll = 7,
-		UpdateSelected = 8,
-		Select = 9,
-		Deselect = 10,
-		Move = 11,
-		InitializePotentialDrag = 12,
-		BeginDrag = 13,
-		EndDrag = 14,
-		Submit = 15,
-		Cancel = 16
+		PointerClick = 4
 	}
 
 	public class EventTrigger : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, IPointerUpHandler

@@ -11,22 +11,7 @@ namespace UnityEngine.UI
 		public enum ContentType
 		{
 			Standard = 0,
-			Autocorrected = 1,
-			IntegerNumber = 2,
-			DecimalNumber = 3,
-			Alphanumeric = 4,
-			Name = 5,
-			EmailAddress = 6,
-			Password = 7,
-			Pin = 8,
-			Custom = 9
-		}
-
-		public enum LineType
-		{
-			SingleLine = 0,
-			MultiLineSubmit = 1,
-			MultiLineNewline = 2
+			IntegerNumber = 2
 		}
 
 		[Serializable]
@@ -52,15 +37,7 @@ namespace UnityEngine.UI
 
 		public ContentType contentType { get; set; }
 
-		public LineType lineType { get; set; }
-
 		public Text textComponent { get; set; }
-
-		public Graphic placeholder { get; set; }
-
-		public bool readOnly { get; set; }
-
-		public bool isFocused { get { return false; } }
 
 		public string text
 		{
@@ -75,10 +52,6 @@ namespace UnityEngine.UI
 				m_OnValueChanged.Invoke(v);
 			}
 		}
-
-		public void ActivateInputField() { }
-
-		public void DeactivateInputField() { }
 	}
 
 	public class Dropdown : Selectable
@@ -88,19 +61,10 @@ namespace UnityEngine.UI
 		{
 			public OptionData() { }
 
-			public OptionData(string text) { this.text = text; }
-
-			public OptionData(Sprite image) { this.image = image; }
-
-			public OptionData(string text, Sprite image) { this.text = text; this.image = image; }
-
 			public string text { get; set; }
 
 			public Sprite image { get; set; }
 		}
-
-		[Serializable]
-		public class DropdownEvent : UnityEvent<int> { }
 
 		[SerializeField]
 		private List<OptionData> m_Options = new List<OptionData>();
@@ -108,16 +72,11 @@ namespace UnityEngine.UI
 		[SerializeField]
 		private int m_Value;
 
-		[SerializeField]
-		private DropdownEvent m_OnValueChanged = new DropdownEvent();
-
 		public Text captionText { get; set; }
 
 		public Image captionImage { get; set; }
 
 		public List<OptionData> options { get { return m_Options; } set { m_Options = value; RefreshShownValue(); } }
-
-		public DropdownEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
 		public int value
 		{
@@ -128,7 +87,6 @@ namespace UnityEngine.UI
 				if (m_Value == v) return;
 				m_Value = v;
 				RefreshShownValue();
-				m_OnValueChanged.Invoke(v);
 			}
 		}
 
@@ -138,15 +96,5 @@ namespace UnityEngine.UI
 			if (captionText != null) captionText.text = data != null ? data.text ?? string.Empty : string.Empty;
 			if (captionImage != null) captionImage.sprite = data != null ? data.image : null;
 		}
-
-		public void AddOptions(List<OptionData> options) { m_Options.AddRange(options); RefreshShownValue(); }
-
-		public void AddOptions(List<string> options)
-		{
-			foreach (string s in options) m_Options.Add(new OptionData(s));
-			RefreshShownValue();
-		}
-
-		public void ClearOptions() { m_Options.Clear(); m_Value = 0; RefreshShownValue(); }
 	}
 }

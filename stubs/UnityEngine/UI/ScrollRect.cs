@@ -1,8 +1,5 @@
-// Stand-in for UnityEngine.UI.ScrollRect (Unity engine): the scroll settings and positions as set,
-// with onValueChanged raised when a position is set. There is no drag physics: velocity is kept as
-// set and StopMovement clears it.
-using System;
-using UnityEngine.Events;
+// Stand-in for UnityEngine.UI.ScrollRect (Unity engine): the scroll settings and positions as set.
+// There is no drag physics: velocity is kept as set and StopMovement clears it.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -12,19 +9,8 @@ namespace UnityEngine.UI
 		public enum MovementType
 		{
 			Unrestricted = 0,
-			Elastic = 1,
-			Clamped = 2
+			Elastic = 1
 		}
-
-		public enum ScrollbarVisibility
-		{
-			Permanent = 0,
-			AutoHide = 1,
-			AutoHideAndExpandViewport = 2
-		}
-
-		[Serializable]
-		public class ScrollRectEvent : UnityEvent<Vector2> { }
 
 		[SerializeField]
 		private RectTransform m_Content;
@@ -35,14 +21,9 @@ namespace UnityEngine.UI
 		[SerializeField]
 		private bool m_Vertical = true;
 
-		[SerializeField]
-		private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
-
 		private Vector2 m_NormalizedPosition = new Vector2(0f, 1f);
 
 		public RectTransform content { get { return m_Content; } set { m_Content = value; } }
-
-		public RectTransform viewport { get; set; }
 
 		public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
 
@@ -50,21 +31,7 @@ namespace UnityEngine.UI
 
 		public MovementType movementType { get; set; } = MovementType.Elastic;
 
-		public float elasticity { get; set; } = 0.1f;
-
-		public bool inertia { get; set; } = true;
-
-		public float decelerationRate { get; set; } = 0.135f;
-
-		public float scrollSensitivity { get; set; } = 1f;
-
 		public Vector2 velocity { get; set; }
-
-		public Scrollbar horizontalScrollbar { get; set; }
-
-		public Scrollbar verticalScrollbar { get; set; }
-
-		public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
 		public Vector2 normalizedPosition
 		{
@@ -73,7 +40,6 @@ namespace UnityEngine.UI
 			{
 				if (m_NormalizedPosition == value) return;
 				m_NormalizedPosition = value;
-				m_OnValueChanged.Invoke(value);
 			}
 		}
 
@@ -100,17 +66,5 @@ namespace UnityEngine.UI
 		public virtual void OnEndDrag(PointerEventData eventData) { }
 
 		public virtual void OnScroll(PointerEventData data) { }
-	}
-
-	public class Scrollbar : Selectable
-	{
-		[Serializable]
-		public class ScrollEvent : UnityEvent<float> { }
-
-		public ScrollEvent onValueChanged = new ScrollEvent();
-
-		public float value { get; set; }
-
-		public float size { get; set; }
 	}
 }

@@ -14,19 +14,7 @@ namespace UnityEngine.UI
 	{
 		public Sprite highlightedSprite { get; set; }
 		public Sprite pressedSprite { get; set; }
-		public Sprite selectedSprite { get; set; }
 		public Sprite disabledSprite { get; set; }
-	}
-
-	[Serializable]
-	public struct ColorBlock
-	{
-		public Color normalColor { get; set; }
-		public Color highlightedColor { get; set; }
-		public Color pressedColor { get; set; }
-		public Color disabledColor { get; set; }
-		public float colorMultiplier { get; set; }
-		public float fadeDuration { get; set; }
 	}
 
 	public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
@@ -34,9 +22,7 @@ namespace UnityEngine.UI
 		public enum Transition
 		{
 			None = 0,
-			ColorTint = 1,
-			SpriteSwap = 2,
-			Animation = 3
+			ColorTint = 1
 		}
 
 		[SerializeField]
@@ -55,16 +41,7 @@ namespace UnityEngine.UI
 
 		public SpriteState spriteState { get; set; }
 
-		public ColorBlock colors { get; set; }
-
-		public Animator animator { get { return GetComponent<Animator>(); } }
-
 		public virtual bool IsInteractable() { return m_Interactable; }
-
-		public virtual void Select()
-		{
-			if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject);
-		}
 
 		protected override void Awake()
 		{
@@ -98,12 +75,6 @@ namespace UnityEngine.UI
 
 	public class Toggle : Selectable, IPointerClickHandler
 	{
-		public enum ToggleTransition
-		{
-			None = 0,
-			Fade = 1
-		}
-
 		[Serializable]
 		public class ToggleEvent : UnityEvent<bool> { }
 
@@ -117,20 +88,7 @@ namespace UnityEngine.UI
 
 		public Graphic graphic;
 
-		public ToggleTransition toggleTransition = ToggleTransition.Fade;
-
 		public bool isOn { get { return m_IsOn; } set { SetValue(value, true); } }
-
-		public ToggleGroup group
-		{
-			get { return m_Group; }
-			set
-			{
-				if (m_Group != null) m_Group.UnregisterToggle(this);
-				m_Group = value;
-				if (m_Group != null) { m_Group.RegisterToggle(this); if (m_IsOn) m_Group.NotifyToggleOn(this); }
-			}
-		}
 
 		public void SetIsOnWithoutNotify(bool value) { SetValue(value, false); }
 
@@ -174,8 +132,6 @@ namespace UnityEngine.UI
 
 		public void UnregisterToggle(Toggle toggle) { m_Toggles.Remove(toggle); }
 
-		public void NotifyToggleOn(Toggle toggle) { NotifyToggleOn(toggle, true); }
-
 		public void NotifyToggleOn(Toggle toggle, bool sendCallback)
 		{
 			foreach (Toggle t in m_Toggles.ToArray())
@@ -187,16 +143,6 @@ namespace UnityEngine.UI
 		}
 
 		public IEnumerable<Toggle> ActiveToggles() { return m_Toggles.Where(t => t.isOn); }
-
-		public bool AnyTogglesOn() { return m_Toggles.Any(t => t.isOn); }
-
-		public void SetAllTogglesOff()
-		{
-			bool old = m_AllowSwitchOff;
-			m_AllowSwitchOff = true;
-			foreach (Toggle t in m_Toggles.ToArray()) t.isOn = false;
-			m_AllowSwitchOff = old;
-		}
 	}
 
 	public class Slider : Selectable
@@ -221,21 +167,7 @@ namespace UnityEngine.UI
 
 		public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
-		public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value); } }
-
-		public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value); } }
-
-		public bool wholeNumbers { get { return m_WholeNumbers; } set { m_WholeNumbers = value; Set(m_Value); } }
-
 		public virtual float value { get { return m_Value; } set { Set(value); } }
-
-		public float normalizedValue
-		{
-			get { return Mathf.Approximately(m_MinValue, m_MaxValue) ? 0f : Mathf.InverseLerp(m_MinValue, m_MaxValue, value); }
-			set { this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value); }
-		}
-
-		public virtual void SetValueWithoutNotify(float input) { Set(input, false); }
 
 		protected virtual void Set(float input) { Set(input, true); }
 
