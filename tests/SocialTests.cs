@@ -134,7 +134,10 @@ public class SocialTests : Stage
 		Other("Bob", out bobId);
 		Exception error;
 		Wait<string>(cb => FriendManager.Instance.RequestBattle(bobId, cb), out error);
-		Assert.NotNull(error);
+		// The friend module's own check: Bob is not in the friend list, so nothing is sent.
+		Assert.Equal("InvalidFriendId", error.Message);
+		PlayerLoop.Run(3);
+		lock (otherEvents) Assert.DoesNotContain("friend.battle.request", otherEvents);
 	}
 
 	[Fact]
@@ -148,13 +151,15 @@ public class SocialTests : Stage
 		data.AddComponent<General.GameDataManager>();
 		PlayerLoop.Frame();
 
-		// RoomBattleEntryDialog creates the room as host; RoomBattleController listens for join and leave.
+		// RoomBattleEntryDialog creates the room as host; RoomBattleController listens for join, leave and kick.
 		RoomBattle.RoomBattleHelper.Initialize();
 		General.GameDataManager.Instance.RoomBattlePlayerSide = RoomBattle.RoomPlayerSide.Host;
 		RoomBattle.RoomPlayerInfo opponent = null;
 		string leftName = null;
 		RoomBattle.RoomBattleHelper.SetEventRoomJoin(info => opponent = info);
 		RoomBattle.RoomBattleHelper.SetEventRoomLeave((side, name) => leftName = name);
+		bool kicked = false;
+		RoomBattle.RoomBattleHelper.SetEventRoomKick(args => kicked = true);
 		try
 		{
 			string roomId = null;
@@ -184,15 +189,20 @@ public class SocialTests : Stage
 			leftName = null;
 			bob.Call("room.join", With("roomId", roomId));
 			Assert.True(RunUntil(() => opponent != null), "second join not seen");
-			Assert.Throws<GameServer.ServerException>(() => bob.Call("room.kick", new JObject { { "roomId", roomId }, { "userId", me } }));
+			try { bob.Call("room.kick", new JObject { { "roomId", roomId }, { "userId", me } }); }
+			catch (GameServer.ServerException) { }
+			PlayerLoop.Run(3);
+			Assert.False(kicked);
+			Assert.Null(leftName);
+			Assert.Equal(bobId, RoomBattle.RoomBattleHelper.OpponentPlayerInfo.GetPlayerData().UserId);
 			bob.Call("room.leave", With("roomId", roomId));
 			Assert.True(RunUntil(() => leftName != null), "leave not seen");
 			Assert.Equal("Bob", leftName);
 			Assert.Null(RoomBattle.RoomBattleHelper.OpponentPlayerInfo);
 
-			// We leave too; the room is gone.
+			// We leave too; the room is gone, and entering its ID again is refused.
 			Assert.Null(Wait(cb => RoomBattle.RoomBattleHelper.Leave(roomId, cb)));
-			Assert.Throws<GameServer.ServerException>(() => bob.Call("room.join", With("roomId", roomId)));
+			Assert.NotNull(Wait(cb => RoomBattle.RoomBattleHelper.Join(roomId, cb)));
 		}
 		finally
 		{
