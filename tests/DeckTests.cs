@@ -15,6 +15,7 @@ using DeckFilter;
 using DeckList;
 using Dortario.Utils.ExtensionMethods;
 using General;
+using UniRx;
 using UnityEngine;
 using Xunit;
 using UserDataManager = Alralin.Modules.Managers.UserDataManager;
@@ -33,12 +34,14 @@ public class DeckTests : Stage
 		List<string> errors = new List<string>();
 		Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
 		Application.logMessageReceived += onLog;
-		UserPossessionCardDataManager.Instance.Initialize(GAME_TYPE.NORMAL);
-		Assert.True(RunUntil(() => UserPossessionCardDataManager.Instance.m_IsInitialized), "possession cards not ready");
+		// The deck list's start: possession cards, decks and agents.
+		DeckListDataManager list = new GameObject("DeckList").AddComponent<DeckListDataManager>();
+		bool ready = false;
+		Observable.FromCoroutine(() => list.Initialize()).Subscribe(_ => ready = true);
+		Assert.True(RunUntil(() => ready), "deck list not ready");
 		Application.logMessageReceived -= onLog;
 		Assert.Empty(errors);
 		Assert.True(GeneralSystemDataManager.Instance.IsLoaded);
-		UserDeckDataManager.Instance.Initialize(GAME_TYPE.NORMAL);
 		UserDeckDataManager.Instance.EventDeckNumChanged = () => { };
 	}
 
@@ -113,6 +116,10 @@ public class DeckTests : Stage
 
 		// Delete the sample deck (DeleteDeckDialog).
 		Assert.Null(Wait(cb => UserDeckDataManager.Instance.Delete(sampleId, UserDeckType.Normal, cb)));
+		Assert.Equal(before + 1, Decks.Decks.Count);
+		// A deck the server does not have: its refusal shows the error list's dialog.
+		Assert.Equal(ErrorListManager.Instance.GetError("invalidDeckIndex").ErrorMessage,
+			OutGameTests.ErrorDialogMessage(() => UserDeckDataManager.Instance.Delete(sampleId, UserDeckType.Normal, e => { })));
 		Assert.Equal(before + 1, Decks.Decks.Count);
 	}
 

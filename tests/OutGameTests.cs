@@ -118,6 +118,34 @@ public class OutGameTests : Stage
 		Wait<List<IUserPackOpenResult>>(cb => UserDataManager.Instance.UserPacks.Open(new List<int> { 999 }, cb), out error);
 		Assert.NotNull(error);
 		Assert.Equal(before, UserDataManager.Instance.UserPacks.Packs.Count);
+		// PackOpenController.PackOpen: not an ignored error, so the error list's dialog.
+		Assert.Equal(General.ErrorListManager.Instance.GetError("packNotOwned").ErrorMessage, ErrorDialogMessage(() =>
+		{
+			Assert.False(General.ErrorLogging.Instance.IsIgnoreError(error.Message));
+			General.ErrorLogging.Instance.OnNetworkErrorFromErrorList(error.Message);
+		}));
+	}
+
+	/// <summary>The scene's dialogs and error logging; runs the refusal and gives the message of the OK dialog it opens. No exception may be logged on the way.</summary>
+	internal static string ErrorDialogMessage(Action refuse)
+	{
+		if (!UnityEngine.Object.FindObjectOfType<General.LoadingWindowManager>()) SceneManagers();
+		if (!UnityEngine.Object.FindObjectOfType<General.CommonDialogManager>()) Dialogs();
+		if (!UnityEngine.Object.FindObjectOfType<General.ErrorLogging>()) new GameObject("ErrorLogging").AddComponent<General.ErrorLogging>();
+		var exceptions = new List<string>();
+		Application.LogCallback onLog = (message, stack, type) => { if (type == LogType.Exception) lock (exceptions) exceptions.Add(message); };
+		Application.logMessageReceived += onLog;
+		try
+		{
+			refuse();
+			Assert.True(RunUntil(() => General.CommonDialogManager.Instance.DialogOK.IsOpen()), "no error dialog");
+		}
+		finally
+		{
+			Application.logMessageReceived -= onLog;
+		}
+		Assert.Empty(exceptions);
+		return General.CommonDialogManager.Instance.DialogOK.GetComponentInChildren<Text>(true).text;
 	}
 
 	[Fact]
@@ -216,9 +244,11 @@ public class OutGameTests : Stage
 		StartAndLogin();
 		Assert.Equal(userId, Dortario.MageSDK.MageClient.Mage.Instance.Session.GetActorId());
 
-		// Wrong credentials are refused.
+		// Wrong credentials are refused: DialogInheritanceController shows the error list's dialog.
 		Wait<string>(cb => AuthManager.Instance.DorbetorTakeover("agent@example", "wrong", "x", "Android", cb), out error);
 		Assert.NotNull(error);
+		Assert.Equal(General.ErrorListManager.Instance.GetError("invalidCredentials").ErrorMessage,
+			ErrorDialogMessage(() => General.ErrorLogging.Instance.OnNetworkErrorFromErrorList(error.Message)));
 	}
 	/// <summary>Sets a component's serialized field, as the scene file would.</summary>
 	static void Wire(object component, string field, object value)
@@ -244,7 +274,7 @@ public class OutGameTests : Stage
 		General.LoadingWindowManager window = loading.AddComponent<General.LoadingWindowManager>();
 		Wire(window, "rootCanvas", loading.AddComponent<Canvas>());
 		Wire(window, "loadingWindow", new GameObject("Window"));
-		Wire(window, "loadIcon", new GameObject("Icon"));
+		Wire(window, "loadIcon", new GameObject("Icon", typeof(RectTransform)));
 		Wire(window, "loadText", new GameObject("LoadText"));
 		Wire(window, "connectText", new GameObject("ConnectText"));
 		Wire(window, "m_bgMask", new GameObject("Mask").AddComponent<Image>());
@@ -383,6 +413,12 @@ public class OutGameTests : Stage
 		Assert.Equal(rp, UserDataManager.Instance.User.Rp);
 		Assert.Equal(packs, UserDataManager.Instance.UserPacks.Packs.Count);
 		Assert.Equal(spent, UserDataManager.Instance.User.ShopMonthSpent);
+
+		// A product the server does not know: its refusal shows the error list's dialog.
+		General.CommonDialogManager.Instance.DialogOK.Close();
+		Assert.True(RunUntil(() => !General.CommonDialogManager.Instance.DialogOK.IsOpen()));
+		item.PriceDataList[index].ProductId = "unknown";
+		Assert.Equal(General.ErrorListManager.Instance.GetError("invalidProduct").ErrorMessage, ErrorDialogMessage(() => detail.OnClickSelectProduct(index)));
 	}
 
 	/// <summary>The scene's CommonDialogManager with its dialog prefabs (the OK dialog with its text and buttons), a main camera and the common SE.</summary>
