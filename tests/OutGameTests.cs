@@ -12,6 +12,7 @@ using Alralin.Modules.Missions.Data;
 using Alralin.Modules.StaticData;
 using Dortario.Utils.ExtensionMethods;
 using Newtonsoft.Json.Linq;
+using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -353,6 +354,16 @@ public class OutGameTests : Stage
 		Assert.Equal(0.8f, again.BgmVolume);
 		Assert.Equal(0.4f, CriAtom.GetCategoryVolume("BGM"), 3);
 		Assert.Equal(0f, CriAtom.GetCategoryVolume("MOVIE"));
+
+		// The option help and the mascot's lines load through the asset bundle load.
+		SceneManagers();
+		List<Option.OptionAccordionMenuHeadLineData> help = null;
+		Option.OptionServerManager.GetHelpText().Subscribe(h => help = h);
+		var mascot = General.MascotActis.MascotActisDataManager.Instance;
+		mascot.SetDataAsObservable().Subscribe();
+		Assert.True(RunUntil(() => help != null && mascot.datas != null), "help or mascot data not loaded");
+		Assert.NotEmpty(help[0].SubLineList);
+		Assert.NotEmpty(mascot.GetTexts("topmenu"));
 	}
 
 	[Fact]
