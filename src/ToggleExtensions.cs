@@ -6,14 +6,16 @@ using UnityEngine.UI;
 public static class ToggleExtensions
 {
 	/// <summary>
-	/// Sets isOn; onValueChanged is raised only when sendCallback is true (and the value changes).
-	/// Without sendCallback it is raised, as Toggle's own Set(value) does.
+	/// Sets isOn; onValueChanged is raised, when the value changes, only if sendCallback is true (the default).
 	/// </summary>
 	public static void Set(this Toggle toggle, bool value, bool sendCallback = true)
 	{
-		if (sendCallback) {
+		if (sendCallback)
+		{
 			toggle.isOn = value;
-		} else {
+		}
+		else
+		{
 			toggle.SetIsOnWithoutNotify(value);
 		}
 	}

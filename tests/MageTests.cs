@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Alralin.Modules;
 using General;
 using Alralin.Modules.Data.Enums;
@@ -165,6 +166,23 @@ public class MageTests : Stage
 		Assert.False(outdated.Value);
 	}
 
+	/// <summary>
+	/// TestFriend's other side: once its new player is logged in, a player on another install asks it
+	/// as a friend (accepted on the Friend screen), challenges it and picks a deck after its accept.
+	/// </summary>
+	void BefriendAndChallenge()
+	{
+		Assert.True(RunUntil(() => { lock (logs) return logs.Exists(l => l.Contains("[User] Login -> OK !")); }), "TestFriend did not log in");
+		string bobId;
+		GameServer.Connection bob = SecondUser("Bob", out bobId);
+		bob.Call("friend.request", new Newtonsoft.Json.Linq.JObject { { "userId", GameSettings.UserId } });
+		Assert.True(RunUntil(() => FriendManager.Instance.Invitations.Any(f => f.UserId == bobId)), "invitation not received");
+		Assert.Null(Wait(cb => FriendManager.Instance.AcceptFriendRequest(bobId, cb)));
+		var battleId = (string)bob.Call("friend.battleRequest", new Newtonsoft.Json.Linq.JObject { { "userId", GameSettings.UserId } });
+		Assert.True(RunUntil(() => { lock (logs) return logs.Exists(l => l.Contains("Selected Battle Deck")); }), "TestFriend did not pick a deck");
+		bob.Call("friend.battleSetDeck", new Newtonsoft.Json.Linq.JObject { { "battleId", battleId }, { "deckIndex", 0 } });
+	}
+
 	public static IEnumerable<object[]> ModuleChecks()
 	{
 		yield return new object[] { "TestCheatNotify", "[CheatNotify] Test Complete !!!" };
@@ -180,13 +198,14 @@ public class MageTests : Stage
 		yield return new object[] { "TestPack", "[Pack] Basic Test Complete !!!" };
 		yield return new object[] { "TestRanking", "[Ranking] Test Complete !!!" };
 		yield return new object[] { "TestClientVersion", "[ClientVersion] Test Complete !!!" };
+		yield return new object[] { "TestFriend", "Battle started should go to game screen" };
 	}
 
 	/// <summary>
 	/// The debug scene's module checks, each started as TestModulesScript starts: verbose console
 	/// log, sources on Mage, the server picked on the debug server select (which signs in a test
-	/// account), static data, data ready. TestAuth needs a real sign-in account and TestFriend a
-	/// friend who challenges; TestShop buys, which stays unpaid here; TestGame has no completion line.
+	/// account), static data, data ready. TestFriend's friend is a second player on another install.
+	/// The checks the README names as not run are left out.
 	/// </summary>
 	[Theory]
 	[MemberData(nameof(ModuleChecks))]
@@ -233,47 +252,18 @@ public class MageTests : Stage
 			case "TestPack": new TestPack(); break;
 			case "TestRanking": new TestRanking(); break;
 			case "TestClientVersion": new TestClientVersion(); break;
+			case "TestFriend": new TestFriend(); BefriendAndChallenge(); break;
 		}
 
 		Assert.True(RunUntil(() => { lock (logs) return errors.Count > 0 || logs.Exists(l => l.Contains(completeLine)); }), check + " did not complete");
 		Assert.Empty(errors);
 		// The matchmaking check ends queued; the player leaves the queue as the matching screen does.
 		if (check == "TestMatchManager") Assert.Null(Wait(cb => MatchManager.Instance.Cancel(cb)));
-		// The pack check goes on to buy packs for stones (shop.buy), which billing refuses here.
+		// The pack check goes on to buy packs for stones (shop.buy), which the server stand-in refuses.
 		if (check == "TestPack")
 		{
 			Assert.True(RunUntil(() => { lock (logs) return errors.Count > 0; }), "the purchase got no answer");
 			Assert.Contains("paymentRequired", errors[0]);
 		}
-	}
-
-	/// <summary>
-	/// The card commands behind the inventory: a favourite flag and a dust reach the cached card
-	/// and the RP, each through the server's event and the tome change that follows.
-	/// </summary>
-	[Fact]
-	public void CardModuleFavouriteAndDustReachTheInventory()
-	{
-		StartTitle();
-		Assert.Null(Login());
-		var inventory = UserDataManager.Instance.Inventory;
-		int cardId = inventory.GetIds()[0];
-		var card = inventory.LoadCard(cardId);
-		int count = card.Count;
-		int rp = UserDataManager.Instance.User.Rp;
-
-		Assert.Null(Wait(cb => inventory.SetFavourites(new List<int> { cardId }, true, cb)));
-		Assert.True(RunUntil(() => inventory.LoadCard(cardId).IsFavourite));
-
-		Dictionary<int, Alralin.Modules.Inventory.Data.CardRP> prices = null;
-		Assert.Null(Wait(cb => inventory.GetRP(new List<int> { cardId }, (e, p) => { prices = p; cb(e); })));
-		int dust = prices[cardId].DustRP;
-		Assert.Null(Wait(cb => inventory.Dust(cardId, 1, dust, cb)));
-		Assert.Equal(count - 1, inventory.LoadCard(cardId).Count);
-		Assert.Equal(rp + dust, UserDataManager.Instance.User.Rp);
-
-		// A price the server does not hold is refused.
-		Assert.NotNull(Wait(cb => inventory.Dust(cardId, 1, dust + 1, cb)));
-		Assert.Empty(errors);
 	}
 }

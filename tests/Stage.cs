@@ -1,5 +1,6 @@
-// What each test starts from: a fresh frame loop, fresh saved preferences and a fresh server; and
-// the frame-loop waits and Title's start and login, as the game does them.
+// What each test starts from: a fresh frame loop, fresh saved preferences and a fresh server; the
+// frame-loop waits and Title's start and login, as the game does them; and the scene objects a screen's
+// controller finds, wired as the scene files wire them.
 using System;
 using Alralin.Modules;
 using Alralin.Modules.Data.Enums;
@@ -8,6 +9,7 @@ using Alralin.Modules.StaticData;
 using Dortario.Utils.ExtensionMethods;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -104,5 +106,100 @@ public abstract class Stage : IDisposable
 		userId = (string)c.Call("user.register", new JObject { { "options", new JObject { { "password", "pw" }, { "name", name } } } });
 		c.Call("user.login", new JObject { { "userId", userId }, { "options", new JObject { { "password", "pw" } } } });
 		return c;
+	}
+
+	/// <summary>Sets a component's serialized field (its own or a base class's), as the scene file would.</summary>
+	public static void Wire(object component, string field, object value)
+	{
+		Type t = component.GetType();
+		System.Reflection.FieldInfo info = null;
+		while (info == null && t != null)
+		{
+			info = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
+			t = t.BaseType;
+		}
+		info.SetValue(component, value);
+	}
+
+	/// <summary>The DontDestroyOnLoad managers the boot scene holds: fade, loading window, asset loader, settings.</summary>
+	public static void SceneManagers()
+	{
+		var fade = new GameObject("Fade");
+		fade.AddComponent<Canvas>();
+		fade.AddComponent<Image>();
+		Wire(fade.AddComponent<General.FadeManager>(), "rootCanvas", fade.GetComponent<Canvas>());
+		var loading = new GameObject("Loading");
+		General.LoadingWindowManager window = loading.AddComponent<General.LoadingWindowManager>();
+		Wire(window, "rootCanvas", loading.AddComponent<Canvas>());
+		foreach (string part in new[] { "loadingWindow", "loadIcon", "loadText", "connectText" })
+			Wire(window, part, new GameObject(part));
+		Wire(window, "m_bgMask", new GameObject("Mask").AddComponent<Image>());
+		new GameObject("AssetLoader").AddComponent<AssetLoader>();
+		// Its start reads the settings and the downloaded-scene list that AssetLoader consults.
+		new GameObject("Enviroment").AddComponent<Option.EnviromentManager>();
+		PlayerLoop.Frame();
+	}
+
+	/// <summary>
+	/// The scene's CommonDialogManager with its dialog prefabs (the OK dialog with its text and buttons, the
+	/// input dialog with its text, field and OK button), a main camera and the common SE.
+	/// </summary>
+	public static void Dialogs()
+	{
+		var camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		new GameObject("CommonSE").AddComponent<General.CommonSEManager>();
+		GameObject ok = Prefab<General.CommonDialogOK>();
+		var buttons = new Button[5];
+		for (int i = 0; i < buttons.Length; i++)
+			buttons[i] = Child(ok, "Button" + i).AddComponent<Button>();
+		Wire(ok.GetComponent<General.CommonDialogOK>(), "m_ButtonList", buttons);
+		Wire(ok.GetComponent<General.CommonDialogOK>(), "m_Contents", Child(ok, "Contents").AddComponent<Text>());
+		Wire(ok.GetComponent<General.CommonDialogOK>(), "m_Window", Child(ok, "Window").transform);
+		GameObject input = Prefab<General.CommonDialogInputOK>();
+		Wire(input.GetComponent<General.CommonDialogInputOK>(), "m_Contents", Child(input, "Contents").AddComponent<Text>());
+		Wire(input.GetComponent<General.CommonDialogInputOK>(), "m_Input", Child(input, "Input").AddComponent<InputField>());
+		Wire(input.GetComponent<General.CommonDialogInputOK>(), "m_PlaceHolderText", Child(input, "Placeholder").AddComponent<Text>());
+		Wire(input.GetComponent<General.CommonDialogInputOK>(), "m_OkButton", Child(input, "OK").AddComponent<Button>());
+		Wire(input.GetComponent<General.CommonDialogInputOK>(), "m_Window", Child(input, "Window").transform);
+		var holder = new GameObject("CommonDialog");
+		holder.SetActive(false);
+		var manager = holder.AddComponent<General.CommonDialogManager>();
+		Wire(manager, "rootCanvas", holder.AddComponent<Canvas>());
+		Wire(manager, "dialogOK", ok);
+		Wire(manager, "dialogSelect", Prefab<General.CommonDialogSelect>());
+		Wire(manager, "dialogMission", Prefab<Mission.MissionDialogController>());
+		Wire(manager, "dialogAnnouncement", Prefab<General.CommonDialogAnnouncement>());
+		Wire(manager, "dialogReward", Prefab<General.CommonDialogReward>());
+		Wire(manager, "dialogInputOK", input);
+		Wire(manager, "dialogInputSelect", Prefab<General.CommonDialogInputSelect>());
+		Wire(manager, "dialogInheritance", Prefab<General.DialogInheritanceController>());
+		Wire(manager, "dialogRegistration", Prefab<General.DialogRegistrationController>());
+		Wire(manager, "dialogRegistrationConfirm", Prefab<General.CommonDialogRegistrationConfirm>());
+		Wire(manager, "dialogInheritanceConfirm", Prefab<General.CommonDialogConfirmInherit>());
+		Wire(manager, "dialogNoticePackOpen", Prefab<General.CommonDialogNoticePackOpen>());
+		Wire(manager, "dialogDisconnect", Prefab<General.CommonDialogDisconnect>());
+		Wire(manager, "dialogReview", Prefab<General.CommonDialogReview>());
+		Wire(manager, "webViewHeader", Prefab<General.WebViewHeaderController>());
+		holder.SetActive(true);
+		PlayerLoop.Frame();
+		Assert.NotNull(General.CommonDialogManager.Instance.DialogOK);
+	}
+
+	/// <summary>A prefab as the scene references it: an inactive object holding the component.</summary>
+	static GameObject Prefab<T>() where T : Component
+	{
+		var prefab = new GameObject(typeof(T).Name);
+		prefab.SetActive(false);
+		prefab.AddComponent<T>();
+		return prefab;
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		var child = new GameObject(name);
+		child.transform.SetParent(parent.transform, false);
+		return child;
 	}
 }

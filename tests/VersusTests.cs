@@ -66,7 +66,7 @@ public class VersusTests : Stage
 		bool accepted = false;
 		EventHandler onAccepted = (s, e) => accepted = true;
 		MatchManager.Instance.GameAccepted += onAccepted;
-		MatchManager.Instance.Join(BattleType.Ranked, 0, false, e => Assert.Null(e));
+		Assert.Null(Wait(cb => MatchManager.Instance.Join(BattleType.Ranked, 0, false, cb)));
 		Assert.True(MatchMakingModule.Instance.AcceptMatchRequest);
 		for (int i = 0; i < 5; i++) PlayerLoop.Frame();
 
@@ -117,7 +117,7 @@ public class VersusTests : Stage
 		bool toCpu = false;
 		EventHandler onCpu = (s, e) => toCpu = true;
 		MatchManager.Instance.GameToCpu += onCpu;
-		MatchManager.Instance.Join(BattleType.Ranked, 0, true, e => Assert.Null(e));
+		Assert.Null(Wait(cb => MatchManager.Instance.Join(BattleType.Ranked, 0, true, cb)));
 		Assert.True(RunUntil(() => toCpu), "no CPU fallback");
 		MatchManager.Instance.GameToCpu -= onCpu;
 		Assert.False(MatchMakingModule.Instance.AcceptMatchRequest);
@@ -130,7 +130,7 @@ public class VersusTests : Stage
 	{
 		StartAndLogin();
 		GameServer.Connection rival = Rival();
-		MatchManager.Instance.Join(BattleType.Ranked, 0, false, e => Assert.Null(e));
+		Assert.Null(Wait(cb => MatchManager.Instance.Join(BattleType.Ranked, 0, false, cb)));
 		for (int i = 0; i < 5; i++) PlayerLoop.Frame();
 		Assert.Null(Wait(cb => MatchManager.Instance.Cancel(cb)));
 		Assert.False(MatchMakingModule.Instance.AcceptMatchRequest);
@@ -148,7 +148,7 @@ public class VersusTests : Stage
 		bool toCpu = false;
 		EventHandler onCpu = (s, e) => toCpu = true;
 		MatchManager.Instance.GameToCpu += onCpu;
-		MatchManager.Instance.Join(BattleType.Ranked, 0, true, e => Assert.Null(e));
+		Assert.Null(Wait(cb => MatchManager.Instance.Join(BattleType.Ranked, 0, true, cb)));
 		Assert.True(RunUntil(() => toCpu && GameManager.Instance.IsInGame), "no CPU game");
 		MatchManager.Instance.GameToCpu -= onCpu;
 		Assert.Null(Wait(cb => GameManager.Instance.ConfirmResult(true, false, 7, cb)));
@@ -218,29 +218,6 @@ public class VersusTests : Stage
 		Assert.Equal(replay.History.Count, ranked.History.Count);
 
 		Assert.NotNull(Wait(cb => ReplayManager.Instance.GetRankingReplay("0", (r, e) => cb(e))));
-	}
-
-	/// <summary>Sets a component's serialized field, as the scene file would.</summary>
-	static void Wire(object component, string field, object value)
-	{
-		component.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(component, value);
-	}
-
-	/// <summary>The boot scene's managers a scene change goes through: fade and asset loader.</summary>
-	static void SceneManagers()
-	{
-		var fade = new GameObject("Fade");
-		Wire(fade.AddComponent<General.FadeManager>(), "rootCanvas", fade.AddComponent<Canvas>());
-		fade.AddComponent<UnityEngine.UI.Image>();
-		var loading = new GameObject("Loading");
-		General.LoadingWindowManager window = loading.AddComponent<General.LoadingWindowManager>();
-		Wire(window, "rootCanvas", loading.AddComponent<Canvas>());
-		foreach (string part in new[] { "loadingWindow", "loadIcon", "loadText", "connectText" })
-			Wire(window, part, new GameObject(part));
-		Wire(window, "m_bgMask", new GameObject("Mask").AddComponent<UnityEngine.UI.Image>());
-		new GameObject("AssetLoader").AddComponent<AssetLoader>();
-		new GameObject("Enviroment").AddComponent<Option.EnviromentManager>();
-		PlayerLoop.Frame();
 	}
 
 	[Fact]
