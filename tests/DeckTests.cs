@@ -119,7 +119,7 @@ public class DeckTests : Stage
 		Assert.Equal(before + 1, Decks.Decks.Count);
 		// A deck the server does not have: its refusal shows the error list's dialog.
 		Assert.Equal(ErrorListManager.Instance.GetError("invalidDeckIndex").ErrorMessage,
-			OutGameTests.ErrorDialogMessage(() => UserDeckDataManager.Instance.Delete(sampleId, UserDeckType.Normal, e => { })));
+			ErrorDialogMessage(() => UserDeckDataManager.Instance.Delete(sampleId, UserDeckType.Normal, e => { })));
 		Assert.Equal(before + 1, Decks.Decks.Count);
 	}
 
