@@ -19,51 +19,72 @@ using Xunit;
 
 public class OutGameTests : Stage
 {
-	/// <summary>The name dialogs' shared check, as UserNameEditFirstController runs it.</summary>
-	class NameCheck : UserNameInput.UserNameEditControllerBase
+	/// <summary>
+	/// The UserNameInput scene after Title's start and login: UserNameInputController with its
+	/// UserNameEditFirstController, which opens the name dialog on start.
+	/// </summary>
+	static General.CommonDialogInputOK NameInputScene()
 	{
-		public ErrorType Error { get { return m_errorType; } }
-		public IEnumerator Check(InputField field, Action<Exception> callback) { return CheckName(field, callback); }
+		StartAndLogin();
+		SceneManagers();
+		Dialogs();
+		new GameObject("ErrorLogging").AddComponent<General.ErrorLogging>();
+		new GameObject("GameDataManager").AddComponent<General.GameDataManager>();
+		var scene = new GameObject("UserNameInput");
+		Wire(scene.AddComponent<UserNameInput.UserNameInputController>(), "m_userNameController", scene.AddComponent<UserNameInput.UserNameEditFirstController>());
+		General.CommonDialogInputOK dialog = General.CommonDialogManager.Instance.DialogInputOK;
+		Assert.True(RunUntil(() => dialog.IsOpen()), "no name dialog");
+		PlayerLoop.Frame();
+		return dialog;
 	}
 
-	static Exception CheckName(string text, out NameCheck check)
+	/// <summary>The player types the name and taps the dialog's OK.</summary>
+	static void EnterName(General.CommonDialogInputOK dialog, string name)
 	{
-		check = new GameObject("UserNameEdit").AddComponent<NameCheck>();
-		InputField field = new GameObject("Input").AddComponent<InputField>();
-		field.text = text;
-		NameCheck c = check;
-		return Wait(cb => c.StartCoroutine(c.Check(field, cb)));
+		dialog.GetInputField().text = name;
+		dialog.GetComponentInChildren<Button>().onClick.Invoke();
 	}
 
 	[Fact]
 	public void J4_PlayerNameIsCheckedAndStored()
 	{
-		StartAndLogin();
-		NameCheck check;
-		Assert.Null(CheckName("Alice", out check));
-		Assert.Equal(UserNameInput.UserNameEditControllerBase.ErrorType.NONE, check.Error);
+		General.CommonDialogInputOK dialog = NameInputScene();
+		string next = null;
+		UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.Scene> onChanged = (a, b) => next = b.name;
+		UnityEngine.SceneManagement.SceneManager.activeSceneChanged += onChanged;
+		try
+		{
+			EnterName(dialog, "Alice");
+			Assert.True(RunUntil(() => next != null), "no scene requested");
+		}
+		finally
+		{
+			UnityEngine.SceneManagement.SceneManager.activeSceneChanged -= onChanged;
+		}
+		Assert.Equal("TopMenu", next);
+		Assert.False(dialog.IsOpen());
 		Assert.Equal("Alice", UserDataManager.Instance.User.Name);
 	}
 
 	[Fact]
 	public void J4_NgWordIsRefused()
 	{
-		StartAndLogin();
-		NameCheck check;
-		Assert.NotNull(CheckName("a badword b", out check));
-		Assert.Equal(UserNameInput.UserNameEditControllerBase.ErrorType.NETWORK_ERROR, check.Error);
+		General.CommonDialogInputOK dialog = NameInputScene();
+		Assert.Equal(General.ErrorListManager.Instance.GetError("NGWord").ErrorMessage, ErrorDialogMessage(() => EnterName(dialog, "a badword b")));
+		// The name dialog stays open for another try; nothing was stored.
+		Assert.True(dialog.IsOpen());
 		Assert.Equal(string.Empty, UserDataManager.Instance.User.Name);
 	}
 
 	[Fact]
 	public void J4_BlankNameIsRefusedWithoutAsking()
 	{
-		StartAndLogin();
-		NameCheck check;
-		Assert.Null(CheckName(" 　 ", out check));
-		Assert.Equal(UserNameInput.UserNameEditControllerBase.ErrorType.EMPTY_NAME, check.Error);
+		General.CommonDialogInputOK dialog = NameInputScene();
+		Assert.Equal("プレイヤーネームを入力してください。", ErrorDialogMessage(() => EnterName(dialog, " 　 ")));
+		Assert.True(dialog.IsOpen());
 		Assert.Equal(string.Empty, UserDataManager.Instance.User.Name);
 	}
+
 	[Fact]
 	public void J5_ProfileNameCommentAndAvatarChangeTheUserTome()
 	{
