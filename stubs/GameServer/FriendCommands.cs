@@ -29,7 +29,7 @@ namespace GameServer
 				Me(c);
 				JObject user = users.Values.FirstOrDefault(u => Str(u["friends"], "friendId") == Str(p, "friendId"));
 				if (user == null)
-					throw new ServerException("userNotFound");
+					throw new ServerException("friendIdNotFound");
 				return FriendDetail(user);
 			});
 			On("friend.getDetailsByUserId", (c, p) => { Me(c); return FriendDetail(User(Str(p, "userId"))); });
@@ -78,14 +78,6 @@ namespace GameServer
 				if (me["friends"]["blocking"] == null)
 					me["friends"]["blocking"] = new JArray();
 				((JArray)me["friends"]["blocking"]).Add(UserId(other));
-				return true;
-			});
-			On("friend.message", (c, p) =>
-			{
-				JObject me = Me(c), other = Other(c, p);
-				if (!IsFriend(me, other))
-					throw new ServerException("notFriends");
-				Emit(UserId(other), "friend.message", new JObject { { "userId", UserId(me) }, { "message", p["message"] } });
 				return true;
 			});
 			On("friend.getBonus", (c, p) =>

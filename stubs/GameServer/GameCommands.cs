@@ -47,7 +47,6 @@ namespace GameServer
 					Emit(player, "game.noContest", new JObject { { "gameId", Str(p, "gameId") }, { "userId", c.ActorId }, { "reason", Int(p, "reason") } });
 				return null;
 			});
-			On("game.forfeit", (c, p) => { MyGame(c, p)["finished"] = true; return null; });
 			On("game.confirmResult", (c, p) => ConfirmResult(c, p));
 			On("game.submitScores", (c, p) =>
 			{

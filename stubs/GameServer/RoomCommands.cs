@@ -30,7 +30,7 @@ namespace GameServer
 				string id = Str(p, "roomId") ?? "";
 				JObject room;
 				if (!rooms.TryGetValue(id, out room))
-					throw new ServerException("roomNotFound");
+					throw new ServerException("invalidRoomId");
 				if (!RoomPlayers(room).Contains(c.ActorId))
 				{
 					if (RoomPlayers(room).Count >= 2)
@@ -122,7 +122,7 @@ namespace GameServer
 			Me(c);
 			JObject room;
 			if (!rooms.TryGetValue(Str(p, "roomId") ?? "", out room) || !RoomPlayers(room).Contains(c.ActorId))
-				throw new ServerException("roomNotFound");
+				throw new ServerException("invalidRoomId");
 			return room;
 		}
 

@@ -1,5 +1,6 @@
-// Stands in for the game's server: shop.* — a purchase intent is registered while the monthly spending
-// cap allows it; no store receipt is ever valid here, so completing a purchase answers False and grants nothing.
+// Stands in for the game's server: shop.* — a purchase intent is registered once the user's date of birth
+// is set and while the monthly spending cap for that age allows it; no store receipt is ever valid here,
+// so completing a purchase answers False and grants nothing.
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -22,7 +23,10 @@ namespace GameServer
 				JObject iap = (JObject)user["user"]["iap"];
 				string month = DateTime.UtcNow.ToString("yyyyMM");
 				int spent = Str(iap, "monthId") == month ? Int(iap, "spent") : 0;
-				int limit = SpendingLimit(user);
+				DateTime dob;
+				if (!DateTime.TryParse(Str(user["user"], "dateOfBirth"), out dob))
+					throw new ServerException("noDateOfBirth");
+				int limit = SpendingLimit(dob);
 				if (limit > 0 && spent + Int(product, "price") > limit)
 					return "";
 				string id = "intent" + NewId();
@@ -54,12 +58,16 @@ namespace GameServer
 			return false;
 		}
 
-		/// <summary>The monthly cap for the user's age from shop-spendingLimit (the first entry whose age is above it; 0 = none).</summary>
-		int SpendingLimit(JObject user)
+		/// <summary>The price of a product in the shop data, as the store lists it; null for a product it does not hold.</summary>
+		internal int? ProductPrice(string productId)
 		{
-			DateTime dob;
-			if (!DateTime.TryParse(Str(user["user"], "dateOfBirth"), out dob))
-				return 0;
+			JToken product = Static("shop")[productId];
+			return product == null ? (int?)null : Int(product, "price");
+		}
+
+		/// <summary>The monthly cap for the age from shop-spendingLimit (the first entry whose age is above it; 0 = none).</summary>
+		int SpendingLimit(DateTime dob)
+		{
 			int age = DateTime.UtcNow.Year - dob.Year - (DateTime.UtcNow.DayOfYear < dob.DayOfYear ? 1 : 0);
 			JToken entry = ((JObject)Static("shop-spendingLimit")).PropertyValues().OrderBy(l => Int(l, "age")).FirstOrDefault(l => age < Int(l, "age"));
 			return entry == null ? 0 : Int(entry, "limit");

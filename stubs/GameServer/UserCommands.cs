@@ -32,7 +32,7 @@ namespace GameServer
 					if (text == null)
 						continue;
 					if (ContainsNgWord(text))
-						throw new ServerException("ngWord");
+						throw new ServerException("NGWord");
 					user[key] = text;
 				}
 				if (options["dateOfBirth"] != null)
@@ -46,7 +46,6 @@ namespace GameServer
 					user["avatarId"] = Int(options, "avatarId");
 				return true;
 			});
-			On("user.mockSetAge", (c, p) => true);
 			On("user.clientNotifyAbs", (c, p) => { Me(c)["userStats"]["forceHoney"] = true; return true; });
 			On("user.clientNotifyRel", (c, p) =>
 			{
@@ -134,7 +133,7 @@ namespace GameServer
 				{ "_private", new JObject { { "password", password } } },
 				{ "user", new JObject {
 					{ "userId", userId }, { "name", Str(options, "name") ?? "" }, { "description", Str(options, "description") ?? "" },
-					{ "hasDorbetorKey", false }, { "dateOfBirth", "2000-01-01" }, { "avatarId", 1 },
+					{ "hasDorbetorKey", false }, { "dateOfBirth", "" }, { "avatarId", 1 },
 					{ "iap", new JObject { { "spent", 0 }, { "monthId", DateTime.UtcNow.ToString("yyyyMM") } } } } },
 				{ "userStats", new JObject {
 					{ "userId", userId }, { "rp", options["rp"] != null ? Int(options, "rp") : Int(starter, "rp") }, { "stone", 0 },
@@ -160,7 +159,7 @@ namespace GameServer
 				{ "packs", new JObject { { "cardPack", new JArray() }, { "goldFrame", new JArray() }, { "rpPack", new JArray() } } },
 				{ "tutorial", new JObject { { "lastCompletedStep", 0 }, { "receivedReward", false }, { "skipped", false } } },
 				{ "userMissions", new JObject { { "normal", new JObject() }, { "daily", new JObject { { "lastResetAt", Now() }, { "missions", new JObject() } } } } },
-				{ "friends", new JObject { { "friendId", "F" + userId }, { "friends", new JArray() }, { "requests", new JArray() }, { "invitations", new JArray() } } },
+				{ "friends", new JObject { { "friendId", NewFriendId() }, { "friends", new JArray() }, { "requests", new JArray() }, { "invitations", new JArray() } } },
 				{ "replays", new JArray() },
 				{ "claimedSeasons", new JArray() }
 			};
@@ -186,6 +185,14 @@ namespace GameServer
 			}
 			ResetDailyMissions(user);
 			return userId;
+		}
+
+		/// <summary>A friend ID: nine digits, as the game shows them (3-3-3), unique among the users.</summary>
+		string NewFriendId()
+		{
+			string id;
+			do id = random.Next(100000000, 1000000000).ToString(); while (users.Values.Any(u => Str(u["friends"], "friendId") == id));
+			return id;
 		}
 
 		static JObject RankTriple(JObject zero)

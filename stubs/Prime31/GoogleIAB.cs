@@ -1,7 +1,7 @@
 // Stand-in for Prime31's Google Play In-App Billing plug-in (GoogleIAB, GoogleIABManager,
 // GooglePurchase, GoogleSkuInfo, Utils, MonoBehaviourGUI). The store answers on a later frame
-// through GoogleIABManager's events, as the plug-in does. It answers unpaid: a purchase fails
-// unless a test has called GoogleIAB.MarkPaid for that product first.
+// through GoogleIABManager's events, as the plug-in does. It lists the products of the server
+// stand-in's shop data at their prices, and answers unpaid: every purchase fails, nothing is owned.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -47,19 +47,8 @@ namespace Prime31
 
 	public static class GoogleIAB
 	{
-		// Products a test marked paid, and purchases made but not consumed yet.
-		private static readonly HashSet<string> s_Paid = new HashSet<string>();
-		private static readonly List<GooglePurchase> s_Owned = new List<GooglePurchase>();
-		private static int s_TokenCount;
-
 		/// <summary>Response code of a purchase that was not paid (any code but the user's cancel).</summary>
 		public const int RESPONSE_UNPAID = -1000;
-
-		/// <summary>For tests only: the next purchase of the product is paid.</summary>
-		public static void MarkPaid(string productId)
-		{
-			s_Paid.Add(productId);
-		}
 
 		public static void init(string publicKey)
 		{
@@ -69,54 +58,35 @@ namespace Prime31
 			});
 		}
 
-		/// <summary>Lists each asked product as an in-app item priced 0, with the purchases not consumed.</summary>
+		/// <summary>Lists each asked product that the shop data holds as an in-app item at its price there; nothing is owned.</summary>
 		public static void queryInventory(string[] skus)
 		{
 			List<GoogleSkuInfo> infos = new List<GoogleSkuInfo>();
 			foreach (string sku in skus)
 			{
-				infos.Add(new GoogleSkuInfo { productId = sku, title = sku, description = string.Empty, price = "0", type = "inapp" });
+				int? price = GameServer.Server.Instance.ProductPrice(sku);
+				if (price == null) continue;
+				infos.Add(new GoogleSkuInfo { productId = sku, title = sku, description = string.Empty, price = "￥" + price.Value.ToString("N0", System.Globalization.CultureInfo.InvariantCulture), type = "inapp" });
 			}
-			List<GooglePurchase> owned = new List<GooglePurchase>(s_Owned);
 			GoogleIABManager.Answer(() =>
 			{
-				if (GoogleIABManager.queryInventorySucceededEvent != null) GoogleIABManager.queryInventorySucceededEvent(owned, infos);
+				if (GoogleIABManager.queryInventorySucceededEvent != null) GoogleIABManager.queryInventorySucceededEvent(new List<GooglePurchase>(), infos);
 			});
 		}
 
 		public static void purchaseProduct(string sku)
 		{
-			if (!s_Paid.Remove(sku))
-			{
-				GoogleIABManager.Answer(() =>
-				{
-					if (GoogleIABManager.purchaseFailedEvent != null) GoogleIABManager.purchaseFailedEvent("unpaid: " + sku, RESPONSE_UNPAID);
-				});
-				return;
-			}
-			s_TokenCount++;
-			GooglePurchase purchase = new GooglePurchase { productId = sku, purchaseToken = "test-token-" + s_TokenCount };
-			s_Owned.Add(purchase);
 			GoogleIABManager.Answer(() =>
 			{
-				if (GoogleIABManager.purchaseSucceededEvent != null) GoogleIABManager.purchaseSucceededEvent(purchase);
+				if (GoogleIABManager.purchaseFailedEvent != null) GoogleIABManager.purchaseFailedEvent("unpaid: " + sku, RESPONSE_UNPAID);
 			});
 		}
 
 		public static void consumeProduct(string sku)
 		{
-			GooglePurchase purchase = s_Owned.Find(p => p.productId == sku);
-			if (purchase != null) s_Owned.Remove(purchase);
 			GoogleIABManager.Answer(() =>
 			{
-				if (purchase == null)
-				{
-					if (GoogleIABManager.consumePurchaseFailedEvent != null) GoogleIABManager.consumePurchaseFailedEvent("not owned: " + sku);
-				}
-				else if (GoogleIABManager.consumePurchaseSucceededEvent != null)
-				{
-					GoogleIABManager.consumePurchaseSucceededEvent(purchase);
-				}
+				if (GoogleIABManager.consumePurchaseFailedEvent != null) GoogleIABManager.consumePurchaseFailedEvent("not owned: " + sku);
 			});
 		}
 	}
