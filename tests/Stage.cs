@@ -1,6 +1,8 @@
 // What each test starts from: a fresh frame loop, fresh saved preferences and a fresh server; and
 // the frame-loop waits and Title's start and login, as the game does them.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using Alralin.Modules;
 using Alralin.Modules.Data.Enums;
 using Alralin.Modules.Managers;
@@ -8,6 +10,7 @@ using Alralin.Modules.StaticData;
 using Dortario.Utils.ExtensionMethods;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -104,5 +107,180 @@ public abstract class Stage : IDisposable
 		userId = (string)c.Call("user.register", new JObject { { "options", new JObject { { "password", "pw" }, { "name", name } } } });
 		c.Call("user.login", new JObject { { "userId", userId }, { "options", new JObject { { "password", "pw" } } } });
 		return c;
+	}
+
+	/// <summary>Sets a component's serialized field, as the scene file would.</summary>
+	public static void Wire(object component, string field, object value)
+	{
+		Type t = component.GetType();
+		System.Reflection.FieldInfo info = null;
+		while (info == null && t != null)
+		{
+			info = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
+			t = t.BaseType;
+		}
+		info.SetValue(component, value);
+	}
+
+	/// <summary>The DontDestroyOnLoad managers the boot scene holds: fade, loading window, asset loader, settings.</summary>
+	public static void SceneManagers()
+	{
+		var fade = new GameObject("Fade");
+		fade.AddComponent<Canvas>();
+		fade.AddComponent<Image>();
+		Wire(fade.AddComponent<General.FadeManager>(), "rootCanvas", fade.GetComponent<Canvas>());
+		var loading = new GameObject("Loading");
+		General.LoadingWindowManager window = loading.AddComponent<General.LoadingWindowManager>();
+		Wire(window, "rootCanvas", loading.AddComponent<Canvas>());
+		Wire(window, "loadingWindow", new GameObject("Window"));
+		Wire(window, "loadIcon", new GameObject("Icon", typeof(RectTransform)));
+		Wire(window, "loadText", new GameObject("LoadText"));
+		Wire(window, "connectText", new GameObject("ConnectText"));
+		Wire(window, "m_bgMask", new GameObject("Mask").AddComponent<Image>());
+		new GameObject("AssetLoader").AddComponent<AssetLoader>();
+		// Its start reads the settings and the downloaded-scene list that AssetLoader consults.
+		new GameObject("Enviroment").AddComponent<Option.EnviromentManager>();
+		PlayerLoop.Frame();
+	}
+
+	/// <summary>The scene's CommonDialogManager with its dialog prefabs (the OK dialog with its text and buttons), a main camera and the common SE.</summary>
+	public static void Dialogs()
+	{
+		var camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		new GameObject("CommonSE").AddComponent<General.CommonSEManager>();
+		GameObject ok = Prefab<General.CommonDialogOK>();
+		var buttons = new Button[5];
+		for (int i = 0; i < buttons.Length; i++)
+		{
+			buttons[i] = new GameObject("Button" + i).AddComponent<Button>();
+			buttons[i].transform.SetParent(ok.transform, false);
+		}
+		var contents = new GameObject("Contents").AddComponent<Text>();
+		contents.transform.SetParent(ok.transform, false);
+		var window = new GameObject("Window");
+		window.transform.SetParent(ok.transform, false);
+		Wire(ok.GetComponent<General.CommonDialogOK>(), "m_ButtonList", buttons);
+		Wire(ok.GetComponent<General.CommonDialogOK>(), "m_Contents", contents);
+		Wire(ok.GetComponent<General.CommonDialogOK>(), "m_Window", window.transform);
+		var holder = new GameObject("CommonDialog");
+		holder.SetActive(false);
+		var manager = holder.AddComponent<General.CommonDialogManager>();
+		Wire(manager, "rootCanvas", holder.AddComponent<Canvas>());
+		Wire(manager, "dialogOK", ok);
+		Wire(manager, "dialogSelect", Prefab<General.CommonDialogSelect>());
+		Wire(manager, "dialogMission", Prefab<Mission.MissionDialogController>());
+		Wire(manager, "dialogAnnouncement", Prefab<General.CommonDialogAnnouncement>());
+		Wire(manager, "dialogReward", Prefab<General.CommonDialogReward>());
+		Wire(manager, "dialogInputOK", Prefab<General.CommonDialogInputOK>());
+		Wire(manager, "dialogInputSelect", Prefab<General.CommonDialogInputSelect>());
+		Wire(manager, "dialogInheritance", Prefab<General.DialogInheritanceController>());
+		Wire(manager, "dialogRegistration", Prefab<General.DialogRegistrationController>());
+		Wire(manager, "dialogRegistrationConfirm", Prefab<General.CommonDialogRegistrationConfirm>());
+		Wire(manager, "dialogInheritanceConfirm", Prefab<General.CommonDialogConfirmInherit>());
+		Wire(manager, "dialogNoticePackOpen", Prefab<General.CommonDialogNoticePackOpen>());
+		Wire(manager, "dialogDisconnect", Prefab<General.CommonDialogDisconnect>());
+		Wire(manager, "dialogReview", Prefab<General.CommonDialogReview>());
+		Wire(manager, "webViewHeader", Prefab<General.WebViewHeaderController>());
+		holder.SetActive(true);
+		PlayerLoop.Frame();
+		Assert.NotNull(General.CommonDialogManager.Instance.DialogOK);
+	}
+
+	/// <summary>A prefab as the scene references it: an inactive object holding the component.</summary>
+	public static GameObject Prefab<T>() where T : Component
+	{
+		var prefab = new GameObject(typeof(T).Name);
+		prefab.SetActive(false);
+		Fill(prefab.AddComponent<T>(), 0);
+		return prefab;
+	}
+
+	public static IEnumerator Wrap(IEnumerator routine, Action done)
+	{
+		yield return routine;
+		done();
+	}
+
+	/// <summary>
+	/// A screen's component on an inactive object, with the objects its scene holds: each serialized field
+	/// left empty gets a child of its own (an object, a transform, a UI part; five for a list or an array;
+	/// the game's own components filled the same way). The caller wires prefabs and activates it.
+	/// </summary>
+	public static T Screen<T>() where T : Component
+	{
+		var go = new GameObject(typeof(T).Name);
+		go.SetActive(false);
+		T screen = go.AddComponent<T>();
+		Fill(screen, 0);
+		return screen;
+	}
+
+	static void Fill(Component component, int depth)
+	{
+		const System.Reflection.BindingFlags fields = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
+			| System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
+		for (Type t = component.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+			foreach (System.Reflection.FieldInfo f in t.GetFields(fields))
+			{
+				object value = f.GetValue(component);
+				if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && (value == null || value.Equals(null)))
+					f.SetValue(component, Part(f.FieldType, f.Name, component.transform, depth) ?? value);
+			}
+	}
+
+	static object Part(Type type, string name, Transform parent, int depth)
+	{
+		Type item = type.IsArray ? type.GetElementType() : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
+		if (item != null)
+		{
+			if (item != typeof(GameObject) && !typeof(Component).IsAssignableFrom(item))
+				return null;
+			var list = (System.Collections.IList)(type.IsArray ? Array.CreateInstance(item, 5) : Activator.CreateInstance(type));
+			for (int i = 0; i < 5; i++)
+				if (type.IsArray) list[i] = Part(item, name + i, parent, depth); else list.Add(Part(item, name + i, parent, depth));
+			return list;
+		}
+		if (type != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type == typeof(Animator)))
+			return null;
+		var child = new GameObject(name);
+		child.transform.SetParent(parent, false);
+		if (type == typeof(GameObject) || type == typeof(Transform))
+			return type == typeof(Transform) ? (object)child.transform : child;
+		Component part = child.AddComponent(type);
+		// A button or toggle draws itself with an image on its own object.
+		if (part is Selectable)
+			((Selectable)part).image = child.AddComponent<Image>();
+		if (!(type.Namespace ?? "").StartsWith("UnityEngine") && depth < 3)
+			Fill(part, depth + 1);
+		return part;
+	}
+
+	/// <summary>A component's serialized field, as the scene file set it.</summary>
+	public static T Part<T>(object component, string field)
+	{
+		for (Type t = component.GetType(); t != null; t = t.BaseType)
+		{
+			System.Reflection.FieldInfo info = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
+			if (info != null)
+				return (T)info.GetValue(component);
+		}
+		throw new ArgumentException(field);
+	}
+
+	/// <summary>The Terminal scene's top screen, set up as TerminalController sets it up (with the managers and dialogs of the scenes before).</summary>
+	public static Terminal.TerminalTopController TerminalTop()
+	{
+		SceneManagers();
+		Dialogs();
+		new GameObject("ErrorLogging").AddComponent<General.ErrorLogging>();
+		new GameObject("MissionManager").AddComponent<Mission.MissionManager>();
+		Terminal.TerminalTopController top = Screen<Terminal.TerminalTopController>();
+		top.gameObject.SetActive(true);
+		bool done = false;
+		top.StartCoroutine(Wrap(top.Setup(), () => done = true));
+		Assert.True(RunUntil(() => done), "Terminal top not set up");
+		return top;
 	}
 }
