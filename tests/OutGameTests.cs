@@ -266,6 +266,7 @@ public class OutGameTests : Stage
 		Assert.Equal(General.ErrorListManager.Instance.GetError("invalidCredentials").ErrorMessage,
 			ErrorDialogMessage(() => General.ErrorLogging.Instance.OnNetworkErrorFromErrorList(error.Message)));
 	}
+
 	[Fact]
 	public void J20_StoryScenarioEndsAndCasualMenuIsRequested()
 	{

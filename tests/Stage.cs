@@ -1,5 +1,6 @@
-// What each test starts from: a fresh frame loop, fresh saved preferences and a fresh server; and
-// the frame-loop waits and Title's start and login, as the game does them.
+// What each test starts from: a fresh frame loop, fresh saved preferences and a fresh server; the
+// frame-loop waits and Title's start and login, as the game does them; and the scene objects a screen's
+// controller finds, wired as the scene files wire them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -109,7 +110,7 @@ public abstract class Stage : IDisposable
 		return c;
 	}
 
-	/// <summary>Sets a component's serialized field, as the scene file would.</summary>
+	/// <summary>Sets a component's serialized field (its own or a base class's), as the scene file would.</summary>
 	public static void Wire(object component, string field, object value)
 	{
 		Type t = component.GetType();
@@ -132,10 +133,9 @@ public abstract class Stage : IDisposable
 		var loading = new GameObject("Loading");
 		General.LoadingWindowManager window = loading.AddComponent<General.LoadingWindowManager>();
 		Wire(window, "rootCanvas", loading.AddComponent<Canvas>());
-		Wire(window, "loadingWindow", new GameObject("Window"));
-		Wire(window, "loadIcon", new GameObject("Icon", typeof(RectTransform)));
-		Wire(window, "loadText", new GameObject("LoadText"));
-		Wire(window, "connectText", new GameObject("ConnectText"));
+		foreach (string part in new[] { "loadingWindow", "loadText", "connectText" })
+			Wire(window, part, new GameObject(part));
+		Wire(window, "loadIcon", new GameObject("loadIcon", typeof(RectTransform)));
 		Wire(window, "m_bgMask", new GameObject("Mask").AddComponent<Image>());
 		new GameObject("AssetLoader").AddComponent<AssetLoader>();
 		// Its start reads the settings and the downloaded-scene list that AssetLoader consults.
@@ -143,7 +143,10 @@ public abstract class Stage : IDisposable
 		PlayerLoop.Frame();
 	}
 
-	/// <summary>The scene's CommonDialogManager with its dialog prefabs (the OK dialog with its text and buttons), a main camera and the common SE.</summary>
+	/// <summary>
+	/// The scene's CommonDialogManager with its dialog prefabs (the OK dialog with its text and buttons, the
+	/// input dialog with its text, field and OK button), a main camera and the common SE.
+	/// </summary>
 	public static void Dialogs()
 	{
 		var camera = new GameObject("Main Camera");
@@ -153,28 +156,27 @@ public abstract class Stage : IDisposable
 		GameObject ok = Prefab<General.CommonDialogOK>();
 		var buttons = new Button[5];
 		for (int i = 0; i < buttons.Length; i++)
-		{
-			buttons[i] = new GameObject("Button" + i).AddComponent<Button>();
-			buttons[i].transform.SetParent(ok.transform, false);
-		}
-		var contents = new GameObject("Contents").AddComponent<Text>();
-		contents.transform.SetParent(ok.transform, false);
-		var window = new GameObject("Window");
-		window.transform.SetParent(ok.transform, false);
+			buttons[i] = Child(ok, "Button" + i).AddComponent<Button>();
 		Wire(ok.GetComponent<General.CommonDialogOK>(), "m_ButtonList", buttons);
-		Wire(ok.GetComponent<General.CommonDialogOK>(), "m_Contents", contents);
-		Wire(ok.GetComponent<General.CommonDialogOK>(), "m_Window", window.transform);
+		Wire(ok.GetComponent<General.CommonDialogOK>(), "m_Contents", Child(ok, "Contents").AddComponent<Text>());
+		Wire(ok.GetComponent<General.CommonDialogOK>(), "m_Window", Child(ok, "Window").transform);
+		GameObject input = Prefab<General.CommonDialogInputOK>();
+		Wire(input.GetComponent<General.CommonDialogInputOK>(), "m_Contents", Child(input, "Contents").AddComponent<Text>());
+		Wire(input.GetComponent<General.CommonDialogInputOK>(), "m_Input", Child(input, "Input").AddComponent<InputField>());
+		Wire(input.GetComponent<General.CommonDialogInputOK>(), "m_PlaceHolderText", Child(input, "Placeholder").AddComponent<Text>());
+		Wire(input.GetComponent<General.CommonDialogInputOK>(), "m_OkButton", Child(input, "OK").AddComponent<Button>());
+		Wire(input.GetComponent<General.CommonDialogInputOK>(), "m_Window", Child(input, "Window").transform);
 		var holder = new GameObject("CommonDialog");
 		holder.SetActive(false);
 		var manager = holder.AddComponent<General.CommonDialogManager>();
 		Wire(manager, "rootCanvas", holder.AddComponent<Canvas>());
 		Wire(manager, "dialogOK", ok);
-		Wire(manager, "dialogSelect", Prefab<General.CommonDialogSelect>());
+		Wire(manager, "dialogSelect", Screen<General.CommonDialogSelect>().gameObject);
 		Wire(manager, "dialogMission", Prefab<Mission.MissionDialogController>());
-		Wire(manager, "dialogAnnouncement", Prefab<General.CommonDialogAnnouncement>());
+		Wire(manager, "dialogAnnouncement", Screen<General.CommonDialogAnnouncement>().gameObject);
 		Wire(manager, "dialogReward", Prefab<General.CommonDialogReward>());
-		Wire(manager, "dialogInputOK", Prefab<General.CommonDialogInputOK>());
-		Wire(manager, "dialogInputSelect", Prefab<General.CommonDialogInputSelect>());
+		Wire(manager, "dialogInputOK", input);
+		Wire(manager, "dialogInputSelect", Screen<General.CommonDialogInputSelect>().gameObject);
 		Wire(manager, "dialogInheritance", Prefab<General.DialogInheritanceController>());
 		Wire(manager, "dialogRegistration", Prefab<General.DialogRegistrationController>());
 		Wire(manager, "dialogRegistrationConfirm", Prefab<General.CommonDialogRegistrationConfirm>());
@@ -189,12 +191,19 @@ public abstract class Stage : IDisposable
 	}
 
 	/// <summary>A prefab as the scene references it: an inactive object holding the component.</summary>
-	public static GameObject Prefab<T>() where T : Component
+	static GameObject Prefab<T>() where T : Component
 	{
 		var prefab = new GameObject(typeof(T).Name);
 		prefab.SetActive(false);
-		Fill(prefab.AddComponent<T>(), 0);
+		prefab.AddComponent<T>();
 		return prefab;
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		var child = new GameObject(name);
+		child.transform.SetParent(parent.transform, false);
+		return child;
 	}
 
 	public static IEnumerator Wrap(IEnumerator routine, Action done)
