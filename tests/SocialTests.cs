@@ -34,11 +34,24 @@ public class SocialTests : Stage
 		string bobId;
 		GameServer.Connection bob = Other("Bob", out bobId);
 
-		// Found by friend ID, as FriendSearchDialog does, then asked.
+		// The search dialog shows our own ID 3-3-3; Bob's ID, as his screens show it, finds him and opens
+		// his detail with the request button.
+		Friend.FriendController friend = FriendScene();
+		Friend.FriendSearchDialog search = Search(friend, (string)bob.Call("friend.list", new JObject())["friendId"]);
+		string mine = FriendManager.Instance.MyFriendId;
+		Assert.Equal(mine.Substring(0, 3) + " " + mine.Substring(3, 3) + " " + mine.Substring(6, 3), Part<UnityEngine.UI.Text>(search, "myUserID").text);
+		Friend.FriendDetailController detail = Part<GameObject>(friend, "friendDetail").GetComponent<Friend.FriendDetailController>();
+		Assert.True(RunUntil(() => Part<GameObject>(detail, "footerObject") != null), "detail not shown");
+		Assert.Equal("Bob", Part<UnityEngine.UI.Text>(Part<Friend.FriendRecordBoard>(detail, "recordBoardArea"), "m_PlayerName").text);
+		Assert.NotNull(Part<GameObject>(detail, "footerObject").GetComponent<Friend.FriendDemandButton>());
+
+		// A wrong ID gets the game's "not found" notice.
+		Search(friend, "000000000");
+		Assert.True(RunUntil(() => General.CommonDialogManager.Instance.DialogOK.IsOpen()), "no notice");
+		Assert.Equal("該当プレイヤーが\n見つかりませんでした。", Part<UnityEngine.UI.Text>(General.CommonDialogManager.Instance.DialogOK, "m_Contents").text);
+
+		// Asked.
 		Exception error;
-		var detail = Wait<Alralin.Modules.Data.interfaces.IFriendDetail>(cb => FriendManager.Instance.GetDetailsByFriendId("F" + bobId, (e, d) => cb(d, e)), out error);
-		Assert.Null(error);
-		Assert.NotNull(detail);
 		Assert.Null(Wait(cb => FriendManager.Instance.SendFriendRequest(bobId, cb)));
 		Assert.True(RunUntil(() => FriendManager.Instance.Requests.Any(f => f.UserId == bobId)));
 		Assert.Contains(bob.Call("friend.list", new JObject())["received"], f => (string)f["userId"] == me);
@@ -58,6 +71,16 @@ public class SocialTests : Stage
 		Assert.Null(Wait(cb => FriendManager.Instance.DeleteFriend(bobId, cb)));
 		Assert.True(RunUntil(() => !FriendManager.Instance.Friends.Any(f => f.UserId == bobId)));
 		Assert.Empty(bob.Call("friend.list", new JObject())["friends"]);
+	}
+
+	/// <summary>The Friend screen's search button, then the ID typed into the dialog it opens and its search button.</summary>
+	static Friend.FriendSearchDialog Search(Friend.FriendController friend, string friendId)
+	{
+		Part<Friend.FriendSearchButton>(friend, "searchButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		Friend.FriendSearchDialog dialog = UnityEngine.Object.FindObjectOfType<Friend.FriendSearchDialog>();
+		Part<UnityEngine.UI.InputField>(dialog, "inputField").text = friendId;
+		Part<UnityEngine.UI.Button>(dialog, "searchButton").onClick.Invoke();
+		return dialog;
 	}
 
 	[Fact]

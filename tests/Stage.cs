@@ -219,7 +219,7 @@ public abstract class Stage : IDisposable
 	/// </summary>
 	public static T Screen<T>() where T : Component
 	{
-		var go = new GameObject(typeof(T).Name);
+		var go = new GameObject(typeof(T).Name, typeof(RectTransform));
 		go.SetActive(false);
 		T screen = go.AddComponent<T>();
 		Fill(screen, 0);
@@ -253,10 +253,10 @@ public abstract class Stage : IDisposable
 		}
 		if (type != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type == typeof(Animator)))
 			return null;
-		var child = new GameObject(name);
+		var child = new GameObject(name, typeof(RectTransform));
 		child.transform.SetParent(parent, false);
-		if (type == typeof(GameObject) || type == typeof(Transform))
-			return type == typeof(Transform) ? (object)child.transform : child;
+		if (type == typeof(GameObject) || typeof(Transform).IsAssignableFrom(type))
+			return type == typeof(GameObject) ? (object)child : child.transform;
 		Component part = child.AddComponent(type);
 		// A button or toggle draws itself with an image on its own object.
 		if (part is Selectable)
@@ -290,6 +290,51 @@ public abstract class Stage : IDisposable
 		bool done = false;
 		top.StartCoroutine(Wrap(top.Setup(), () => done = true));
 		Assert.True(RunUntil(() => done), "Terminal top not set up");
+		// Its art (rank tag, avatar) arrives from the asset loader a few frames later.
+		PlayerLoop.Run(5);
 		return top;
+	}
+
+	/// <summary>
+	/// The Friend scene's parts the search goes through: the search button with the search dialog's prefab,
+	/// the detail window with its request button's prefab, and the friend list (their own starts, which build
+	/// the lists, are not run).
+	/// </summary>
+	public static Friend.FriendController FriendScene()
+	{
+		SceneManagers();
+		Dialogs();
+		new GameObject("ErrorLogging").AddComponent<General.ErrorLogging>();
+		new GameObject("GameDataManager").AddComponent<General.GameDataManager>();
+		var canvas = new GameObject("Canvas");
+		Friend.FriendController friend = Screen<Friend.FriendController>();
+		friend.enabled = false;
+		friend.transform.SetParent(canvas.transform, false);
+		Friend.FriendDetailController detail = Screen<Friend.FriendDetailController>();
+		detail.transform.SetParent(friend.transform, false);
+		Wire(friend, "friendDetail", detail.gameObject);
+		Friend.FriendDemandButton demand = Screen<Friend.FriendDemandButton>();
+		demand.gameObject.AddComponent<Button>();
+		Wire(detail, "demandButton", Asset(demand));
+		Friend.FriendSearchButton search = Part<Friend.FriendSearchButton>(friend, "searchButton");
+		search.gameObject.AddComponent<Button>();
+		Wire(search, "friendSearchDialogPrefab", Asset(Screen<Friend.FriendSearchDialog>()));
+		Friend.FriendListController list = Screen<Friend.FriendListController>();
+		list.gameObject.SetActive(true);
+		detail.gameObject.SetActive(true);
+		friend.gameObject.SetActive(true);
+		search.Initialize();
+		PlayerLoop.Frame();
+		return friend;
+	}
+
+	/// <summary>A prefab asset of its own (not the scene's dialog copies): active, but out of the scene until instantiated.</summary>
+	public static GameObject Asset(Component prefab)
+	{
+		var assets = new GameObject("Assets");
+		assets.SetActive(false);
+		prefab.transform.SetParent(assets.transform, false);
+		prefab.gameObject.SetActive(true);
+		return prefab.gameObject;
 	}
 }

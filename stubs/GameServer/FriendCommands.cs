@@ -230,7 +230,9 @@ namespace GameServer
 				{ "avatarId", user["user"]["avatarId"].ToString() }, { "rank", stats["ap"]["rank"].ToString() }, { "ap", stats["ap"]["count"] },
 				{ "rp", stats["rp"] }, { "highestRank", stats["ap"]["maxRank"] }, { "apRankPos", ranking["apRankPos"] },
 				{ "consecutiveWin", stats["battleLog"]["consecutive"]["win"] }, { "score", user["stats"]["score"] },
-				{ "totalBattleLog", stats["battleLog"]["total"].DeepClone() } };
+				{ "totalBattleLog", stats["battleLog"]["total"].DeepClone() },
+				{ "lastBattleLog", new JObject { { "win", stats["battleLog"]["lastGames"].Count(g => Str(g, "result") == "win") },
+					{ "loss", stats["battleLog"]["lastGames"].Count(g => Str(g, "result") == "loss") } } } };
 		}
 	}
 }
