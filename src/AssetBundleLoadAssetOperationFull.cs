@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Loads one asset from a bundle once AssetBundleManager has the bundle. Update returns true while
-/// the bundle is still awaited. A text asset that ships with the code under Resources, at the path
-/// the bundle was built from, is read from there, as the simulation mode reads the project's asset.
+/// the bundle is still awaited. A text asset or ScriptableObject that ships with the code under Resources,
+/// at the path the bundle was built from, is read from there, as the simulation mode reads the project's asset.
 /// </summary>
 public class AssetBundleLoadAssetOperationFull : AssetBundleLoadAssetOperation
 {
@@ -45,10 +45,10 @@ public class AssetBundleLoadAssetOperationFull : AssetBundleLoadAssetOperation
 			return true;
 
 		// "resources/texts/tipsdata.json.asset" was built from Resources/Texts/TipsData.json.
-		if (m_Type == typeof(TextAsset) && m_AssetBundleName.StartsWith("resources/"))
+		if ((m_Type == typeof(TextAsset) || m_Type.IsSubclassOf(typeof(ScriptableObject))) && m_AssetBundleName.StartsWith("resources/"))
 		{
 			string path = m_AssetBundleName.Substring(0, m_AssetBundleName.LastIndexOf('/') + 1) + m_AssetName.Split('.')[0];
-			m_Resource = Resources.Load<TextAsset>(path.Substring("resources/".Length));
+			m_Resource = Resources.Load(path.Substring("resources/".Length), m_Type);
 		}
 		if (m_Resource == null)
 			m_Request = bundle.m_AssetBundle.LoadAssetAsync(m_AssetName, m_Type);

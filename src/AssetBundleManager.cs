@@ -105,10 +105,12 @@ public class AssetBundleManager : MonoBehaviour
 	{
 		for (int i = 0; i < m_InProgressOperations.Count;)
 		{
-			if (!m_InProgressOperations[i].Update())
-				m_InProgressOperations.RemoveAt(i);
-			else
-				i++;
+			// Taken out before its Update and put back while it goes on, so that a load that throws
+			// leaves the list as a finished one does, and the operations after it still run.
+			AssetBundleLoadOperation operation = m_InProgressOperations[i];
+			m_InProgressOperations.RemoveAt(i);
+			if (operation.Update())
+				m_InProgressOperations.Insert(i++, operation);
 		}
 	}
 }

@@ -185,14 +185,15 @@ namespace General
         #region Protected
 
         /// <summary>
-        /// Polls once per frame with no timeout; if the first load fails and never adds a resource,
-        /// this never ends.
+        /// Polls once per frame with no timeout until the name is loaded, or the path's load has
+        /// finished without it (then the caller gets null, as the first caller does); if the first
+        /// load fails and never adds a resource, this never ends.
         /// </summary>
         protected virtual IEnumerator WaitLoaded(string path, string name, bool isAll)
         {
             while (true)
             {
-                if (IsContainLoaded(path, name, isAll))
+                if (IsContainLoaded(path, name, isAll) || IsContainLoaded(path, name, false))
                     break;
                 yield return null;
             }

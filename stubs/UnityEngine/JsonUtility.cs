@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.JsonUtility (Unity engine), handed on to Newtonsoft.Json with Unity's rules:
 // public fields and [SerializeField] fields are written and read, properties are not; a missing
-// field keeps its value.
+// field keeps its value. A placeholder asset's fields are filled from its JSON the same way.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -43,6 +43,31 @@ namespace UnityEngine
 			NullValueHandling = NullValueHandling.Include,
 			ReferenceLoopHandling = ReferenceLoopHandling.Ignore
 		};
+
+		/// <summary>A reference to an engine object, written as a name, reads as a blank placeholder of that name.</summary>
+		private sealed class PlaceholderByName : JsonConverter
+		{
+			public override bool CanConvert(Type objectType) { return typeof(Object).IsAssignableFrom(objectType); }
+
+			public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+			{
+				return reader.TokenType == JsonToken.Null ? null : Resources.Placeholder((string)reader.Value, objectType);
+			}
+
+			public override bool CanWrite { get { return false; } }
+
+			public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) { throw new NotSupportedException(); }
+		}
+
+		private static readonly JsonSerializerSettings s_AssetSettings = new JsonSerializerSettings
+		{
+			ContractResolver = new FieldsOnly(),
+			ObjectCreationHandling = ObjectCreationHandling.Replace,
+			Converters = { new PlaceholderByName() }
+		};
+
+		/// <summary>Fills a placeholder asset's serialized fields from the JSON that ships for it.</summary>
+		internal static void Overwrite(string json, Object asset) { JsonConvert.PopulateObject(json, asset, s_AssetSettings); }
 
 		public static string ToJson(object obj) { return ToJson(obj, false); }
 

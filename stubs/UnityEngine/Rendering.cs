@@ -145,6 +145,8 @@ namespace UnityEngine
 
 		public Material(Shader shader) { this.shader = shader; }
 
+		internal Material() { }
+
 		public Material(Material source)
 		{
 			shader = source.shader;

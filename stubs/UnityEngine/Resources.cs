@@ -1,8 +1,11 @@
 // Stand-in for UnityEngine.Resources, ResourceRequest and TextAsset (Unity engine). Text assets are read from the
-// game's Resources folder, copied beside the program; any other asset is a blank placeholder.
+// game's Resources folder, copied beside the program; any other asset is a blank placeholder (a ScriptableObject's
+// fields may ship there as JSON).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 
 namespace UnityEngine
@@ -73,13 +76,32 @@ namespace UnityEngine
 				.Select(f => (Object)new TextAsset(File.ReadAllBytes(f)) { name = Path.GetFileNameWithoutExtension(f) }).ToArray();
 		}
 
+		/// <summary>A blank asset: its serialized lists and arrays are empty. A ScriptableObject whose fields ship
+		/// as JSON at the path is filled from it (an object named there is a blank placeholder of that name).</summary>
 		internal static Object Placeholder(string path, Type type)
 		{
 			string name = Path.GetFileName(path);
 			if (type == typeof(GameObject) || type == typeof(Object)) return new GameObject(name, true);
-			if (typeof(Component).IsAssignableFrom(type)) return new GameObject(name, true).AddComponent(type);
+			if (typeof(Component).IsAssignableFrom(type)) return Blank(new GameObject(name, true).AddComponent(type));
 			Object o = (Object)Activator.CreateInstance(type, true);
 			o.name = name;
+			string file = o is ScriptableObject ? Find(path) : null;
+			if (file != null) JsonUtility.Overwrite(new TextAsset(File.ReadAllBytes(file)).text, o);
+			return Blank(o);
+		}
+
+		private static Object Blank(Object o)
+		{
+			for (Type t = o.GetType(); t != typeof(Object); t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					Type ft = f.FieldType;
+					bool list = ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>);
+					if (!list || f.IsInitOnly || !f.IsPublic && !f.IsDefined(typeof(SerializeField), true) || f.GetValue(o) != null) continue;
+					f.SetValue(o, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft));
+				}
+			}
 			return o;
 		}
 
