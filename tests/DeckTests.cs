@@ -203,6 +203,21 @@ public class DeckTests : Stage
 		IUserInventory inventory = UserDataManager.Instance.Inventory;
 		int rp = UserDataManager.Instance.User.Rp;
 
+		// The card detail's yes/no dialog (SetupDialogSelect) shows its two buttons; each tap answers.
+		SceneManagers();
+		Dialogs();
+		var answers = new List<bool>();
+		for (int tap = 0; tap < 2; tap++)
+		{
+			CommonDialogSelect dialog = DeckEditHelper.SetupDialogSelect(DeckEditDefine.TITLE_CONFIRM_CARD_CREATE, DeckEditDefine.MESSAGE_CONFIRM_CARD_CREATE, answers.Add);
+			UnityEngine.UI.Button[] shown = dialog.GetComponentsInChildren<UnityEngine.UI.Button>().Where(b => b.name.StartsWith("Button")).ToArray();
+			Assert.Equal(2, shown.Length);
+			PlayerLoop.Run(30);  // the window opens, then the tap
+			shown[tap].onClick.Invoke();
+			Assert.True(RunUntil(() => answers.Count == tap + 1), "the dialog did not answer");
+		}
+		Assert.Equal(new[] { true, false }, answers);
+
 		// Craft card 20 (not owned) with RP, as EventDialogEndToCreate does.
 		int craftRp = UserPossessionCardDataManager.Instance.GetCardRP(20).CreateRP;
 		Assert.True(craftRp > 0 && craftRp <= rp);

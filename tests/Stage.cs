@@ -2,6 +2,7 @@
 // frame-loop waits and Title's start and login, as the game does them; and the scene objects a screen's
 // controller finds, wired as the scene files wire them.
 using System;
+using System.Collections.Generic;
 using Alralin.Modules;
 using Alralin.Modules.Data.Enums;
 using Alralin.Modules.Managers;
@@ -142,7 +143,8 @@ public abstract class Stage : IDisposable
 
 	/// <summary>
 	/// The scene's CommonDialogManager with its dialog prefabs (the OK dialog with its text and buttons, the
-	/// input dialog with its text, field and OK button), a main camera and the common SE.
+	/// yes/no dialog with its text, mask and buttons, the input dialog with its text, field and OK button), a
+	/// main camera and the common SE.
 	/// </summary>
 	public static void Dialogs()
 	{
@@ -150,13 +152,11 @@ public abstract class Stage : IDisposable
 		camera.tag = "MainCamera";
 		camera.AddComponent<Camera>();
 		new GameObject("CommonSE").AddComponent<General.CommonSEManager>();
-		GameObject ok = Prefab<General.CommonDialogOK>();
-		var buttons = new Button[5];
-		for (int i = 0; i < buttons.Length; i++)
-			buttons[i] = Child(ok, "Button" + i).AddComponent<Button>();
-		Wire(ok.GetComponent<General.CommonDialogOK>(), "m_ButtonList", buttons);
-		Wire(ok.GetComponent<General.CommonDialogOK>(), "m_Contents", Child(ok, "Contents").AddComponent<Text>());
-		Wire(ok.GetComponent<General.CommonDialogOK>(), "m_Window", Child(ok, "Window").transform);
+		GameObject ok = ButtonDialog<General.CommonDialogOK>(5);
+		GameObject select = ButtonDialog<General.CommonDialogSelect>(12);
+		GameObject mask = Child(select, "Mask");
+		mask.AddComponent<Image>();
+		Wire(select.GetComponent<General.CommonDialogSelect>(), "m_Mask", mask.AddComponent<Button>());
 		GameObject input = Prefab<General.CommonDialogInputOK>();
 		Wire(input.GetComponent<General.CommonDialogInputOK>(), "m_Contents", Child(input, "Contents").AddComponent<Text>());
 		Wire(input.GetComponent<General.CommonDialogInputOK>(), "m_Input", Child(input, "Input").AddComponent<InputField>());
@@ -168,7 +168,7 @@ public abstract class Stage : IDisposable
 		var manager = holder.AddComponent<General.CommonDialogManager>();
 		Wire(manager, "rootCanvas", holder.AddComponent<Canvas>());
 		Wire(manager, "dialogOK", ok);
-		Wire(manager, "dialogSelect", Prefab<General.CommonDialogSelect>());
+		Wire(manager, "dialogSelect", select);
 		Wire(manager, "dialogMission", Prefab<Mission.MissionDialogController>());
 		Wire(manager, "dialogAnnouncement", Prefab<General.CommonDialogAnnouncement>());
 		Wire(manager, "dialogReward", Prefab<General.CommonDialogReward>());
@@ -185,6 +185,46 @@ public abstract class Stage : IDisposable
 		holder.SetActive(true);
 		PlayerLoop.Frame();
 		Assert.NotNull(General.CommonDialogManager.Instance.DialogOK);
+	}
+
+	/// <summary>
+	/// The result scene's agent-rank panel with its rank icon areas, gauges, AP counters and animator, and the
+	/// result SE; the panel's game result is GameManager's.
+	/// </summary>
+	public static Result.ResultPanelAgentRank AgentRankPanel()
+	{
+		new GameObject("ResultSE").AddComponent<Result.ResultSEManager>();
+		var root = new GameObject("AgentRankResult");
+		var panel = root.AddComponent<Result.ResultPanelAgentRank>();
+		foreach (string area in new[] { "m_RankArea", "m_NextRankArea", "m_PrevRankArea", "m_NextRankObject", "m_Title", "m_RankUp", "m_RankUpRankArea", "m_RankUpSp", "m_RankUpSpRankArea", "m_RankDown" })
+			Wire(panel, area, Child(root, area));
+		foreach (string gauge in new[] { "m_Gauge", "m_GaugeUp", "m_GaugeDown" })
+		{
+			var g = Child(root, gauge).AddComponent<Result.ResultGauge>();
+			Wire(g, "m_ImageList", new List<Image> { g.gameObject.AddComponent<Image>() });
+			Wire(panel, gauge, g);
+		}
+		foreach (string number in new[] { "m_TotalAp", "m_GetAp", "m_NextRank" })
+		{
+			GameObject viewer = Child(root, number);
+			Child(viewer, General.SimpleNumberViewer.DigitRoot);
+			Wire(panel, number, viewer.AddComponent<General.SimpleNumberViewer>());
+		}
+		Wire(panel, "m_Animator", root.AddComponent<Animator>());
+		return panel;
+	}
+
+	/// <summary>A dialog prefab with its text, window and buttons (Button0, Button1, ...) in its button list.</summary>
+	static GameObject ButtonDialog<T>(int count) where T : Component
+	{
+		GameObject dialog = Prefab<T>();
+		var buttons = new Button[count];
+		for (int i = 0; i < count; i++)
+			buttons[i] = Child(dialog, "Button" + i).AddComponent<Button>();
+		Wire(dialog.GetComponent<T>(), "m_ButtonList", buttons);
+		Wire(dialog.GetComponent<T>(), "m_Contents", Child(dialog, "Contents").AddComponent<Text>());
+		Wire(dialog.GetComponent<T>(), "m_Window", Child(dialog, "Window").transform);
+		return dialog;
 	}
 
 	/// <summary>A prefab as the scene references it: an inactive object holding the component.</summary>

@@ -16,6 +16,7 @@ using Alralin.Modules.Replay.Data;
 using Alralin.Modules.StaticData;
 using Dortario.Utils.ExtensionMethods;
 using Newtonsoft.Json.Linq;
+using UniRx;
 using UnityEngine;
 using Xunit;
 
@@ -173,6 +174,23 @@ public class VersusTests : Stage
 		// A score goes in once a game; an empty one never leaves the client.
 		Assert.NotNull(Wait(cb => GameManager.Instance.SendScore("rank", score, cb)));
 		Assert.NotNull(Wait(cb => GameModule.Instance.SendScore(GameManager.Instance.GameId, "rank", new GameScore(), cb)));
+
+		// Two result screens in a row show the agent-rank panel with the rank's icon (the rank art is
+		// loaded on the first and kept for the next), set up and started as ResultPanelController does.
+		SceneManagers();
+		new GameObject("GameDataManager").AddComponent<General.GameDataManager>().BattleMode = General.GameDataManager.eBattleMode.RANK;
+		for (int screen = 1; screen <= 2; screen++)
+		{
+			Result.ResultPanelAgentRank panel = AgentRankPanel();
+			bool ready = false;
+			Observable.FromCoroutine(() => panel.Initialize()).Subscribe(_ => { }, () => ready = true);
+			Assert.True(RunUntil(() => ready), "agent-rank panel aborted on screen " + screen);
+			Assert.False(panel.IsError);
+			panel.StartResult();
+			PlayerLoop.Run(10);
+			Assert.True(panel.gameObject.activeSelf);
+			Assert.Equal(1, panel.transform.Find("m_RankArea").childCount);
+		}
 	}
 
 	[Fact]
