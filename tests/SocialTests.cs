@@ -34,25 +34,24 @@ public class SocialTests : Stage
 		string bobId;
 		GameServer.Connection bob = Other("Bob", out bobId);
 
-		// The search dialog shows our own ID 3-3-3; Bob's ID, as his screens show it, finds him and opens
-		// his detail with the request button.
+		// The Friend screen's search: the dialog shows our own ID 3-3-3, and a wrong ID gets the game's
+		// "not found" notice.
 		Friend.FriendController friend = FriendScene();
-		Friend.FriendSearchDialog search = Search(friend, (string)bob.Call("friend.list", new JObject())["friendId"]);
+		Friend.FriendSearchDialog search = Search(friend, "000000000");
 		string mine = FriendManager.Instance.MyFriendId;
 		Assert.Equal(mine.Substring(0, 3) + " " + mine.Substring(3, 3) + " " + mine.Substring(6, 3), Part<UnityEngine.UI.Text>(search, "myUserID").text);
+		UnityEngine.UI.Text notice = Part<UnityEngine.UI.Text>(General.CommonDialogManager.Instance.DialogOK, "m_Contents");
+		Assert.True(RunUntil(() => General.CommonDialogManager.Instance.DialogOK.IsOpen()), "no notice");
+		Assert.Equal("該当プレイヤーが\n見つかりませんでした。", notice.text);
+
+		// Bob's ID, as his screens show it, finds him: his detail with the request button, which asks him.
+		Search(friend, (string)bob.Call("friend.list", new JObject())["friendId"]);
 		Friend.FriendDetailController detail = Part<GameObject>(friend, "friendDetail").GetComponent<Friend.FriendDetailController>();
 		Assert.True(RunUntil(() => Part<GameObject>(detail, "footerObject") != null), "detail not shown");
 		Assert.Equal("Bob", Part<UnityEngine.UI.Text>(Part<Friend.FriendRecordBoard>(detail, "recordBoardArea"), "m_PlayerName").text);
-		Assert.NotNull(Part<GameObject>(detail, "footerObject").GetComponent<Friend.FriendDemandButton>());
-
-		// A wrong ID gets the game's "not found" notice.
-		Search(friend, "000000000");
-		Assert.True(RunUntil(() => General.CommonDialogManager.Instance.DialogOK.IsOpen()), "no notice");
-		Assert.Equal("該当プレイヤーが\n見つかりませんでした。", Part<UnityEngine.UI.Text>(General.CommonDialogManager.Instance.DialogOK, "m_Contents").text);
-
-		// Asked.
+		Part<GameObject>(detail, "footerObject").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		Assert.True(RunUntil(() => notice.text == "フレンド申請を送信しました。"), "request not sent");
 		Exception error;
-		Assert.Null(Wait(cb => FriendManager.Instance.SendFriendRequest(bobId, cb)));
 		Assert.True(RunUntil(() => FriendManager.Instance.Requests.Any(f => f.UserId == bobId)));
 		Assert.Contains(bob.Call("friend.list", new JObject())["received"], f => (string)f["userId"] == me);
 
@@ -99,7 +98,11 @@ public class SocialTests : Stage
 		Assert.Empty(bob.Call("friend.list", new JObject())["sent"]);
 
 		Assert.Null(Wait(cb => FriendManager.Instance.SendFriendRequest(carolId, cb)));
-		Assert.NotNull(Wait(cb => FriendManager.Instance.SendFriendRequest(carolId, cb)));
+		Exception refused = Wait(cb => FriendManager.Instance.SendFriendRequest(carolId, cb));
+		Assert.NotNull(refused);
+		// FriendDemandButton shows the refusal in the error list's dialog.
+		Assert.Equal(General.ErrorListManager.Instance.GetError("alreadyRequested").ErrorMessage,
+			OutGameTests.ErrorDialogMessage(() => General.ErrorLogging.Instance.OnNetworkErrorFromErrorList(refused.Message)));
 		Assert.Null(Wait(cb => FriendManager.Instance.CancelFriendRequest(carolId, cb)));
 		Assert.True(RunUntil(() => FriendManager.Instance.Requests.Count == 0));
 		Assert.Empty(FriendManager.Instance.Friends);
@@ -216,6 +219,29 @@ public class SocialTests : Stage
 			// We leave too; the room is gone.
 			Assert.Null(Wait(cb => RoomBattle.RoomBattleHelper.Leave(roomId, cb)));
 			Assert.Throws<GameServer.ServerException>(() => bob.Call("room.join", With("roomId", roomId)));
+
+			// Entering a wrong room ID in the entry dialog gets the re-input dialog, which asks again.
+			RoomBattle.RoomBattleEntryDialog entry = RoomEntry();
+			Part<UnityEngine.UI.Button>(entry, "m_BtnEnterRoom").onClick.Invoke();
+			General.CommonDialogInputSelect input = General.CommonDialogManager.Instance.DialogInputSelect;
+			PlayerLoop.Frame();
+			input.GetInputField().text = roomId;
+			Part<UnityEngine.UI.Button[]>(input, "m_ButtonList")[0].onClick.Invoke();
+			RoomBattle.DialogReInputRoomID reInput = null;
+			Assert.True(RunUntil(() => (reInput = UnityEngine.Object.FindObjectOfType<RoomBattle.DialogReInputRoomID>()) != null), "no re-input dialog");
+			Assert.Equal(RoomBattle.RoomBattleDefine.MSG_ENTER_ROOM_ERROR_NOT_FOUND, Part<UnityEngine.UI.Text>(reInput, "m_Text").text);
+			Part<UnityEngine.UI.Button>(reInput, "m_BtnReInput").onClick.Invoke();
+			Assert.True(RunUntil(() => input.IsOpen() && !reInput), "no new ID asked");
+
+			// A full room is refused with the error list's dialog.
+			string fullId = (string)bob.Call("room.create", new JObject())["roomId"];
+			string carolId;
+			Other("Carol", out carolId).Call("room.join", With("roomId", fullId));
+			Assert.Equal(General.ErrorListManager.Instance.GetError("roomFull").ErrorMessage, OutGameTests.ErrorDialogMessage(() =>
+			{
+				input.GetInputField().text = fullId;
+				Part<UnityEngine.UI.Button[]>(input, "m_ButtonList")[0].onClick.Invoke();
+			}));
 		}
 		finally
 		{

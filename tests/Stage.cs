@@ -376,4 +376,17 @@ public abstract class Stage : IDisposable
 		prefab.gameObject.SetActive(true);
 		return prefab.gameObject;
 	}
+
+	/// <summary>The room entry dialog (TopMenu's, with the re-input dialog's prefab), over the boot scene's managers and the dialogs.</summary>
+	public static RoomBattle.RoomBattleEntryDialog RoomEntry()
+	{
+		SceneManagers();
+		Dialogs();
+		new GameObject("ErrorLogging").AddComponent<General.ErrorLogging>();
+		RoomBattle.RoomBattleEntryDialog entry = Screen<RoomBattle.RoomBattleEntryDialog>();
+		Wire(entry, "m_PrefabDialogReInput", Asset(Screen<RoomBattle.DialogReInputRoomID>()));
+		entry.gameObject.SetActive(true);
+		PlayerLoop.Frame();
+		return entry;
+	}
 }
