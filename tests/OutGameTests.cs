@@ -363,8 +363,38 @@ public class OutGameTests : Stage
 		Shop.ShopUtil.AddCategoryItem(param, group);
 		Shop.ShopDefine.Item item = param.DetailItemList[0];
 		int index = item.PriceDataList.FindIndex(d => d.ProductId == productId);
+		// Each product at its price, as the store lists it.
+		foreach (Shop.ShopDefine.PriceData price in item.PriceDataList)
+		{
+			int shopPrice = StaticDataManager.Instance.GetShopProducts().First(p => p.Id == price.ProductId).Price;
+			Assert.True(shopPrice > 0);
+			Assert.Equal(shopPrice, Shop.BillingStore.Instance.FindItem(price.ProductId).Price);
+			Assert.Equal(shopPrice, price.Price);
+		}
 		var detail = new GameObject("ShopDetail").AddComponent<Shop.ShopDetailCardset>();
 		detail.Open(item);
+
+		// A new player: no purchase intent is taken without a birth date, so the Shop's start asks the age
+		// (announcement, then the year and month, then yes) and stores it before the first purchase.
+		Exception refused;
+		Wait<string>(cb => ShopManager.Instance.RegisterIntent(productId, StoreType.Android, cb), out refused);
+		Assert.NotNull(refused);
+		Shop.AgeAuthController age = AgeAuth();
+		age.AnnounceAgeAuth(true);
+		General.CommonDialogAnnouncement announcement = General.CommonDialogManager.Instance.DialogAnnouncement;
+		Assert.True(announcement.IsOpen(), "age not asked");
+		PlayerLoop.Frame();
+		Part<Button>(announcement, "m_CloseButton").onClick.Invoke();
+		Shop.DialogAgeAuth ageDialog = null;
+		Assert.True(RunUntil(() => (ageDialog = age.GetComponentInChildren<Shop.DialogAgeAuth>()) != null), "no age input");
+		ageDialog.BirthDay = "199005";
+		Part<UnityEngine.Events.UnityAction>(ageDialog, "OnClick")();
+		PlayerLoop.Frame();
+		Part<Button[]>(General.CommonDialogManager.Instance.DialogSelect, "m_ButtonList")[0].onClick.Invoke();
+		Assert.True(RunUntil(() => General.CommonDialogManager.Instance.DialogOK.IsOpen()), "age not confirmed");
+		Assert.Equal(new DateTime(1990, 5, 1), UserDataManager.Instance.User.DateOfBirth);
+		General.CommonDialogManager.Instance.DialogOK.Close();
+		Assert.True(RunUntil(() => !General.CommonDialogManager.Instance.DialogOK.IsOpen()));
 
 		int rp = UserDataManager.Instance.User.Rp;
 		int packs = UserDataManager.Instance.UserPacks.Packs.Count;

@@ -389,4 +389,13 @@ public abstract class Stage : IDisposable
 		PlayerLoop.Frame();
 		return entry;
 	}
+
+	/// <summary>The Shop scene's age check with its age input dialog's prefab.</summary>
+	public static Shop.AgeAuthController AgeAuth()
+	{
+		Shop.AgeAuthController age = Screen<Shop.AgeAuthController>();
+		Asset(Part<Shop.DialogAgeAuth>(age, "m_ageAuth"));
+		age.gameObject.SetActive(true);
+		return age;
+	}
 }
