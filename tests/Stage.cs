@@ -274,11 +274,11 @@ public abstract class Stage : IDisposable
 			{
 				object value = f.GetValue(component);
 				if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && (value == null || value.Equals(null)))
-					f.SetValue(component, Part(f.FieldType, f.Name, component.transform, depth) ?? value);
+					f.SetValue(component, NewPart(f.FieldType, f.Name, component.transform, depth) ?? value);
 			}
 	}
 
-	static object Part(Type type, string name, Transform parent, int depth)
+	static object NewPart(Type type, string name, Transform parent, int depth)
 	{
 		Type item = type.IsArray ? type.GetElementType() : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
 		if (item != null)
@@ -287,7 +287,7 @@ public abstract class Stage : IDisposable
 				return null;
 			var list = (System.Collections.IList)(type.IsArray ? Array.CreateInstance(item, 5) : Activator.CreateInstance(type));
 			for (int i = 0; i < 5; i++)
-				if (type.IsArray) list[i] = Part(item, name + i, parent, depth); else list.Add(Part(item, name + i, parent, depth));
+				if (type.IsArray) list[i] = NewPart(item, name + i, parent, depth); else list.Add(NewPart(item, name + i, parent, depth));
 			return list;
 		}
 		if (type != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type == typeof(Animator)))
@@ -329,8 +329,6 @@ public abstract class Stage : IDisposable
 		bool done = false;
 		top.StartCoroutine(Wrap(top.Setup(), () => done = true));
 		Assert.True(RunUntil(() => done), "Terminal top not set up");
-		// Its art (rank tag, avatar) arrives from the asset loader a few frames later.
-		PlayerLoop.Run(5);
 		return top;
 	}
 
