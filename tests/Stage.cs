@@ -2,6 +2,7 @@
 // frame-loop waits and Title's start and login, as the game does them; and the scene objects a screen's
 // controller finds, wired as the scene files wire them.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using Alralin.Modules;
 using Alralin.Modules.Data.Enums;
@@ -143,7 +144,8 @@ public abstract class Stage : IDisposable
 
 	/// <summary>
 	/// The scene's CommonDialogManager with its dialog prefabs (the OK dialog with its text and buttons, the
-	/// input dialog with its text, field and OK button), a main camera and the common SE.
+	/// yes/no dialog with its text, mask and buttons, the input dialog with its text, field and OK button), a
+	/// main camera and the common SE.
 	/// </summary>
 	public static void Dialogs()
 	{
@@ -151,13 +153,11 @@ public abstract class Stage : IDisposable
 		camera.tag = "MainCamera";
 		camera.AddComponent<Camera>();
 		new GameObject("CommonSE").AddComponent<General.CommonSEManager>();
-		GameObject ok = Prefab<General.CommonDialogOK>();
-		var buttons = new Button[5];
-		for (int i = 0; i < buttons.Length; i++)
-			buttons[i] = Child(ok, "Button" + i).AddComponent<Button>();
-		Wire(ok.GetComponent<General.CommonDialogOK>(), "m_ButtonList", buttons);
-		Wire(ok.GetComponent<General.CommonDialogOK>(), "m_Contents", Child(ok, "Contents").AddComponent<Text>());
-		Wire(ok.GetComponent<General.CommonDialogOK>(), "m_Window", Child(ok, "Window").transform);
+		GameObject ok = ButtonDialog<General.CommonDialogOK>(5);
+		GameObject select = ButtonDialog<General.CommonDialogSelect>(12);
+		GameObject mask = Child(select, "Mask");
+		mask.AddComponent<Image>();
+		Wire(select.GetComponent<General.CommonDialogSelect>(), "m_Mask", mask.AddComponent<Button>());
 		GameObject input = Prefab<General.CommonDialogInputOK>();
 		Wire(input.GetComponent<General.CommonDialogInputOK>(), "m_Contents", Child(input, "Contents").AddComponent<Text>());
 		Wire(input.GetComponent<General.CommonDialogInputOK>(), "m_Input", Child(input, "Input").AddComponent<InputField>());
@@ -169,12 +169,12 @@ public abstract class Stage : IDisposable
 		var manager = holder.AddComponent<General.CommonDialogManager>();
 		Wire(manager, "rootCanvas", holder.AddComponent<Canvas>());
 		Wire(manager, "dialogOK", ok);
-		Wire(manager, "dialogSelect", Prefab<General.CommonDialogSelect>());
+		Wire(manager, "dialogSelect", select);
 		Wire(manager, "dialogMission", Prefab<Mission.MissionDialogController>());
-		Wire(manager, "dialogAnnouncement", Prefab<General.CommonDialogAnnouncement>());
+		Wire(manager, "dialogAnnouncement", Screen<General.CommonDialogAnnouncement>().gameObject);
 		Wire(manager, "dialogReward", Prefab<General.CommonDialogReward>());
 		Wire(manager, "dialogInputOK", input);
-		Wire(manager, "dialogInputSelect", Prefab<General.CommonDialogInputSelect>());
+		Wire(manager, "dialogInputSelect", Screen<General.CommonDialogInputSelect>().gameObject);
 		Wire(manager, "dialogInheritance", Prefab<General.DialogInheritanceController>());
 		Wire(manager, "dialogRegistration", Prefab<General.DialogRegistrationController>());
 		Wire(manager, "dialogRegistrationConfirm", Prefab<General.CommonDialogRegistrationConfirm>());
@@ -210,6 +210,46 @@ public abstract class Stage : IDisposable
 		return General.CommonDialogManager.Instance.DialogOK.GetComponentInChildren<Text>(true).text;
 	}
 
+	/// <summary>
+	/// The result scene's agent-rank panel with its rank icon areas, gauges, AP counters and animator, and the
+	/// result SE; the panel's game result is GameManager's.
+	/// </summary>
+	public static Result.ResultPanelAgentRank AgentRankPanel()
+	{
+		new GameObject("ResultSE").AddComponent<Result.ResultSEManager>();
+		var root = new GameObject("AgentRankResult");
+		var panel = root.AddComponent<Result.ResultPanelAgentRank>();
+		foreach (string area in new[] { "m_RankArea", "m_NextRankArea", "m_PrevRankArea", "m_NextRankObject", "m_Title", "m_RankUp", "m_RankUpRankArea", "m_RankUpSp", "m_RankUpSpRankArea", "m_RankDown" })
+			Wire(panel, area, Child(root, area));
+		foreach (string gauge in new[] { "m_Gauge", "m_GaugeUp", "m_GaugeDown" })
+		{
+			var g = Child(root, gauge).AddComponent<Result.ResultGauge>();
+			Wire(g, "m_ImageList", new List<Image> { g.gameObject.AddComponent<Image>() });
+			Wire(panel, gauge, g);
+		}
+		foreach (string number in new[] { "m_TotalAp", "m_GetAp", "m_NextRank" })
+		{
+			GameObject viewer = Child(root, number);
+			Child(viewer, General.SimpleNumberViewer.DigitRoot);
+			Wire(panel, number, viewer.AddComponent<General.SimpleNumberViewer>());
+		}
+		Wire(panel, "m_Animator", root.AddComponent<Animator>());
+		return panel;
+	}
+
+	/// <summary>A dialog prefab with its text, window and buttons (Button0, Button1, ...) in its button list.</summary>
+	static GameObject ButtonDialog<T>(int count) where T : Component
+	{
+		GameObject dialog = Prefab<T>();
+		var buttons = new Button[count];
+		for (int i = 0; i < count; i++)
+			buttons[i] = Child(dialog, "Button" + i).AddComponent<Button>();
+		Wire(dialog.GetComponent<T>(), "m_ButtonList", buttons);
+		Wire(dialog.GetComponent<T>(), "m_Contents", Child(dialog, "Contents").AddComponent<Text>());
+		Wire(dialog.GetComponent<T>(), "m_Window", Child(dialog, "Window").transform);
+		return dialog;
+	}
+
 	/// <summary>A prefab as the scene references it: an inactive object holding the component.</summary>
 	static GameObject Prefab<T>() where T : Component
 	{
@@ -224,5 +264,157 @@ public abstract class Stage : IDisposable
 		var child = new GameObject(name);
 		child.transform.SetParent(parent.transform, false);
 		return child;
+	}
+
+	public static IEnumerator Wrap(IEnumerator routine, Action done)
+	{
+		yield return routine;
+		done();
+	}
+
+	/// <summary>
+	/// A screen's component on an inactive object, with the objects its scene holds: each serialized field
+	/// left empty gets a child of its own (an object, a transform, a UI part; five for a list or an array;
+	/// the game's own components filled the same way). The caller wires prefabs and activates it.
+	/// </summary>
+	public static T Screen<T>() where T : Component
+	{
+		var go = new GameObject(typeof(T).Name, typeof(RectTransform));
+		go.SetActive(false);
+		T screen = go.AddComponent<T>();
+		Fill(screen, 0);
+		return screen;
+	}
+
+	static void Fill(Component component, int depth)
+	{
+		const System.Reflection.BindingFlags fields = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
+			| System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
+		for (Type t = component.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+			foreach (System.Reflection.FieldInfo f in t.GetFields(fields))
+			{
+				object value = f.GetValue(component);
+				if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && (value == null || value.Equals(null)))
+					f.SetValue(component, NewPart(f.FieldType, f.Name, component.transform, depth) ?? value);
+			}
+	}
+
+	static object NewPart(Type type, string name, Transform parent, int depth)
+	{
+		Type item = type.IsArray ? type.GetElementType() : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
+		if (item != null)
+		{
+			if (item != typeof(GameObject) && !typeof(Component).IsAssignableFrom(item))
+				return null;
+			var list = (System.Collections.IList)(type.IsArray ? Array.CreateInstance(item, 5) : Activator.CreateInstance(type));
+			for (int i = 0; i < 5; i++)
+				if (type.IsArray) list[i] = NewPart(item, name + i, parent, depth); else list.Add(NewPart(item, name + i, parent, depth));
+			return list;
+		}
+		if (type != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type == typeof(Animator)))
+			return null;
+		var child = new GameObject(name, typeof(RectTransform));
+		child.transform.SetParent(parent, false);
+		if (type == typeof(GameObject) || typeof(Transform).IsAssignableFrom(type))
+			return type == typeof(GameObject) ? (object)child : child.transform;
+		Component part = child.AddComponent(type);
+		// A button or toggle draws itself with an image on its own object.
+		if (part is Selectable)
+			((Selectable)part).image = child.AddComponent<Image>();
+		if (!(type.Namespace ?? "").StartsWith("UnityEngine") && depth < 3)
+			Fill(part, depth + 1);
+		return part;
+	}
+
+	/// <summary>A component's serialized field, as the scene file set it.</summary>
+	public static T Part<T>(object component, string field)
+	{
+		for (Type t = component.GetType(); t != null; t = t.BaseType)
+		{
+			System.Reflection.FieldInfo info = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
+			if (info != null)
+				return (T)info.GetValue(component);
+		}
+		throw new ArgumentException(field);
+	}
+
+	/// <summary>The Terminal scene's top screen, set up as TerminalController sets it up (with the managers and dialogs of the scenes before).</summary>
+	public static Terminal.TerminalTopController TerminalTop()
+	{
+		SceneManagers();
+		Dialogs();
+		new GameObject("ErrorLogging").AddComponent<General.ErrorLogging>();
+		new GameObject("MissionManager").AddComponent<Mission.MissionManager>();
+		Terminal.TerminalTopController top = Screen<Terminal.TerminalTopController>();
+		top.gameObject.SetActive(true);
+		bool done = false;
+		top.StartCoroutine(Wrap(top.Setup(), () => done = true));
+		Assert.True(RunUntil(() => done), "Terminal top not set up");
+		return top;
+	}
+
+	/// <summary>
+	/// The Friend scene's parts the search goes through: the search button with the search dialog's prefab,
+	/// the detail window with its request button's prefab, and the friend list (their own starts, which build
+	/// the lists, are not run).
+	/// </summary>
+	public static Friend.FriendController FriendScene()
+	{
+		SceneManagers();
+		Dialogs();
+		new GameObject("ErrorLogging").AddComponent<General.ErrorLogging>();
+		new GameObject("GameDataManager").AddComponent<General.GameDataManager>();
+		var canvas = new GameObject("Canvas");
+		Friend.FriendController friend = Screen<Friend.FriendController>();
+		friend.enabled = false;
+		friend.transform.SetParent(canvas.transform, false);
+		Friend.FriendDetailController detail = Screen<Friend.FriendDetailController>();
+		detail.transform.SetParent(friend.transform, false);
+		Wire(friend, "friendDetail", detail.gameObject);
+		Friend.FriendDemandButton demand = Screen<Friend.FriendDemandButton>();
+		demand.gameObject.AddComponent<Button>();
+		Wire(detail, "demandButton", Asset(demand));
+		Friend.FriendSearchButton search = Part<Friend.FriendSearchButton>(friend, "searchButton");
+		search.gameObject.AddComponent<Button>();
+		Wire(search, "friendSearchDialogPrefab", Asset(Screen<Friend.FriendSearchDialog>()));
+		Friend.FriendListController list = Screen<Friend.FriendListController>();
+		list.gameObject.SetActive(true);
+		detail.gameObject.SetActive(true);
+		friend.gameObject.SetActive(true);
+		search.Initialize();
+		PlayerLoop.Frame();
+		return friend;
+	}
+
+	/// <summary>A prefab asset of its own (not the scene's dialog copies): active, but out of the scene until instantiated.</summary>
+	public static GameObject Asset(Component prefab)
+	{
+		var assets = new GameObject("Assets");
+		assets.SetActive(false);
+		prefab.transform.SetParent(assets.transform, false);
+		prefab.gameObject.SetActive(true);
+		return prefab.gameObject;
+	}
+
+	/// <summary>The room entry dialog (TopMenu's, with the re-input dialog's prefab), over the boot scene's managers and the dialogs.</summary>
+	public static RoomBattle.RoomBattleEntryDialog RoomEntry()
+	{
+		SceneManagers();
+		Dialogs();
+		new GameObject("ErrorLogging").AddComponent<General.ErrorLogging>();
+		RoomBattle.RoomBattleEntryDialog entry = Screen<RoomBattle.RoomBattleEntryDialog>();
+		Wire(entry, "m_PrefabDialogReInput", Asset(Screen<RoomBattle.DialogReInputRoomID>()));
+		entry.gameObject.SetActive(true);
+		PlayerLoop.Frame();
+		return entry;
+	}
+
+	/// <summary>The Shop scene's age check with its age input dialog's prefab.</summary>
+	public static Shop.AgeAuthController AgeAuth()
+	{
+		Shop.AgeAuthController age = Screen<Shop.AgeAuthController>();
+		Asset(Part<Shop.DialogAgeAuth>(age, "m_ageAuth"));
+		age.gameObject.SetActive(true);
+		return age;
 	}
 }
