@@ -350,6 +350,11 @@ public class OutGameTests : Stage
 		Assert.Equal(rp, UserDataManager.Instance.User.Rp);
 		Assert.Equal(packs, UserDataManager.Instance.UserPacks.Packs.Count);
 		Assert.Equal(spent, UserDataManager.Instance.User.ShopMonthSpent);
+
+		// The error dialog's one shown button closes it.
+		General.CommonDialogOK dialog = General.CommonDialogManager.Instance.DialogOK;
+		dialog.GetComponentsInChildren<Button>().Single(b => b.name.StartsWith("Button")).onClick.Invoke();
+		Assert.True(RunUntil(() => !dialog.IsOpen()), "the OK dialog did not close");
 	}
 
 	static IEnumerator Wrap(IEnumerator routine, Action done)
