@@ -257,6 +257,10 @@ public class MageTests : Stage
 
 		Assert.True(RunUntil(() => { lock (logs) return errors.Count > 0 || logs.Exists(l => l.Contains(completeLine)); }), check + " did not complete");
 		Assert.Empty(errors);
+		// TestFriend never removes its handlers; they would answer the next test's friend battles.
+		if (check == "TestFriend")
+			foreach (string handler in new[] { "ReceivedBattleRequest", "BattleAccepted", "BattleStarted", "BattleCanceled" })
+				Wire(Alralin.Modules.Friend.FriendModule.Instance, handler, null);
 		// The matchmaking check ends queued; the player leaves the queue as the matching screen does.
 		if (check == "TestMatchManager") Assert.Null(Wait(cb => MatchManager.Instance.Cancel(cb)));
 		// The pack check goes on to buy packs for stones (shop.buy), which the server stand-in refuses.

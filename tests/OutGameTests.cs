@@ -370,9 +370,12 @@ public class OutGameTests : Stage
 		Assert.Equal(packs, UserDataManager.Instance.UserPacks.Packs.Count);
 		Assert.Equal(spent, UserDataManager.Instance.User.ShopMonthSpent);
 
+		// The error dialog's one shown button closes it.
+		General.CommonDialogOK dialog = General.CommonDialogManager.Instance.DialogOK;
+		dialog.GetComponentsInChildren<Button>().Single(b => b.name.StartsWith("Button")).onClick.Invoke();
+		Assert.True(RunUntil(() => !dialog.IsOpen()), "the OK dialog did not close");
+
 		// A product the server does not know: its refusal shows the error list's dialog.
-		General.CommonDialogManager.Instance.DialogOK.Close();
-		Assert.True(RunUntil(() => !General.CommonDialogManager.Instance.DialogOK.IsOpen()));
 		item.PriceDataList[index].ProductId = "unknown";
 		Assert.Equal(General.ErrorListManager.Instance.GetError("invalidProduct").ErrorMessage, ErrorDialogMessage(() => detail.OnClickSelectProduct(index)));
 	}
