@@ -39,11 +39,13 @@ namespace DeckList
         public IEnumerator Initialize(System.Action<int> callbackOnClick)
         {
            SampleDeckDatas sampleDeckDatas = AssetManager.Instance.LoadDeckEditSync<SampleDeckDatas>(DeckEditDefine.PATH_SAMPLE_DECK_DATAS, DeckEditDefine.FILE_NAME_SAMPLE_DECK_DATAS);
+            Cells = new List<DeckCell>();
             foreach (SampleDeckData sampleDeckData in sampleDeckDatas.SampleDeckList)
             {
                 GameObject prefab = Instantiate(m_PrefabCell);
                 prefab.transform.SetParent(m_RootCells.transform);
                 DeckCell cell = prefab.GetComponent<DeckCell>();
+                Cells.Add(cell);
                 DeckDragTrigger deckDragTrigger = prefab.GetComponent<DeckDragTrigger>();
                 // Sample cells are not draggable like user deck cells.
                 deckDragTrigger.enabled = false;
@@ -72,8 +74,7 @@ namespace DeckList
         /// <param name="agentId"></param>
         private void OnClick(int agentId, System.Action<int> callback)
         {
-            // Cells is never filled here, so this lookup needs it assigned elsewhere; if nothing
-            // matches, DeckData stays as before but the callback still fires.
+            // If no cell matches, DeckData stays as before but the callback still fires.
             DeckCell deckCell = Cells.Where(cell => cell.deckData.agentID == agentId).FirstOrDefault();
             if (deckCell != null)
             {

@@ -84,6 +84,11 @@ namespace Tutorial
 			m_uiManager.MenuButton.HideButton();
 			GameDataManager.Instance.BattleMode = GameDataManager.eBattleMode.TUTORIAL;
 			GameDataManager.Instance.SelectTutorialBattleNo = m_selectTipNo + 1;
+			// 先攻/後攻はチュートリアルデータに従い、相手は常にもう一方
+			var myTurn = Battle.TutorialDataLoader.GetData(GameDataManager.Instance.SelectTutorialBattleNo).InitializeSetting.MyTurn;
+			var userData = SingletonMonoBehaviour<Battle.BattleUserDataController>.Instance;
+			userData.UserDataSelf.Turn = myTurn;
+			userData.UserDataOpponent.Turn = myTurn == Battle.Turn.First ? Battle.Turn.Second : Battle.Turn.First;
 			SingletonMonoBehaviour<AssetLoader>.Instance.LoadScene("BattleSetup").Subscribe().AddTo(this);
 		}
 
