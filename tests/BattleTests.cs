@@ -56,7 +56,15 @@ public class BattleTests : Stage
 	/// <summary>The battle scene: the client singletons, the named roots BattleObjects finds, then BattleServer.</summary>
 	internal static void BattleScene(GameDataManager.eBattleMode mode, int cpu)
 	{
-		GameDataManager data = Make<GameDataManager>("GameDataManager");
+		// What the screen before left (the game data and the battle's user data), else fresh ones.
+		GameDataManager data = UnityEngine.Object.FindObjectOfType<GameDataManager>() ?? Make<GameDataManager>("GameDataManager");
+		BattleUserDataController users = UnityEngine.Object.FindObjectOfType<BattleUserDataController>();
+		if (users == null)
+		{
+			// Fresh: this side moves first.
+			users = Make<BattleUserDataController>("BattleUserDataController");
+			users.UserDataOpponent.Turn = Turn.Second;
+		}
 		data.BattleMode = mode;
 		data.BattleData.BattlePlayerMode = BattleData.eBattlePlayerMode.BATTLE;
 		GameManager.Instance.MageNetwork = false;
@@ -69,8 +77,9 @@ public class BattleTests : Stage
 		var cpuDeck = new CPUDeckInfo(CPUDeckInfoDB.GetInfo(cpuInfo.DeckId));
 		List<int> myDeck = tutorial ? new CPUDeckInfo(CPUDeckInfoDB.GetInfo(TutorialDataLoader.GetData(cpu).MyPlayer.UseDeckNo)).CardIds.Select(id => (int)id.Val).ToList()
 			: Enumerable.Range(21, 10).SelectMany(id => Enumerable.Repeat(id, 4)).ToList();
-		data.BattleData.MyPlayer = new BattleData.BattlePlayer(Turn.First, "Me", 0, 1, 0, 1, "Deck", myDeck, new List<int>());
-		data.BattleData.OpponentPlayer = new BattleData.BattlePlayer(Turn.Second, cpuInfo.Name, 1, cpuInfo.CharacterId, cpuInfo.JokerCustomId, cpuInfo.JokerLv,
+		// The turns as BattleSetupManager.ParameterSet takes them from the user data.
+		data.BattleData.MyPlayer = new BattleData.BattlePlayer(users.UserDataSelf.Param.turn, "Me", 0, 1, 0, 1, "Deck", myDeck, new List<int>());
+		data.BattleData.OpponentPlayer = new BattleData.BattlePlayer(users.UserDataOpponent.Param.turn, cpuInfo.Name, 1, cpuInfo.CharacterId, cpuInfo.JokerCustomId, cpuInfo.JokerLv,
 			cpuDeck.Name, cpuDeck.CardIds.Select(id => (int)id.Val).ToList(), new List<int>());
 
 		// Every object BattleObjects looks up by its path, as the scene holds them.
@@ -116,9 +125,7 @@ public class BattleTests : Stage
 		Make<BattleDebug>("BattleDebug");
 		Make<BattleRandom>("BattleRandom");
 		Make<BattleContext>("BattleContext");
-		BattleUserDataController users = Make<BattleUserDataController>("BattleUserDataController");
 		users.CPU = cpu;
-		// UserDataSelf.Param.turn stays First: this side moves first.
 		Make<AbilityManager>("AbilityManager");
 		Make<BattleObjects>("BattleObjects");
 		Make<Mission.MissionManager>("MissionManager");
@@ -255,7 +262,24 @@ public class BattleTests : Stage
 	public void J19_TutorialBattleWonIsStoredAsTheCompletedStep()
 	{
 		StartAndLogin();
-		// TutorialMenuController's battle button: the mode and the tutorial's number, then the battle scene.
+		SceneManagers();
+		GameData();
+		string next = null;
+		UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.Scene> onChanged = (a, b) => next = b.name;
+		UnityEngine.SceneManagement.SceneManager.activeSceneChanged += onChanged;
+		try
+		{
+			// TutorialMenuController's start button: the mode, the tutorial's number and the turns, then the battle scene.
+			TutorialMenu().onClick.Invoke();
+			Assert.True(RunUntil(() => next != null), "no scene requested");
+		}
+		finally
+		{
+			UnityEngine.SceneManagement.SceneManager.activeSceneChanged -= onChanged;
+		}
+		Assert.Equal("BattleSetup", next);
+		Assert.Equal(GameDataManager.eBattleMode.TUTORIAL, GameDataManager.Instance.BattleMode);
+		Assert.Equal(1, GameDataManager.Instance.SelectTutorialBattleNo);
 		BattleScene(GameDataManager.eBattleMode.TUTORIAL, 1);
 		Assert.IsType<BattleManagerTutorial>(BattleServer.Instance.BattleManager);
 		List<string> seen = Play(20000, Attack, true);
@@ -283,13 +307,44 @@ public class BattleTests : Stage
 	}
 
 	[Fact]
-	public void J18_CpuGameFromGameManagerIsConfirmedByTheServer()
+	public void J18_CpuGameFromDeckSelectIsConfirmedByTheServer()
 	{
 		StartAndLogin();
-		// DeckSelect: game.startCpuGame, then the battle with the game id's seed; the result goes to game.confirmResult.
-		Assert.Null(Wait(cb => GameManager.Instance.StartCpuGame(0, cb)));
+		// Every CPU that DeckSelect draws (5 + 1..7 - 1) has its data, a 40-card deck and its AI script.
+		for (int cpu = 1; cpu < 8; cpu++)
+		{
+			var drawn = new CPUInfo(CPUInfoDB.GetInfo(5 + cpu - 1));
+			Assert.Equal(40, new CPUDeckInfo(CPUDeckInfoDB.GetInfo(drawn.DeckId)).CardIds.Count);
+			Assert.NotNull(AIInfoDB.GetInfo(drawn.AiScript));
+		}
+
+		// A fresh install (no local deck file) picks a deck in CPU mode: the starter deck is saved for it,
+		// a CPU and the turns are drawn, game.startCpuGame is sent and Versus requested.
+		System.IO.File.Delete(DeckFilePathHelper.GetDeckFilePath(0));
+		SceneManagers();
+		GameData();
+		GameDataManager.Instance.BattleMode = GameDataManager.eBattleMode.CPU;
+		string next = null;
+		UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.Scene> onChanged = (a, b) => next = b.name;
+		UnityEngine.SceneManagement.SceneManager.activeSceneChanged += onChanged;
+		try
+		{
+			DeckSelectScene().SelectDeck(0);
+			Assert.True(RunUntil(() => next != null), "no scene requested");
+		}
+		finally
+		{
+			UnityEngine.SceneManagement.SceneManager.activeSceneChanged -= onChanged;
+		}
+		Assert.Equal("Versus", next);
+		Assert.Equal(40, System.IO.File.ReadAllLines(DeckFilePathHelper.GetDeckFilePath(0)).Length);
+		BattleUserDataController users = BattleUserDataController.Instance;
+		Assert.InRange(users.CPU, 1, 7);
+		Assert.NotEqual(users.UserDataSelf.Param.turn, users.UserDataOpponent.Param.turn);
 		Assert.True(RunUntil(() => Alralin.Modules.Game.GameModule.Instance.CurrentGame != null), "no CPU game");
-		BattleScene(GameDataManager.eBattleMode.CPU, 1);
+
+		// The battle with the CPU drawn; the result goes to game.confirmResult.
+		BattleScene(GameDataManager.eBattleMode.CPU, users.CPU);
 		List<string> seen = Play(20000);
 		ServerBattleInfo info = BattleServer.Instance.BattleInfo;
 		Assert.True(seen.Contains("ServerTaskResult"), string.Join(" ", seen.Skip(Math.Max(0, seen.Count - 20))));

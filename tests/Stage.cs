@@ -140,6 +140,74 @@ public abstract class Stage : IDisposable
 		PlayerLoop.Frame();
 	}
 
+	/// <summary>The boot scene's game data and the battle's user data, kept across scene changes.</summary>
+	public static void GameData()
+	{
+		foreach (Type t in new[] { typeof(General.GameDataManager), typeof(Battle.BattleUserDataController) })
+			UnityEngine.Object.DontDestroyOnLoad(new GameObject(t.Name).AddComponent(t).gameObject);
+	}
+
+	/// <summary>
+	/// The Tutorial scene: TutorialMenuController with its UI manager (menu buttons, tip icons, Actis and tips
+	/// windows); the world introduction is already seen. Gives the start button once the menu offers it.
+	/// </summary>
+	public static Button TutorialMenu()
+	{
+		Tutorial.TutorialDefine.SavePlayerPrefsTutorialIntroductionStep((int)Tutorial.TutorialDefine.eIntroductionStep.VIEW_OF_THE_WORLD);
+		Func<string, GameObject, Button> button = (name, parent) => { var g = Child(parent, name); g.AddComponent<Image>(); return g.AddComponent<Button>(); };
+		var scene = new GameObject("Tutorial");
+		var ui = scene.AddComponent<Tutorial.TutorialUIManager>();
+		var buttons = Child(scene, "MenuButton").AddComponent<Tutorial.TutorialMenuButtonController>();
+		Button start = null;
+		foreach (string name in new[] { "btnStart", "btnSkip", "btnEscape", "btnBack" })
+		{
+			Button b = button(name, buttons.gameObject);
+			Wire(buttons, name, b);
+			if (name == "btnStart") start = b;
+		}
+		ui.MenuButton = buttons;
+		var icons = Child(scene, "TipIcons").AddComponent<Tutorial.TutorialMenuTipIconRoot>();
+		var list = new Tutorial.TutorialMenuTipIcon[Tutorial.TutorialDefine.TIP_NUM];
+		for (int i = 0; i < list.Length; i++)
+		{
+			list[i] = Child(icons.gameObject, "TipIcon" + i).AddComponent<Tutorial.TutorialMenuTipIcon>();
+			Wire(list[i], "m_tipNo", i);
+			Wire(list[i], "m_button", button("Button", list[i].gameObject));
+			Wire(list[i], "m_cursor", Child(list[i].gameObject, "Cursor"));
+			Wire(list[i], "m_clearIcon", Child(list[i].gameObject, "Clear"));
+		}
+		icons.MenuTipIconList = list;
+		ui.MenuTipIcon = icons;
+		var actis = Child(scene, "ActisWindow").AddComponent<Tutorial.TutorialActisWindow>();
+		Wire(actis, "m_animator", actis.gameObject.AddComponent<Animator>());
+		Wire(actis, "m_talk", Child(actis.gameObject, "Talk").AddComponent<Text>());
+		Wire(actis, "m_imageNextTapIcon", Child(actis.gameObject, "TapIcon").AddComponent<Image>());
+		Wire(actis, "m_btnTap", button("Tap", actis.gameObject));
+		ui.ActisWindow = actis;
+		var tips = Child(scene, "TipsWindow").AddComponent<Tutorial.TutorialTipsWindow>();
+		Wire(tips, "m_animator", tips.gameObject.AddComponent<Animator>());
+		var images = new GameObject[Tutorial.TutorialDefine.TIP_WINDOW_TEXT_PATTERN_NUM + 1];
+		for (int i = 0; i < images.Length; i++) images[i] = Child(tips.gameObject, "Image" + i);
+		Wire(tips, "m_imageContentsList", images);
+		ui.TipsWindow = tips;
+		Wire(scene.AddComponent<Tutorial.TutorialMenuController>(), "m_uiManager", ui);
+		// Its start hides the buttons, then shows the ones the player's step offers.
+		PlayerLoop.Frame();
+		Assert.True(RunUntil(() => start.gameObject.activeSelf && start.interactable), "no start button");
+		return start;
+	}
+
+	/// <summary>The DeckSelect scene: DeckSelectController with its list data and grid managers, as a deck cell calls it.</summary>
+	public static DeckSelect.DeckSelectController DeckSelectScene()
+	{
+		var scene = new GameObject("DeckSelect");
+		var select = scene.AddComponent<DeckSelect.DeckSelectController>();
+		select.enabled = false;
+		Wire(select, "m_DataManager", scene.AddComponent<DeckSelect.DeckSelectListDataManager>());
+		Wire(select, "m_GridManager", scene.AddComponent<DeckSelect.DeckSelectGridManager>());
+		return select;
+	}
+
 	/// <summary>
 	/// The scene's CommonDialogManager with its dialog prefabs (the OK dialog with its text and buttons, the
 	/// input dialog with its text, field and OK button), a main camera and the common SE.

@@ -231,12 +231,7 @@ public class VersusTests : Stage
 		{
 			// Footer's RANK button, then a deck cell of DeckSelect.
 			new GameObject("GameDataManager").AddComponent<General.GameDataManager>().BattleMode = General.GameDataManager.eBattleMode.RANK;
-			var scene = new GameObject("DeckSelect");
-			var select = scene.AddComponent<DeckSelect.DeckSelectController>();
-			select.enabled = false;
-			Wire(select, "m_DataManager", scene.AddComponent<DeckSelect.DeckSelectListDataManager>());
-			Wire(select, "m_GridManager", scene.AddComponent<DeckSelect.DeckSelectGridManager>());
-			select.SelectDeck(2);
+			DeckSelectScene().SelectDeck(2);
 			Assert.True(PlayerLoop.RunUntil(() => next != null, 300), "no scene requested");
 			Assert.Equal("Matching", next);
 			Assert.Equal(2, PlayerPrefs.GetInt(DeckEdit.DeckEditDefine.KEY_LOAD_DECK_ID));
