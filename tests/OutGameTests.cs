@@ -12,6 +12,7 @@ using Alralin.Modules.Missions.Data;
 using Alralin.Modules.StaticData;
 using Dortario.Utils.ExtensionMethods;
 using Newtonsoft.Json.Linq;
+using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -118,6 +119,12 @@ public class OutGameTests : Stage
 		Wait<List<IUserPackOpenResult>>(cb => UserDataManager.Instance.UserPacks.Open(new List<int> { 999 }, cb), out error);
 		Assert.NotNull(error);
 		Assert.Equal(before, UserDataManager.Instance.UserPacks.Packs.Count);
+		// PackOpenController.PackOpen: not an ignored error, so the error list's dialog.
+		Assert.Equal(General.ErrorListManager.Instance.GetError("packNotOwned").ErrorMessage, ErrorDialogMessage(() =>
+		{
+			Assert.False(General.ErrorLogging.Instance.IsIgnoreError(error.Message));
+			General.ErrorLogging.Instance.OnNetworkErrorFromErrorList(error.Message);
+		}));
 	}
 
 	[Fact]
@@ -216,9 +223,11 @@ public class OutGameTests : Stage
 		StartAndLogin();
 		Assert.Equal(userId, Dortario.MageSDK.MageClient.Mage.Instance.Session.GetActorId());
 
-		// Wrong credentials are refused.
+		// Wrong credentials are refused: DialogInheritanceController shows the error list's dialog.
 		Wait<string>(cb => AuthManager.Instance.DorbetorTakeover("agent@example", "wrong", "x", "Android", cb), out error);
 		Assert.NotNull(error);
+		Assert.Equal(General.ErrorListManager.Instance.GetError("invalidCredentials").ErrorMessage,
+			ErrorDialogMessage(() => General.ErrorLogging.Instance.OnNetworkErrorFromErrorList(error.Message)));
 	}
 
 	[Fact]
@@ -290,6 +299,16 @@ public class OutGameTests : Stage
 		Assert.Equal(0.8f, again.BgmVolume);
 		Assert.Equal(0.4f, CriAtom.GetCategoryVolume("BGM"), 3);
 		Assert.Equal(0f, CriAtom.GetCategoryVolume("MOVIE"));
+
+		// The option help and the mascot's lines load through the asset bundle load.
+		SceneManagers();
+		List<Option.OptionAccordionMenuHeadLineData> help = null;
+		Option.OptionServerManager.GetHelpText().Subscribe(h => help = h);
+		var mascot = General.MascotActis.MascotActisDataManager.Instance;
+		mascot.SetDataAsObservable().Subscribe();
+		Assert.True(RunUntil(() => help != null && mascot.datas != null), "help or mascot data not loaded");
+		Assert.NotEmpty(help[0].SubLineList);
+		Assert.NotEmpty(mascot.GetTexts("topmenu"));
 	}
 
 	[Fact]
@@ -350,6 +369,12 @@ public class OutGameTests : Stage
 		Assert.Equal(rp, UserDataManager.Instance.User.Rp);
 		Assert.Equal(packs, UserDataManager.Instance.UserPacks.Packs.Count);
 		Assert.Equal(spent, UserDataManager.Instance.User.ShopMonthSpent);
+
+		// A product the server does not know: its refusal shows the error list's dialog.
+		General.CommonDialogManager.Instance.DialogOK.Close();
+		Assert.True(RunUntil(() => !General.CommonDialogManager.Instance.DialogOK.IsOpen()));
+		item.PriceDataList[index].ProductId = "unknown";
+		Assert.Equal(General.ErrorListManager.Instance.GetError("invalidProduct").ErrorMessage, ErrorDialogMessage(() => detail.OnClickSelectProduct(index)));
 	}
 
 	static IEnumerator Wrap(IEnumerator routine, Action done)

@@ -2,6 +2,7 @@
 // frame-loop waits and Title's start and login, as the game does them; and the scene objects a screen's
 // controller finds, wired as the scene files wire them.
 using System;
+using System.Collections.Generic;
 using Alralin.Modules;
 using Alralin.Modules.Data.Enums;
 using Alralin.Modules.Managers;
@@ -132,7 +133,7 @@ public abstract class Stage : IDisposable
 		General.LoadingWindowManager window = loading.AddComponent<General.LoadingWindowManager>();
 		Wire(window, "rootCanvas", loading.AddComponent<Canvas>());
 		foreach (string part in new[] { "loadingWindow", "loadIcon", "loadText", "connectText" })
-			Wire(window, part, new GameObject(part));
+			Wire(window, part, new GameObject(part, typeof(RectTransform)));
 		Wire(window, "m_bgMask", new GameObject("Mask").AddComponent<Image>());
 		new GameObject("AssetLoader").AddComponent<AssetLoader>();
 		// Its start reads the settings and the downloaded-scene list that AssetLoader consults.
@@ -253,6 +254,28 @@ public abstract class Stage : IDisposable
 		holder.SetActive(true);
 		PlayerLoop.Frame();
 		Assert.NotNull(General.CommonDialogManager.Instance.DialogOK);
+	}
+
+	/// <summary>The scene's dialogs and error logging; runs the refusal and gives the message of the OK dialog it opens. No exception may be logged on the way.</summary>
+	public static string ErrorDialogMessage(Action refuse)
+	{
+		if (!UnityEngine.Object.FindObjectOfType<General.LoadingWindowManager>()) SceneManagers();
+		if (!UnityEngine.Object.FindObjectOfType<General.CommonDialogManager>()) Dialogs();
+		if (!UnityEngine.Object.FindObjectOfType<General.ErrorLogging>()) new GameObject("ErrorLogging").AddComponent<General.ErrorLogging>();
+		var exceptions = new List<string>();
+		Application.LogCallback onLog = (message, stack, type) => { if (type == LogType.Exception) lock (exceptions) exceptions.Add(message); };
+		Application.logMessageReceived += onLog;
+		try
+		{
+			refuse();
+			Assert.True(RunUntil(() => General.CommonDialogManager.Instance.DialogOK.IsOpen()), "no error dialog");
+		}
+		finally
+		{
+			Application.logMessageReceived -= onLog;
+		}
+		Assert.Empty(exceptions);
+		return General.CommonDialogManager.Instance.DialogOK.GetComponentInChildren<Text>(true).text;
 	}
 
 	/// <summary>A prefab as the scene references it: an inactive object holding the component.</summary>
