@@ -80,14 +80,25 @@ public class DeckTests : Stage
 		Assert.Empty(Decks.Decks[emptyId].Cards);
 		Assert.False(Decks.Decks[emptyId].IsValid);
 
-		// A deck from the sample data file (SelectSampleDeckEnd: LoadDeck, Save); the deck list's
+		// A deck from the sample data file: the sample deck window shows a cell a sample, the player
+		// taps one, and SelectSampleDeckEnd loads the window's deck and saves it; the deck list's
 		// start loads the same file through the asset bundle load for the sample's description.
 		SampleDeckDatas samples = AssetManager.Instance.LoadDeckEditSync<SampleDeckDatas>(DeckEditDefine.PATH_SAMPLE_DECK_DATAS, DeckEditDefine.FILE_NAME_SAMPLE_DECK_DATAS);
 		SampleDeckData sample = samples.SampleDeckList[0];
 		AssetLoader.Instance.StartCoroutine(DeckListSampleDeckDataManager.Instance.Initialize());
 		Assert.True(RunUntil(() => DeckListSampleDeckDataManager.Instance.SampleDeckDatas != null), "sample decks not loaded");
 		Assert.Equal(sample.Description, DeckListSampleDeckDataManager.Instance.SampleDeckDatas.SampleDeckList.First(d => d.AgentId == sample.AgentId).Description);
-		UserDeckDataManager.Instance.LoadDeck(DeckFrom(sample.AgentId, sample.AbilityId, sample.Name, sample.CardIds));
+		SelectSampleDeckWindow window = SampleDeckWindow();
+		bool shown = false;
+		int picked = DeckEditDefine.INVALID_DECK_ID;
+		window.Initialize(agentId => picked = agentId).ToObservable().Subscribe(_ => shown = true);
+		Assert.True(RunUntil(() => shown), "sample deck window not set up");
+		Transform cells = window.transform.Find("Cells");
+		Assert.Equal(samples.SampleDeckList.Count, cells.childCount);
+		cells.GetChild(0).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		Assert.Equal(sample.AgentId, picked);
+		Assert.Equal(sample.Name, window.DeckData.DeckName);
+		UserDeckDataManager.Instance.LoadDeck(window.DeckData);
 		Assert.Null(Wait(cb => UserDeckDataManager.Instance.Save(cb)));
 		int sampleId = before + 1;
 		Assert.Equal(sample.CardIds.OrderBy(i => i), Decks.Decks[sampleId].Cards.OrderBy(i => i));

@@ -9,6 +9,7 @@ using Alralin.Modules.Managers;
 using Alralin.Modules.StaticData;
 using Dortario.Utils.ExtensionMethods;
 using Newtonsoft.Json.Linq;
+using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -207,6 +208,45 @@ public abstract class Stage : IDisposable
 		Wire(select, "m_DataManager", scene.AddComponent<DeckSelect.DeckSelectListDataManager>());
 		Wire(select, "m_GridManager", scene.AddComponent<DeckSelect.DeckSelectGridManager>());
 		return select;
+	}
+
+	/// <summary>
+	/// The DeckList scene's parts that the sample deck window goes through, on the deck list whose data
+	/// manager has loaded: DeckListController (holding that manager, as its deck reload leaves it), the drag
+	/// manager, and the window made from its prefab with the deck cell prefab (title, agent icon, DOB,
+	/// colour bar and its area).
+	/// </summary>
+	public static DeckList.SelectSampleDeckWindow SampleDeckWindow()
+	{
+		var data = UnityEngine.Object.FindObjectOfType<DeckEdit.DeckListDataManager>();
+		GameObject scene = data.gameObject;
+		var list = scene.AddComponent<DeckList.DeckListController>();
+		list.enabled = false;
+		Wire(list, "m_DataManager", data);
+		Child(scene, "DeckDragManager").AddComponent<DeckList.DeckDragManager>();
+
+		GameObject cell = new GameObject("DeckCell");
+		cell.SetActive(false);
+		var deckCell = cell.AddComponent<DeckList.DeckCell>();
+		cell.AddComponent<Image>();
+		cell.AddComponent<Button>();
+		cell.AddComponent<DeckList.DeckDragTrigger>();
+		Wire(deckCell, "deckTitle", Child(cell, "Title").AddComponent<Text>());
+		Wire(deckCell, "agentIcon", Child(cell, "AgentIcon").AddComponent<Image>());
+		Wire(deckCell, "dobText", Child(cell, "Dob").AddComponent<Text>());
+		foreach (string part in new[] { "deckArea", "empty", "unusable", "colorBarArea" })
+			Wire(deckCell, part, Child(cell, part));
+		GameObject bar = new GameObject("ColorBar");
+		bar.AddComponent<Image>();
+		bar.AddComponent<LayoutElement>();
+		Wire(deckCell, "colorBar", bar);
+		cell.SetActive(true);
+
+		var window = Child(scene, "SelectSampleDeck").AddComponent<DeckList.SelectSampleDeckWindow>();
+		Wire(window, "m_PrefabCell", cell);
+		Wire(window, "m_RootCells", Child(window.gameObject, "Cells"));
+		Wire(window, "m_BtnCancel", Child(window.gameObject, "Cancel").AddComponent<Button>());
+		return window;
 	}
 
 	/// <summary>
