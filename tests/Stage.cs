@@ -10,6 +10,7 @@ using Alralin.Modules.Managers;
 using Alralin.Modules.StaticData;
 using Dortario.Utils.ExtensionMethods;
 using Newtonsoft.Json.Linq;
+using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -140,6 +141,113 @@ public abstract class Stage : IDisposable
 		// Its start reads the settings and the downloaded-scene list that AssetLoader consults.
 		new GameObject("Enviroment").AddComponent<Option.EnviromentManager>();
 		PlayerLoop.Frame();
+	}
+
+	/// <summary>The boot scene's game data and the battle's user data, kept across scene changes.</summary>
+	public static void GameData()
+	{
+		foreach (Type t in new[] { typeof(General.GameDataManager), typeof(Battle.BattleUserDataController) })
+			UnityEngine.Object.DontDestroyOnLoad(new GameObject(t.Name).AddComponent(t).gameObject);
+	}
+
+	/// <summary>
+	/// The Tutorial scene: TutorialMenuController with its UI manager (menu buttons, tip icons, Actis and tips
+	/// windows); the world introduction is already seen. Gives the start button once the menu offers it.
+	/// </summary>
+	public static Button TutorialMenu()
+	{
+		Tutorial.TutorialDefine.SavePlayerPrefsTutorialIntroductionStep((int)Tutorial.TutorialDefine.eIntroductionStep.VIEW_OF_THE_WORLD);
+		Func<string, GameObject, Button> button = (name, parent) => { var g = Child(parent, name); g.AddComponent<Image>(); return g.AddComponent<Button>(); };
+		var scene = new GameObject("Tutorial");
+		var ui = scene.AddComponent<Tutorial.TutorialUIManager>();
+		var buttons = Child(scene, "MenuButton").AddComponent<Tutorial.TutorialMenuButtonController>();
+		Button start = null;
+		foreach (string name in new[] { "btnStart", "btnSkip", "btnEscape", "btnBack" })
+		{
+			Button b = button(name, buttons.gameObject);
+			Wire(buttons, name, b);
+			if (name == "btnStart") start = b;
+		}
+		ui.MenuButton = buttons;
+		var icons = Child(scene, "TipIcons").AddComponent<Tutorial.TutorialMenuTipIconRoot>();
+		var list = new Tutorial.TutorialMenuTipIcon[Tutorial.TutorialDefine.TIP_NUM];
+		for (int i = 0; i < list.Length; i++)
+		{
+			list[i] = Child(icons.gameObject, "TipIcon" + i).AddComponent<Tutorial.TutorialMenuTipIcon>();
+			Wire(list[i], "m_tipNo", i);
+			Wire(list[i], "m_button", button("Button", list[i].gameObject));
+			Wire(list[i], "m_cursor", Child(list[i].gameObject, "Cursor"));
+			Wire(list[i], "m_clearIcon", Child(list[i].gameObject, "Clear"));
+		}
+		icons.MenuTipIconList = list;
+		ui.MenuTipIcon = icons;
+		var actis = Child(scene, "ActisWindow").AddComponent<Tutorial.TutorialActisWindow>();
+		Wire(actis, "m_animator", actis.gameObject.AddComponent<Animator>());
+		Wire(actis, "m_talk", Child(actis.gameObject, "Talk").AddComponent<Text>());
+		Wire(actis, "m_imageNextTapIcon", Child(actis.gameObject, "TapIcon").AddComponent<Image>());
+		Wire(actis, "m_btnTap", button("Tap", actis.gameObject));
+		ui.ActisWindow = actis;
+		var tips = Child(scene, "TipsWindow").AddComponent<Tutorial.TutorialTipsWindow>();
+		Wire(tips, "m_animator", tips.gameObject.AddComponent<Animator>());
+		var images = new GameObject[Tutorial.TutorialDefine.TIP_WINDOW_TEXT_PATTERN_NUM + 1];
+		for (int i = 0; i < images.Length; i++) images[i] = Child(tips.gameObject, "Image" + i);
+		Wire(tips, "m_imageContentsList", images);
+		ui.TipsWindow = tips;
+		Wire(scene.AddComponent<Tutorial.TutorialMenuController>(), "m_uiManager", ui);
+		// Its start hides the buttons, then shows the ones the player's step offers.
+		PlayerLoop.Frame();
+		Assert.True(RunUntil(() => start.gameObject.activeSelf && start.interactable), "no start button");
+		return start;
+	}
+
+	/// <summary>The DeckSelect scene: DeckSelectController with its list data and grid managers, as a deck cell calls it.</summary>
+	public static DeckSelect.DeckSelectController DeckSelectScene()
+	{
+		var scene = new GameObject("DeckSelect");
+		var select = scene.AddComponent<DeckSelect.DeckSelectController>();
+		select.enabled = false;
+		Wire(select, "m_DataManager", scene.AddComponent<DeckSelect.DeckSelectListDataManager>());
+		Wire(select, "m_GridManager", scene.AddComponent<DeckSelect.DeckSelectGridManager>());
+		return select;
+	}
+
+	/// <summary>
+	/// The DeckList scene's parts that the sample deck window goes through, on the deck list whose data
+	/// manager has loaded: DeckListController (holding that manager, as its deck reload leaves it), the drag
+	/// manager, and the window made from its prefab with the deck cell prefab (title, agent icon, DOB,
+	/// colour bar and its area).
+	/// </summary>
+	public static DeckList.SelectSampleDeckWindow SampleDeckWindow()
+	{
+		var data = UnityEngine.Object.FindObjectOfType<DeckEdit.DeckListDataManager>();
+		GameObject scene = data.gameObject;
+		var list = scene.AddComponent<DeckList.DeckListController>();
+		list.enabled = false;
+		Wire(list, "m_DataManager", data);
+		Child(scene, "DeckDragManager").AddComponent<DeckList.DeckDragManager>();
+
+		GameObject cell = new GameObject("DeckCell");
+		cell.SetActive(false);
+		var deckCell = cell.AddComponent<DeckList.DeckCell>();
+		cell.AddComponent<Image>();
+		cell.AddComponent<Button>();
+		cell.AddComponent<DeckList.DeckDragTrigger>();
+		Wire(deckCell, "deckTitle", Child(cell, "Title").AddComponent<Text>());
+		Wire(deckCell, "agentIcon", Child(cell, "AgentIcon").AddComponent<Image>());
+		Wire(deckCell, "dobText", Child(cell, "Dob").AddComponent<Text>());
+		foreach (string part in new[] { "deckArea", "empty", "unusable", "colorBarArea" })
+			Wire(deckCell, part, Child(cell, part));
+		GameObject bar = new GameObject("ColorBar");
+		bar.AddComponent<Image>();
+		bar.AddComponent<LayoutElement>();
+		Wire(deckCell, "colorBar", bar);
+		cell.SetActive(true);
+
+		var window = Child(scene, "SelectSampleDeck").AddComponent<DeckList.SelectSampleDeckWindow>();
+		Wire(window, "m_PrefabCell", cell);
+		Wire(window, "m_RootCells", Child(window.gameObject, "Cells"));
+		Wire(window, "m_BtnCancel", Child(window.gameObject, "Cancel").AddComponent<Button>());
+		return window;
 	}
 
 	/// <summary>
