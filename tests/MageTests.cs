@@ -83,15 +83,58 @@ public class MageTests : Stage
 		return error;
 	}
 
+	/// <summary>
+	/// Runs the Title scene's controller as a player does, until the condition holds: taps the screen when
+	/// it waits for a tap and answers yes to each dialog (terms, download, download done); gives the states
+	/// it went through.
+	/// </summary>
+	static List<Title.eState> PlayTitle(Title.TitleController title, Func<bool> until)
+	{
+		var states = new List<Title.eState>();
+		Func<object, string, object> field = (o, name) => o.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(o);
+		Assert.True(RunUntil(() =>
+		{
+			var state = (Title.eState)field(title, "currentState");
+			if (states.Count == 0 || states[states.Count - 1] != state) states.Add(state);
+			if (until()) return true;
+			var ui = (Title.UiTitleManager)field(title, "ui");
+			var tap = (UnityEngine.UI.Button)field(ui.GetUiTapFilter(), "btnTap");
+			if (tap.gameObject.activeSelf) tap.onClick.Invoke();
+			if (ui.GetUiTermsOfService().IsOpen()) ((UnityEngine.UI.Button)field(ui.GetUiTermsOfService(), "m_btnYes")).onClick.Invoke();
+			if (CommonDialogManager.Instance.DialogSelect.IsOpen()) ((UnityEngine.UI.Button)field(CommonDialogManager.Instance.DialogSelect, "m_YesButton")).onClick.Invoke();
+			if (CommonDialogManager.Instance.DialogOK.IsOpen())
+				Array.Find((UnityEngine.UI.Button[])field(CommonDialogManager.Instance.DialogOK, "m_ButtonList"), b => b.gameObject.activeSelf).onClick.Invoke();
+			return false;
+		}, 60), "Title stopped in " + states[states.Count - 1]);
+		return states;
+	}
+
 	[Fact]
 	public void J2_FirstLaunchRegistersLogsInAndLoadsData()
 	{
-		StartTitle();
+		string next = null;
+		UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.Scene> onChanged = (a, b) => next = b.name;
+		UnityEngine.SceneManagement.SceneManager.activeSceneChanged += onChanged;
 		int sessions = 0;
 		Action<object, Newtonsoft.Json.Linq.JToken> onSession = (sender, session) => sessions++;
-		Dortario.MageSDK.MageClient.Mage.Instance.EventManager.On("session.set", onSession);
-		Assert.Null(Login());
-		Dortario.MageSDK.MageClient.Mage.Instance.EventManager.Off("session.set", onSession);
+		List<Title.eState> states;
+		try
+		{
+			Title.TitleController title = TitleScene();
+			PlayerLoop.Frame();
+			Dortario.MageSDK.MageClient.Mage.Instance.EventManager.On("session.set", onSession);
+			states = PlayTitle(title, () => next != null);
+		}
+		finally
+		{
+			UnityEngine.SceneManagement.SceneManager.activeSceneChanged -= onChanged;
+			Dortario.MageSDK.MageClient.Mage.Instance.EventManager.Off("session.set", onSession);
+		}
+		// Each step as the frames saw it (CheckCloseApplicationSupport, with nothing to show, passes within a frame).
+		Assert.Equal(new[] { Title.eState.Logo, Title.eState.Warning, Title.eState.Title, Title.eState.TermsOfService, Title.eState.CheckGameVersion,
+			Title.eState.CheckMaintenance, Title.eState.CheckAssetBundle, Title.eState.CheckUserRegister, Title.eState.CheckUserLogin,
+			Title.eState.CheckUserLoginAfter }, states);
+		Assert.Equal("Tutorial", next);
 		Assert.Equal(1, sessions);
 
 		string userId = GameSettings.UserId;

@@ -220,40 +220,6 @@ public class OutGameTests : Stage
 		Wait<string>(cb => AuthManager.Instance.DorbetorTakeover("agent@example", "wrong", "x", "Android", cb), out error);
 		Assert.NotNull(error);
 	}
-	/// <summary>Sets a component's serialized field, as the scene file would.</summary>
-	static void Wire(object component, string field, object value)
-	{
-		Type t = component.GetType();
-		System.Reflection.FieldInfo info = null;
-		while (info == null && t != null)
-		{
-			info = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
-			t = t.BaseType;
-		}
-		info.SetValue(component, value);
-	}
-
-	/// <summary>The DontDestroyOnLoad managers the boot scene holds: fade, loading window, asset loader, settings.</summary>
-	static void SceneManagers()
-	{
-		var fade = new GameObject("Fade");
-		fade.AddComponent<Canvas>();
-		fade.AddComponent<Image>();
-		Wire(fade.AddComponent<General.FadeManager>(), "rootCanvas", fade.GetComponent<Canvas>());
-		var loading = new GameObject("Loading");
-		General.LoadingWindowManager window = loading.AddComponent<General.LoadingWindowManager>();
-		Wire(window, "rootCanvas", loading.AddComponent<Canvas>());
-		Wire(window, "loadingWindow", new GameObject("Window"));
-		Wire(window, "loadIcon", new GameObject("Icon"));
-		Wire(window, "loadText", new GameObject("LoadText"));
-		Wire(window, "connectText", new GameObject("ConnectText"));
-		Wire(window, "m_bgMask", new GameObject("Mask").AddComponent<Image>());
-		new GameObject("AssetLoader").AddComponent<AssetLoader>();
-		// Its start reads the settings and the downloaded-scene list that AssetLoader consults.
-		new GameObject("Enviroment").AddComponent<Option.EnviromentManager>();
-		PlayerLoop.Frame();
-	}
-
 	[Fact]
 	public void J20_StoryScenarioEndsAndCasualMenuIsRequested()
 	{
@@ -383,60 +349,6 @@ public class OutGameTests : Stage
 		Assert.Equal(rp, UserDataManager.Instance.User.Rp);
 		Assert.Equal(packs, UserDataManager.Instance.UserPacks.Packs.Count);
 		Assert.Equal(spent, UserDataManager.Instance.User.ShopMonthSpent);
-	}
-
-	/// <summary>The scene's CommonDialogManager with its dialog prefabs (the OK dialog with its text and buttons), a main camera and the common SE.</summary>
-	static void Dialogs()
-	{
-		var camera = new GameObject("Main Camera");
-		camera.tag = "MainCamera";
-		camera.AddComponent<Camera>();
-		new GameObject("CommonSE").AddComponent<General.CommonSEManager>();
-		GameObject ok = Prefab<General.CommonDialogOK>();
-		var buttons = new Button[5];
-		for (int i = 0; i < buttons.Length; i++)
-		{
-			buttons[i] = new GameObject("Button" + i).AddComponent<Button>();
-			buttons[i].transform.SetParent(ok.transform, false);
-		}
-		var contents = new GameObject("Contents").AddComponent<Text>();
-		contents.transform.SetParent(ok.transform, false);
-		var window = new GameObject("Window");
-		window.transform.SetParent(ok.transform, false);
-		Wire(ok.GetComponent<General.CommonDialogOK>(), "m_ButtonList", buttons);
-		Wire(ok.GetComponent<General.CommonDialogOK>(), "m_Contents", contents);
-		Wire(ok.GetComponent<General.CommonDialogOK>(), "m_Window", window.transform);
-		var holder = new GameObject("CommonDialog");
-		holder.SetActive(false);
-		var manager = holder.AddComponent<General.CommonDialogManager>();
-		Wire(manager, "rootCanvas", holder.AddComponent<Canvas>());
-		Wire(manager, "dialogOK", ok);
-		Wire(manager, "dialogSelect", Prefab<General.CommonDialogSelect>());
-		Wire(manager, "dialogMission", Prefab<Mission.MissionDialogController>());
-		Wire(manager, "dialogAnnouncement", Prefab<General.CommonDialogAnnouncement>());
-		Wire(manager, "dialogReward", Prefab<General.CommonDialogReward>());
-		Wire(manager, "dialogInputOK", Prefab<General.CommonDialogInputOK>());
-		Wire(manager, "dialogInputSelect", Prefab<General.CommonDialogInputSelect>());
-		Wire(manager, "dialogInheritance", Prefab<General.DialogInheritanceController>());
-		Wire(manager, "dialogRegistration", Prefab<General.DialogRegistrationController>());
-		Wire(manager, "dialogRegistrationConfirm", Prefab<General.CommonDialogRegistrationConfirm>());
-		Wire(manager, "dialogInheritanceConfirm", Prefab<General.CommonDialogConfirmInherit>());
-		Wire(manager, "dialogNoticePackOpen", Prefab<General.CommonDialogNoticePackOpen>());
-		Wire(manager, "dialogDisconnect", Prefab<General.CommonDialogDisconnect>());
-		Wire(manager, "dialogReview", Prefab<General.CommonDialogReview>());
-		Wire(manager, "webViewHeader", Prefab<General.WebViewHeaderController>());
-		holder.SetActive(true);
-		PlayerLoop.Frame();
-		Assert.NotNull(General.CommonDialogManager.Instance.DialogOK);
-	}
-
-	/// <summary>A prefab as the scene references it: an inactive object holding the component.</summary>
-	static GameObject Prefab<T>() where T : Component
-	{
-		var prefab = new GameObject(typeof(T).Name);
-		prefab.SetActive(false);
-		prefab.AddComponent<T>();
-		return prefab;
 	}
 
 	static IEnumerator Wrap(IEnumerator routine, Action done)

@@ -8,6 +8,7 @@ using Alralin.Modules.StaticData;
 using Dortario.Utils.ExtensionMethods;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -104,5 +105,159 @@ public abstract class Stage : IDisposable
 		userId = (string)c.Call("user.register", new JObject { { "options", new JObject { { "password", "pw" }, { "name", name } } } });
 		c.Call("user.login", new JObject { { "userId", userId }, { "options", new JObject { { "password", "pw" } } } });
 		return c;
+	}
+
+	/// <summary>Sets a component's serialized field, as the scene file would.</summary>
+	public static void Wire(object component, string field, object value)
+	{
+		Type t = component.GetType();
+		System.Reflection.FieldInfo info = null;
+		while (info == null && t != null)
+		{
+			info = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
+			t = t.BaseType;
+		}
+		info.SetValue(component, value);
+	}
+
+	/// <summary>The DontDestroyOnLoad managers the boot scene holds: fade, loading window, asset loader, settings.</summary>
+	public static void SceneManagers()
+	{
+		var fade = new GameObject("Fade");
+		fade.AddComponent<Canvas>();
+		fade.AddComponent<Image>();
+		Wire(fade.AddComponent<General.FadeManager>(), "rootCanvas", fade.GetComponent<Canvas>());
+		var loading = new GameObject("Loading");
+		General.LoadingWindowManager window = loading.AddComponent<General.LoadingWindowManager>();
+		Wire(window, "rootCanvas", loading.AddComponent<Canvas>());
+		Wire(window, "loadingWindow", new GameObject("Window"));
+		Wire(window, "loadIcon", new GameObject("Icon", typeof(RectTransform)));
+		Wire(window, "loadText", new GameObject("LoadText"));
+		Wire(window, "connectText", new GameObject("ConnectText"));
+		Wire(window, "m_bgMask", new GameObject("Mask").AddComponent<Image>());
+		new GameObject("AssetLoader").AddComponent<AssetLoader>();
+		// Its start reads the settings and the downloaded-scene list that AssetLoader consults.
+		new GameObject("Enviroment").AddComponent<Option.EnviromentManager>();
+		PlayerLoop.Frame();
+	}
+
+	/// <summary>The scene's CommonDialogManager with its dialog prefabs (the OK and yes/no dialogs with their text and buttons), a main camera and the common SE.</summary>
+	public static void Dialogs()
+	{
+		var camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		new GameObject("CommonSE").AddComponent<General.CommonSEManager>();
+		var holder = new GameObject("CommonDialog");
+		holder.SetActive(false);
+		var manager = holder.AddComponent<General.CommonDialogManager>();
+		Wire(manager, "rootCanvas", holder.AddComponent<Canvas>());
+		Wire(manager, "dialogOK", Prefab<General.CommonDialogOK>(5));
+		Wire(manager, "dialogSelect", Prefab<General.CommonDialogSelect>(12));
+		Wire(manager, "dialogMission", Prefab<Mission.MissionDialogController>());
+		Wire(manager, "dialogAnnouncement", Prefab<General.CommonDialogAnnouncement>());
+		Wire(manager, "dialogReward", Prefab<General.CommonDialogReward>());
+		Wire(manager, "dialogInputOK", Prefab<General.CommonDialogInputOK>());
+		Wire(manager, "dialogInputSelect", Prefab<General.CommonDialogInputSelect>());
+		Wire(manager, "dialogInheritance", Prefab<General.DialogInheritanceController>());
+		Wire(manager, "dialogRegistration", Prefab<General.DialogRegistrationController>());
+		Wire(manager, "dialogRegistrationConfirm", Prefab<General.CommonDialogRegistrationConfirm>());
+		Wire(manager, "dialogInheritanceConfirm", Prefab<General.CommonDialogConfirmInherit>());
+		Wire(manager, "dialogNoticePackOpen", Prefab<General.CommonDialogNoticePackOpen>());
+		Wire(manager, "dialogDisconnect", Prefab<General.CommonDialogDisconnect>());
+		Wire(manager, "dialogReview", Prefab<General.CommonDialogReview>());
+		Wire(manager, "webViewHeader", Prefab<General.WebViewHeaderController>());
+		holder.SetActive(true);
+		PlayerLoop.Frame();
+		Assert.NotNull(General.CommonDialogManager.Instance.DialogOK);
+	}
+
+	/// <summary>A prefab as the scene references it: an inactive object holding the component.</summary>
+	public static GameObject Prefab<T>() where T : Component
+	{
+		var prefab = new GameObject(typeof(T).Name);
+		prefab.SetActive(false);
+		prefab.AddComponent<T>();
+		return prefab;
+	}
+
+	/// <summary>A dialog prefab with its text, window and list of buttons (one for each kind the dialog knows).</summary>
+	static GameObject Prefab<T>(int buttons) where T : Component
+	{
+		GameObject prefab = Prefab<T>();
+		var list = new Button[buttons];
+		for (int i = 0; i < list.Length; i++)
+		{
+			list[i] = new GameObject("Button" + i).AddComponent<Button>();
+			list[i].transform.SetParent(prefab.transform, false);
+		}
+		var contents = new GameObject("Contents").AddComponent<Text>();
+		contents.transform.SetParent(prefab.transform, false);
+		var window = new GameObject("Window");
+		window.transform.SetParent(prefab.transform, false);
+		Wire(prefab.GetComponent<T>(), "m_ButtonList", list);
+		Wire(prefab.GetComponent<T>(), "m_Contents", contents);
+		Wire(prefab.GetComponent<T>(), "m_Window", window.transform);
+		return prefab;
+	}
+
+	/// <summary>
+	/// What the scene's inspector sets on the component: each empty GameObject, Transform or component field
+	/// gets a child object (holding that component, its own fields set the same way); a serializable class
+	/// (an event) gets its value, as Unity's serializer gives one.
+	/// </summary>
+	public static T Fill<T>(T component) where T : Component
+	{
+		for (Type t = component.GetType(); t != null && !(t.Namespace ?? string.Empty).StartsWith("UnityEngine"); t = t.BaseType)
+			foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+			{
+				Type type = f.FieldType;
+				if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.GetValue(component) != null) continue;
+				if (type.IsDefined(typeof(SerializableAttribute), false) && type.IsClass && type.GetConstructor(Type.EmptyTypes) != null) f.SetValue(component, Activator.CreateInstance(type));
+				if (type != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract)) continue;
+				var child = new GameObject(f.Name);
+				child.transform.SetParent(component.transform, false);
+				f.SetValue(component, type == typeof(GameObject) ? child : type == typeof(Transform) ? (object)child.transform : Fill(child.AddComponent(type)));
+				// A button as the editor makes it: its image is its target graphic.
+				if (typeof(Selectable).IsAssignableFrom(type)) ((Selectable)f.GetValue(component)).targetGraphic = child.AddComponent<Image>();
+			}
+		return component;
+	}
+
+	/// <summary>
+	/// The Title scene: TitleController beside the parts it finds on its object (screen UI, timer, store check,
+	/// asset download, network error dialog, login), the screen's pieces set as its inspector sets them, the
+	/// tap filter's button calling OnTap; and the managers it calls, with the boot scene's and the dialogs.
+	/// </summary>
+	public static Title.TitleController TitleScene()
+	{
+		SceneManagers();
+		Dialogs();
+		UnityEngine.Object.DontDestroyOnLoad(new GameObject("GameDataManager").AddComponent<General.GameDataManager>().gameObject);
+		new GameObject("AdvertiseSE").AddComponent<AdvertiseSEManager>();
+		var bgm = new GameObject("TitleBGM");
+		bgm.AddComponent<CriAtomSource>();
+		bgm.AddComponent<Title.TitleBGMController>();
+		new GameObject("BillingStore").AddComponent<Shop.BillingStore>();
+		new GameObject("Purchase").AddComponent<Shop.PurchaseController>();
+		new GameObject("GeneralSystemDataManager").AddComponent<General.GeneralSystemDataManager>();
+		new GameObject("SoundBind").AddComponent<General.SoundBindManager>();
+		new GameObject("MissionManager").AddComponent<Mission.MissionManager>();
+		var title = new GameObject("Title");
+		title.SetActive(false);
+		Title.UiTitleManager ui = Fill(title.AddComponent<Title.UiTitleManager>());
+		ui.GetMovieView().gameObject.AddComponent<MeshRenderer>();
+		title.AddComponent<Title.WaitTimeController>();
+		title.AddComponent<Title.PlatformStore>();
+		Wire(title.AddComponent<Title.TitleAssetDownloadController>(), "m_tipsDataList", new[] { new Title.Tips.Data() });
+		Fill(title.AddComponent<Title.TitleNetworkError>());
+		title.AddComponent<General.ErrorLogging>();
+		title.AddComponent<General.LoginManager>();
+		var controller = title.AddComponent<Title.TitleController>();
+		Wire(controller, "ui", ui);
+		var tap = (Button)typeof(Title.UiTitleTap).GetField("btnTap", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(ui.GetUiTapFilter());
+		tap.onClick.AddListener(controller.OnTap);
+		title.SetActive(true);
+		return controller;
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for UniRx.ObservableWWW and WWWErrorException (UniRx, Unity plug-in). There is no network
-// here: every request fails, on the next frame, with a WWWErrorException, as an unreachable host would.
+// here: a request is answered on the next frame by the WWW stand-in (the asset download server
+// stand-in's files); one it fails ends in a WWWErrorException.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -10,7 +11,11 @@ namespace UniRx
 	{
 		public static IObservable<WWW> GetWWW(string url, Dictionary<string, string> headers = null, IProgress<float> progress = null)
 		{
-			return Observable.TimerFrame(1).SelectMany(_ => Observable.Throw<WWW>(new WWWErrorException(null, "Cannot resolve destination host")));
+			return Observable.TimerFrame(1).SelectMany(_ =>
+			{
+				WWW www = new WWW(url);
+				return www.error == null ? Observable.Return(www) : Observable.Throw<WWW>(new WWWErrorException(www, www.error));
+			});
 		}
 	}
 

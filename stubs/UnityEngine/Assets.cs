@@ -1,6 +1,7 @@
 // Stand-in for Unity's asset and download types (Unity engine): AudioClip, ScriptableObject,
-// AssetBundle and its manifest, Caching and WWW. There is no network: a WWW finishes at once with an
-// error; an asset bundle holds blank placeholders.
+// AssetBundle and its manifest, Caching and WWW. There is no network: a WWW finishes at once, with the
+// file of the asset download server stand-in (stubs/AssetServer) or with an error; an asset bundle holds
+// blank placeholders.
 using System;
 
 namespace UnityEngine
@@ -45,14 +46,20 @@ namespace UnityEngine
 		public static bool CleanCache() { return true; }
 	}
 
-	/// <summary>A download that never reaches a network: done at once, with an error.</summary>
+	/// <summary>A download that never reaches a network: done at once, from the asset download server stand-in.</summary>
 	public class WWW : CustomYieldInstruction, IDisposable
 	{
-		public WWW(string url) { this.url = url; }
+		public WWW(string url)
+		{
+			this.url = url;
+			string error;
+			text = AssetServer.Files.Get(url, out error) ?? string.Empty;
+			this.error = error;
+		}
 
 		public string url { get; private set; }
-		public string error { get { return "Cannot connect to destination host"; } }
-		public string text { get { return string.Empty; } }
+		public string error { get; private set; }
+		public string text { get; private set; }
 		public Texture2D texture { get { return new Texture2D(2, 2); } }
 
 		public override bool keepWaiting { get { return false; } }

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.JsonUtility (Unity engine), handed on to Newtonsoft.Json with Unity's rules:
 // public fields and [SerializeField] fields are written and read, properties are not; a missing
-// field keeps its value.
+// field keeps its value; a type with no parameterless constructor is made without running one.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,6 +25,16 @@ namespace UnityEngine
 						.OrderBy(f => f.MetadataToken));
 				}
 				return members;
+			}
+
+			protected override JsonObjectContract CreateObjectContract(Type objectType)
+			{
+				JsonObjectContract contract = base.CreateObjectContract(objectType);
+				if (contract.DefaultCreator == null && !objectType.IsAbstract)
+				{
+					contract.DefaultCreator = () => System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(objectType);
+				}
+				return contract;
 			}
 
 			protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
