@@ -220,6 +220,7 @@ public class OutGameTests : Stage
 		Wait<string>(cb => AuthManager.Instance.DorbetorTakeover("agent@example", "wrong", "x", "Android", cb), out error);
 		Assert.NotNull(error);
 	}
+
 	[Fact]
 	public void J20_StoryScenarioEndsAndCasualMenuIsRequested()
 	{

@@ -1,5 +1,6 @@
-// What each test starts from: a fresh frame loop, fresh saved preferences and a fresh server; and
-// the frame-loop waits and Title's start and login, as the game does them.
+// What each test starts from: a fresh frame loop, fresh saved preferences and a fresh server; the
+// frame-loop waits and Title's start and login, as the game does them; and the scene objects a screen's
+// controller finds, wired as the scene files wire them.
 using System;
 using Alralin.Modules;
 using Alralin.Modules.Data.Enums;
@@ -107,7 +108,7 @@ public abstract class Stage : IDisposable
 		return c;
 	}
 
-	/// <summary>Sets a component's serialized field, as the scene file would.</summary>
+	/// <summary>Sets a component's serialized field (its own or a base class's), as the scene file would.</summary>
 	public static void Wire(object component, string field, object value)
 	{
 		Type t = component.GetType();
@@ -130,10 +131,9 @@ public abstract class Stage : IDisposable
 		var loading = new GameObject("Loading");
 		General.LoadingWindowManager window = loading.AddComponent<General.LoadingWindowManager>();
 		Wire(window, "rootCanvas", loading.AddComponent<Canvas>());
-		Wire(window, "loadingWindow", new GameObject("Window"));
-		Wire(window, "loadIcon", new GameObject("Icon", typeof(RectTransform)));
-		Wire(window, "loadText", new GameObject("LoadText"));
-		Wire(window, "connectText", new GameObject("ConnectText"));
+		foreach (string part in new[] { "loadingWindow", "loadText", "connectText" })
+			Wire(window, part, new GameObject(part));
+		Wire(window, "loadIcon", new GameObject("loadIcon", typeof(RectTransform)));
 		Wire(window, "m_bgMask", new GameObject("Mask").AddComponent<Image>());
 		new GameObject("AssetLoader").AddComponent<AssetLoader>();
 		// Its start reads the settings and the downloaded-scene list that AssetLoader consults.
@@ -141,13 +141,22 @@ public abstract class Stage : IDisposable
 		PlayerLoop.Frame();
 	}
 
-	/// <summary>The scene's CommonDialogManager with its dialog prefabs (the OK and yes/no dialogs with their text and buttons), a main camera and the common SE.</summary>
+	/// <summary>
+	/// The scene's CommonDialogManager with its dialog prefabs (the OK and yes/no dialogs with their text and buttons,
+	/// the input dialog with its text, field and OK button), a main camera and the common SE.
+	/// </summary>
 	public static void Dialogs()
 	{
 		var camera = new GameObject("Main Camera");
 		camera.tag = "MainCamera";
 		camera.AddComponent<Camera>();
 		new GameObject("CommonSE").AddComponent<General.CommonSEManager>();
+		GameObject input = Prefab<General.CommonDialogInputOK>();
+		Wire(input.GetComponent<General.CommonDialogInputOK>(), "m_Contents", Child(input, "Contents").AddComponent<Text>());
+		Wire(input.GetComponent<General.CommonDialogInputOK>(), "m_Input", Child(input, "Input").AddComponent<InputField>());
+		Wire(input.GetComponent<General.CommonDialogInputOK>(), "m_PlaceHolderText", Child(input, "Placeholder").AddComponent<Text>());
+		Wire(input.GetComponent<General.CommonDialogInputOK>(), "m_OkButton", Child(input, "OK").AddComponent<Button>());
+		Wire(input.GetComponent<General.CommonDialogInputOK>(), "m_Window", Child(input, "Window").transform);
 		var holder = new GameObject("CommonDialog");
 		holder.SetActive(false);
 		var manager = holder.AddComponent<General.CommonDialogManager>();
@@ -157,7 +166,7 @@ public abstract class Stage : IDisposable
 		Wire(manager, "dialogMission", Prefab<Mission.MissionDialogController>());
 		Wire(manager, "dialogAnnouncement", Prefab<General.CommonDialogAnnouncement>());
 		Wire(manager, "dialogReward", Prefab<General.CommonDialogReward>());
-		Wire(manager, "dialogInputOK", Prefab<General.CommonDialogInputOK>());
+		Wire(manager, "dialogInputOK", input);
 		Wire(manager, "dialogInputSelect", Prefab<General.CommonDialogInputSelect>());
 		Wire(manager, "dialogInheritance", Prefab<General.DialogInheritanceController>());
 		Wire(manager, "dialogRegistration", Prefab<General.DialogRegistrationController>());
@@ -173,12 +182,19 @@ public abstract class Stage : IDisposable
 	}
 
 	/// <summary>A prefab as the scene references it: an inactive object holding the component.</summary>
-	public static GameObject Prefab<T>() where T : Component
+	static GameObject Prefab<T>() where T : Component
 	{
 		var prefab = new GameObject(typeof(T).Name);
 		prefab.SetActive(false);
 		prefab.AddComponent<T>();
 		return prefab;
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		var child = new GameObject(name);
+		child.transform.SetParent(parent.transform, false);
+		return child;
 	}
 
 	/// <summary>A dialog prefab with its text, window and list of buttons (one for each kind the dialog knows).</summary>
@@ -187,17 +203,10 @@ public abstract class Stage : IDisposable
 		GameObject prefab = Prefab<T>();
 		var list = new Button[buttons];
 		for (int i = 0; i < list.Length; i++)
-		{
-			list[i] = new GameObject("Button" + i).AddComponent<Button>();
-			list[i].transform.SetParent(prefab.transform, false);
-		}
-		var contents = new GameObject("Contents").AddComponent<Text>();
-		contents.transform.SetParent(prefab.transform, false);
-		var window = new GameObject("Window");
-		window.transform.SetParent(prefab.transform, false);
+			list[i] = Child(prefab, "Button" + i).AddComponent<Button>();
 		Wire(prefab.GetComponent<T>(), "m_ButtonList", list);
-		Wire(prefab.GetComponent<T>(), "m_Contents", contents);
-		Wire(prefab.GetComponent<T>(), "m_Window", window.transform);
+		Wire(prefab.GetComponent<T>(), "m_Contents", Child(prefab, "Contents").AddComponent<Text>());
+		Wire(prefab.GetComponent<T>(), "m_Window", Child(prefab, "Window").transform);
 		return prefab;
 	}
 
@@ -215,8 +224,7 @@ public abstract class Stage : IDisposable
 				if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.GetValue(component) != null) continue;
 				if (type.IsDefined(typeof(SerializableAttribute), false) && type.IsClass && type.GetConstructor(Type.EmptyTypes) != null) f.SetValue(component, Activator.CreateInstance(type));
 				if (type != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract)) continue;
-				var child = new GameObject(f.Name);
-				child.transform.SetParent(component.transform, false);
+				GameObject child = Child(component.gameObject, f.Name);
 				f.SetValue(component, type == typeof(GameObject) ? child : type == typeof(Transform) ? (object)child.transform : Fill(child.AddComponent(type)));
 				// A button as the editor makes it: its image is its target graphic.
 				if (typeof(Selectable).IsAssignableFrom(type)) ((Selectable)f.GetValue(component)).targetGraphic = child.AddComponent<Image>();
