@@ -85,11 +85,11 @@ public class MageTests : Stage
 	}
 
 	/// <summary>
-	/// Runs the Title scene's controller as a player does, until the condition holds: taps the screen when
-	/// it waits for a tap and answers yes to each dialog (terms, download, download done); gives the states
-	/// it went through.
+	/// Runs the Title scene's controller as a player does, until the condition holds in a state: taps the
+	/// screen when it waits for a tap and answers yes to each dialog (terms, download, download done); gives
+	/// the states it went through.
 	/// </summary>
-	static List<Title.eState> PlayTitle(Title.TitleController title, Func<bool> until)
+	static List<Title.eState> PlayTitle(Title.TitleController title, Func<Title.eState, bool> until)
 	{
 		var states = new List<Title.eState>();
 		Func<object, string, object> field = (o, name) => o.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(o);
@@ -97,7 +97,7 @@ public class MageTests : Stage
 		{
 			var state = (Title.eState)field(title, "currentState");
 			if (states.Count == 0 || states[states.Count - 1] != state) states.Add(state);
-			if (until()) return true;
+			if (until(state)) return true;
 			var ui = (Title.UiTitleManager)field(title, "ui");
 			var tap = (UnityEngine.UI.Button)field(ui.GetUiTapFilter(), "btnTap");
 			if (tap.gameObject.activeSelf) tap.onClick.Invoke();
@@ -124,7 +124,7 @@ public class MageTests : Stage
 			Title.TitleController title = TitleScene();
 			PlayerLoop.Frame();
 			Dortario.MageSDK.MageClient.Mage.Instance.EventManager.On("session.set", onSession);
-			states = PlayTitle(title, () => next != null);
+			states = PlayTitle(title, state => next != null);
 		}
 		finally
 		{
@@ -176,17 +176,20 @@ public class MageTests : Stage
 	[Fact]
 	public void J2_WrongPasswordIsRefused()
 	{
-		StartTitle();
-		Assert.Null(Login());
+		PlayTitle(TitleScene(), state => state == Title.eState.CheckUserLoginAfter);
 		string userId = GameSettings.UserId;
 
+		// The next launch, with a password the server does not hold: Title's login step ends in the list's dialog.
 		PlayerLoop.Reset();
 		GameSettings.UserPass = "not the password";
-		LoginManager login = TitleLogin();
-		Exception error = null;
-		Run(login, login.LoginUser(e => error = e));
-		Assert.NotNull(error);
-		Assert.True(login.IsSystemError);
+		Title.TitleController title = TitleScene();
+		string message = ErrorListManager.Instance.GetError("invalidPassword").ErrorMessage;
+		CommonDialogOK dialog = CommonDialogManager.Instance.DialogOK;
+		List<Title.eState> states = PlayTitle(title, state => dialog.IsOpen() && dialog.GetComponentInChildren<UnityEngine.UI.Text>(true).text == message);
+		Assert.Equal(Title.eState.CheckUserLogin, states[states.Count - 1]);
+		Assert.True(LoginManager.Instance.IsSystemError);
+		Assert.Equal(userId, GameSettings.UserId);
+		Assert.Empty(errors);
 	}
 
 	[Fact]
