@@ -161,8 +161,8 @@ public abstract class Stage : IDisposable
 		holder.SetActive(false);
 		var manager = holder.AddComponent<General.CommonDialogManager>();
 		Wire(manager, "rootCanvas", holder.AddComponent<Canvas>());
-		Wire(manager, "dialogOK", Prefab<General.CommonDialogOK>(5));
-		Wire(manager, "dialogSelect", Prefab<General.CommonDialogSelect>(12));
+		Wire(manager, "dialogOK", ButtonDialog<General.CommonDialogOK>(5));
+		Wire(manager, "dialogSelect", ButtonDialog<General.CommonDialogSelect>(12));
 		Wire(manager, "dialogMission", Prefab<Mission.MissionDialogController>());
 		Wire(manager, "dialogAnnouncement", Prefab<General.CommonDialogAnnouncement>());
 		Wire(manager, "dialogReward", Prefab<General.CommonDialogReward>());
@@ -220,16 +220,16 @@ public abstract class Stage : IDisposable
 	}
 
 	/// <summary>A dialog prefab with its text, window and list of buttons (one for each kind the dialog knows).</summary>
-	static GameObject Prefab<T>(int buttons) where T : Component
+	static GameObject ButtonDialog<T>(int count) where T : Component
 	{
-		GameObject prefab = Prefab<T>();
-		var list = new Button[buttons];
-		for (int i = 0; i < list.Length; i++)
-			list[i] = Child(prefab, "Button" + i).AddComponent<Button>();
-		Wire(prefab.GetComponent<T>(), "m_ButtonList", list);
-		Wire(prefab.GetComponent<T>(), "m_Contents", Child(prefab, "Contents").AddComponent<Text>());
-		Wire(prefab.GetComponent<T>(), "m_Window", Child(prefab, "Window").transform);
-		return prefab;
+		GameObject dialog = Prefab<T>();
+		var buttons = new Button[count];
+		for (int i = 0; i < count; i++)
+			buttons[i] = Child(dialog, "Button" + i).AddComponent<Button>();
+		Wire(dialog.GetComponent<T>(), "m_ButtonList", buttons);
+		Wire(dialog.GetComponent<T>(), "m_Contents", Child(dialog, "Contents").AddComponent<Text>());
+		Wire(dialog.GetComponent<T>(), "m_Window", Child(dialog, "Window").transform);
+		return dialog;
 	}
 
 	/// <summary>
