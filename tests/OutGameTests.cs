@@ -78,6 +78,22 @@ public class OutGameTests : Stage
 		// An NG word in the comment is refused and the comment kept.
 		Assert.NotNull(Wait(cb => user.SetDescription("badword", cb)));
 		Assert.Equal("Hello there", UserDataManager.Instance.User.Description);
+
+		// The Terminal top sets up and shows the friend ID as the server holds it, 3-3-3.
+		Terminal.TerminalTopController top = TerminalTop();
+		string friendId = (string)GameServer.Server.Instance.Connect().Get("friends", new JObject { { "userId", GameSettings.UserId } })["friendId"];
+		Assert.Equal(friendId.Substring(0, 3) + " " + friendId.Substring(3, 3) + " " + friendId.Substring(6, 3), Part<Text>(top, "m_FriendID").text);
+		Assert.Equal("Hello there", Part<Text>(top, "m_Message").text);
+
+		// The comment edit with an NG word ends in the game's dialog with the error list's message.
+		Assert.Equal(General.ErrorListManager.Instance.GetError("NGWord").ErrorMessage, ErrorDialogMessage(() =>
+		{
+			top.OnClickMessageEdit();
+			PlayerLoop.Frame();
+			General.CommonDialogManager.Instance.DialogInputSelect.GetInputField().text = "badword";
+			Part<Button[]>(General.CommonDialogManager.Instance.DialogInputSelect, "m_ButtonList")[0].onClick.Invoke();
+		}));
+		Assert.Equal("Hello there", Part<Text>(top, "m_Message").text);
 	}
 
 	[Fact]
@@ -336,8 +352,38 @@ public class OutGameTests : Stage
 		Shop.ShopUtil.AddCategoryItem(param, group);
 		Shop.ShopDefine.Item item = param.DetailItemList[0];
 		int index = item.PriceDataList.FindIndex(d => d.ProductId == productId);
+		// Each product at its price, as the store lists it.
+		foreach (Shop.ShopDefine.PriceData price in item.PriceDataList)
+		{
+			int shopPrice = StaticDataManager.Instance.GetShopProducts().First(p => p.Id == price.ProductId).Price;
+			Assert.True(shopPrice > 0);
+			Assert.Equal(shopPrice, Shop.BillingStore.Instance.FindItem(price.ProductId).Price);
+			Assert.Equal(shopPrice, price.Price);
+		}
 		var detail = new GameObject("ShopDetail").AddComponent<Shop.ShopDetailCardset>();
 		detail.Open(item);
+
+		// A new player: no purchase intent is taken without a birth date, so the Shop's start asks the age
+		// (announcement, then the year and month, then yes) and stores it before the first purchase.
+		Exception refused;
+		Wait<string>(cb => ShopManager.Instance.RegisterIntent(productId, StoreType.Android, cb), out refused);
+		Assert.NotNull(refused);
+		Shop.AgeAuthController age = AgeAuth();
+		age.AnnounceAgeAuth(true);
+		General.CommonDialogAnnouncement announcement = General.CommonDialogManager.Instance.DialogAnnouncement;
+		Assert.True(announcement.IsOpen(), "age not asked");
+		PlayerLoop.Frame();
+		Part<Button>(announcement, "m_CloseButton").onClick.Invoke();
+		Shop.DialogAgeAuth ageDialog = null;
+		Assert.True(RunUntil(() => (ageDialog = age.GetComponentInChildren<Shop.DialogAgeAuth>()) != null), "no age input");
+		ageDialog.BirthDay = "199005";
+		Part<UnityEngine.Events.UnityAction>(ageDialog, "OnClick")();
+		PlayerLoop.Frame();
+		Part<Button[]>(General.CommonDialogManager.Instance.DialogSelect, "m_ButtonList")[0].onClick.Invoke();
+		Assert.True(RunUntil(() => General.CommonDialogManager.Instance.DialogOK.IsOpen()), "age not confirmed");
+		Assert.Equal(new DateTime(1990, 5, 1), UserDataManager.Instance.User.DateOfBirth);
+		General.CommonDialogManager.Instance.DialogOK.Close();
+		Assert.True(RunUntil(() => !General.CommonDialogManager.Instance.DialogOK.IsOpen()));
 
 		int rp = UserDataManager.Instance.User.Rp;
 		int packs = UserDataManager.Instance.UserPacks.Packs.Count;
@@ -370,18 +416,16 @@ public class OutGameTests : Stage
 		Assert.Equal(packs, UserDataManager.Instance.UserPacks.Packs.Count);
 		Assert.Equal(spent, UserDataManager.Instance.User.ShopMonthSpent);
 
+		// The error dialog's one shown button closes it.
+		General.CommonDialogOK dialog = General.CommonDialogManager.Instance.DialogOK;
+		dialog.GetComponentsInChildren<Button>().Single(b => b.name.StartsWith("Button")).onClick.Invoke();
+		Assert.True(RunUntil(() => !dialog.IsOpen()), "the OK dialog did not close");
+
 		// A product the server does not know: its refusal shows the error list's dialog.
-		General.CommonDialogManager.Instance.DialogOK.Close();
-		Assert.True(RunUntil(() => !General.CommonDialogManager.Instance.DialogOK.IsOpen()));
 		item.PriceDataList[index].ProductId = "unknown";
 		Assert.Equal(General.ErrorListManager.Instance.GetError("invalidProduct").ErrorMessage, ErrorDialogMessage(() => detail.OnClickSelectProduct(index)));
 	}
 
-	static IEnumerator Wrap(IEnumerator routine, Action done)
-	{
-		yield return routine;
-		done();
-	}
 	[Fact]
 	public void TutorialSkipIsStoredAndNameInputRequested()
 	{

@@ -2,6 +2,7 @@
 // frame-loop waits and Title's start and login, as the game does them; and the scene objects a screen's
 // controller finds, wired as the scene files wire them.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using Alralin.Modules;
 using Alralin.Modules.Data.Enums;
@@ -132,8 +133,9 @@ public abstract class Stage : IDisposable
 		var loading = new GameObject("Loading");
 		General.LoadingWindowManager window = loading.AddComponent<General.LoadingWindowManager>();
 		Wire(window, "rootCanvas", loading.AddComponent<Canvas>());
-		foreach (string part in new[] { "loadingWindow", "loadIcon", "loadText", "connectText" })
-			Wire(window, part, new GameObject(part, typeof(RectTransform)));
+		foreach (string part in new[] { "loadingWindow", "loadText", "connectText" })
+			Wire(window, part, new GameObject(part));
+		Wire(window, "loadIcon", new GameObject("loadIcon", typeof(RectTransform)));
 		Wire(window, "m_bgMask", new GameObject("Mask").AddComponent<Image>());
 		new GameObject("AssetLoader").AddComponent<AssetLoader>();
 		// Its start reads the settings and the downloaded-scene list that AssetLoader consults.
@@ -142,8 +144,9 @@ public abstract class Stage : IDisposable
 	}
 
 	/// <summary>
-	/// The scene's CommonDialogManager with its dialog prefabs (the OK and yes/no dialogs with their text and buttons,
-	/// the input dialog with its text, field and OK button), a main camera and the common SE.
+	/// The scene's CommonDialogManager with its dialog prefabs (the OK dialog with its text and buttons, the
+	/// yes/no dialog with its text, mask and buttons, the input dialog with its text, field and OK button), a
+	/// main camera and the common SE.
 	/// </summary>
 	public static void Dialogs()
 	{
@@ -151,6 +154,11 @@ public abstract class Stage : IDisposable
 		camera.tag = "MainCamera";
 		camera.AddComponent<Camera>();
 		new GameObject("CommonSE").AddComponent<General.CommonSEManager>();
+		GameObject ok = ButtonDialog<General.CommonDialogOK>(5);
+		GameObject select = ButtonDialog<General.CommonDialogSelect>(12);
+		GameObject mask = Child(select, "Mask");
+		mask.AddComponent<Image>();
+		Wire(select.GetComponent<General.CommonDialogSelect>(), "m_Mask", mask.AddComponent<Button>());
 		GameObject input = Prefab<General.CommonDialogInputOK>();
 		Wire(input.GetComponent<General.CommonDialogInputOK>(), "m_Contents", Child(input, "Contents").AddComponent<Text>());
 		Wire(input.GetComponent<General.CommonDialogInputOK>(), "m_Input", Child(input, "Input").AddComponent<InputField>());
@@ -161,13 +169,13 @@ public abstract class Stage : IDisposable
 		holder.SetActive(false);
 		var manager = holder.AddComponent<General.CommonDialogManager>();
 		Wire(manager, "rootCanvas", holder.AddComponent<Canvas>());
-		Wire(manager, "dialogOK", ButtonDialog<General.CommonDialogOK>(5));
-		Wire(manager, "dialogSelect", ButtonDialog<General.CommonDialogSelect>(12));
+		Wire(manager, "dialogOK", ok);
+		Wire(manager, "dialogSelect", select);
 		Wire(manager, "dialogMission", Prefab<Mission.MissionDialogController>());
-		Wire(manager, "dialogAnnouncement", Prefab<General.CommonDialogAnnouncement>());
+		Wire(manager, "dialogAnnouncement", Screen<General.CommonDialogAnnouncement>().gameObject);
 		Wire(manager, "dialogReward", Prefab<General.CommonDialogReward>());
 		Wire(manager, "dialogInputOK", input);
-		Wire(manager, "dialogInputSelect", Prefab<General.CommonDialogInputSelect>());
+		Wire(manager, "dialogInputSelect", Screen<General.CommonDialogInputSelect>().gameObject);
 		Wire(manager, "dialogInheritance", Prefab<General.DialogInheritanceController>());
 		Wire(manager, "dialogRegistration", Prefab<General.DialogRegistrationController>());
 		Wire(manager, "dialogRegistrationConfirm", Prefab<General.CommonDialogRegistrationConfirm>());
@@ -203,6 +211,46 @@ public abstract class Stage : IDisposable
 		return General.CommonDialogManager.Instance.DialogOK.GetComponentInChildren<Text>(true).text;
 	}
 
+	/// <summary>
+	/// The result scene's agent-rank panel with its rank icon areas, gauges, AP counters and animator, and the
+	/// result SE; the panel's game result is GameManager's.
+	/// </summary>
+	public static Result.ResultPanelAgentRank AgentRankPanel()
+	{
+		new GameObject("ResultSE").AddComponent<Result.ResultSEManager>();
+		var root = new GameObject("AgentRankResult");
+		var panel = root.AddComponent<Result.ResultPanelAgentRank>();
+		foreach (string area in new[] { "m_RankArea", "m_NextRankArea", "m_PrevRankArea", "m_NextRankObject", "m_Title", "m_RankUp", "m_RankUpRankArea", "m_RankUpSp", "m_RankUpSpRankArea", "m_RankDown" })
+			Wire(panel, area, Child(root, area));
+		foreach (string gauge in new[] { "m_Gauge", "m_GaugeUp", "m_GaugeDown" })
+		{
+			var g = Child(root, gauge).AddComponent<Result.ResultGauge>();
+			Wire(g, "m_ImageList", new List<Image> { g.gameObject.AddComponent<Image>() });
+			Wire(panel, gauge, g);
+		}
+		foreach (string number in new[] { "m_TotalAp", "m_GetAp", "m_NextRank" })
+		{
+			GameObject viewer = Child(root, number);
+			Child(viewer, General.SimpleNumberViewer.DigitRoot);
+			Wire(panel, number, viewer.AddComponent<General.SimpleNumberViewer>());
+		}
+		Wire(panel, "m_Animator", root.AddComponent<Animator>());
+		return panel;
+	}
+
+	/// <summary>A dialog prefab with its text, window and buttons (Button0, Button1, ...) in its button list.</summary>
+	static GameObject ButtonDialog<T>(int count) where T : Component
+	{
+		GameObject dialog = Prefab<T>();
+		var buttons = new Button[count];
+		for (int i = 0; i < count; i++)
+			buttons[i] = Child(dialog, "Button" + i).AddComponent<Button>();
+		Wire(dialog.GetComponent<T>(), "m_ButtonList", buttons);
+		Wire(dialog.GetComponent<T>(), "m_Contents", Child(dialog, "Contents").AddComponent<Text>());
+		Wire(dialog.GetComponent<T>(), "m_Window", Child(dialog, "Window").transform);
+		return dialog;
+	}
+
 	/// <summary>A prefab as the scene references it: an inactive object holding the component.</summary>
 	static GameObject Prefab<T>() where T : Component
 	{
@@ -219,39 +267,160 @@ public abstract class Stage : IDisposable
 		return child;
 	}
 
-	/// <summary>A dialog prefab with its text, window and list of buttons (one for each kind the dialog knows).</summary>
-	static GameObject ButtonDialog<T>(int count) where T : Component
+	public static IEnumerator Wrap(IEnumerator routine, Action done)
 	{
-		GameObject dialog = Prefab<T>();
-		var buttons = new Button[count];
-		for (int i = 0; i < count; i++)
-			buttons[i] = Child(dialog, "Button" + i).AddComponent<Button>();
-		Wire(dialog.GetComponent<T>(), "m_ButtonList", buttons);
-		Wire(dialog.GetComponent<T>(), "m_Contents", Child(dialog, "Contents").AddComponent<Text>());
-		Wire(dialog.GetComponent<T>(), "m_Window", Child(dialog, "Window").transform);
-		return dialog;
+		yield return routine;
+		done();
 	}
 
 	/// <summary>
-	/// What the scene's inspector sets on the component: each empty GameObject, Transform or component field
-	/// gets a child object (holding that component, its own fields set the same way); a serializable class
-	/// (an event) gets its value, as Unity's serializer gives one.
+	/// A screen's component on an inactive object, with the objects its scene holds: each serialized field
+	/// left empty gets a child of its own (an object, a transform, a UI part; five for a list or an array;
+	/// the game's own components filled the same way), an event its value. The caller wires prefabs and
+	/// activates it.
 	/// </summary>
-	public static T Fill<T>(T component) where T : Component
+	public static T Screen<T>() where T : Component
 	{
-		for (Type t = component.GetType(); t != null && !(t.Namespace ?? string.Empty).StartsWith("UnityEngine"); t = t.BaseType)
-			foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+		var go = new GameObject(typeof(T).Name, typeof(RectTransform));
+		go.SetActive(false);
+		T screen = go.AddComponent<T>();
+		Fill(screen, 0);
+		return screen;
+	}
+
+	static void Fill(Component component, int depth)
+	{
+		const System.Reflection.BindingFlags fields = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
+			| System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
+		for (Type t = component.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+			foreach (System.Reflection.FieldInfo f in t.GetFields(fields))
 			{
-				Type type = f.FieldType;
-				if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.GetValue(component) != null) continue;
-				if (type.IsDefined(typeof(SerializableAttribute), false) && type.IsClass && type.GetConstructor(Type.EmptyTypes) != null) f.SetValue(component, Activator.CreateInstance(type));
-				if (type != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract)) continue;
-				GameObject child = Child(component.gameObject, f.Name);
-				f.SetValue(component, type == typeof(GameObject) ? child : type == typeof(Transform) ? (object)child.transform : Fill(child.AddComponent(type)));
-				// A button as the editor makes it: its image is its target graphic.
-				if (typeof(Selectable).IsAssignableFrom(type)) ((Selectable)f.GetValue(component)).targetGraphic = child.AddComponent<Image>();
+				object value = f.GetValue(component);
+				if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && (value == null || value.Equals(null)))
+					f.SetValue(component, NewPart(f.FieldType, f.Name, component.transform, depth) ?? value);
 			}
-		return component;
+	}
+
+	static object NewPart(Type type, string name, Transform parent, int depth)
+	{
+		Type item = type.IsArray ? type.GetElementType() : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
+		if (item != null)
+		{
+			if (item != typeof(GameObject) && !typeof(Component).IsAssignableFrom(item))
+				return null;
+			var list = (System.Collections.IList)(type.IsArray ? Array.CreateInstance(item, 5) : Activator.CreateInstance(type));
+			for (int i = 0; i < 5; i++)
+				if (type.IsArray) list[i] = NewPart(item, name + i, parent, depth); else list.Add(NewPart(item, name + i, parent, depth));
+			return list;
+		}
+		// An event gets its value, as Unity's serializer gives one.
+		if (typeof(UnityEngine.Events.UnityEventBase).IsAssignableFrom(type))
+			return Activator.CreateInstance(type);
+		if (type != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type == typeof(Animator)))
+			return null;
+		var child = new GameObject(name, typeof(RectTransform));
+		child.transform.SetParent(parent, false);
+		if (type == typeof(GameObject) || typeof(Transform).IsAssignableFrom(type))
+			return type == typeof(GameObject) ? (object)child : child.transform;
+		Component part = child.AddComponent(type);
+		// A button or toggle draws itself with an image on its own object.
+		if (part is Selectable)
+			((Selectable)part).image = child.AddComponent<Image>();
+		if (!(type.Namespace ?? "").StartsWith("UnityEngine") && depth < 3)
+			Fill(part, depth + 1);
+		return part;
+	}
+
+	/// <summary>A component's serialized field, as the scene file set it.</summary>
+	public static T Part<T>(object component, string field)
+	{
+		for (Type t = component.GetType(); t != null; t = t.BaseType)
+		{
+			System.Reflection.FieldInfo info = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
+			if (info != null)
+				return (T)info.GetValue(component);
+		}
+		throw new ArgumentException(field);
+	}
+
+	/// <summary>The Terminal scene's top screen, set up as TerminalController sets it up (with the managers and dialogs of the scenes before).</summary>
+	public static Terminal.TerminalTopController TerminalTop()
+	{
+		SceneManagers();
+		Dialogs();
+		new GameObject("ErrorLogging").AddComponent<General.ErrorLogging>();
+		new GameObject("MissionManager").AddComponent<Mission.MissionManager>();
+		Terminal.TerminalTopController top = Screen<Terminal.TerminalTopController>();
+		top.gameObject.SetActive(true);
+		bool done = false;
+		top.StartCoroutine(Wrap(top.Setup(), () => done = true));
+		Assert.True(RunUntil(() => done), "Terminal top not set up");
+		return top;
+	}
+
+	/// <summary>
+	/// The Friend scene's parts the search goes through: the search button with the search dialog's prefab,
+	/// the detail window with its request button's prefab, and the friend list (their own starts, which build
+	/// the lists, are not run).
+	/// </summary>
+	public static Friend.FriendController FriendScene()
+	{
+		SceneManagers();
+		Dialogs();
+		new GameObject("ErrorLogging").AddComponent<General.ErrorLogging>();
+		new GameObject("GameDataManager").AddComponent<General.GameDataManager>();
+		var canvas = new GameObject("Canvas");
+		Friend.FriendController friend = Screen<Friend.FriendController>();
+		friend.enabled = false;
+		friend.transform.SetParent(canvas.transform, false);
+		Friend.FriendDetailController detail = Screen<Friend.FriendDetailController>();
+		detail.transform.SetParent(friend.transform, false);
+		Wire(friend, "friendDetail", detail.gameObject);
+		Friend.FriendDemandButton demand = Screen<Friend.FriendDemandButton>();
+		demand.gameObject.AddComponent<Button>();
+		Wire(detail, "demandButton", Asset(demand));
+		Friend.FriendSearchButton search = Part<Friend.FriendSearchButton>(friend, "searchButton");
+		search.gameObject.AddComponent<Button>();
+		Wire(search, "friendSearchDialogPrefab", Asset(Screen<Friend.FriendSearchDialog>()));
+		Friend.FriendListController list = Screen<Friend.FriendListController>();
+		list.gameObject.SetActive(true);
+		detail.gameObject.SetActive(true);
+		friend.gameObject.SetActive(true);
+		search.Initialize();
+		PlayerLoop.Frame();
+		return friend;
+	}
+
+	/// <summary>A prefab asset of its own (not the scene's dialog copies): active, but out of the scene until instantiated.</summary>
+	public static GameObject Asset(Component prefab)
+	{
+		var assets = new GameObject("Assets");
+		assets.SetActive(false);
+		prefab.transform.SetParent(assets.transform, false);
+		prefab.gameObject.SetActive(true);
+		return prefab.gameObject;
+	}
+
+	/// <summary>The room entry dialog (TopMenu's, with the re-input dialog's prefab), over the boot scene's managers and the dialogs.</summary>
+	public static RoomBattle.RoomBattleEntryDialog RoomEntry()
+	{
+		SceneManagers();
+		Dialogs();
+		new GameObject("ErrorLogging").AddComponent<General.ErrorLogging>();
+		RoomBattle.RoomBattleEntryDialog entry = Screen<RoomBattle.RoomBattleEntryDialog>();
+		Wire(entry, "m_PrefabDialogReInput", Asset(Screen<RoomBattle.DialogReInputRoomID>()));
+		entry.gameObject.SetActive(true);
+		PlayerLoop.Frame();
+		return entry;
+	}
+
+	/// <summary>The Shop scene's age check with its age input dialog's prefab.</summary>
+	public static Shop.AgeAuthController AgeAuth()
+	{
+		Shop.AgeAuthController age = Screen<Shop.AgeAuthController>();
+		Asset(Part<Shop.DialogAgeAuth>(age, "m_ageAuth"));
+		age.gameObject.SetActive(true);
+		return age;
 	}
 
 	/// <summary>
@@ -275,18 +444,18 @@ public abstract class Stage : IDisposable
 		new GameObject("MissionManager").AddComponent<Mission.MissionManager>();
 		var title = new GameObject("Title");
 		title.SetActive(false);
-		Title.UiTitleManager ui = Fill(title.AddComponent<Title.UiTitleManager>());
+		Title.UiTitleManager ui = title.AddComponent<Title.UiTitleManager>();
+		Fill(ui, 0);
 		ui.GetMovieView().gameObject.AddComponent<MeshRenderer>();
 		title.AddComponent<Title.WaitTimeController>();
 		title.AddComponent<Title.PlatformStore>();
 		Wire(title.AddComponent<Title.TitleAssetDownloadController>(), "m_tipsDataList", new[] { new Title.Tips.Data() });
-		Fill(title.AddComponent<Title.TitleNetworkError>());
+		Fill(title.AddComponent<Title.TitleNetworkError>(), 0);
 		title.AddComponent<General.ErrorLogging>();
 		title.AddComponent<General.LoginManager>();
 		var controller = title.AddComponent<Title.TitleController>();
 		Wire(controller, "ui", ui);
-		var tap = (Button)typeof(Title.UiTitleTap).GetField("btnTap", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(ui.GetUiTapFilter());
-		tap.onClick.AddListener(controller.OnTap);
+		Part<Button>(ui.GetUiTapFilter(), "btnTap").onClick.AddListener(controller.OnTap);
 		title.SetActive(true);
 		return controller;
 	}
