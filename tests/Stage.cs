@@ -383,7 +383,8 @@ public abstract class Stage : IDisposable
 	/// <summary>
 	/// A screen's component on an inactive object, with the objects its scene holds: each serialized field
 	/// left empty gets a child of its own (an object, a transform, a UI part; five for a list or an array;
-	/// the game's own components filled the same way). The caller wires prefabs and activates it.
+	/// the game's own components filled the same way), an event its value. The caller wires prefabs and
+	/// activates it.
 	/// </summary>
 	public static T Screen<T>() where T : Component
 	{
@@ -419,6 +420,9 @@ public abstract class Stage : IDisposable
 				if (type.IsArray) list[i] = NewPart(item, name + i, parent, depth); else list.Add(NewPart(item, name + i, parent, depth));
 			return list;
 		}
+		// An event gets its value, as Unity's serializer gives one.
+		if (typeof(UnityEngine.Events.UnityEventBase).IsAssignableFrom(type))
+			return Activator.CreateInstance(type);
 		if (type != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type == typeof(Animator)))
 			return null;
 		var child = new GameObject(name, typeof(RectTransform));
@@ -524,5 +528,42 @@ public abstract class Stage : IDisposable
 		Asset(Part<Shop.DialogAgeAuth>(age, "m_ageAuth"));
 		age.gameObject.SetActive(true);
 		return age;
+	}
+
+	/// <summary>
+	/// The Title scene: TitleController beside the parts it finds on its object (screen UI, timer, store check,
+	/// asset download, network error dialog, login), the screen's pieces set as its inspector sets them, the
+	/// tap filter's button calling OnTap; and the managers it calls, with the boot scene's and the dialogs.
+	/// </summary>
+	public static Title.TitleController TitleScene()
+	{
+		SceneManagers();
+		Dialogs();
+		UnityEngine.Object.DontDestroyOnLoad(new GameObject("GameDataManager").AddComponent<General.GameDataManager>().gameObject);
+		new GameObject("AdvertiseSE").AddComponent<AdvertiseSEManager>();
+		var bgm = new GameObject("TitleBGM");
+		bgm.AddComponent<CriAtomSource>();
+		bgm.AddComponent<Title.TitleBGMController>();
+		new GameObject("BillingStore").AddComponent<Shop.BillingStore>();
+		new GameObject("Purchase").AddComponent<Shop.PurchaseController>();
+		new GameObject("GeneralSystemDataManager").AddComponent<General.GeneralSystemDataManager>();
+		new GameObject("SoundBind").AddComponent<General.SoundBindManager>();
+		new GameObject("MissionManager").AddComponent<Mission.MissionManager>();
+		var title = new GameObject("Title");
+		title.SetActive(false);
+		Title.UiTitleManager ui = title.AddComponent<Title.UiTitleManager>();
+		Fill(ui, 0);
+		ui.GetMovieView().gameObject.AddComponent<MeshRenderer>();
+		title.AddComponent<Title.WaitTimeController>();
+		title.AddComponent<Title.PlatformStore>();
+		Wire(title.AddComponent<Title.TitleAssetDownloadController>(), "m_tipsDataList", new[] { new Title.Tips.Data() });
+		Fill(title.AddComponent<Title.TitleNetworkError>(), 0);
+		title.AddComponent<General.ErrorLogging>();
+		title.AddComponent<General.LoginManager>();
+		var controller = title.AddComponent<Title.TitleController>();
+		Wire(controller, "ui", ui);
+		Part<Button>(ui.GetUiTapFilter(), "btnTap").onClick.AddListener(controller.OnTap);
+		title.SetActive(true);
+		return controller;
 	}
 }

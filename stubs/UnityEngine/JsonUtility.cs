@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.JsonUtility (Unity engine), handed on to Newtonsoft.Json with Unity's rules:
 // public fields and [SerializeField] fields are written and read, properties are not; a missing
-// field keeps its value. A placeholder asset's fields are filled from its JSON the same way.
+// field keeps its value; a type with no parameterless constructor is made without running one. A
+// placeholder asset's fields are filled from its JSON the same way.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,6 +26,16 @@ namespace UnityEngine
 						.OrderBy(f => f.MetadataToken));
 				}
 				return members;
+			}
+
+			protected override JsonObjectContract CreateObjectContract(Type objectType)
+			{
+				JsonObjectContract contract = base.CreateObjectContract(objectType);
+				if (contract.DefaultCreator == null && !objectType.IsAbstract)
+				{
+					contract.DefaultCreator = () => System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(objectType);
+				}
+				return contract;
 			}
 
 			protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
