@@ -19,6 +19,12 @@ namespace GameServer
 		/// <summary>Events to this client, raised synchronously when they happen.</summary>
 		public event Action<string, JToken> EventReceived;
 
+		/// <summary>The client's setup: refused while the server is in maintenance.</summary>
+		public void Setup()
+		{
+			server.CheckMaintenance();
+		}
+
 		public JToken Call(string command, JObject parameters)
 		{
 			return server.Call(this, command, parameters);

@@ -40,9 +40,14 @@ namespace GameServer
 		readonly Random random = new Random(1);
 		long nextId = 1;
 
+		/// <summary>The server's settings (data/server.json), this server's own copy: a test may switch
+		/// "maintenance" on; Reset switches it back.</summary>
+		public JObject Settings { get; private set; }
+
 		Server()
 		{
 			LoadStaticData();
+			Settings = (JObject)(Static("server") ?? new JObject()).DeepClone();
 			AddUserCommands();
 			AddStaticDataCommands();
 			AddDeckCommands();
@@ -80,6 +85,7 @@ namespace GameServer
 			JToken result;
 			lock (sync)
 			{
+				CheckMaintenance();
 				if (!commands.TryGetValue(command, out handler))
 					throw new ServerException("unknownCommand");
 				pending = new List<Action>();
@@ -106,6 +112,13 @@ namespace GameServer
 			foreach (var raise in raised)
 				raise();
 			return result == null ? null : result.DeepClone();
+		}
+
+		/// <summary>In maintenance the server refuses a client's setup and every command.</summary>
+		internal void CheckMaintenance()
+		{
+			if ((bool?)Settings["maintenance"] == true)
+				throw new ServerException("maintenance");
 		}
 
 		internal JToken Get(Connection connection, string topic, JObject index)

@@ -8,8 +8,6 @@ namespace GameServer
 {
 	public partial class Server
 	{
-		JObject Settings { get { return (JObject)(Static("server") ?? new JObject()); } }
-
 		void AddUserCommands()
 		{
 			On("user.register", (c, p) => Register(Str(p["options"], "password") ?? "", (JObject)p["options"]));

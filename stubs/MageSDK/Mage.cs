@@ -1,8 +1,9 @@
 // Stand-in for the MAGE client SDK (Dortario.MageSDK.MageClient): the Mage client with its event
 // manager, archivist, session and command center, and the Module<T> base of the game's modules.
-// Commands and archivist reads go in-process to the GameServer stand-in over one Connection; answers
-// and events are queued and delivered on a later frame by the SDK's hidden driver behaviour, as a
-// network would: a request is carried out on the next frame, its events and answer on the one after.
+// The client's setup, commands and archivist reads go in-process to the GameServer stand-in over one
+// Connection; answers and events are queued and delivered on a later frame by the SDK's hidden driver
+// behaviour, as a network would: a request is carried out on the next frame, its events and answer on
+// the one after. A server in maintenance leaves setup and commands unanswered; the client tells so.
 // Around the deliveries the archivist re-reads the tomes it handed out and updates them.
 using System;
 using System.Collections.Generic;
@@ -110,19 +111,43 @@ namespace Dortario.MageSDK.MageClient
 			catch (Exception e) { UnityEngine.Debug.LogException(e); }
 		}
 
+		/// <summary>Raised when the server answers a request with maintenance; that request gets no answer.</summary>
+		public event Action Maintenance;
+
+		/// <summary>Raised when the server refuses a command for want of a session ("auth"), before its answer.</summary>
+		public event Action SessionRefused;
+
+		/// <summary>Sets the client up with the server; the callback comes on a later frame, unless the server is in maintenance.</summary>
+		public void Setup(Action callback)
+		{
+			Send(connection => { connection.Setup(); return null; }, (error, result) => callback());
+		}
+
 		/// <summary>Sends a command; the server carries it out on the next frame.</summary>
 		internal void Send(string command, JObject parameters, Action<Exception, JToken> callback)
+		{
+			Send(connection => connection.Call(command, parameters), callback);
+		}
+
+		private void Send(Func<GameServer.Connection, JToken> call, Action<Exception, JToken> callback)
 		{
 			Request(() =>
 			{
 				GameServer.Connection connection = Connection;
 				Exception error = null;
 				JToken result = null;
-				try { result = connection.Call(command, parameters); }
+				try { result = call(connection); }
 				catch (Exception e) { error = Archivist.Failed(e); }
 				return () =>
 				{
 					if (connection != m_Connection) return;
+					string refusal = error != null ? error.Message : null;
+					if (refusal == "maintenance")
+					{
+						if (Maintenance != null) Maintenance();
+						return;
+					}
+					if (refusal == "auth" && SessionRefused != null) SessionRefused();
 					if (callback != null) callback(error, result);
 				};
 			});

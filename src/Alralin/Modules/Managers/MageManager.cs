@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using Alralin.Modules.Deck;
 using Alralin.Modules.Friend;
@@ -14,14 +13,16 @@ using Alralin.Modules.Room;
 using Alralin.Modules.StaticData;
 using Alralin.Modules.Tutorial;
 using Alralin.Modules.User;
-using Dortario.Utils;
+using Dortario.MageSDK.MageClient;
 using Dortario.Utils.Logger;
 
 namespace Alralin.Modules.Managers
 {
 	/// <summary>
 	/// Sets up the Mage client for the chosen server environment and runs each module's Setup
-	/// once; the outcome is reported by the Setup* events on a later frame.
+	/// once; the outcome is reported by the Setup* events on a later frame. A server in maintenance
+	/// (at setup or at any command) is reported by SetupMaintenanceError, a command refused for want
+	/// of a session by SetupAuthError.
 	/// </summary>
 	public class MageManager
 	{
@@ -34,6 +35,12 @@ namespace Alralin.Modules.Managers
 		public event EventHandler SetupDebugServerSelect;
 
 		bool modulesReady;
+
+		public MageManager()
+		{
+			Mage.Instance.Maintenance += () => Raise(SetupMaintenanceError);
+			Mage.Instance.SessionRefused += () => Raise(SetupAuthError);
+		}
 
 		public void Init()
 		{
@@ -78,8 +85,7 @@ namespace Alralin.Modules.Managers
 				modulesReady = error == null;
 			}
 
-			Task task = new Task(Empty());
-			task.Finished += manual =>
+			Mage.Instance.Setup(() =>
 			{
 				if (error != null)
 				{
@@ -103,7 +109,7 @@ namespace Alralin.Modules.Managers
 					}
 					Raise(SetupCompleted);
 				});
-			};
+			});
 		}
 
 		static void DebugLogin(Action<Exception> callback)
@@ -139,11 +145,6 @@ namespace Alralin.Modules.Managers
 			yield return MatchMakingModule.Instance.Setup;
 			yield return FriendModule.Instance.Setup;
 			yield return RoomModule.Instance.Setup;
-		}
-
-		static IEnumerator Empty()
-		{
-			yield break;
 		}
 
 		void Raise(EventHandler handler)
