@@ -163,6 +163,15 @@ public class MageTests : Stage
 		Assert.True(RunUntil(() => outdated.HasValue));
 		Assert.Null(error);
 		Assert.False(outdated.Value);
+
+		// The server in maintenance: the version check, then the static data load as the Title's
+		// CheckMaintenance calls it, end in maintenance; so does a new setup.
+		GameServer.Server.Instance.Settings["maintenance"] = true;
+		Run(login, login.CheckGameVersion((ok, e) => error = e));
+		Assert.Null(error);
+		Assert.True(login.IsMaintenance);
+		Assert.IsType<SetupMaintenanceException>(Wait(cb => StaticDataManager.Instance.Load(cb)));
+		Assert.IsType<SetupMaintenanceException>(Wait(cb => AuthManager.Instance.Init(cb)));
 	}
 
 	public static IEnumerable<object[]> ModuleChecks()
