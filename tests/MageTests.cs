@@ -148,6 +148,8 @@ public class MageTests : Stage
 	[Fact]
 	public void J3_ClientVersionCheckAnswersCurrentAndOutdated()
 	{
+		// On the Title scene ErrorLogging leaves maintenance to the Title.
+		UnityEngine.SceneManagement.SceneManager.LoadScene("Title");
 		StartTitle();
 		LoginManager login = TitleLogin();
 		bool current = false;
