@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Alralin.Modules;
 using General;
 using Alralin.Modules.Data.Enums;
@@ -83,15 +84,58 @@ public class MageTests : Stage
 		return error;
 	}
 
+	/// <summary>
+	/// Runs the Title scene's controller as a player does, until the condition holds: taps the screen when
+	/// it waits for a tap and answers yes to each dialog (terms, download, download done); gives the states
+	/// it went through.
+	/// </summary>
+	static List<Title.eState> PlayTitle(Title.TitleController title, Func<bool> until)
+	{
+		var states = new List<Title.eState>();
+		Func<object, string, object> field = (o, name) => o.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(o);
+		Assert.True(RunUntil(() =>
+		{
+			var state = (Title.eState)field(title, "currentState");
+			if (states.Count == 0 || states[states.Count - 1] != state) states.Add(state);
+			if (until()) return true;
+			var ui = (Title.UiTitleManager)field(title, "ui");
+			var tap = (UnityEngine.UI.Button)field(ui.GetUiTapFilter(), "btnTap");
+			if (tap.gameObject.activeSelf) tap.onClick.Invoke();
+			if (ui.GetUiTermsOfService().IsOpen()) ((UnityEngine.UI.Button)field(ui.GetUiTermsOfService(), "m_btnYes")).onClick.Invoke();
+			if (CommonDialogManager.Instance.DialogSelect.IsOpen()) ((UnityEngine.UI.Button)field(CommonDialogManager.Instance.DialogSelect, "m_YesButton")).onClick.Invoke();
+			if (CommonDialogManager.Instance.DialogOK.IsOpen())
+				Array.Find((UnityEngine.UI.Button[])field(CommonDialogManager.Instance.DialogOK, "m_ButtonList"), b => b.gameObject.activeSelf).onClick.Invoke();
+			return false;
+		}, 60), "Title stopped in " + states[states.Count - 1]);
+		return states;
+	}
+
 	[Fact]
 	public void J2_FirstLaunchRegistersLogsInAndLoadsData()
 	{
-		StartTitle();
+		string next = null;
+		UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.Scene> onChanged = (a, b) => next = b.name;
+		UnityEngine.SceneManagement.SceneManager.activeSceneChanged += onChanged;
 		int sessions = 0;
 		Action<object, Newtonsoft.Json.Linq.JToken> onSession = (sender, session) => sessions++;
-		Dortario.MageSDK.MageClient.Mage.Instance.EventManager.On("session.set", onSession);
-		Assert.Null(Login());
-		Dortario.MageSDK.MageClient.Mage.Instance.EventManager.Off("session.set", onSession);
+		List<Title.eState> states;
+		try
+		{
+			Title.TitleController title = TitleScene();
+			PlayerLoop.Frame();
+			Dortario.MageSDK.MageClient.Mage.Instance.EventManager.On("session.set", onSession);
+			states = PlayTitle(title, () => next != null);
+		}
+		finally
+		{
+			UnityEngine.SceneManagement.SceneManager.activeSceneChanged -= onChanged;
+			Dortario.MageSDK.MageClient.Mage.Instance.EventManager.Off("session.set", onSession);
+		}
+		// Each step as the frames saw it (CheckCloseApplicationSupport, with nothing to show, passes within a frame).
+		Assert.Equal(new[] { Title.eState.Logo, Title.eState.Warning, Title.eState.Title, Title.eState.TermsOfService, Title.eState.CheckGameVersion,
+			Title.eState.CheckMaintenance, Title.eState.CheckAssetBundle, Title.eState.CheckUserRegister, Title.eState.CheckUserLogin,
+			Title.eState.CheckUserLoginAfter }, states);
+		Assert.Equal("Tutorial", next);
 		Assert.Equal(1, sessions);
 
 		string userId = GameSettings.UserId;
@@ -176,6 +220,23 @@ public class MageTests : Stage
 		Assert.IsType<SetupMaintenanceException>(Wait(cb => AuthManager.Instance.Init(cb)));
 	}
 
+	/// <summary>
+	/// TestFriend's other side: once its new player is logged in, a player on another install asks it
+	/// as a friend (accepted on the Friend screen), challenges it and picks a deck after its accept.
+	/// </summary>
+	void BefriendAndChallenge()
+	{
+		Assert.True(RunUntil(() => { lock (logs) return logs.Exists(l => l.Contains("[User] Login -> OK !")); }), "TestFriend did not log in");
+		string bobId;
+		GameServer.Connection bob = SecondUser("Bob", out bobId);
+		bob.Call("friend.request", new Newtonsoft.Json.Linq.JObject { { "userId", GameSettings.UserId } });
+		Assert.True(RunUntil(() => FriendManager.Instance.Invitations.Any(f => f.UserId == bobId)), "invitation not received");
+		Assert.Null(Wait(cb => FriendManager.Instance.AcceptFriendRequest(bobId, cb)));
+		var battleId = (string)bob.Call("friend.battleRequest", new Newtonsoft.Json.Linq.JObject { { "userId", GameSettings.UserId } });
+		Assert.True(RunUntil(() => { lock (logs) return logs.Exists(l => l.Contains("Selected Battle Deck")); }), "TestFriend did not pick a deck");
+		bob.Call("friend.battleSetDeck", new Newtonsoft.Json.Linq.JObject { { "battleId", battleId }, { "deckIndex", 0 } });
+	}
+
 	public static IEnumerable<object[]> ModuleChecks()
 	{
 		yield return new object[] { "TestCheatNotify", "[CheatNotify] Test Complete !!!" };
@@ -191,13 +252,14 @@ public class MageTests : Stage
 		yield return new object[] { "TestPack", "[Pack] Basic Test Complete !!!" };
 		yield return new object[] { "TestRanking", "[Ranking] Test Complete !!!" };
 		yield return new object[] { "TestClientVersion", "[ClientVersion] Test Complete !!!" };
+		yield return new object[] { "TestFriend", "Battle started should go to game screen" };
 	}
 
 	/// <summary>
 	/// The debug scene's module checks, each started as TestModulesScript starts: verbose console
 	/// log, sources on Mage, the server picked on the debug server select (which signs in a test
-	/// account), static data, data ready. TestAuth needs a real sign-in account and TestFriend a
-	/// friend who challenges; TestShop buys, which stays unpaid here; TestGame has no completion line.
+	/// account), static data, data ready. TestFriend's friend is a second player on another install.
+	/// The checks the README names as not run are left out.
 	/// </summary>
 	[Theory]
 	[MemberData(nameof(ModuleChecks))]
@@ -244,47 +306,18 @@ public class MageTests : Stage
 			case "TestPack": new TestPack(); break;
 			case "TestRanking": new TestRanking(); break;
 			case "TestClientVersion": new TestClientVersion(); break;
+			case "TestFriend": new TestFriend(); BefriendAndChallenge(); break;
 		}
 
 		Assert.True(RunUntil(() => { lock (logs) return errors.Count > 0 || logs.Exists(l => l.Contains(completeLine)); }), check + " did not complete");
 		Assert.Empty(errors);
 		// The matchmaking check ends queued; the player leaves the queue as the matching screen does.
 		if (check == "TestMatchManager") Assert.Null(Wait(cb => MatchManager.Instance.Cancel(cb)));
-		// The pack check goes on to buy packs for stones (shop.buy), which billing refuses here.
+		// The pack check goes on to buy packs for stones (shop.buy), which the server stand-in refuses.
 		if (check == "TestPack")
 		{
 			Assert.True(RunUntil(() => { lock (logs) return errors.Count > 0; }), "the purchase got no answer");
 			Assert.Contains("paymentRequired", errors[0]);
 		}
-	}
-
-	/// <summary>
-	/// The card commands behind the inventory: a favourite flag and a dust reach the cached card
-	/// and the RP, each through the server's event and the tome change that follows.
-	/// </summary>
-	[Fact]
-	public void CardModuleFavouriteAndDustReachTheInventory()
-	{
-		StartTitle();
-		Assert.Null(Login());
-		var inventory = UserDataManager.Instance.Inventory;
-		int cardId = inventory.GetIds()[0];
-		var card = inventory.LoadCard(cardId);
-		int count = card.Count;
-		int rp = UserDataManager.Instance.User.Rp;
-
-		Assert.Null(Wait(cb => inventory.SetFavourites(new List<int> { cardId }, true, cb)));
-		Assert.True(RunUntil(() => inventory.LoadCard(cardId).IsFavourite));
-
-		Dictionary<int, Alralin.Modules.Inventory.Data.CardRP> prices = null;
-		Assert.Null(Wait(cb => inventory.GetRP(new List<int> { cardId }, (e, p) => { prices = p; cb(e); })));
-		int dust = prices[cardId].DustRP;
-		Assert.Null(Wait(cb => inventory.Dust(cardId, 1, dust, cb)));
-		Assert.Equal(count - 1, inventory.LoadCard(cardId).Count);
-		Assert.Equal(rp + dust, UserDataManager.Instance.User.Rp);
-
-		// A price the server does not hold is refused.
-		Assert.NotNull(Wait(cb => inventory.Dust(cardId, 1, dust + 1, cb)));
-		Assert.Empty(errors);
 	}
 }

@@ -12,6 +12,7 @@ using Alralin.Modules.Missions.Data;
 using Alralin.Modules.StaticData;
 using Dortario.Utils.ExtensionMethods;
 using Newtonsoft.Json.Linq;
+using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -118,6 +119,12 @@ public class OutGameTests : Stage
 		Wait<List<IUserPackOpenResult>>(cb => UserDataManager.Instance.UserPacks.Open(new List<int> { 999 }, cb), out error);
 		Assert.NotNull(error);
 		Assert.Equal(before, UserDataManager.Instance.UserPacks.Packs.Count);
+		// PackOpenController.PackOpen: not an ignored error, so the error list's dialog.
+		Assert.Equal(General.ErrorListManager.Instance.GetError("packNotOwned").ErrorMessage, ErrorDialogMessage(() =>
+		{
+			Assert.False(General.ErrorLogging.Instance.IsIgnoreError(error.Message));
+			General.ErrorLogging.Instance.OnNetworkErrorFromErrorList(error.Message);
+		}));
 	}
 
 	[Fact]
@@ -216,42 +223,11 @@ public class OutGameTests : Stage
 		StartAndLogin();
 		Assert.Equal(userId, Dortario.MageSDK.MageClient.Mage.Instance.Session.GetActorId());
 
-		// Wrong credentials are refused.
+		// Wrong credentials are refused: DialogInheritanceController shows the error list's dialog.
 		Wait<string>(cb => AuthManager.Instance.DorbetorTakeover("agent@example", "wrong", "x", "Android", cb), out error);
 		Assert.NotNull(error);
-	}
-	/// <summary>Sets a component's serialized field, as the scene file would.</summary>
-	static void Wire(object component, string field, object value)
-	{
-		Type t = component.GetType();
-		System.Reflection.FieldInfo info = null;
-		while (info == null && t != null)
-		{
-			info = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
-			t = t.BaseType;
-		}
-		info.SetValue(component, value);
-	}
-
-	/// <summary>The DontDestroyOnLoad managers the boot scene holds: fade, loading window, asset loader, settings.</summary>
-	static void SceneManagers()
-	{
-		var fade = new GameObject("Fade");
-		fade.AddComponent<Canvas>();
-		fade.AddComponent<Image>();
-		Wire(fade.AddComponent<General.FadeManager>(), "rootCanvas", fade.GetComponent<Canvas>());
-		var loading = new GameObject("Loading");
-		General.LoadingWindowManager window = loading.AddComponent<General.LoadingWindowManager>();
-		Wire(window, "rootCanvas", loading.AddComponent<Canvas>());
-		Wire(window, "loadingWindow", new GameObject("Window"));
-		Wire(window, "loadIcon", new GameObject("Icon"));
-		Wire(window, "loadText", new GameObject("LoadText"));
-		Wire(window, "connectText", new GameObject("ConnectText"));
-		Wire(window, "m_bgMask", new GameObject("Mask").AddComponent<Image>());
-		new GameObject("AssetLoader").AddComponent<AssetLoader>();
-		// Its start reads the settings and the downloaded-scene list that AssetLoader consults.
-		new GameObject("Enviroment").AddComponent<Option.EnviromentManager>();
-		PlayerLoop.Frame();
+		Assert.Equal(General.ErrorListManager.Instance.GetError("invalidCredentials").ErrorMessage,
+			ErrorDialogMessage(() => General.ErrorLogging.Instance.OnNetworkErrorFromErrorList(error.Message)));
 	}
 
 	[Fact]
@@ -323,6 +299,16 @@ public class OutGameTests : Stage
 		Assert.Equal(0.8f, again.BgmVolume);
 		Assert.Equal(0.4f, CriAtom.GetCategoryVolume("BGM"), 3);
 		Assert.Equal(0f, CriAtom.GetCategoryVolume("MOVIE"));
+
+		// The option help and the mascot's lines load through the asset bundle load.
+		SceneManagers();
+		List<Option.OptionAccordionMenuHeadLineData> help = null;
+		Option.OptionServerManager.GetHelpText().Subscribe(h => help = h);
+		var mascot = General.MascotActis.MascotActisDataManager.Instance;
+		mascot.SetDataAsObservable().Subscribe();
+		Assert.True(RunUntil(() => help != null && mascot.datas != null), "help or mascot data not loaded");
+		Assert.NotEmpty(help[0].SubLineList);
+		Assert.NotEmpty(mascot.GetTexts("topmenu"));
 	}
 
 	[Fact]
@@ -383,60 +369,12 @@ public class OutGameTests : Stage
 		Assert.Equal(rp, UserDataManager.Instance.User.Rp);
 		Assert.Equal(packs, UserDataManager.Instance.UserPacks.Packs.Count);
 		Assert.Equal(spent, UserDataManager.Instance.User.ShopMonthSpent);
-	}
 
-	/// <summary>The scene's CommonDialogManager with its dialog prefabs (the OK dialog with its text and buttons), a main camera and the common SE.</summary>
-	static void Dialogs()
-	{
-		var camera = new GameObject("Main Camera");
-		camera.tag = "MainCamera";
-		camera.AddComponent<Camera>();
-		new GameObject("CommonSE").AddComponent<General.CommonSEManager>();
-		GameObject ok = Prefab<General.CommonDialogOK>();
-		var buttons = new Button[5];
-		for (int i = 0; i < buttons.Length; i++)
-		{
-			buttons[i] = new GameObject("Button" + i).AddComponent<Button>();
-			buttons[i].transform.SetParent(ok.transform, false);
-		}
-		var contents = new GameObject("Contents").AddComponent<Text>();
-		contents.transform.SetParent(ok.transform, false);
-		var window = new GameObject("Window");
-		window.transform.SetParent(ok.transform, false);
-		Wire(ok.GetComponent<General.CommonDialogOK>(), "m_ButtonList", buttons);
-		Wire(ok.GetComponent<General.CommonDialogOK>(), "m_Contents", contents);
-		Wire(ok.GetComponent<General.CommonDialogOK>(), "m_Window", window.transform);
-		var holder = new GameObject("CommonDialog");
-		holder.SetActive(false);
-		var manager = holder.AddComponent<General.CommonDialogManager>();
-		Wire(manager, "rootCanvas", holder.AddComponent<Canvas>());
-		Wire(manager, "dialogOK", ok);
-		Wire(manager, "dialogSelect", Prefab<General.CommonDialogSelect>());
-		Wire(manager, "dialogMission", Prefab<Mission.MissionDialogController>());
-		Wire(manager, "dialogAnnouncement", Prefab<General.CommonDialogAnnouncement>());
-		Wire(manager, "dialogReward", Prefab<General.CommonDialogReward>());
-		Wire(manager, "dialogInputOK", Prefab<General.CommonDialogInputOK>());
-		Wire(manager, "dialogInputSelect", Prefab<General.CommonDialogInputSelect>());
-		Wire(manager, "dialogInheritance", Prefab<General.DialogInheritanceController>());
-		Wire(manager, "dialogRegistration", Prefab<General.DialogRegistrationController>());
-		Wire(manager, "dialogRegistrationConfirm", Prefab<General.CommonDialogRegistrationConfirm>());
-		Wire(manager, "dialogInheritanceConfirm", Prefab<General.CommonDialogConfirmInherit>());
-		Wire(manager, "dialogNoticePackOpen", Prefab<General.CommonDialogNoticePackOpen>());
-		Wire(manager, "dialogDisconnect", Prefab<General.CommonDialogDisconnect>());
-		Wire(manager, "dialogReview", Prefab<General.CommonDialogReview>());
-		Wire(manager, "webViewHeader", Prefab<General.WebViewHeaderController>());
-		holder.SetActive(true);
-		PlayerLoop.Frame();
-		Assert.NotNull(General.CommonDialogManager.Instance.DialogOK);
-	}
-
-	/// <summary>A prefab as the scene references it: an inactive object holding the component.</summary>
-	static GameObject Prefab<T>() where T : Component
-	{
-		var prefab = new GameObject(typeof(T).Name);
-		prefab.SetActive(false);
-		prefab.AddComponent<T>();
-		return prefab;
+		// A product the server does not know: its refusal shows the error list's dialog.
+		General.CommonDialogManager.Instance.DialogOK.Close();
+		Assert.True(RunUntil(() => !General.CommonDialogManager.Instance.DialogOK.IsOpen()));
+		item.PriceDataList[index].ProductId = "unknown";
+		Assert.Equal(General.ErrorListManager.Instance.GetError("invalidProduct").ErrorMessage, ErrorDialogMessage(() => detail.OnClickSelectProduct(index)));
 	}
 
 	static IEnumerator Wrap(IEnumerator routine, Action done)
