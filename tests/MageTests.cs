@@ -192,8 +192,6 @@ public class MageTests : Stage
 	[Fact]
 	public void J3_ClientVersionCheckAnswersCurrentAndOutdated()
 	{
-		// On the Title scene ErrorLogging leaves maintenance to the Title.
-		UnityEngine.SceneManagement.SceneManager.LoadScene("Title");
 		StartTitle();
 		LoginManager login = TitleLogin();
 		bool current = false;
@@ -210,14 +208,19 @@ public class MageTests : Stage
 		Assert.Null(error);
 		Assert.False(outdated.Value);
 
-		// The server in maintenance: the version check, then the static data load as the Title's
-		// CheckMaintenance calls it, end in maintenance; so does a new setup.
+		// A launch while the server is in maintenance: the Title stops at its version check in the
+		// maintenance state, with its maintenance dialog; its static data load ends in maintenance too.
 		GameServer.Server.Instance.Settings["maintenance"] = true;
-		Run(login, login.CheckGameVersion((ok, e) => error = e));
-		Assert.Null(error);
-		Assert.True(login.IsMaintenance);
+		// (On the Title scene ErrorLogging leaves maintenance to the Title.)
+		PlayerLoop.Reset();
+		UnityEngine.SceneManagement.SceneManager.LoadScene("Title");
+		PlayerLoop.Frame();
+		Title.TitleController title = TitleScene();
+		PlayerLoop.Frame();
+		Assert.Equal(Title.eState.CheckGameVersion, PlayTitle(title, () => CommonDialogManager.Instance.DialogOK.IsOpen()).Last());
+		Assert.True(SingletonMonoBehaviour<LoginManager>.Instance.IsMaintenance);
+		Assert.Equal(Title.TitleDefine.TEXT_MAINTENANCE_DIALOG_TEXT, CommonDialogManager.Instance.DialogOK.GetComponentInChildren<UnityEngine.UI.Text>(true).text);
 		Assert.IsType<SetupMaintenanceException>(Wait(cb => StaticDataManager.Instance.Load(cb)));
-		Assert.IsType<SetupMaintenanceException>(Wait(cb => AuthManager.Instance.Init(cb)));
 	}
 
 	/// <summary>
