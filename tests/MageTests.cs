@@ -209,7 +209,8 @@ public class MageTests : Stage
 		Assert.False(outdated.Value);
 
 		// A launch while the server is in maintenance: the Title stops at its version check in the
-		// maintenance state, with its maintenance dialog; its static data load ends in maintenance too.
+		// maintenance state, with its maintenance dialog; its static data load and a new setup end in
+		// maintenance too.
 		GameServer.Server.Instance.Settings["maintenance"] = true;
 		// (On the Title scene ErrorLogging leaves maintenance to the Title.)
 		PlayerLoop.Reset();
@@ -221,6 +222,7 @@ public class MageTests : Stage
 		Assert.True(SingletonMonoBehaviour<LoginManager>.Instance.IsMaintenance);
 		Assert.Equal(Title.TitleDefine.TEXT_MAINTENANCE_DIALOG_TEXT, CommonDialogManager.Instance.DialogOK.GetComponentInChildren<UnityEngine.UI.Text>(true).text);
 		Assert.IsType<SetupMaintenanceException>(Wait(cb => StaticDataManager.Instance.Load(cb)));
+		Assert.IsType<SetupMaintenanceException>(Wait(cb => AuthManager.Instance.Init(cb)));
 	}
 
 	/// <summary>
