@@ -221,8 +221,8 @@ public class MageTests : Stage
 		PlayerLoop.Frame();
 		Title.TitleController title = TitleScene();
 		PlayerLoop.Frame();
-		Assert.Equal(Title.eState.CheckGameVersion, PlayTitle(title, () => CommonDialogManager.Instance.DialogOK.IsOpen()).Last());
-		Assert.True(SingletonMonoBehaviour<LoginManager>.Instance.IsMaintenance);
+		Assert.Equal(Title.eState.CheckGameVersion, PlayTitle(title, state => CommonDialogManager.Instance.DialogOK.IsOpen()).Last());
+		Assert.True(LoginManager.Instance.IsMaintenance);
 		Assert.Equal(Title.TitleDefine.TEXT_MAINTENANCE_DIALOG_TEXT, CommonDialogManager.Instance.DialogOK.GetComponentInChildren<UnityEngine.UI.Text>(true).text);
 		Assert.IsType<SetupMaintenanceException>(Wait(cb => StaticDataManager.Instance.Load(cb)));
 		Assert.IsType<SetupMaintenanceException>(Wait(cb => AuthManager.Instance.Init(cb)));
