@@ -44,7 +44,7 @@ namespace GameServer
 				intent["error"] = Str(p, "intentError");
 				return true;
 			});
-			// The debug purchase of the real server took no payment; here it is refused, as billing stays in force.
+			// The real server's debug grant (ShopModule.Buy) took no payment; here it is refused, so nothing is had unbought.
 			On("shop.buy", (c, p) => { Me(c); throw new ServerException("paymentRequired"); });
 		}
 
