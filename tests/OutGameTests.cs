@@ -152,16 +152,16 @@ public class OutGameTests : Stage
 	{
 		StartAndLogin();
 		int before = UserDataManager.Instance.UserPacks.Packs.Count;
-		Exception error;
-		Wait<List<IUserPackOpenResult>>(cb => UserDataManager.Instance.UserPacks.Open(new List<int> { 999 }, cb), out error);
-		Assert.NotNull(error);
-		Assert.Equal(before, UserDataManager.Instance.UserPacks.Packs.Count);
-		// PackOpenController.PackOpen: not an ignored error, so the error list's dialog.
+		// The pack list holds a pack the player does not own; the all-open button, then yes.
+		PackOpen.PackOpenController open = PackOpenScene();
+		open.m_PackDataList.Add(new PackOpen.PackData(999, PackType.CardPack, 1, 0));
 		Assert.Equal(General.ErrorListManager.Instance.GetError("packNotOwned").ErrorMessage, ErrorDialogMessage(() =>
 		{
-			Assert.False(General.ErrorLogging.Instance.IsIgnoreError(error.Message));
-			General.ErrorLogging.Instance.OnNetworkErrorFromErrorList(error.Message);
+			open.OnClickAllOpen();
+			PlayerLoop.Frame();
+			Part<Button[]>(General.CommonDialogManager.Instance.DialogSelect, "m_ButtonList")[0].onClick.Invoke();
 		}));
+		Assert.Equal(before, UserDataManager.Instance.UserPacks.Packs.Count);
 	}
 
 	[Fact]
@@ -260,11 +260,19 @@ public class OutGameTests : Stage
 		StartAndLogin();
 		Assert.Equal(userId, Dortario.MageSDK.MageClient.Mage.Instance.Session.GetActorId());
 
-		// Wrong credentials are refused: DialogInheritanceController shows the error list's dialog.
-		Wait<string>(cb => AuthManager.Instance.DorbetorTakeover("agent@example", "wrong", "x", "Android", cb), out error);
-		Assert.NotNull(error);
-		Assert.Equal(General.ErrorListManager.Instance.GetError("invalidCredentials").ErrorMessage,
-			ErrorDialogMessage(() => General.ErrorLogging.Instance.OnNetworkErrorFromErrorList(error.Message)));
+		// Wrong credentials, typed into the takeover dialog as Title opens it, are refused with the error list's dialog.
+		General.CommonDialogInheritance dialog = null;
+		Assert.Equal(General.ErrorListManager.Instance.GetError("invalidCredentials").ErrorMessage, ErrorDialogMessage(() =>
+		{
+			General.CommonDialogManager.Instance.DialogInheritance.OpenDialogInheritance(null, null);
+			PlayerLoop.Frame();
+			dialog = Part<General.CommonDialogInheritance>(General.CommonDialogManager.Instance.DialogInheritance, "m_dialog");
+			dialog.GetInputFieldDorbetorId().text = "agent@example";
+			dialog.GetInputFieldPassword().text = "wrong";
+			Part<Button>(dialog, "m_buttonYes").onClick.Invoke();
+		}));
+		Assert.True(dialog.IsOpen());
+		Assert.Equal(userId, GameSettings.UserId);
 	}
 
 	[Fact]

@@ -252,8 +252,8 @@ public abstract class Stage : IDisposable
 
 	/// <summary>
 	/// The scene's CommonDialogManager with its dialog prefabs (the OK dialog with its text and buttons, the
-	/// yes/no dialog with its text, mask and buttons, the input dialog with its text, field and OK button), a
-	/// main camera and the common SE.
+	/// yes/no dialog with its text, mask and buttons, the input dialog with its text, field and OK button, the
+	/// takeover dialog with its fields and buttons), a main camera and the common SE.
 	/// </summary>
 	public static void Dialogs()
 	{
@@ -283,7 +283,10 @@ public abstract class Stage : IDisposable
 		Wire(manager, "dialogReward", Prefab<General.CommonDialogReward>());
 		Wire(manager, "dialogInputOK", input);
 		Wire(manager, "dialogInputSelect", Screen<General.CommonDialogInputSelect>().gameObject);
-		Wire(manager, "dialogInheritance", Prefab<General.DialogInheritanceController>());
+		GameObject inheritance = Prefab<General.DialogInheritanceController>();
+		Fill(inheritance.AddComponent<General.CommonDialogInheritance>(), 0);
+		Wire(inheritance.GetComponent<General.DialogInheritanceController>(), "m_dialog", inheritance.GetComponent<General.CommonDialogInheritance>());
+		Wire(manager, "dialogInheritance", inheritance);
 		Wire(manager, "dialogRegistration", Prefab<General.DialogRegistrationController>());
 		Wire(manager, "dialogRegistrationConfirm", Prefab<General.CommonDialogRegistrationConfirm>());
 		Wire(manager, "dialogInheritanceConfirm", Prefab<General.CommonDialogConfirmInherit>());
@@ -519,6 +522,19 @@ public abstract class Stage : IDisposable
 		entry.gameObject.SetActive(true);
 		PlayerLoop.Frame();
 		return entry;
+	}
+
+	/// <summary>
+	/// The PackOpen scene's controller (its own start, which looks up its parts under the canvas, not run) with
+	/// the full-screen mask its open path shows.
+	/// </summary>
+	public static PackOpen.PackOpenController PackOpenScene()
+	{
+		PackOpen.PackOpenController open = Screen<PackOpen.PackOpenController>();
+		open.enabled = false;
+		Wire(open, "m_MaskAll", Child(open.gameObject, "MaskAll"));
+		open.gameObject.SetActive(true);
+		return open;
 	}
 
 	/// <summary>The Shop scene's age check with its age input dialog's prefab.</summary>
