@@ -98,11 +98,11 @@ public class SocialTests : Stage
 		Assert.Empty(bob.Call("friend.list", new JObject())["sent"]);
 
 		Assert.Null(Wait(cb => FriendManager.Instance.SendFriendRequest(carolId, cb)));
-		Exception refused = Wait(cb => FriendManager.Instance.SendFriendRequest(carolId, cb));
-		Assert.NotNull(refused);
-		// FriendDemandButton shows the refusal in the error list's dialog.
+		// A second request from Carol's detail: FriendDemandButton shows the refusal in the error list's dialog.
+		var demand = new GameObject("Demand", typeof(UnityEngine.UI.Button)).AddComponent<Friend.FriendDemandButton>();
+		demand.Initialize(carolId);
 		Assert.Equal(General.ErrorListManager.Instance.GetError("alreadyRequested").ErrorMessage,
-			OutGameTests.ErrorDialogMessage(() => General.ErrorLogging.Instance.OnNetworkErrorFromErrorList(refused.Message)));
+			ErrorDialogMessage(() => demand.GetComponent<UnityEngine.UI.Button>().onClick.Invoke()));
 		Assert.Null(Wait(cb => FriendManager.Instance.CancelFriendRequest(carolId, cb)));
 		Assert.True(RunUntil(() => FriendManager.Instance.Requests.Count == 0));
 		Assert.Empty(FriendManager.Instance.Friends);
@@ -247,7 +247,7 @@ public class SocialTests : Stage
 			string fullId = (string)bob.Call("room.create", new JObject())["roomId"];
 			string carolId;
 			Other("Carol", out carolId).Call("room.join", With("roomId", fullId));
-			Assert.Equal(General.ErrorListManager.Instance.GetError("roomFull").ErrorMessage, OutGameTests.ErrorDialogMessage(() =>
+			Assert.Equal(General.ErrorListManager.Instance.GetError("roomFull").ErrorMessage, ErrorDialogMessage(() =>
 			{
 				input.GetInputField().text = fullId;
 				Part<UnityEngine.UI.Button[]>(input, "m_ButtonList")[0].onClick.Invoke();
