@@ -88,32 +88,39 @@ public class OutGameTests : Stage
 	[Fact]
 	public void J5_ProfileNameCommentAndAvatarChangeTheUserTome()
 	{
+		// A player who has not battled yet: the Terminal's start sets up all four screens (the replay
+		// screen finding no replay of the player's own) and shows the top.
 		StartAndLogin();
+		Terminal.TerminalController terminal = TerminalScene();
+		Terminal.TerminalTopController top = terminal.TopController;
+		General.CommonDialogInputSelect input = General.CommonDialogManager.Instance.DialogInputSelect;
+		Action<Action, string> edit = (open, text) =>
+		{
+			open();
+			PlayerLoop.Frame();
+			input.GetInputField().text = text;
+			Part<Button[]>(input, "m_ButtonList")[0].onClick.Invoke();
+		};
+		edit(top.OnClickNameEdit, "Agent K");
+		Assert.True(RunUntil(() => Part<Text>(top, "m_PlayerName").text == "Agent K"));
+		edit(top.OnClickMessageEdit, "Hello there");
+		Assert.True(RunUntil(() => Part<Text>(top, "m_Message").text == "Hello there"));
+		// The avatar picker's third agent.
+		top.OnClickAvatarChange();
+		PlayerLoop.Frame();
+		Terminal.TerminalAvatarSelectPanel picker = Part<Terminal.TerminalAvatarSelectPanel>(top, "m_AvatarSelect");
+		Part<Button>(picker.GetComponentsInChildren<Terminal.TerminalAvatarSelectButton>()[2], "button").onClick.Invoke();
 		IUser user = UserDataManager.Instance.User;
-		Assert.Null(Wait(cb => user.SetName("Agent K", cb)));
-		Assert.Null(Wait(cb => user.SetDescription("Hello there", cb)));
-		Assert.Null(Wait(cb => user.SetAvatarId(3, cb)));
-		Assert.True(RunUntil(() => user.AvatarId == 3));
+		Assert.True(RunUntil(() => user.AvatarId == 2));
 		Assert.Equal("Agent K", user.Name);
 		Assert.Equal("Hello there", user.Description);
-		// An NG word in the comment is refused and the comment kept.
-		Assert.NotNull(Wait(cb => user.SetDescription("badword", cb)));
-		Assert.Equal("Hello there", UserDataManager.Instance.User.Description);
 
-		// The Terminal top sets up and shows the friend ID as the server holds it, 3-3-3.
-		Terminal.TerminalTopController top = TerminalTop();
+		// The top shows the friend ID as the server holds it, 3-3-3.
 		string friendId = (string)GameServer.Server.Instance.Connect().Get("friends", new JObject { { "userId", GameSettings.UserId } })["friendId"];
 		Assert.Equal(friendId.Substring(0, 3) + " " + friendId.Substring(3, 3) + " " + friendId.Substring(6, 3), Part<Text>(top, "m_FriendID").text);
-		Assert.Equal("Hello there", Part<Text>(top, "m_Message").text);
 
 		// The comment edit with an NG word ends in the game's dialog with the error list's message.
-		Assert.Equal(General.ErrorListManager.Instance.GetError("NGWord").ErrorMessage, ErrorDialogMessage(() =>
-		{
-			top.OnClickMessageEdit();
-			PlayerLoop.Frame();
-			General.CommonDialogManager.Instance.DialogInputSelect.GetInputField().text = "badword";
-			Part<Button[]>(General.CommonDialogManager.Instance.DialogInputSelect, "m_ButtonList")[0].onClick.Invoke();
-		}));
+		Assert.Equal(General.ErrorListManager.Instance.GetError("NGWord").ErrorMessage, ErrorDialogMessage(() => edit(top.OnClickMessageEdit, "badword")));
 		Assert.Equal("Hello there", Part<Text>(top, "m_Message").text);
 	}
 

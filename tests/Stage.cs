@@ -453,19 +453,30 @@ public abstract class Stage : IDisposable
 		throw new ArgumentException(field);
 	}
 
-	/// <summary>The Terminal scene's top screen, set up as TerminalController sets it up (with the managers and dialogs of the scenes before).</summary>
-	public static Terminal.TerminalTopController TerminalTop()
+	/// <summary>
+	/// The Terminal scene: TerminalController with its four screens in its list (top, player file, ranking,
+	/// replay, in eTerminalMenu's order), the avatar picker's agent button prefab, the scene's voice player;
+	/// the BGM player, the game and system data, the managers and dialogs of the scenes before. Its start
+	/// sets up every screen and then shows the top; gives the controller once the top is shown.
+	/// </summary>
+	public static Terminal.TerminalController TerminalScene()
 	{
+		GameData();
 		SceneManagers();
 		Dialogs();
 		new GameObject("ErrorLogging").AddComponent<General.ErrorLogging>();
 		new GameObject("MissionManager").AddComponent<Mission.MissionManager>();
+		new GameObject("GeneralSystemDataManager").AddComponent<General.GeneralSystemDataManager>();
+		new GameObject("SoundObject").AddComponent<General.SoundObjectManager>();
+		new GameObject("TerminalSE").AddComponent<Terminal.TerminalSEManager>();
+		Terminal.TerminalController terminal = Screen<Terminal.TerminalController>();
 		Terminal.TerminalTopController top = Screen<Terminal.TerminalTopController>();
-		top.gameObject.SetActive(true);
-		bool done = false;
-		top.StartCoroutine(Wrap(top.Setup(), () => done = true));
-		Assert.True(RunUntil(() => done), "Terminal top not set up");
-		return top;
+		Wire(Part<Terminal.TerminalAvatarSelectPanel>(top, "m_AvatarSelect"), "agentButton", Asset(Screen<Terminal.TerminalAvatarSelectButton>()));
+		Wire(terminal, "m_TerminalList", new List<Terminal.TerminalControllerBase> { top, Screen<Terminal.PlayerFileController>(),
+			Screen<Terminal.RankingController>(), Screen<Terminal.ReplayController>() });
+		terminal.gameObject.SetActive(true);
+		Assert.True(RunUntil(() => terminal.TopController.gameObject.activeSelf && terminal.NextMode == Terminal.eTerminalMenu.MAX), "Terminal not started");
+		return terminal;
 	}
 
 	/// <summary>
