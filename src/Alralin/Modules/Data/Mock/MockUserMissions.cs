@@ -60,8 +60,14 @@ namespace Alralin.Modules.Data.Mock
         {
             foreach (var update in updates)
             {
-                // First throws for an update type with no requirement; no error callback is sent
-                // then.
+                // An update type with no requirement is reported through the callback as an error.
+                if (!staticDataMock.Any(sdm => sdm.Key.Type == update.Type))
+                {
+                    callback(new Exception("No Mission requirement for this update type"));
+
+                    return;
+                }
+
                 var staticMission = staticDataMock.First(sdm => sdm.Key.Type == update.Type);
 
                 var userMissions = missions.FindAll(m => m.MissionId == staticMission.Value);
@@ -77,9 +83,9 @@ namespace Alralin.Modules.Data.Mock
                     {
                         mockUserMission.SetValue(newValue);
 
-                        // Reaching the target marks the mission Completed, even if it was already
+                        // Reaching the target marks the mission Completed, unless it was already
                         // Collected.
-                        if (userMission.GetValue() == int.Parse(staticMission.Key.Value))
+                        if (userMission.GetValue() == int.Parse(staticMission.Key.Value) && mockUserMission.State != MissionState.Collected)
                         {
                             mockUserMission.State = MissionState.Completed;
                         }
