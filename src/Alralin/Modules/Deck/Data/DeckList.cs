@@ -45,12 +45,12 @@ namespace Alralin.Modules.Deck.Data {
 			// Replaces the list instead of clearing it, so collections handed out earlier keep the
 			// old decks.
 			decks = new List<IDeck> ();
-			int index = 0;
+			int index = -1;
 			
 			foreach (var deckTome in data.Children()) {
-				// Empty or non-object entries are skipped without taking an index, so DeckId
-				// counts only kept decks and can drift from the server array position if any entry
-				// is skipped.
+				index++;
+				// Empty or non-object entries are skipped but still take an index, so DeckId
+				// matches the server array position.
 				if (!deckTome.HasValues)
 					continue;
 				TomeObject tObject = deckTome as TomeObject;
@@ -58,7 +58,6 @@ namespace Alralin.Modules.Deck.Data {
 					continue;
 				
 				decks.Add (new Data.Deck (index, tObject));
-				index++;
 			}
 		}
 
