@@ -48,6 +48,7 @@ namespace Alralin.Modules.Deck
 				state = ModuleState.Session;
 				// A new session drops the cached DeckList so the next Decks read builds one over
 				// the newly loaded tome.
+				decksTome = null;
 				if(decks != null) {
 					CleanSession();
 				}
@@ -63,7 +64,7 @@ namespace Alralin.Modules.Deck
 				};
 				
 				Archivist.MGet(query, null, (error, results) => {
-					// On a load error the state stays Session and decksTome keeps its old value.
+					// On a load error the state stays Session and decksTome stays null.
 					if(error != null) {
 						Log.Error(this + " Could not setup user data:", error);
 						return;
@@ -88,7 +89,7 @@ namespace Alralin.Modules.Deck
 		{
 			get
 			{
-				// Returns null until the first load finishes.
+				// Returns null until the current session's load finishes.
 				if(decksTome == null) {
 					// module not resolved
 					return null;
