@@ -81,6 +81,12 @@ namespace Alralin.Modules.Friend
 
                 ListFriends((friends, error) =>
                 {
+                    if (error != null)
+                    {
+                        Log.Error(error);
+                        return;
+                    }
+
                     // Handlers are attached before the initial lists are copied in, but both run
                     // on the same callback path. The Add helpers also skip any UserId that is
                     // already present.
