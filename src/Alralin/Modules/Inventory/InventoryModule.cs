@@ -81,6 +81,7 @@ namespace Alralin.Modules.Inventory
                         }
 
                         inventoryTome = results["cardInventory"] as TomeObject;
+                        userInventory = null;
 
                         state = ModuleState.Ready;
                         Log.Debug(this + " Setup finished: ", results);
