@@ -98,6 +98,7 @@ namespace Alralin.Modules.Item
                     // The tome is replaced only on success; after an error the tome from the
                     // previous session stays.
                     userTome = results["items"] as TomeObject;
+                    userItems = null;
 
                     state = ModuleState.Ready;
                     Log.Debug(this + " Setup finished: ", results);
