@@ -81,6 +81,7 @@ namespace Alralin.Modules.Joker
 
                             // This overwrites the previous session's tome only on success.
                             jokerTome = results["userJokers"] as TomeObject;
+                            userJokers = null;
 
                             state = ModuleState.Ready;
                             Dortario.Utils.Logger.Log.Debug(this + " Setup finished: ", results);
