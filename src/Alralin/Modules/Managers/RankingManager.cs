@@ -64,7 +64,7 @@ namespace Alralin.Modules.Managers
 
 		/// <summary>
 		/// The entry just before the current season in schedule order, or null when no season has
-		/// started yet.
+		/// started yet or the current season is the first entry.
 		/// </summary>
 		public IRankingSchedule LastSeason 
 		{
@@ -74,8 +74,10 @@ namespace Alralin.Modules.Managers
 				IRankingSchedule currentSeason = this.CurrentSeason;
 				if (currentSeason != null)
 				{
-					// Relies on the current season having a predecessor in the list.
-					IRankingSchedule lastSeason = schedule[schedule.IndexOf(this.CurrentSeason) - 1];
+					// The first season in the list has no predecessor.
+					int currentSeasonIndex = schedule.IndexOf(currentSeason);
+					if (currentSeasonIndex <= 0) return null;
+					IRankingSchedule lastSeason = schedule[currentSeasonIndex - 1];
 					return lastSeason;
 				}
 
