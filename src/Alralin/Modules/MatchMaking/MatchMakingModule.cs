@@ -115,7 +115,7 @@ namespace Alralin.Modules.MatchMaking
             }
 
             // not managed here
-            if (gameData.Type == "friend")
+            if (gameData.Type == "friend" || gameData.Type == "room")
             {
                 return;
             }
