@@ -61,8 +61,9 @@ namespace Alralin.Modules.Reward.Data
 		public int Rp { get; private set; }
 
 		/// <summary>
-		/// Has no JsonProperty attribute, and its setter is private.
+		/// Has a JsonProperty attribute, and its setter is private.
 		/// </summary>
+		[JsonProperty]
 		public List<MageRewardItem> Items { get; private set; }
 
 		/// <summary>
