@@ -49,57 +49,57 @@ namespace Alralin.Modules.StaticData {
 		void ParsingTask (object data) {
 			BackgroundParserData parserData = data as BackgroundParserData;
 
-			// Indexing a missing key returns null, so HasValues would throw. Every key checked
-			// here must exist in Data, even when its value is empty.
-			if (parserData.Data["cards"].HasValues && parserData.Data["cardText"].HasValues ) {
+			// Indexing a missing key returns null, so HasData treats a missing key like an empty
+			// one.
+			if (HasData(parserData.Data, "cards") && HasData(parserData.Data, "cardText") ) {
 				parserData.Cards = ParseCardsJson (parserData.Data["cards"], parserData.Data["cardText"]);
 			} else {
 				Log.Error(this + " Can't parse Cards Data", parserData.Data);
 			}
 
-			if (parserData.Data["cardRp"].HasValues ) {
+			if (HasData(parserData.Data, "cardRp") ) {
 				parserData.CardRp = ParseCardsRPJson (parserData.Data["cardRp"]);
 			} else {
 				Log.Error(this + " Can't parse Cards RP Data", parserData.Data);
 			}
 
-			if (parserData.Data["abilities"].HasValues && parserData.Data["abilitiesText"].HasValues ) {
+			if (HasData(parserData.Data, "abilities") && HasData(parserData.Data, "abilitiesText") ) {
 				parserData.Abilities = ParseAbilitiesJson (parserData.Data["abilities"], parserData.Data["abilitiesText"]);
 			} else {
 				Log.Error(this + " Can't parse Abilities Data", parserData.Data);
 			}
 
-			if (parserData.Data["jokers"].HasValues && parserData.Data["jokersText"].HasValues ) {
+			if (HasData(parserData.Data, "jokers") && HasData(parserData.Data, "jokersText") ) {
 				parserData.Jokers = ParseJokersJson (parserData.Data["jokers"], parserData.Data["jokersText"]);
 			} else {
 				Log.Error(this + " Can't parse Jokers Data", parserData.Data);
 			}
 
-			if (parserData.Data["packs"].HasValues) {
+			if (HasData(parserData.Data, "packs")) {
 				parserData.Packs = ParsePackJson (parserData.Data["packs"]);
 			} else {
 				Log.Error(this + " Can't parse Packs Data", parserData.Data);
 			}
 
-			if (parserData.Data["missions-daily"].HasValues) {
+			if (HasData(parserData.Data, "missions-daily")) {
 				parserData.MissionsDaily = ParseDailyMissionsJson (parserData.Data["missions-daily"]);
 			} else {
 				Log.Error(this + " Can't parse Daily Mission Data", parserData.Data);
 			}
 
-			if (parserData.Data["missions-normal"].HasValues) {
+			if (HasData(parserData.Data, "missions-normal")) {
 				parserData.MissionsNormal = ParseNormalMissionsJson (parserData.Data["missions-normal"]);
 			} else {
 				Log.Error(this + " Can't parse Normal Mission Data", parserData.Data);
 			}
 
-			if (parserData.Data["ranks"].HasValues) {
+			if (HasData(parserData.Data, "ranks")) {
 				parserData.Ranks = ParseRankJson (parserData.Data["ranks"]);
 			} else {
 				Log.Error(this + " Can't parse Ranks Data", parserData.Data);
 			}
 
-			if (parserData.Data["ngWords"].HasValues) {
+			if (HasData(parserData.Data, "ngWords")) {
 				parserData.NGWords = ParseNGWordsJson (parserData.Data["ngWords"]);
 			} else {
 				Log.Error(this + " Can't parse NGWords Data", parserData.Data);
@@ -107,29 +107,34 @@ namespace Alralin.Modules.StaticData {
 
 			// Limits and products are parsed only as a pair. If either key is empty, both
 			// ShopLimit and ShopProduct stay null.
-			if (parserData.Data["shop"].HasValues && parserData.Data["shop-spendingLimit"].HasValues) {
+			if (HasData(parserData.Data, "shop") && HasData(parserData.Data, "shop-spendingLimit")) {
 				parserData.ShopLimit = ParseShopLimitJson (parserData.Data["shop-spendingLimit"]);
 				parserData.ShopProduct = ParseShopProductJson (parserData.Data["shop"]);
 			} else {
 				Log.Error(this + " Can't parse Shop Data", parserData.Data);
 			}
 
-			if (parserData.Data["dob-rank"].HasValues) {
+			if (HasData(parserData.Data, "dob-rank")) {
 				parserData.DobRank = ParseDobRankJson (parserData.Data["dob-rank"]);
 			} else {
 				Log.Error(this + " Can't parse DobRank Data", parserData.Data);
 			}
 
-			if (parserData.Data["ranking-ap-schedule"].HasValues) {
+			if (HasData(parserData.Data, "ranking-ap-schedule")) {
 				parserData.ApRankingSchedules = ParseApRankingSchedule (parserData.Data["ranking-ap-schedule"]);
 			} else {
 				Log.Error(this + " Can't parse Ap Ranking Schedule Data", parserData.Data);
 			}
-			if (parserData.Data["goldFrame"].HasValues) {
+			if (HasData(parserData.Data, "goldFrame")) {
 				parserData.GoldFrameItems = ParseGoldFrameItems (parserData.Data["goldFrame"]);
 			} else {
 				Log.Error(this + " Can't parse Gold Frame Data", parserData.Data);
 			}
+		}
+
+		private bool HasData (JToken data, string key) {
+			JToken token = data[key];
+			return token != null && token.HasValues;
 		}
 
 		/// <summary>
