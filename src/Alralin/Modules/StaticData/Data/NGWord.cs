@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Globalization;
 
 using Alralin.Modules.Managers;
 
@@ -66,25 +67,32 @@ namespace Alralin.Modules.StaticData.Data
         /// <summary>
         /// Masks every occurrence of each matched word with one replacer per character, so the
         /// string keeps its length when the replacer is a single character. Positions are found in
-        /// the normalized text and applied to the original.
+        /// the normalized text and mapped back to the original characters.
         /// </summary>
         public static string Sanitize(string str, string replacer = "*")
         {
             var matches = GetMatches(str);
 
-            var normalized = Normalize(str);
+            var starts = new List<int>();
+            var ends = new List<int>();
+            var normalized = NormalizeWithMap(str, starts, ends);
 
             foreach (var match in matches)
             {
-                var indexes = normalized.IndexOfAll(Normalize(match));
+                var word = Normalize(match);
+                if (word.Length == 0) continue;
 
-                var repeated = string.Concat(Enumerable.Repeat(replacer, match.Length).ToArray());
+                var indexes = normalized.IndexOfAll(word);
 
                 foreach (var index in indexes)
                 {
+                    var start = starts[index];
+                    var length = ends[index + word.Length - 1] - start;
+                    var repeated = string.Concat(Enumerable.Repeat(replacer, length).ToArray());
+
                     // With a single-character replacer, one replacement does not shift later
                     // indexes.
-                    str = str.Remove(index, match.Length).Insert(index, repeated);
+                    str = str.Remove(start, length).Insert(start, repeated);
                 }
             }
 
@@ -118,6 +126,24 @@ namespace Alralin.Modules.StaticData.Data
         static string Normalize(string text)
         {
             return text.Normalize(NormalizationForm.FormKC).ToLowerInvariant();
+        }
+
+        static string NormalizeWithMap(string text, List<int> starts, List<int> ends)
+        {
+            var builder = new StringBuilder();
+            var elements = StringInfo.GetTextElementEnumerator(text);
+            while (elements.MoveNext())
+            {
+                var element = elements.GetTextElement();
+                var normalizedElement = Normalize(element);
+                for (int i = 0; i < normalizedElement.Length; i++)
+                {
+                    starts.Add(elements.ElementIndex);
+                    ends.Add(elements.ElementIndex + element.Length);
+                }
+                builder.Append(normalizedElement);
+            }
+            return builder.ToString();
         }
     }
 }
