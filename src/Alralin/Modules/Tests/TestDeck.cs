@@ -237,9 +237,9 @@ namespace Alralin.Modules.Tests
                         return;
                     }
 
-                    // The 40 highest static card ids; the first is dropped and the VR card
-                    // appended, which keeps 40 cards and includes the unowned card.
-                    List<int> deck40 = GetNotOwnDeck();
+                    // A valid deck of owned cards; the first is dropped and the VR card
+                    // appended, which keeps the card count and includes the unowned card.
+                    List<int> deck40 = GetDeckValid();
                     deck40.RemoveAt(0);
                     deck40.Add(ucCardId);
 
