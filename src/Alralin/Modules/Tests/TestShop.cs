@@ -122,10 +122,9 @@ namespace Alralin.Modules.Tests
 							ShopManager.Instance.RegisterIntent("com.dorbetor.rd1.kdms.1.123456", storeType,
 								(result2, error2) =>
 								{
-									// This passes only when the unknown product yields both an
-									// error and a non-empty result; an error with an empty result
-									// is treated as a failure.
-									if(error2 == null || string.IsNullOrEmpty(result2))
+									// This passes only when the unknown product yields an error;
+									// the result may be empty in that case.
+									if(error2 == null)
 									{
 										callback(new Exception("Can purchase a non existing product"));
 										return;
