@@ -94,6 +94,7 @@ namespace Alralin.Modules.Tutorial {
 
 						// Parse tutorial data
 					    this.tutorialInit = results as JObject;
+					    this.tutorial = null;
 
 					    this.state = ModuleState.Ready;
 					}
