@@ -117,8 +117,8 @@ namespace Alralin.Modules.User
 				state = ModuleState.Session;
 
 				// Cached wrappers are dropped so the getters rebuild them from the new tomes. This
-				// runs only if UserData was read in the earlier session.
-				if (userData != null)
+				// runs only if any wrapper was read in the earlier session.
+				if (userData != null || userStats != null || stats != null)
 				{
 					CleanSession();
 				}
@@ -164,6 +164,9 @@ namespace Alralin.Modules.User
 					userTome = results["tUser"] as TomeObject;
                     userStatsTome = results["tUserStats"] as TomeObject;
                     statsTome = results["tStats"] as TomeObject;
+                    userData = null;
+                    userStats = null;
+                    stats = null;
 
                     state = ModuleState.Ready;
                 });
