@@ -97,6 +97,8 @@ public class AtomManager : SingletonMonoBehaviour<AtomManager>
 	/// </summary>
 	public IEnumerator CheckCodeIntegrity()
 	{
+		m_errorType = eErrorType.NONE;
+
 		//ローディングを表示する。
 		SingletonMonoBehaviour<LoadingWindowManager>.Instance.Open(LoadingWindowManager.OpenType.CONNECTING);
 
@@ -107,8 +109,8 @@ public class AtomManager : SingletonMonoBehaviour<AtomManager>
 			if (exception != null)
 			{
 				Debug.Log (exception);
-				// Nothing shown resets m_errorType to NONE, so once an error is set it remains for
-				// later calls, including the retry.
+				// m_errorType is reset to NONE at the start of each check, so this error applies
+				// only to the current call.
 				m_errorType = eErrorType.NETWORK;
 				return;
 			}
