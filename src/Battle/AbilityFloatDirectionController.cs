@@ -24,7 +24,7 @@ namespace Battle
 			this.m_Mask = null;
 
 			// The catch only covers exceptions thrown while the request is being set up; errors
-			// reported through the stream itself are not handled here.
+			// reported through either stream are handled by its error callback.
 			try
 			{
 				SingletonMonoBehaviour<CardResourcesManager>.Instance.GetUnitAbilityImage(cardInfo)
@@ -42,6 +42,17 @@ namespace Battle
 							{
 								callBack();
 							}
+						}
+					}, ex =>
+					{
+						Debug.Log("VR/PRアビリティ発動画像読み込み失敗");
+						this.m_Main = null;
+						this.m_Mask = null;
+						this.SetSprite(this.transform.FindChild(Obj_VRMesh1).GetComponent<SpriteRenderer>(), this.m_Main, this.m_Mask);
+						this.SetSprite(this.transform.FindChild(Obj_VRMesh2).GetComponent<SpriteRenderer>(), this.m_Main, this.m_Mask);
+						if (null != callBack)
+						{
+							callBack();
 						}
 					}).AddTo(this);
 
@@ -75,6 +86,17 @@ namespace Battle
 							{
 								callBack();
 							}
+						}
+					}, ex =>
+					{
+						Debug.Log("VR/PRアビリティ発動マスク画像読み込み失敗");
+						this.m_Main = null;
+						this.m_Mask = null;
+						this.SetSprite(this.transform.FindChild(Obj_VRMesh1).GetComponent<SpriteRenderer>(), this.m_Main, this.m_Mask);
+						this.SetSprite(this.transform.FindChild(Obj_VRMesh2).GetComponent<SpriteRenderer>(), this.m_Main, this.m_Mask);
+						if (null != callBack)
+						{
+							callBack();
 						}
 					}).AddTo(this);
 

@@ -31,6 +31,11 @@ namespace UniRx
 			return RxSubscribe.Subscribe(source, onNext, s_Throw, onCompleted);
 		}
 
+		public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError)
+		{
+			return RxSubscribe.Subscribe(source, onNext, onError, s_Nop);
+		}
+
 		public static IDisposable SubscribeWithState<T, TState>(this IObservable<T> source, TState state, Action<T, TState> onNext)
 		{
 			return RxSubscribe.Subscribe(source, v => onNext(v, state), s_Throw, s_Nop);
