@@ -16,8 +16,8 @@ namespace Battle
         // Manager 実体を保持するDictionary
         private Dictionary<string, AbilityInfo> m_abilityList;
         /// <summary>
-        /// Id-to-name reverse index. It stores the original name, so an entry that had to be
-        /// renamed with a trailing "_" is still reached by its own name, not the renamed key.
+        /// Id-to-name reverse index. Load stores the key actually used, so an entry that had to be
+        /// renamed with a trailing "_" is reached by its renamed key, not the original name.
         /// </summary>
         private Dictionary<int, string> m_abilityIdNameList;
 
@@ -186,19 +186,24 @@ namespace Battle
                 info.Efficacy2.EfficacyParams[3] = data["効果パラメータ2"][3].AsInt;
                 info.Efficacy2.EfficacyParams[4] = data["効果パラメータ2"][4].AsInt;
 
-                // Add throws on a duplicate name. The second entry is then stored under name +
-                // "_", e.g. "Foo" becomes "Foo_". A third duplicate would throw here again.
+                // Add throws on a duplicate name. Each later entry then gets "_" appended until
+                // its key is unused, e.g. "Foo" becomes "Foo_", then "Foo__".
+                var key = info.Name;
                 try
                 {
-                    m_abilityList.Add(info.Name, info);
+                    m_abilityList.Add(key, info);
                 }
                 catch
                 {
-                    m_abilityList.Add(info.Name + "_", info);
+                    while (m_abilityList.ContainsKey(key))
+                    {
+                        key += "_";
+                    }
+                    m_abilityList.Add(key, info);
                 }
 
                 // Add throws on a duplicate id, which aborts the rest of the load.
-                m_abilityIdNameList.Add(info.Id, info.Name);
+                m_abilityIdNameList.Add(info.Id, key);
             }
         }
 
@@ -318,18 +323,23 @@ namespace Battle
                     }
                 }
 
-                // The same duplicate-name handling as in the JSON path: the second entry gets a
-                // "_" suffix.
+                // Duplicate-name handling like the JSON path: each later entry gets "_" appended
+                // until its key is unused.
+                var key = info.Name;
                 try
                 {
-                    m_abilityList.Add(info.Name, info);
+                    m_abilityList.Add(key, info);
                 }
                 catch
                 {
-                    m_abilityList.Add(info.Name + "_", info);
+                    while (m_abilityList.ContainsKey(key))
+                    {
+                        key += "_";
+                    }
+                    m_abilityList.Add(key, info);
                 }
 
-                m_abilityIdNameList.Add(info.Id, info.Name);
+                m_abilityIdNameList.Add(info.Id, key);
             }
         }
 
