@@ -229,8 +229,9 @@ namespace Battle
         {
             //Outアニメーションを再生
             m_Anim.Play(AnimName[(int)Anim.Out]);
-            // Hide only plays the Out animation and clears the handle. It does not stop a running
-            // TextWriter, which will still call OnTextWriterEnd later.
+            // Hide plays the Out animation, stops a running TextWriter and clears the handle.
+            if(m_Cor != null)
+                StopCoroutine(m_Cor);
             m_Cor = null;
         }
 
