@@ -42,6 +42,7 @@ namespace Battle
             if(m_Info.BreakCardHandIndexes.Count == 0)
             {
                 // 演出なく終了
+                OperationControllerBase.Instance.HandLockRelease();
                 StateChange(ActionState.Leave);
             }
 
