@@ -575,6 +575,10 @@ namespace Battle
                 var isSelf = param.turn == serverUnitInfo.Turn;
                 var selfp = BattleContext.Instance.GetPlayer(isSelf);
                 unit = selfp.Field.GetUnitControllerFromIndex(serverUnitInfo.Index);
+                if (unit == null)
+                {
+                    continue;
+                }
 
                 GameObject effect = null;
 
@@ -609,7 +613,7 @@ namespace Battle
                 }
                 else
                 {
-                    // Unlike the branch above, this path does not check for a null unit.
+                    // This path relies on the null unit check at the top of the loop.
                     SingletonMonoBehaviour<BattleEffectManager>.Instance.PlayEffect(srEffect, null, unit.gameObject.transform.position + Vector3.back);
                     result = true;
                 }
