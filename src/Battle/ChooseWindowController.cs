@@ -135,9 +135,8 @@ namespace Battle
             onEntryCallBack = entryCallBack;
 
             m_ViewCards.Clear();
-            // The caller's list is kept by reference rather than copied, so the caller must not
-            // change it while the window is open.
-            m_ViewCards = list;
+            // The caller's cards are copied into the window's own list.
+            m_ViewCards.AddRange(list);
 
             ChangeActive(true);
 
