@@ -54,8 +54,8 @@ namespace Battle
                 string saveData = LoadTextData(DeckFilePathHelper.GetDeckFilePlayerPrefsSaveKey(deckNo, GAME_TYPE.NORMAL));
                 // The result is stored on the cached instance, not on this object, so Data on the
                 // found instance reflects the last load.
-                _instance.m_Data= JsonUtility.FromJson<UserDeckData>(saveData);
-                return _instance.m_Data;
+                Instance.m_Data= JsonUtility.FromJson<UserDeckData>(saveData);
+                return Instance.m_Data;
             }
             return null;
         }
