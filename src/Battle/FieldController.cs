@@ -139,6 +139,10 @@ namespace Battle
                 // it out of m_Units.
                 RemoveUnit(unit);
             }
+            if (removeList.Count > 0)
+            {
+                AlignUnits();
+            }
 
             // Unitデータの更新
             // Unit数を再取得する
