@@ -75,6 +75,12 @@ namespace Battle
             }
             else if ( (int)slider.value > value )
             { 
+                if( m_Col != null )
+                {
+                    StopCoroutine( m_Col );
+                    m_Col = null;
+                    m_EffectHandler.SetActive( false );
+                }
                 slider.value = value;
                 m_EffectJokerMax.gameObject.SetActive( value == m_MaxValue );
             }
@@ -132,6 +138,7 @@ namespace Battle
             {
                 yield return new WaitForFixedUpdate();
             }
+            m_EffectHandler.SetActive( false );
 
             // 最大値演出表示判別
             m_EffectJokerMax.gameObject.SetActive( toValue == m_MaxValue );
