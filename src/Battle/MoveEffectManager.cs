@@ -79,7 +79,7 @@ namespace Battle {
 			Transform root = BattleObjects.Get<Transform>( EObject.Field );
 
 			//始点と終点の数が異なる場合の補完
-			int len = Mathf.Max( startPositions.Count, targetPositions.Count );
+			int len = ( startPositions.Count == 0 || targetPositions.Count == 0 ) ? 0 : Mathf.Max( startPositions.Count, targetPositions.Count );
 			for (int i = 0; i < len; i++) {
 				//ここでプレハブを読んで生成
 				var obj = GameObject.Instantiate( ctrlPrefab );
