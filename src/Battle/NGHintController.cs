@@ -47,7 +47,7 @@ namespace Battle
         /// </summary>
         private static readonly string[] NGText = 
         {  
-            "同属性のユニットに重ねてください",
+            "進化するカードが破棄領域にあります",
             "出せるユニットは５体までです",
             "ＣＰが不足しています",
             "使用条件を満たしていません",
