@@ -39,6 +39,10 @@ namespace Battle
 
         private Coroutine m_DrawCoroutine = null;
 
+        // 実行中のドローの一覧と、まだ渡していない終了コールバック
+        private List<Battle.Server.ServerCardInfo> m_DrawList = null;
+        private UnityEngine.Events.UnityAction m_DrawEnd = null;
+
         private NGHintController m_NGHint = null;
 
         /// <summary>
@@ -300,11 +304,12 @@ namespace Battle
         /// </summary>
         public void DrawCards(List<Battle.Server.ServerCardInfo> list, UnityEngine.Events.UnityAction end = null, bool isMove = true, bool isSe = true)
         { 
-            // A new draw cancels the running draw sequence. The cancelled run's end callback may
-            // then never fire, and its cards can stay hidden.
+            // A new draw cancels the running draw sequence. The cancelled run's cards are shown
+            // and its end callback is called if it had not been handed to an effect yet.
             if (m_DrawCoroutine != null)
             {
                 StopCoroutine(m_DrawCoroutine);
+                FinishCancelledDraw();
             }
             // The coroutine only starts here and yields later, so the joker sound and voice below
             // are picked in the same frame, before the effects run.
@@ -348,6 +353,9 @@ namespace Battle
         /// </summary>
         IEnumerator DrawCardOrder(List<Battle.Server.ServerCardInfo> list, UnityEngine.Events.UnityAction end, bool isMove)
         {
+            m_DrawList = list;
+            m_DrawEnd = end;
+
             //カードのポジション配置の順序が反転するので先に配置しちゃう
             var effScale = m_hands.CardScale;
 
@@ -385,6 +393,7 @@ namespace Battle
                 if (i == list.Count - 1)
                 {
                     cbEnd = end;
+                    m_DrawEnd = null;
                 }
 
                 // The card is looked up again by card index because AddCard can fail to return a
@@ -423,9 +432,34 @@ namespace Battle
             // With an empty list neither loop runs, so end is called here.
             if (list.Count == 0 && end != null)
             {
+                m_DrawEnd = null;
                 end();
             }
+            m_DrawList = null;
             yield break;
+        }
+
+        // 中断されたドローのカードを表示し、未通知の終了コールバックを呼ぶ
+        private void FinishCancelledDraw()
+        {
+            if (m_DrawList != null)
+            {
+                for (int i = 0; i < m_DrawList.Count; i++)
+                {
+                    HandCardController ctrl = m_hands.GetCardFromCardIndex(m_DrawList[i].Index);
+                    if (ctrl != null)
+                    {
+                        ctrl.SetActive(true);
+                    }
+                }
+            }
+            m_DrawList = null;
+            UnityEngine.Events.UnityAction prevEnd = m_DrawEnd;
+            m_DrawEnd = null;
+            if (prevEnd != null)
+            {
+                prevEnd();
+            }
         }
 
         //表示用
