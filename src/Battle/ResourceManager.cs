@@ -95,11 +95,11 @@ namespace Battle
 		protected IObservable<T2> Load( T1 e )
 		{
 			// Both the path and the name are lowercased before lookup. The result is cached only
-			// when the observable emits; two overlapping loads of one key would both Add, and the
-			// second throws.
+			// when the observable emits; two overlapping loads of one key both store it, and the
+			// later one replaces the earlier.
 			return AssetLoader.Instance.GetAsset<T2>(Path[ e ][ 0 ].ToLower(), Path[ e ][ 1 ].ToLower() ).SelectMany( res =>
 					{
-						m_Prefabs.Add( e, res );
+						m_Prefabs[ e ] = res;
 						return Observable.Return( res );
 					}
 					);
