@@ -10,14 +10,14 @@ namespace Battle
         {
             Transform parent = transform.FindChild("Digits");
 
-            // A child without an Image stops collection early, so later digits are not coloured.
+            // A child without an Image is skipped, so it is not coloured.
             foreach (Transform child in parent)
             {
                 Image image = child.GetComponent<Image>();
                 if (image == null)
                 {
                     Debug.Log(child.name + "にImageがない");
-                    return;
+                    continue;
                 }
 
                 m_Objects.Add(image);
