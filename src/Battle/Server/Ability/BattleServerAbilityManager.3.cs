@@ -685,14 +685,14 @@ namespace Battle.Server.Ability
 
                     if (0 == baseFlag)
                     {
-                        // For a multiplier below 1, bp becomes the scaled BP itself. For example,
-                        // 4000 at 0.5 gives 2000.
+                        // For a multiplier below 1, bp becomes the (negative) change. For example,
+                        // 4000 at 0.5 gives -2000.
                         if (1 > val)
                         {
-                            bp = (int)((float)bp * val);
+                            bp = (int)((float)bp * val) - bp;
                             if ( 0 == type)	// Damage
                             {
-                                if ( ! unit.CheckBpDamage(bp, ablInfo.m_UsePlayer) ) {
+                                if ( ! unit.CheckBpDamage(-bp, ablInfo.m_UsePlayer) ) {
                                     unitList.Remove(unit);
                                     if (!healCandidate.Contains(unit))
                                     {
