@@ -429,16 +429,15 @@ namespace Battle.Server.Ability {
 				return false;
 			}
 			//	上限枚数以上は扱わない
-			if (efficacy.EfficacyParams[2] < drawMax) {
-				drawMax = efficacy.EfficacyParams[2];
+			if (efficacy.EfficacyParams[3] < drawMax) {
+				drawMax = efficacy.EfficacyParams[3];
 			}
 			//	対象リストを作成
 			List<ServerCardInfo> tarCardList = new List<ServerCardInfo>();
 			GetCardInfoList(player, Ability_TargetType.Deck, tarCardList);
 			//	対象限定
 			GetCardInfoListByBaseCost(tarCardList, tarCardList, efficacy.EfficacyParams[0], (Op)(efficacy.EfficacyParams[1]));
-			// Param 2 also supplies the category filter, so the cap and the category share one
-			// value.
+			// Param 2 (Z) supplies the category filter, separate from the cap in param 3 (A).
 			GetCardInfoListByCategory(tarCardList, tarCardList, (CardCategory)(efficacy.EfficacyParams[2]), Op.Equal);
 
 			//	対象がなければ効果失敗
