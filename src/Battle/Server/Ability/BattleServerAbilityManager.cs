@@ -959,7 +959,7 @@ namespace Battle.Server.Ability
 
 					if (cond.CondParams[0] == 2) {
 						GetCardInfoList(selfPlayer, Ability_TargetType.Reserve, rets, true, true);
-						GetCardInfoList(oppoPlayer, Ability_TargetType.Reserve, rets, true, true);
+						GetCardInfoList(oppoPlayer, Ability_TargetType.Reserve, rets, false, true);
 					}
 					else {
 						GetCardInfoList(GetPlayerInfoFromId(cond.CondParams[0]), Ability_TargetType.Reserve, rets, true, true);
@@ -1160,9 +1160,8 @@ namespace Battle.Server.Ability
 				if (checkInfo.Trigger == Ability_TriggerType.Monster) {
 					ServerUnitInfo selfUnit = selfField.GetUnit(checkInfo.TriggerCardHandle);
 					ServerUnitInfo oppoUnit = GetPlayerInfo(GetOpponentId(checkInfo.UserPlayerTurn)).FieldInfo.GetUnit(GetOpponent(checkInfo));
-					if (oppoUnit != null) {
-						// selfUnit comes from the trigger handle on our field and is dereferenced
-						// without a null check.
+					if (selfUnit != null && oppoUnit != null) {
+						// selfUnit comes from the trigger handle on our field; a missing one fails.
 						if (selfUnit.GetBp(true) == oppoUnit.GetBp(true)) {
 							return true;
 						}
@@ -1208,7 +1207,8 @@ namespace Battle.Server.Ability
 						bool[] exist = { false, false, false, false };
 						List<ServerUnitInfo> rets = new List<ServerUnitInfo>();
 						for (int i = 0; i < 4; i++) {
-							GetUnitListByCardId(field.UnitList, rets, holyBeasts[i], Op.Not);
+							rets.Clear();
+							GetUnitListByCardId(field.UnitList, rets, holyBeasts[i], Op.Equal);
 							if (rets.Count > 0) {
 								// exist[] lets each listed id add to cnt at most once, so cnt tops
 								// out at 4.
@@ -1253,15 +1253,16 @@ namespace Battle.Server.Ability
 					ServerPlayerInfo pi = BattleServer.Instance.BattleInfo.GetTurnPlayer(checkInfo.TriggerPlayer);
 					ServerUnitInfo unit = pi.FieldInfo.GetUnit(checkInfo.TriggerCardHandle);
 					int multi = 0;
-					// The trigger unit is dereferenced without a null check, and its base cost is
+					// A missing trigger unit fails. Otherwise its base cost is
 					// compared.
-					if (CheckType((Op)cond.CondParams[1], unit.CardInfo.BaseCardInfo.Cost, cond.CondParams[0], ref multi) > 0) {
+					if (unit != null &&
+						CheckType((Op)cond.CondParams[1], unit.CardInfo.BaseCardInfo.Cost, cond.CondParams[0], ref multi) > 0) {
 						return true;
 					}
 				}
 				break;
 			case Ability_Condition.MyAbilitySummon:
-				if (checkInfo.Timing == Ability_Timing.Summon &&
+				if (checkInfo.Timing == Ability_Timing.AbilitySummon &&
 					GetPlayerId(checkInfo.UserPlayerTurn) == OrgPlayerId &&
 					checkInfo.TriggerCardHandle == checkInfo.UserHandle) {
 					return true;
@@ -1295,7 +1296,8 @@ namespace Battle.Server.Ability
 					int multi = 0;
 					ServerPlayerInfo pi = BattleServer.Instance.BattleInfo.GetTurnPlayer(checkInfo.TriggerPlayer);
 					ServerUnitInfo unit = pi.FieldInfo.GetUnit(checkInfo.TriggerCardHandle);
-					if (CheckType((Op)cond.CondParams[1], unit.GetBp(true), cond.CondParams[0], ref multi) > 0) {
+					if (unit != null &&
+						CheckType((Op)cond.CondParams[1], unit.GetBp(true), cond.CondParams[0], ref multi) > 0) {
 						return true;
 					}
 				}
@@ -1438,7 +1440,8 @@ namespace Battle.Server.Ability
                 break;
 			case Ability_Condition.MyMonsterDirectAttack_XElement_YRace:
 				if (checkInfo.Trigger == Ability_TriggerType.Monster &&
-					GetPlayerId(checkInfo.UserPlayerTurn) == OrgPlayerId) {
+					GetPlayerId(checkInfo.UserPlayerTurn) == OrgPlayerId &&
+					IsDirectAttack()) {
 					CardHandle battleMonIndex = OrgAtkIndex;
 					ServerUnitInfo battleMon = selfField.GetUnit(battleMonIndex);
 					if (battleMon != null) {
@@ -1514,9 +1517,9 @@ namespace Battle.Server.Ability
 					GetPlayerId(checkInfo.UserPlayerTurn) == OrgPlayerId &&
 					checkInfo.TriggerCardHandle == OrgAtkIndex) {
 					ServerUnitInfo unit = selfField.GetUnit(checkInfo.TriggerCardHandle);
-					// The attacking unit is dereferenced without a null check. It passes once that
-					// unit is no longer active.
-					if (!unit.Activate) {
+					// A missing attacking unit fails. It passes once that unit is no longer
+					// active.
+					if (unit != null && !unit.Activate) {
 						return true;
 					}
 				}
@@ -1585,7 +1588,6 @@ namespace Battle.Server.Ability
 
                     GetCardInfoList(selfPlayer, Ability_TargetType.Deck, rets, true, true);
 					GetCardInfoListByCategory(rets, rets, CardCategory.Monster, Op.Equal);
-					GetCardInfoListByCategory(rets, rets, CardCategory.EvoMonster, Op.Equal);
                     if (rets.Count > 0) {
                         return true;
                     }
@@ -1643,7 +1645,8 @@ namespace Battle.Server.Ability
 						checkInfo.Timing == Ability_Timing.BattleDeath) {
 						ServerUnitInfo atker = selfField.GetUnit(GetProponent(checkInfo));
 						ServerUnitInfo blker = oppoField.GetUnit(GetOpponent(checkInfo));
-						if (atker.GetBp(true) == 0 &&
+						if (atker != null && blker != null &&
+							atker.GetBp(true) == 0 &&
 							blker.GetBp(true) == 0) {
 							return true;
 						}
@@ -1753,7 +1756,7 @@ namespace Battle.Server.Ability
 				if (checkInfo.Trigger == Ability_TriggerType.Monster) {
 					List<ServerUnitInfo> rets = new List<ServerUnitInfo>();
 
-					GetUnitListByLevel(oppoField.UnitList, rets, cond.CondParams[1], Op.LeEq);
+					GetUnitListByLevel(oppoField.UnitList, rets, cond.CondParams[0], Op.LeEq);
 					if (rets.Count >= cond.CondParams[1]) {
 						return true;
 					}
@@ -1763,7 +1766,7 @@ namespace Battle.Server.Ability
 				if (checkInfo.Trigger == Ability_TriggerType.Monster) {
 					List<ServerUnitInfo> rets = new List<ServerUnitInfo>();
 
-					GetUnitListByLevel(oppoField.UnitList, rets, cond.CondParams[1], Op.GrEq);
+					GetUnitListByLevel(oppoField.UnitList, rets, cond.CondParams[0], Op.GrEq);
 					if (rets.Count >= cond.CondParams[1]) {
 						return true;
 					}
