@@ -862,9 +862,9 @@ namespace Battle.Server.Ability
             List< ServerCardInfo > retList = new List<ServerCardInfo>();
             // A random subset of addNum trigger cards is copied into retList.
             ReplaceIdList( reserveList, CreateRandomTable( CreateIndexTable( reserveList ), addNum, true ), retList );
-            // Every trigger-zone card is broken, not just the chosen ones; only retList then
-            // returns to the hand.
-            BreakTriggerZoneCard( player1, reserveList, reserveList.Count );
+            // Only the chosen cards are broken from the trigger zone; retList then returns to
+            // the hand.
+            BreakTriggerZoneCard( player1, retList, retList.Count );
 
 
             SetEffType( Ability_EffectType.BounceReserve, span );
@@ -943,7 +943,7 @@ namespace Battle.Server.Ability
             ReplaceIdList( handList, CreateRandomTable( CreateIndexTable( handList ), handList.Count, true ), handList );
 
             // 手札から破棄
-            if( BreakHandCard( m_tarPlayer1, handList, handList.Count ) )
+            if( BreakHandCard( m_tarPlayer1, handList, efficacy.EfficacyParams[1] ) )
             {
                 SetEffType( Ability_EffectType.DisCardHand, span );
                 return true;
@@ -1052,13 +1052,12 @@ namespace Battle.Server.Ability
 
             if( efficacy.EfficacyParams[0] == 1 )
             {
-                // XOR of a value with itself always gives 0, so this branch always selects player
-                // id 0.
-                playerId ^= playerId;
+                // Flips to the other player's index.
+                playerId ^= 1;
             }
             // Overwrites the shared m_tarPlayer1, which later efficacies in the same resolution
             // will see.
-            m_tarPlayer1 = GetPlayerInfoFromId( playerId );
+            m_tarPlayer1 = GetPlayerInfo( playerId );
 
             // 墓地
             List< ServerCardInfo > trashList = new List<ServerCardInfo>();
@@ -1085,10 +1084,10 @@ namespace Battle.Server.Ability
 
             if( efficacy.EfficacyParams[0] == 1 )
             {
-                // As above, this always yields player id 0.
-                playerId ^= playerId;
+                // As above, this selects the other player's index.
+                playerId ^= 1;
             }
-            ServerPlayerInfo player = GetPlayerInfoFromId( playerId );
+            ServerPlayerInfo player = GetPlayerInfo( playerId );
 
             // 手札
             List< ServerCardInfo > handList = new List<ServerCardInfo>();
