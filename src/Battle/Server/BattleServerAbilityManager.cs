@@ -417,10 +417,10 @@ namespace Battle.Server
                 m_SelfPlayer = selfPlayer;
                 m_OppoPlayer = oppoPlayer;
 
-                // Each non-placeholder ability is checked in turn, and ret is overwritten on each
-                // pass. The result therefore reflects only the last ability that resolved to an
-                // AbilityInfo, not any or all of them. If the card has no abilities that resolve,
-                // the result is false.
+                // Each non-placeholder ability is checked in turn, and the loop stops at the first
+                // one that can be used. The result is therefore true if any ability can be used.
+                // If the card has no abilities that resolve, or none can be used, the result is
+                // false.
                 foreach (string name in cardInfo.Abilities)
                 {//能力が複数
                     if (name == "ダミー")
@@ -454,6 +454,8 @@ namespace Battle.Server
                             }
                         }
                         m_IsAbilityLog = true;
+                        if (ret)
+                            break;
                     }
                 }
 
