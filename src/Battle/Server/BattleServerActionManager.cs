@@ -79,7 +79,8 @@ namespace Battle.Server
                 return;
             }
 
-            m_ActionList.Insert(baseIndex, new ActionCommand(addAct, isDirectionLock));
+            int insertIndex = (baseIndex == 0 && m_ActionList[0].State != ActionCommand.SendState.Wait) ? 1 : baseIndex;
+            m_ActionList.Insert(insertIndex, new ActionCommand(addAct, isDirectionLock));
         }
 
         /// <summary>
@@ -230,6 +231,8 @@ namespace Battle.Server
             public ActionCommand(BaseActionInfo info, bool isDirectionLock)
             {
                 Info = info;
+                FirstDirectionLock = isDirectionLock;
+                SecondDirectionLock = isDirectionLock;
             }
 
             /// <summary>
