@@ -63,9 +63,9 @@ namespace Battle.Server
 					}
 				}
 				if ( m_CurrentTask != null && m_CurrentTask.State == ServerTaskBase.TaskState.Leave ) { m_CurrentTask.OnLeave(); }
-				// Only the head is removed, so a task that reaches End elsewhere still waits for
+				// Only the task read as head this frame is removed, so a task that reaches End elsewhere still waits for
 				// its turn at the head.
-				if ( m_CurrentTask != null && m_CurrentTask.State == ServerTaskBase.TaskState.End ) { RemoveTopTask(); }
+				if ( m_CurrentTask != null && m_CurrentTask.State == ServerTaskBase.TaskState.End ) { m_TaskList.Remove( m_CurrentTask ); }
 			}
 		}
 
