@@ -235,7 +235,7 @@ namespace Battle.Server
 			m_IsTriggerZoneSet = false;
 			m_IsDiscard = false;
 			m_IsUse = false;
-			m_IsToken = false;
+			m_IsToken = isToken;
 			m_IsExclusion = false;
 			m_IsConditionOver = false;
 			m_IsSeal = false;
