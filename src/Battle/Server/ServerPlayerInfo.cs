@@ -265,9 +265,8 @@ namespace Battle.Server
                 drawdCardList.Add(drawCard);
             }
 
-            // This returns the whole cardList, not drawdCardList, so cards past the capped count
-            // are in the result even though they were not drawn.
-            return cardList;
+            // Only the cards actually drawn, up to the capped count, are returned.
+            return drawdCardList;
         }
 
         /// <summary>
@@ -1031,6 +1030,7 @@ namespace Battle.Server
                 BattleServer.Instance.BattleInfo.Counter.ResultDamage += damage;
                 BattleServer.Instance.Mission.OneTurnPlayerDamage(damage);
             }
+            m_DamageAll += damage;
             LpChangeValue += damage;
         }
 
