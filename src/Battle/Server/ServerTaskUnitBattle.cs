@@ -230,6 +230,12 @@ namespace Battle.Server
             int atkUnitIndex = (atkUnit != null) ? (atkUnit.Index) : (-1);
             int blkUnitIndex = (blkUnit != null) ? (blkUnit.Index) : (-1);
             
+            // The battle was already cancelled in Exec, so no further action is sent.
+            if (m_AttackUnitHandle == CardHandle.None)
+            {
+                return null;
+            }
+            
             if ((m_AttackUnitHandle != CardHandle.None && atkUnit == null) ||
                 (m_BlockUnitHandle != CardHandle.None && blkUnit == null))
             {
