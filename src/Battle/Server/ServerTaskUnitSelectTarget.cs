@@ -42,12 +42,13 @@ namespace Battle.Server
         /// </summary>
         protected override bool Exec()
         {
-            // In single play the AI defender picks one forced blocker at random; a player who is
+            // In single play the AI defender picks one forced blocker at random; a defender who is
             // the turn player, or the local player, picks nothing here.
             if(SingletonMonoBehaviour<BattleUserDataController>.Instance.IsSinglePlayMode)
             {
-                if(m_PlayerId == BattleServer.Instance.BattleInfo.OpponentPlayer.Index &&
-                   m_PlayerId != BattleServer.Instance.BattleInfo.GetTurnPlayer().Index)
+                int defenderId = BattleServer.Instance.BattleInfo.GetOpponentPlayerId(m_PlayerId);
+                if(defenderId == BattleServer.Instance.BattleInfo.OpponentPlayer.Index &&
+                   defenderId != BattleServer.Instance.BattleInfo.GetTurnPlayer().Index)
                 {
                     if( General.GameDataManager.Instance.BattleData.BattlePlayerMode
                        == General.BattleData.eBattlePlayerMode.REPLAY )
