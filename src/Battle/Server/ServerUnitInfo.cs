@@ -374,10 +374,10 @@ namespace Battle.Server {
 		public int GetBp( bool isClamp = true ) {
 			int bp		= (int)m_Bp;
 			if( m_UnitAbilityInfo.FindAbilitys( Battle.UnitAbilityInfo.UnitParamType.BpMul ).Count > 0 )	{
-				float temBp	= (int)(bp * m_UnitAbilityInfo.GetValueF( Battle.UnitAbilityInfo.UnitParamType.BpMul ));
+				float temBp	= bp * m_UnitAbilityInfo.GetValueF( Battle.UnitAbilityInfo.UnitParamType.BpMul );
 				// A multiplier must not round a positive BP down to zero. Example: 1 × 0.5
-				// truncates to 0, so it is raised to 1. The cast to int has already truncated, so
-				// only exact fractions would reach this check.
+				// truncates to 0, so it is raised to 1. The product stays a float until after this
+				// check, so fractions below 1 reach it.
 				if( temBp < 1.0f && temBp > 0.0f )	temBp = 1.0f;
 				bp = (int)temBp;
 			}
