@@ -73,6 +73,14 @@ namespace Battle
 
         public IObservable<GameObject> Set( int abilityId, bool isFirst )
         {
+            // An effect still playing is ended first, so its UI is restored and its instance destroyed.
+            if( m_IsActive )
+            {
+                this.gameObject.SetActive( false );
+                HideObject(true);
+                UnityEngine.Object.Destroy( m_Effect );
+            }
+
             // Cleared so that IsEnd reports finished until a non-null effect has loaded.
             m_IsActive = false;
             m_EffAnim  = null;
