@@ -29,6 +29,9 @@ namespace Battle
         /// </summary>
         List<TriggerZoneCardController> m_Objects = new List<TriggerZoneCardController>();
         public List<TriggerZoneCardController> Objects { get { return m_Objects; } }
+
+        // Pending card image load for each card, dropped when the card is reused.
+        private Dictionary<TriggerZoneCardController, System.IDisposable> m_ImageLoads = new Dictionary<TriggerZoneCardController, System.IDisposable>();
     
         public void Awake()
         {
@@ -98,6 +101,13 @@ namespace Battle
             card.SetCardInfo(cardInfo);
             card.SetVisible(visible);
 
+            System.IDisposable pendingLoad;
+            if (m_ImageLoads.TryGetValue(card, out pendingLoad))
+            {
+                pendingLoad.Dispose();
+                m_ImageLoads.Remove(card);
+            }
+
             // Monster cards always show the color's card back. Trigger and intercept cards show
             // their art only when visible.
             switch (cardInfo.BaseCardInfo.Category)
@@ -111,9 +121,9 @@ namespace Battle
                 case CardCategory.Intercept:
                 if (visible)
                 {
-                    // The sprite may arrive later; the subscription is tied to this pool's
-                    // lifetime, not the card's, so a reused card can still get a late sprite.
-                    CardResourcesManager.Instance.GetCardImage(cardInfo.BaseCardInfo).Subscribe(sprite => {
+                    // The sprite may arrive later; the subscription is dropped when this card is
+                    // reused, so a reused card gets no late sprite.
+                    m_ImageLoads[card] = CardResourcesManager.Instance.GetCardImage(cardInfo.BaseCardInfo).Subscribe(sprite => {
                         card.GetComponent<Image>().sprite = sprite;
                     }).AddTo(this);
 
