@@ -171,8 +171,8 @@ namespace Battle
           m_Info.Copy(info);
         }
     
-        // A shown card is kept when any listed entry has its Index, or, once an entry is not
-        // matched, when that entry is active. With an empty list every card is removed.
+        // A shown card is kept only when a listed entry has its Index and that entry is active.
+        // With an empty list every card is removed.
         List<TriggerZoneCardController> removes = new List<TriggerZoneCardController>();
         //渡されたトリガーカードの中身のうちゾーンに配置されていないものを削除する
         //ループの最適化のため明文化しない
@@ -182,10 +182,8 @@ namespace Battle
           bool rem = false;
           for (int i = 0; i < cnt; i++)
           {
-              rem = (m_Info.CardList[i].Index == card.CardInfo.Index);
+              rem = (m_Info.CardList[i].Index == card.CardInfo.Index && m_Info.CardList[i].IsActivate == isView);
               if (rem) break;//Indexが見つかっていたら次
-              rem = (m_Info.CardList[i].IsActivate == isView);
-              if (rem) break;//非表示でも次
           }
           if (!rem) removes.Add(card);//該当Indexが無かったら削除
         }
