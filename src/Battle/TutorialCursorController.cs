@@ -173,6 +173,7 @@ namespace Battle
 				m_SyncComponents. Add( asa);
 			}
 			asa. SetTarget( obj);
+			asa. enabled = true;
 		}
 
 		/// <summary>
