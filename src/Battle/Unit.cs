@@ -808,9 +808,9 @@ namespace Battle
         public int GetBp()
         {
             int bp = m_Bp;
-            // The check counts inactive entries too. If every BpMul entry is inactive, GetValueF
-            // returns 0 and BP becomes 0.
-            if (m_UnitAbilityInfo.FindAbilitys(UnitAbilityInfo.UnitParamType.BpMul).Count > 0)
+            // Only active BpMul entries count. If every BpMul entry is inactive, the base BP is
+            // kept.
+            if (m_UnitAbilityInfo.FindAbilitys(UnitAbilityInfo.UnitParamType.BpMul).Exists(a => a.Active))
             {
                 // The multiplier is applied before any damage is subtracted.
                 bp = (int)(bp * m_UnitAbilityInfo.GetValueF(UnitAbilityInfo.UnitParamType.BpMul));
