@@ -77,7 +77,7 @@ namespace Battle
             var hash = info.shortNameHash;
 
             // The time argument is treated by Play as a normalized time.
-            animator.Play(hash, 0, time);
+            animator.Play(hash, 0, time / clip.length);
         }
     }
 }

@@ -11,6 +11,8 @@ namespace UnityEngine
 	public class AnimationClip : Object
 	{
 		public float frameRate { get; set; } = 30f;
+
+		public float length { get { return Animator.StateLength; } }
 	}
 
 	public struct AnimatorClipInfo
