@@ -174,6 +174,8 @@ namespace Battle
                     unit.Voice = list[cueSheetName];
                 }
 
+            } else {
+                list.Add(cueSheetName, null);
             }
         }
         #endregion
