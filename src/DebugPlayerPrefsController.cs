@@ -35,6 +35,11 @@ public class DebugPlayerPrefsController : MonoBehaviour
         Init ();
     }
 
+    void OnEnable()
+    {
+        Init ();
+    }
+
     /// <summary>
     /// While the button is held the countdown runs; past PUSH_TIME seconds all PlayerPrefs are
     /// wiped once and the timer restarts.
