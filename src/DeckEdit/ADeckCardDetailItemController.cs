@@ -521,7 +521,16 @@ namespace DeckEdit
                 ChangeRaycastEnabledGoldButton(false);
                 // FirstOrDefault gives null when no prefab matches the attach type, for example a
                 // category that maps to ATTACH_TYPE.NUM.
-                PlayDirectionGold(m_PrefabAttachGoldObj.Where(info => info.m_Type == GetAttachType(PossessionCardInfo.UserCard.CardData)).FirstOrDefault());
+                var attachInfo = m_PrefabAttachGoldObj.Where(info => info.m_Type == GetAttachType(PossessionCardInfo.UserCard.CardData)).FirstOrDefault();
+                if (attachInfo != null)
+                {
+                    PlayDirectionGold(attachInfo);
+                }
+                else
+                {
+                    CardImageStatus.UpdateStatus(true);
+                    ChangeRaycastEnabledGoldButton(true);
+                }
             }
             else
             { 
