@@ -40,6 +40,13 @@ namespace DeckEdit
             PosessionAgentInfo[] agentList = DeckAgentCustomizeController.Instance.posessionAgentInfos.AgentList;
 
             //ボタン生成
+            if (buttonList != null)
+            {
+                foreach (GameObject oldButton in buttonList)
+                {
+                    Destroy(oldButton);
+                }
+            }
             buttonList = new List<GameObject>();
 
             // The grid always holds nine cells; agents beyond nine get no button, and unused cells
