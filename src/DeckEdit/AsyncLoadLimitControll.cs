@@ -221,13 +221,12 @@ namespace DeckEdit
                 .StartAsCoroutine(sprite =>
                 {
                     loadImageInfo.Sprite = sprite;
-                    // Add throws if the key is already cached. It should not be, because a cached
-                    // key never reaches Load again.
-                    DicLoaders.Add(loadImageInfo.KeyName, loadImageInfo);
+                    // A key cached with a null sprite can reach Load again, so the entry is overwritten.
+                    DicLoaders[loadImageInfo.KeyName] = loadImageInfo;
                     // onComplete に呼び出しで画像適用
                     loadImageInfo.OnComplete(sprite, new CardID((uint)cardInfo.CardId, false));
 
-                });
+                }, ex => Debug.LogException(ex));
             // ロード完了
             DicLoadings.Remove(loadImageInfo.KeyName);
         }
