@@ -163,6 +163,10 @@ namespace DeckEdit.CardPool
             m_itemList.Sort(CompareSimpleAsc);
 
             UpdateParam(cellSize, spacingSize);
+            if (m_itemList.Count < ValidItemCount)
+            {
+                CreateItem(ValidItemCount - m_itemList.Count);
+            }
 
             DisplayList.Clear();
             for (var i = 0; i < m_itemList.Count; i++)
@@ -408,8 +412,11 @@ namespace DeckEdit.CardPool
             var diff = a.anchoredPosition.y - b.anchoredPosition.y;
             if (diff == 0)
             {
-                // Returns -1 for equal positions, so the result depends only on position, not on
-                // any stable ordering.
+                if (a.anchoredPosition.x == b.anchoredPosition.x)
+                {
+                    return 0;
+                }
+                // The result depends only on position, not on any stable ordering.
                 return a.anchoredPosition.x < b.anchoredPosition.x ? 1 : -1;
             }
             return diff < 0 ? 1 : -1;
