@@ -108,7 +108,7 @@ namespace DeckEdit
                             m_ImgAgent.sprite = sprite;
                             m_ImgAgent.material = material;
                             // The busy flag clears only when the sprite arrives. Until then,
-                            // ChangeAgent ignores further agent or custom changes.
+                            // ChangeAgent cancels the pending sprite load before starting a new one.
                             IsChangingAgent = false;
 
                         })
@@ -150,9 +150,12 @@ namespace DeckEdit
 
         void ChangeAgent(int agentID, int customID)
         {
-            // Changes that arrive while a load is pending are dropped, not queued. A rapid second
-            // change is lost unless the value changes again.
-            if (IsChangingAgent) return;
+            // Changes that arrive while a load is pending replace it; the pending loads are cancelled.
+            if (IsChangingAgent && DisposableSprite != null)
+            {
+                DisposableSprite.Dispose();
+                DisposableSprite = null;
+            }
             IsChangingAgent = true;
             PosessionAgentInfo = PossesionAgentManager.Instance.GetPosessionAgentInfo(agentID);
             if(Disposablse != null) Disposablse.Dispose();
