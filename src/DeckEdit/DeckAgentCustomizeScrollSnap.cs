@@ -145,11 +145,11 @@ namespace DeckEdit
 
 			if (amount > 0)
 			{
-				cellIndex = cellIndex == pageMax ? 0 : cellIndex + amount;
+				cellIndex = (cellIndex + amount) % cells.Count;
 			}
 			else if (amount < 0)
 			{
-				cellIndex = cellIndex == 0 ? cells.Count - 1 : cellIndex + amount;
+				cellIndex = ((cellIndex + amount) % cells.Count + cells.Count) % cells.Count;
 			}
 			else
 			{
