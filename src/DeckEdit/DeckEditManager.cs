@@ -118,11 +118,11 @@ namespace DeckEdit
 			var initializer = this.GetComponent<DeckEditInitializer>();
 			initializer.Initialize();
 
-			yield return Observable.FromCoroutine(() => DeckFilter.DeckFilterInfo.Instance.LoadDataList()).Subscribe().AddTo(this);
+			yield return Observable.FromCoroutine(() => DeckFilter.DeckFilterInfo.Instance.LoadDataList()).StartAsCoroutine();
 			// The filter buttons are only subscribed after the filter controller has finished its
 			// own coroutine initialisation.
 			yield return Observable.FromCoroutine(() => DeckFilterController.Initialize())
-				.Subscribe(_ =>
+				.StartAsCoroutine((Unit _) =>
 				{
 					DeckFilterController.OnClickDetailFilterAsObservable.Subscribe(
 						tmp =>
@@ -143,19 +143,19 @@ namespace DeckEdit
 						{
 							EventOnClickSimpleSort();
 						}).AddTo(this);
-				}).AddTo(this);
+				});
 
 			//ColorFilterWindowのイニシャライズ
 			yield return Observable.FromCoroutine(() => m_SimpleColorFilterWindow.Initialize(null, null, (CardColor color) =>
 			   {
 				   EventOnClickColorFilterButton(color);
-			   })).Subscribe().AddTo(this);
+			   })).StartAsCoroutine();
 
 			//シンプルソートフィルターのイニシャライズ
 			yield return Observable.FromCoroutine(() => m_SimpleSortWindow.Initialize(null, null, (DeckFilter.SIMPLE_SORT_COMMAND_ALL sort, bool isAscending) =>
 			  {
 				  EventOnClickSimpleSortButton(sort, isAscending);
-			  })).Subscribe().AddTo(this);
+			  })).StartAsCoroutine();
 
 			// Setup subscribes to EditDeck, so EditingDeckController must already be assigned by
 			// RegisterRelation.
