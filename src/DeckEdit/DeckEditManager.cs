@@ -675,8 +675,6 @@ namespace DeckEdit
 			if(DeckFilter.DeckFilterProcess.Instance.IsFiltered(DeckFilter.FILTER_TYPE.Favorite))
 			{
 				DeckFilter.DeckFilterProcess.Instance.ProcessDetailFilter(UserPossessionCardDataManager.Instance.GetInfos(), () => { UpdateSort(); });
-				// UpdatePage ignores its counts and only moves to page 1, so pageNum keeps its
-				// earlier value.
 				this.DeckEditPageChangeController.UpdatePage(this.CardPoolController.GetValidCardNum(), this.CardPoolController.GetCellCountInPage());
 			}
 		}

@@ -111,6 +111,7 @@ namespace DeckEdit
 
 		public void UpdatePage(int numAll, int numInPage)
 		{
+			this.UpdateElement(numAll, numInPage);
 			this.MovePage(1);
 		}
 
