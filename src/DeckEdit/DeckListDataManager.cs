@@ -66,8 +66,8 @@ namespace DeckEdit
 		// デッキ情報を取得
 		public UserDeckData GetDeckData( int _deckID, DeckEditDefine.DECK_TYPE deckType = DeckEditDefine.DECK_TYPE.NORMAL )
 		{
-			// The deckType parameter is not used; the NORMAL type is always passed.
-			return UserDataManager.Instance.m_UserDeckDataManager.LoadNotOverwrite( _deckID, DeckEditDefine.DECK_TYPE.NORMAL );
+			// The deckType parameter selects which type is loaded.
+			return UserDataManager.Instance.m_UserDeckDataManager.LoadNotOverwrite( _deckID, deckType );
 		}
 
 		// デッキ構成情報を取得
