@@ -168,6 +168,7 @@ namespace DeckEdit
             if (info.IsInitializing())
             {
                 InitializeEndProcess(info);
+                IsLoading = false;
             }
             else
             {
