@@ -17,7 +17,7 @@ namespace DeckEdit
     public class PossesionAgentManager : IGameDataManager
     {
         /// <summary>
-        /// Completes after the first successful fetch. Subscribers that arrive later receive only
+        /// Completes after the first fetch, successful or not. Subscribers that arrive later receive only
         /// completion, with no value.
         /// </summary>
         Subject<Unit> onComplete = new Subject<Unit>();
@@ -39,8 +39,8 @@ namespace DeckEdit
         }
 
         /// <summary>
-        /// Waiting here finishes once the server fetch succeeds. On failure the subject never
-        /// completes, so the wait never ends.
+        /// Waiting here finishes once the server fetch ends. On failure the subject completes
+        /// with no value and posessionAgentInfos stays null.
         /// </summary>
         IObservable<Unit> OnComplete()
         {
@@ -70,9 +70,10 @@ namespace DeckEdit
                  },
                  ex =>
                  {
-                     // The cast assumes every failure is a WWWErrorException; any other exception
-                     // type throws here.
-                     Debug.LogError(((UniRx.WWWErrorException)ex).RawErrorMessage);
+                     // A WWWErrorException logs its raw message; any other exception is logged whole.
+                     var wwwError = ex as UniRx.WWWErrorException;
+                     Debug.LogError(wwwError != null ? wwwError.RawErrorMessage : ex.ToString());
+                     onComplete.OnCompleted();
                  }
             );
         }
