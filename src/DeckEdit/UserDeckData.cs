@@ -79,6 +79,7 @@ namespace DeckEdit {
 	    /// 指定したIDからデータを作成
 	    /// </summary>
 	    public UserDeckData(Alralin.Modules.Data.interfaces.IDeck deck) {
+	        Deck = deck;
 	        SetDeckParam(deck);
 	    }
 
