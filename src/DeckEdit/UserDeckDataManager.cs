@@ -551,10 +551,10 @@ namespace DeckEdit
 
 		public void Add(int cardId, int num)
 		{
-			// The count argument is not applied here; the new entry receives whatever
-			// DefaultUserSetting sets, and SetPossesionCount does not overwrite it afterwards.
+			// The new entry receives DefaultUserSetting first, then the requested count.
 			EditDeckCardInfo info = new EditDeckCardInfo(cardId);
 			info.DefaultUserSetting();
+			info.PossesionCount = num;
 			CurrentDeckData.DeckCardInfos.Add(info);
 			// The list is re-sorted after every insertion so that it stays in CompareIDAsc order.
 			CurrentDeckData.DeckCardInfos.Sort(CompareIDAsc);
