@@ -49,10 +49,7 @@ namespace DeckFilter
 
             // The child initialisation runs as an observable that is waited on before the button
             // is wired.
-            yield return Observable.FromCoroutine(() => this._InitializeAsChild<T>(data)).Subscribe(_ =>
-            {
-
-            }).AddTo(this);
+            yield return Observable.FromCoroutine(() => this._InitializeAsChild<T>(data)).ToYieldInstruction().AddTo(this);
 
             var button = GetComponent<Button>();
 
