@@ -58,12 +58,11 @@ namespace DeckFilter
         }
 
         /// <summary>
-        /// Re-runs the child setup of every registered parent cell one at a time, in creation
-        /// order.
+        /// Re-runs the child setup of every pooled child cell one at a time, in creation order.
         /// </summary>
         protected IEnumerator ReInitializeSubFilter()
         {
-            foreach (var cell in m_Cells)
+            foreach (var cell in m_CellsPool)
             {
                 yield return Observable.FromCoroutine(() => cell.ReInitializeAsChild()).StartAsCoroutine();
             }
@@ -97,7 +96,7 @@ namespace DeckFilter
 
 
                 // リソースに配置＆格納
-                yield return Observable.FromCoroutine(() => _InstantiateChild(ScrollView.content.gameObject, PrefabCellAsChild, false, datas, cell)).Subscribe().AddTo(this);
+                yield return Observable.FromCoroutine(() => _InstantiateChild(ScrollView.content.gameObject, PrefabCellAsChild, false, datas, cell)).StartAsCoroutine();
             }
         }
 
