@@ -27,6 +27,7 @@ namespace DeckFilter
             {
                 Debug.Log("initialize end Dialog");
             });
+            callbackEnd?.Invoke();
         }
 
         public IEnumerator ReInitialize()
