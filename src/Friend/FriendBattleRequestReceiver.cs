@@ -351,7 +351,10 @@ namespace Friend
 						Debug.LogWarning(ex.Message);
 					}
 					// After the cancel response, the next pending request, if any, is offered.
-					this.SolveReceivedRequest();
+					if (EnviromentManager.Instance.PermissionFriendBattle && this.IsEnableShowDialog(false) && !SceneLoadManager.Instance.isLoading)
+					{
+						this.SolveReceivedRequest();
+					}
 				});
 		}
 
