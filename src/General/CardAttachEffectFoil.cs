@@ -31,9 +31,9 @@ namespace General
                 return;
             }
 
-            // The monochrome material is chosen when the user owns at least one copy; nothing
+            // The monochrome material is chosen when the user owns no copies; nothing
             // changes when the card record is missing.
-            Initialize((card.Count > 0));
+            Initialize((card.Count <= 0));
         }
 
         public void Initialize(bool isMonochrome)
