@@ -67,6 +67,11 @@ namespace General
         protected bool m_IsEnableLastSibling = true;
 
         /// <summary>
+        /// 閉じるアニメーション中かどうか
+        /// </summary>
+        private bool m_IsClosing = false;
+
+        /// <summary>
         /// ダイアログ初期化
         /// </summary>
         /// <param name="i_Open">開く</param>
@@ -171,6 +176,7 @@ namespace General
 
                 // Cleared so OpenFinish does not show a web view left over from an earlier open.
                 m_IsDispWebView = false;
+                m_IsClosing = false;
             }
         }
 
@@ -207,6 +213,7 @@ namespace General
                 SingletonMonoBehaviour<SEManager<CommonSEManager.CueId>>.Instance.Play(CommonSEManager.CueId.kDialogOpen);
 
                 m_IsDispWebView = true;
+                m_IsClosing = false;
 
                 WebViewController controller = SingletonMonoBehaviour<WebViewController>.Instance;
                 controller.Initialize();
@@ -222,8 +229,9 @@ namespace General
         /// </summary>
         public virtual void Close()
         {
-            if (IsOpen())
+            if (IsOpen() && !m_IsClosing)
             {
+                m_IsClosing = true;
                 if (m_Animator != null)
                 {
                     // The close animation starts on this call, while the open path relies on the
@@ -299,6 +307,7 @@ namespace General
             // The object is deactivated before the callback, so IsOpen is already false when the
             // close action runs.
             this.gameObject.SetActive(false);
+            m_IsClosing = false;
 
             if (m_ActionClose != null)
             {
