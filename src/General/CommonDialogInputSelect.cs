@@ -106,9 +106,11 @@ namespace General
 
 			// 初期化
 			_initialize();
-			// Replaces any checker set before Start with the default, so callers must set their
-			// own after Start has run.
-			SetCheckNGWords ( DefaultCheckNGWords );
+			// Uses the default only when no checker was set before Start.
+			if( m_CheckNGWords == null )
+			{
+				SetCheckNGWords ( DefaultCheckNGWords );
+			}
 		}
 
 		/// <summary>
@@ -249,14 +251,14 @@ namespace General
 					}
 					// The dialog closes whether or not the check failed; callers read ErrorType to
 					// react.
-					base.Close();
+					Close();
 				} );
 
 
 			}
 			else
 			{
-				base.Close();
+				Close();
 			}
 		}
 
