@@ -58,9 +58,16 @@ namespace General
 		{
 			FadeType = i_type;
 
-			while(MySequence != null && MySequence.IsPlaying())
+			Sequence mySeq = MySequence;
+
+			while(mySeq != null && mySeq.IsPlaying())
 			{
 				yield return null;
+			}
+
+			if(MySequence != null && MySequence != mySeq)
+			{
+				yield break;
 			}
 
 			MySequence = null;
