@@ -35,6 +35,7 @@ namespace General
 			m_manaPlayer.player.SetVolume(EnviromentManager.Instance.MovieVolume * EnviromentManager.Instance.MasterVolume);
 			m_manaPlayer.Play();
 
+			StopCoroutine("CheckFinished");
 			if(m_onFinished != null)
 			{
 				StartCoroutine("CheckFinished");

@@ -17,6 +17,7 @@ namespace UnityEngine
 		internal float WaitUntilTime;
 		internal int StepFrame = -1;
 		internal bool Finished;
+		internal string MethodName;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
