@@ -438,9 +438,9 @@ namespace General
 			float displayHeight = 1920.0f;
 			float displayWidth = 1080.0f;
 			
-			// 1080/1920 = 0.5625 is the width/height of the reference layout. aspect is
-			// height/width, so the comparison below mixes the two ratios.
-			float displayAspect = displayWidth / displayHeight;
+			// 1920/1080 ≈ 1.778 is the height/width of the reference layout. aspect is
+			// height/width as well, so the comparison below uses matching ratios.
+			float displayAspect = displayHeight / displayWidth;
 			float aspect = (float)Screen.height / (float)Screen.width;
 			
 			// 横サイズを基準に表示倍率を調整する
@@ -448,8 +448,8 @@ namespace General
 			float offsetY	 = 0.0f;
 			if( displayAspect <= aspect )
 			{
-				// With aspect 2.0 (1080x2160), the scale is 0.28125 and offsetY is 2160 * 0.359 ≈
-				// 776 px.
+				// With aspect 2.0 (1080x2160), the scale is about 0.889 and offsetY is 2160 * 0.0556 ≈
+				// 120 px.
 				imageScale = displayAspect / aspect;
 				
 				// 中心座標から描画サイズの半分を引いたものがオフセットになる
