@@ -322,7 +322,8 @@ namespace General
         protected virtual bool IsContainLoading(string path)
         {
             var isLoading = LoadedResources.Where((infos) =>
-                infos.Where((info) => info.Path.Equals(path)).Any()).Any();
+                infos.Where((info) => info.Path.Equals(path)).Any() &&
+                infos.All((info) => info.Name.Equals(LoadingDetectMark))).Any();
             return isLoading;
         }
 
