@@ -168,7 +168,7 @@ namespace General
             // Pages count from 1; page 1 is position 0.
             float pos = (m_SnapCellSize.y) * (pageNo - 1);
             
-            if (pos >= m_Scroll.content.rect.height - m_SnapCellSize.y)
+            if (pos >= m_Scroll.content.rect.height - element.preferredHeight)
             {
                 // Clamps near the end so the view stops with its bottom on the content bottom
                 // instead of scrolling past it.
