@@ -148,10 +148,10 @@ namespace General
             {
                 // 順番を調整
                 if (m_PlusObj != null)
-                    m_PlusObj.transform.SetSiblingIndex(m_DigitNum);
+                    m_PlusObj.transform.SetSiblingIndex(m_DigitNum + m_Commss.Count);
 
                 if (m_MinusObj != null)
-                    m_MinusObj.transform.SetSiblingIndex(m_DigitNum);
+                    m_MinusObj.transform.SetSiblingIndex(m_DigitNum + m_Commss.Count);
             }
 
             if (workValue < 0)
