@@ -32,7 +32,7 @@ namespace General
         {
             // OnComplete returns the current subject, so subscribe after Play. A later Play
             // replaces it, and earlier subscribers get no completion.
-            onComplete = new Subject<Unit>(); //GCはしないな。クローズかDetachしていないので、購読側は致命的には走らないかぁ
+            var completeSubject = onComplete = new Subject<Unit>(); //GCはしないな。クローズかDetachしていないので、購読側は致命的には走らないかぁ
             // Adds one character per tick: "abc" shows "a", then "ab", and the third tick ends the
             // sequence, whose completion writes the full text. A mouse release ends it early with
             // a touch sound, and an empty message completes at once. If the GameObject is
@@ -45,7 +45,7 @@ namespace General
                 .TakeWhile(length => length < message.Length)
                 .Subscribe(
                                 length => textComponent.text = message.Substring(0, length),
-                                () => { textComponent.text = message;onComplete.OnCompleted(); }
+                                () => { textComponent.text = message;completeSubject.OnCompleted(); }
                  )
 
                  .AddTo(textComponent.gameObject);//ゲームオブジェクトに紐付けてDetachは不要とする
@@ -73,7 +73,7 @@ namespace General
         /// </summary>
         public static IDisposable PlayWithOutSkip(this Text textComponent, string message, float speed)
         {
-            cancelEvent = new Subject<Unit>(); //GCはしないな。クローズかDetachしていないので、購読側は致命的には走らないかぁ
+            var cancelSubject = cancelEvent = new Subject<Unit>(); //GCはしないな。クローズかDetachしていないので、購読側は致命的には走らないかぁ
             return Observable.Interval(TimeSpan.FromSeconds(speed)) //インターバルを発行するので定期的に流れる
                 .TakeUntil(cancelEvent.AsObservable().Select(_ => SingletonMonoBehaviour<SEManager<CommonSEManager.CueId>>.Instance.Play(CommonSEManager.CueId.kTouch)).Take(1))
                 .Take(message.Length)
@@ -82,7 +82,7 @@ namespace General
                 .TakeWhile(length => length < message.Length)
                 .Subscribe(
                                 length => textComponent.text = message.Substring(0, length),
-                                () => { textComponent.text = message;cancelEvent.OnCompleted(); }
+                                () => { textComponent.text = message;cancelSubject.OnCompleted(); }
                  )
 
                  .AddTo(textComponent.gameObject);//ゲームオブジェクトに紐付けてDetachは不要とする
