@@ -106,8 +106,8 @@ namespace General.UI
             //インスペクタで指定したUV情報でワーク配列を初期化
             if (!m_isInitialized)
             {
-                // On the first build, the mesh's own corners overwrite the inspector fields, so
-                // values set before that are lost. Fewer than four corners make the reads below
+                // On the first build, the mesh's own corners fill the inspector fields whose
+                // use-flag is off. Fewer than four corners make the reads below
                 // throw.
                 var vertices = m_vertexStream.Where((x, index) => index != TriangleVertex1 && index != TriangleVertex2)
                         .Select(x => new WorkVertex()
@@ -120,21 +120,24 @@ namespace General.UI
                         ;
 
                 int cnt = 0;
-                m_uv_LB = vertices[cnt].uv;
-                m_color_LB = vertices[cnt].color;
-                m_pos_LB = vertices[cnt++].position;
+                m_uv_LB = m_isUseUV ? m_uv_LB : vertices[cnt].uv;
+                m_color_LB = m_isUseColor ? m_color_LB : vertices[cnt].color;
+                m_pos_LB = m_isUsePosition ? m_pos_LB : vertices[cnt].position;
+                cnt++;
 
-                m_uv_LT = vertices[cnt].uv;
-                m_color_LT = vertices[cnt].color;
-                m_pos_LT = vertices[cnt++].position;
+                m_uv_LT = m_isUseUV ? m_uv_LT : vertices[cnt].uv;
+                m_color_LT = m_isUseColor ? m_color_LT : vertices[cnt].color;
+                m_pos_LT = m_isUsePosition ? m_pos_LT : vertices[cnt].position;
+                cnt++;
 
-                m_uv_RT = vertices[cnt].uv;
-                m_color_RT = vertices[cnt].color;
-                m_pos_RT = vertices[cnt++].position;
+                m_uv_RT = m_isUseUV ? m_uv_RT : vertices[cnt].uv;
+                m_color_RT = m_isUseColor ? m_color_RT : vertices[cnt].color;
+                m_pos_RT = m_isUsePosition ? m_pos_RT : vertices[cnt].position;
+                cnt++;
 
-                m_uv_RB = vertices[cnt].uv;
-                m_color_RB = vertices[cnt].color;
-                m_pos_RB = vertices[cnt].position;
+                m_uv_RB = m_isUseUV ? m_uv_RB : vertices[cnt].uv;
+                m_color_RB = m_isUseColor ? m_color_RB : vertices[cnt].color;
+                m_pos_RB = m_isUsePosition ? m_pos_RB : vertices[cnt].position;
 
                 m_isInitialized = true;
             }
