@@ -176,6 +176,7 @@ public class GeneralUserData
     /// </summary>
     public GeneralUserData(GeneralUserData data)
     {
+        this.id = data.id;
         this.userName = data.userName;
         this.ap = data.ap;
         this.rank = data.rank;
