@@ -20,7 +20,7 @@ public class LimitedColisionButton : Button
         if (IsHit())
         {
             base.OnPointerDown(eventData);
-            OnPointerDownAction();
+            OnPointerDownAction?.Invoke();
             isPointerDown = true;
         }
         else
@@ -50,7 +50,7 @@ public class LimitedColisionButton : Button
         if (isPointerDown)
         {
             base.OnPointerClick(eventData);
-            OnPointerClickAction();
+            OnPointerClickAction?.Invoke();
             isPointerDown = false;
         }
         else
