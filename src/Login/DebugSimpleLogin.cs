@@ -260,8 +260,11 @@ namespace Login
 		{
 			bool finished = false;
 			Exception loginError = null;
-			// These handlers are added on every login attempt. They are removed only on the
-			// restart path in OnNetworkError, so repeated attempts can stack them.
+			// These handlers are re-added on every login attempt. Any earlier registration is
+			// removed first, so repeated attempts keep a single set.
+			AuthManager.Instance.MaintenanceError -= OnMaintenanceError;
+			AuthManager.Instance.NetworkError -= OnNetworkError;
+			AuthManager.Instance.NetworkOk -= OnNetworkOk;
 			AuthManager.Instance.MaintenanceError += OnMaintenanceError;
 			AuthManager.Instance.NetworkError += OnNetworkError;
 			AuthManager.Instance.NetworkOk += OnNetworkOk;
@@ -356,6 +359,16 @@ namespace Login
 
 			// Clearing the start time lets the next disconnection start a fresh 300 s window.
 			firstDisconnection = 0f;
+		}
+
+		/// <summary>
+		/// 破棄時にハンドラを解除
+		/// </summary>
+		private void OnDestroy()
+		{
+			AuthManager.Instance.MaintenanceError -= OnMaintenanceError;
+			AuthManager.Instance.NetworkError -= OnNetworkError;
+			AuthManager.Instance.NetworkOk -= OnNetworkOk;
 		}
 
 		/// <summary>
