@@ -77,9 +77,8 @@ namespace Mission
 			MissionType = i_Type;
 
 			MissionParam param = SingletonMonoBehaviour<MissionManager>.Instance.GetParam(MissionId, MissionType);
-			// Complete only on exact equality; a count above the target does not show the full
-			// image.
-			bool isComplete = (param.currentCount == param.targetCount);
+			// Complete when the count reaches or passes the target; the full image is then shown.
+			bool isComplete = (param.currentCount >= param.targetCount);
 
 			// ミッション内容
 			m_MissionContents.text = param.description;
