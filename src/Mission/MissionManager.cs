@@ -849,9 +849,8 @@ namespace Mission
 			MissionUpdateData data = GetMissionUpdateData("useContinuouslyCardWithCategory", param);
 			if (data != null)
 			{
-				// PrevCategory is only set when a category's streak entry is first created.
 				// Switching back to a category that already has an entry restarts its streak at 1
-				// but does not update PrevCategory.
+				// and makes it the previous category.
 				if (m_Counter.PrevCategory == i_Category)
 				{
 					m_Counter.ContinuouslyCount++;
@@ -863,6 +862,7 @@ namespace Mission
 				}
 				else
 				{
+					m_Counter.PrevCategory = i_Category;
 					m_Counter.ContinuouslyCount = 1;
 				}
 			}
@@ -1108,10 +1108,10 @@ namespace Mission
 
 			requirementValues.ForEach(value =>
 			{
-				// The comparison is strict, so damage exactly equal to a threshold does not count.
-				// With thresholds 3 and 5 and a value of 5, only 3 qualifies. The stored value is
+				// A value exactly equal to a threshold counts.
+				// With thresholds 3 and 5 and a value of 5, both qualify. The stored value is
 				// the achieved number and is the same for every threshold that passes.
-				if (i_Value > value)
+				if (i_Value >= value)
 				{
 					MissionUpdateData data = GetMissionUpdateData(i_RequirementType, string.Empty);
 
