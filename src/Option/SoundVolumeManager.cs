@@ -180,14 +180,14 @@ namespace Option
 			CriAtom.SetCategoryVolume("MOVIE", GetVolume(0f));
 			// 試聴用に再生
 			SEManager<OptionSEManager.CueId>.Instance.PlayIfStop(OptionSEManager.CueId.kMovieSetting);
-			DOTween.To(f => { CriAtom.SetCategoryVolume("BGM", GetVolume(f)); }, GetVolume(bgmVolumeSlider.value), 0f, clossFadeTime);
-			DOTween.To(f => { CriAtom.SetCategoryVolume("MOVIE", GetVolume(f)); }, 0f, GetVolume(movieVolumeSlider.value), 0.1f).OnComplete(() => CriAtom.SetCategoryVolume("MOVIE", GetVolume(movieVolumeSlider.value)));
+			DOTween.To(f => { CriAtom.SetCategoryVolume("BGM", GetVolume(f)); }, bgmVolumeSlider.value, 0f, clossFadeTime);
+			DOTween.To(f => { CriAtom.SetCategoryVolume("MOVIE", GetVolume(f)); }, 0f, movieVolumeSlider.value, 0.1f).OnComplete(() => CriAtom.SetCategoryVolume("MOVIE", GetVolume(movieVolumeSlider.value)));
 			yield break;
 		}
 		private System.Collections.IEnumerator MovieSettingOutClossFade()
 		{
-			DOTween.To(f => { CriAtom.SetCategoryVolume("MOVIE", GetVolume(f)); }, GetVolume(movieVolumeSlider.value), 0f, clossFadeTime);
-			DOTween.To(f => { CriAtom.SetCategoryVolume("BGM", GetVolume(f)); }, 0f, GetVolume(bgmVolumeSlider.value), clossFadeTime);
+			DOTween.To(f => { CriAtom.SetCategoryVolume("MOVIE", GetVolume(f)); }, movieVolumeSlider.value, 0f, clossFadeTime);
+			DOTween.To(f => { CriAtom.SetCategoryVolume("BGM", GetVolume(f)); }, 0f, bgmVolumeSlider.value, clossFadeTime);
 			yield break;
 		}
 
