@@ -46,8 +46,8 @@ public class OptionContactUsDialogController : MonoBehaviour
 				string separater = urlQuery.Count == 0 ? "?" : "&";
 				urlQuery.Add(string.Format("{0}deviceModel={1}", separater, SystemInfo.deviceModel));
 			}
-			// The page is opened at the contact URL as it stands.
-			string openUrl = CommonDialogDefine.URL_CONTACT_US;
+			// The contact URL already has a query, so the parts follow it after "&" instead of "?".
+			string openUrl = CommonDialogDefine.URL_CONTACT_US + string.Concat(urlQuery.ToArray()).Replace("?", "&");
 			Application.OpenURL(openUrl);
 		}).AddTo(this);
 		this.closeButton.OnClickAsObservable().Subscribe(_ => {
