@@ -180,31 +180,33 @@ namespace PackOpen
 			// 画像ロード
 			if (i_itemData.CardInfo != null)
 			{
-				// The null check covers only the file name; CardInfo is dereferenced without a
-				// check just below and in LoadCardImage, so a null CardInfo still throws.
+				// The file name, rarity and card image are set up only when CardInfo is present.
 				m_FileName = string.Format("card_{0}", i_itemData.CardInfo.CardData.TextureFileName);
 			}
 
 			// レアリティ
-			int rarity = (int)i_itemData.CardInfo.CardData.Rarity;
-			// Rarity casts the enum to int to build the sprite name, so the sprite names in the
-			// atlas must follow the enum's numeric values.
-			m_Rarity.gameObject.SetActive(true);
-			string spriteName = string.Format(PackOpenDefine.SPRITE_NAME_RARITY, rarity);
-			// The sprite loads asynchronously and is tied to this object's lifetime, so the rarity
-			// image can be empty for a few frames after Initialize returns.
-			DeckEdit.DeckEditHelper.LoadSpriteAsObservable(
-				PackOpenDefine.TEXTURE_ATLAS_PATH_PACKOPEN
-				, spriteName
-			)
-			.Subscribe(
-				(sprite) =>
-				{
-					m_Rarity.sprite = sprite;
-				}
-			)
-			.AddTo(this)
-			;
+			if (i_itemData.CardInfo != null)
+			{
+				int rarity = (int)i_itemData.CardInfo.CardData.Rarity;
+				// Rarity casts the enum to int to build the sprite name, so the sprite names in the
+				// atlas must follow the enum's numeric values.
+				m_Rarity.gameObject.SetActive(true);
+				string spriteName = string.Format(PackOpenDefine.SPRITE_NAME_RARITY, rarity);
+				// The sprite loads asynchronously and is tied to this object's lifetime, so the rarity
+				// image can be empty for a few frames after Initialize returns.
+				DeckEdit.DeckEditHelper.LoadSpriteAsObservable(
+					PackOpenDefine.TEXTURE_ATLAS_PATH_PACKOPEN
+					, spriteName
+				)
+				.Subscribe(
+					(sprite) =>
+					{
+						m_Rarity.sprite = sprite;
+					}
+				)
+				.AddTo(this)
+				;
+			}
 
 			// カード名
 			m_CardName.text = i_itemData.Name;
@@ -397,6 +399,13 @@ namespace PackOpen
 					m_IsFinished = true;
 				})
 				.AddTo(this);
+			if (m_ItemData.CardInfo == null)
+			{
+				isCardImage = true;
+				isGoldFrame = true;
+				isCardEffect = true;
+				return;
+			}
 			// card image
 			DeckEdit.AsyncLoadLimitControll cardLimitController = DeckEdit.AsyncLoadLimitControll.GetOrNewComponent(
 				SingletonMonoBehaviour<PackOpenController>.Instance.gameObject);
