@@ -700,6 +700,14 @@ namespace PackOpen
                 yield return null;
             }
 
+            if (this.m_OpenResultList == null)
+            {
+                SingletonMonoBehaviour<LoadingWindowManager>.Instance.Close();
+                SetNextSequence(ePackOpenSequence.PACK_LIST);
+                GotoNextSequence();
+                yield break;
+            }
+
             // The flag is saved only after the server has applied the open, and it is cleared
             // again when the pack list is shown.
             GameDataManager.SaveCloseApplicationSupportStatus(CloseApplicationSupport.Status.PACK_OPEN, true);
@@ -725,18 +733,21 @@ namespace PackOpen
                 }
             }
 
-            foreach (KeyValuePair<int, List<IUserPack>> packCollection in this.packsForOpening)
+            Dictionary<int, int> usedCounts = new Dictionary<int, int>();
+            for (int k = 0; k < i_PackIdList.Count; k++)
             {
-                for (int i = 0; i < packCollection.Value.Count; i++)
-                {
-                    IUserPack currentPack = packCollection.Value[i];
+                int packId = i_PackIdList[k];
+                int i;
+                usedCounts.TryGetValue(packId, out i);
+                usedCounts[packId] = i + 1;
 
-                    // i is the index within the packs of one id, not an overall position. When
-                    // several ids are involved, the indexes from each group are appended one after
-                    // another.
+                // k is the overall position in the open order; i picks the i-th pack of that id.
+                if (this.packsForOpening.ContainsKey(packId) && i < this.packsForOpening[packId].Count)
+                {
+                    IUserPack currentPack = this.packsForOpening[packId][i];
                     if (currentPack.IsTenjou)
                     {
-                        this.packLocationsWithLimit.Add(i);
+                        this.packLocationsWithLimit.Add(k);
                     }
                 }
             }
@@ -2633,6 +2644,7 @@ namespace PackOpen
                     // ボーナスのカード情報が入っているデータを通常カードから削除
                     if (bonusCnt > 0 && tempData.CardInfo.CardId == tempInfo.CardInfo.CardId)
                     {
+                        m_ConvertTotalRP -= tempData.RP;
                         itemData.ItemList.Remove(tempData);
                         break;
                     }
