@@ -74,23 +74,20 @@ public class PrefabLoadManager
         var lowerPath = path.ToLower();
         var prefabPath = "resources/" + lowerPath + ".prefab.asset";
         var pName = AssetNameUtil.GetAssetNameWithExtension(lowerPath);
-        m_Loaded.Add(new PrefabLoadInfo(null, path, prefabPath));
+        var info = new PrefabLoadInfo(null, path, prefabPath);
+        m_Loaded.Add(info);
 
-        if (failDownloadTask != null)
+        var failTask = SingletonMonoBehaviour<AssetLoader>.Instance.OnDownloadError.Take(1).Subscribe(_ => 
         {
-            failDownloadTask.Dispose();
-        }
-        failDownloadTask = SingletonMonoBehaviour<AssetLoader>.Instance.OnDownloadError.Take(1).Subscribe(_ => 
-        {
-            var element = m_Loaded.Find(loaded => loaded.Element == null);
-            if (element != null)
+            if (info.Element == null)
             {
-                m_Loaded.Remove(element);
+                m_Loaded.Remove(info);
             }
         });
         return SingletonMonoBehaviour<AssetLoader>.Instance.GetAsset<GameObject>(prefabPath, pName).Do(obj =>
         {
-            var element = GetLoadInfo(path);
+            failTask.Dispose();
+            var element = info;
             element.Element = obj;
             SingletonMonoBehaviour<AssetLoader>.Instance.UnloadAssetBundle(prefabPath);
             Observable.Return(obj);
