@@ -78,6 +78,10 @@ public static class RandomNumber
         {
             return list;
         }
+        if (!isOverlap && min == max && num > 1)
+        {
+            return list;
+        }
         while (list.Count < num)
         {
             float val = GetFloat(min, max);
