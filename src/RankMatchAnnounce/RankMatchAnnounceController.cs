@@ -310,7 +310,7 @@ namespace RankMatchAnnounce
             DateTime now = DateTime.Now;
             // Stored to the minute as "yyyy/MM/dd/HH/mm"; IsDoneRankMatchAnnounce splits on '/'
             // and expects exactly these five fields in this order.
-            string dt = now.ToString("yyyy/MM/dd/HH/mm");
+            string dt = now.ToString("yyyy/MM/dd/HH/mm", System.Globalization.CultureInfo.InvariantCulture);
 
             PlayerPrefs.SetString(RankMatchAnnounceDefine.KEY_RANK_MATCH_ANNNOUNCE, dt);
         }
@@ -330,8 +330,12 @@ namespace RankMatchAnnounce
 
             char[] seps = new char[] { '/' };
             string[] tmps = dtStr.Split(seps);
-            // Rebuilds the saved minute with seconds set to zero; a malformed value throws from
-            // int.Parse or the indexer.
+            if (tmps.Length < 5)
+            {
+                return false;
+            }
+            // Rebuilds the saved minute with seconds set to zero; a value with fewer than five
+            // fields counts as unseen, and a malformed field throws from int.Parse.
             DateTime dt = new DateTime(int.Parse(tmps[0]), int.Parse(tmps[1]), int.Parse(tmps[2]), int.Parse(tmps[3]), int.Parse(tmps[4]), 0);
 
             // A save before this season started or after it ended counts as unseen, so each new
