@@ -319,10 +319,12 @@ namespace Result
 				m_TotalScoreAnimator.enabled = true;
 				m_TotalScoreAnimator.Play(ResultDefine.SCORE_RESULT_ANIMATION_TOTAL_SCORE, 0, 1.0f);
 				m_TotalScore.OnValueChange(m_TotalScoreValue);
+				m_TotalScoreAdd.OnValueChange(m_TotalScoreValue);
 
 				m_SumScoreAnimator.enabled = true;
 				m_SumScoreAnimator.Play(ResultDefine.SCORE_RESULT_ANIMATION_SUM_SCORE, 0, 1.0f);
 				m_TotalSumScore.OnValueChange(m_SumScoreAddValue);
+				m_TotalSumScoreAdd.OnValueChange(m_SumScoreAddValue);
 
 				yield return null;
 			}
