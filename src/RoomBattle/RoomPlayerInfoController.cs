@@ -20,6 +20,7 @@ namespace RoomBattle
 		[SerializeField] private GameObject m_ObjNameRoot = null;
 		[SerializeField] private GameObject m_ObjBattleRequestRoot = null;
 		GameObject m_ObjBattleRequest;
+		System.IDisposable m_BattleRequestSubscription;
 		VersusAgent m_Agent;
 		private RoomPlayerInfo m_PlayerInfo;
 
@@ -43,7 +44,23 @@ namespace RoomBattle
 
 		public IEnumerator UpdatePlayer(RoomPlayerInfo info)
 		{
+			if (m_BattleRequestSubscription != null)
+			{
+				m_BattleRequestSubscription.Dispose();
+				m_BattleRequestSubscription = null;
+			}
+			DestroyChildren(m_ObjNameRoot);
+			DestroyChildren(m_ObjBattleRequestRoot);
+			DestroyChildren(m_BustupRoot);
 			yield return LoadPlayerInfo(info);
+		}
+
+		private static void DestroyChildren(GameObject root)
+		{
+			foreach (Transform child in root.transform)
+			{
+				Destroy(child.gameObject);
+			}
 		}
 
 		/// <summary>マッチングが成立した時</summary>
@@ -100,7 +117,7 @@ namespace RoomBattle
             General.RankPrefabManger.SetRank(m_RankRoot, playerData.Rank);
 			// The request marker follows info.IsBattleRequested by polling it every frame; the
 			// subscription ends when this component is destroyed.
-			this.ObserveEveryValueChanged(_ => info.IsBattleRequested)
+			m_BattleRequestSubscription = this.ObserveEveryValueChanged(_ => info.IsBattleRequested)
 				.Subscribe(isBattleRequested =>
 				{
 					m_ObjBattleRequest.SetActive(isBattleRequested);
