@@ -87,10 +87,15 @@ namespace Shop
             else
                 Debug.Log("<color=red>BuyButtonPrefabがnull</color>");
             
-            // This runs on every call, so each time more buy buttons are needed another free
-            // button is also created, and only the last one is kept in m_FreeButton.
+            // The free button is created only once, starts hidden, and is kept in m_FreeButton.
             if (m_FreeButtonPrefab != null)
-                m_FreeButton = UnityEx.CreateAddChild(m_RootBuyButton, m_FreeButtonPrefab).GetComponent<Button>();
+            {
+                if (m_FreeButton == null)
+                {
+                    m_FreeButton = UnityEx.CreateAddChild(m_RootBuyButton, m_FreeButtonPrefab).GetComponent<Button>();
+                    m_FreeButton.gameObject.SetActive(false);
+                }
+            }
             else
                 Debug.Log("<color=red>FreeButtonPrefabがnull</color>");
         }
