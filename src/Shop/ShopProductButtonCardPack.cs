@@ -83,17 +83,18 @@ namespace Shop
 
             var bannerPath = string.Format(ShopDefine.TEXTURE_ATLAS_BUNNER_PATH, packInfo.IconId);
             Material mat = null;
+            bool matLoaded = false;
             // The three loads run at the same time; the loop below waits for all of them.
             TextureAtlasManager.Instance.LoadSpriteAsObservable(bannerPath, "normal")
-                .StartAsCoroutine(sp => { m_BannerImages.Add(false, sp); });
+                .StartAsCoroutine(sp => { m_BannerImages.Add(false, sp); }, ex => { m_BannerImages.Add(false, null); });
             TextureAtlasManager.Instance.LoadSpriteAsObservable(bannerPath, "press")
-                .StartAsCoroutine(sp => { m_BannerImages.Add(true, sp); });
+                .StartAsCoroutine(sp => { m_BannerImages.Add(true, sp); }, ex => { m_BannerImages.Add(true, null); });
             MaterialLoadManager.Instance.LoadResourceAsObservable(bannerPath)
-                .StartAsCoroutine(_mat => { mat = _mat; });
+                .StartAsCoroutine(_mat => { mat = _mat; matLoaded = true; }, ex => { matLoaded = true; });
 
-            // Both banner sprites (normal and pressed) and the material must arrive; if one never
-            // arrives, this loop never ends.
-            while (m_BannerImages.Count < 2 || mat == null)
+            // Both banner sprites (normal and pressed) and the material must arrive or fail; a
+            // failed load leaves its entry null.
+            while (m_BannerImages.Count < 2 || !matLoaded)
             {
                 yield return null;
             }
