@@ -184,7 +184,7 @@ namespace SystemTutorial
 
             // Step objects are keyed by index as a string. For example, step 3 hides "2" and shows
             // "3". The guard stops step 0 from looking up "-1".
-            if (ActisWindowSequenceManager.Instance.SequenceID > 0)
+            if (uiManager != null && ActisWindowSequenceManager.Instance.SequenceID > 0)
             {
                 //  1つ前のアニメーションを停止する
                 if (uiManager.ContainsKey((ActisWindowSequenceManager.Instance.SequenceID - 1).ToString()))
@@ -195,7 +195,7 @@ namespace SystemTutorial
             }
 
             //  現在のアニメーションを再生する
-            if (uiManager.ContainsKey(ActisWindowSequenceManager.Instance.SequenceID.ToString()))
+            if (uiManager != null && uiManager.ContainsKey(ActisWindowSequenceManager.Instance.SequenceID.ToString()))
             {
                 uiManager.GetObject(ActisWindowSequenceManager.Instance.SequenceID.ToString()).SetActive(true);
             }
