@@ -31,8 +31,8 @@ namespace Terminal
 		/// </summary>
 		public void SetInfo(string i_Title, int i_Order, int i_Point)
 		{
-			// Only this path hides the labels and the set methods never reactivate them, so a
-			// reused row can keep them hidden after showing rank-out.
+			// Only this path hides the labels; the in-rank path below shows them again, so a
+			// reused row does not keep them hidden after showing rank-out.
 			if (i_Order == 0 || i_Order > TerminalDefine.RANKING_BOARDER || i_Point == 0)
 			{
 				if (this.m_Days != null)
@@ -46,6 +46,13 @@ namespace Terminal
 			}
 			else
 			{
+				if (this.m_Days != null)
+				{
+					this.m_Days.gameObject.SetActive(true);
+				}
+				this.m_OrderText.gameObject.SetActive(true);
+				this.m_Point.gameObject.SetActive(true);
+				this.m_PointText.gameObject.SetActive(true);
 				this.SetDays(i_Title);
 				this.SetOrder(i_Order);
 				this.SetPoint(i_Point);
