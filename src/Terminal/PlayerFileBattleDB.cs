@@ -55,8 +55,8 @@ namespace Terminal
 			// the dictionary enumerates, or the index goes out of range.
 			foreach ( var agentStats in statsData.AgentStats )
 			{
-				m_Character[count].SetCount ( agentStats.Value.Win );
-				m_Character[count].SetWins ( agentStats.Value.Usage );
+				m_Character[count].SetCount ( agentStats.Value.Usage );
+				m_Character[count].SetWins ( agentStats.Value.Win );
 				count++;
 			}
 
