@@ -263,7 +263,7 @@ namespace Terminal
 						// Indexes AgentList with the dropdown value. GetApRanking always inserts
 						// one entry, even an empty one with a null list, so index 0 exists once
 						// that call has succeeded.
-						if( m_ApRanking.AgentList[ m_DropDown_Period.value ].RankingList == null )
+						if( ( m_DropDown_Period.value >= m_ApRanking.AgentList.Count ) || ( m_ApRanking.AgentList[ m_DropDown_Period.value ].RankingList == null ) )
 						{
 							m_Actis.SetActive( true );
 							if( m_ApRanking.AgentList.Count >= 2 )
