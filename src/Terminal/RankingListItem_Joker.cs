@@ -49,7 +49,7 @@ namespace Terminal
 		{
 			var joker = StaticDataManager.Instance.GetJoker( i_data.JokerId, i_data.CustomId );
 			var pAgentInfo = DeckEdit.UserDataManager.Instance.m_PossesionAgentManager.GetPosessionAgentInfo( i_data.JokerId );
-			var ability = StaticDataManager.Instance.GetAbility( joker.AbilityId );
+			var ability = joker != null ? StaticDataManager.Instance.GetAbility( joker.AbilityId ) : null;
 			if ( m_Order != null )
 			{
 				m_Order.text = i_data.RankPos.ToString();
@@ -74,8 +74,8 @@ namespace Terminal
 				{
 					m_Fluctuation.sprite = sprite;
 				} ).AddTo( this );
-			m_JokerName.text = ability.Name;
-			m_CharaName.text = pAgentInfo.name;
+			m_JokerName.text = ability != null ? ability.Name : string.Empty;
+			m_CharaName.text = pAgentInfo != null ? pAgentInfo.name : string.Empty;
 			m_JOP.text = TerminalUtility.ValueToCommaString(i_data.Jop);
 			m_Point.text = TerminalUtility.ValueToCommaString(i_data.Point);
 		}
