@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
+[DefaultExecutionOrder(100)]
 public class TextLocalizer : MonoBehaviour
 {
     [SerializeField] private string textId = string.Empty;
@@ -9,8 +10,8 @@ public class TextLocalizer : MonoBehaviour
 
 
     /// <summary>
-    /// The manager must already be in the scene at Awake. Its Start loads the texts, and Unity does
-    /// not fix which Start runs first.
+    /// The manager must already be in the scene at Awake. Its Start loads the texts; the execution
+    /// order above makes this Start run after it.
     /// </summary>
     private void Awake()
     {

@@ -1,5 +1,6 @@
 // Stand-in for Unity's script attributes (Unity engine): inspector and component markers. Only
-// RequireComponent acts: AddComponent adds the components it names; the rest are only markers.
+// RequireComponent and DefaultExecutionOrder act: AddComponent adds the components the first names, and
+// the frame loop starts behaviours by the second's order; the rest are only markers.
 using System;
 
 namespace UnityEngine
@@ -56,4 +57,12 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ExecuteInEditMode : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class DefaultExecutionOrder : Attribute
+	{
+		public readonly int order;
+
+		public DefaultExecutionOrder(int order) { this.order = order; }
+	}
 }

@@ -21,7 +21,7 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			Time.Advance();
-			foreach (MonoBehaviour mb in ActiveBehaviours())
+			foreach (MonoBehaviour mb in ActiveBehaviours().OrderBy(ExecutionOrder))
 			{
 				if (mb.m_Started || mb.m_Destroyed || !mb.isActiveAndEnabled) continue;
 				mb.m_Started = true;
@@ -94,9 +94,15 @@ namespace UnityEngine
 			return list;
 		}
 
+		private static int ExecutionOrder(MonoBehaviour mb)
+		{
+			DefaultExecutionOrder a = (DefaultExecutionOrder)Attribute.GetCustomAttribute(mb.GetType(), typeof(DefaultExecutionOrder));
+			return a == null ? 0 : a.order;
+		}
+
 		private static void CallAll(string message)
 		{
-			foreach (MonoBehaviour mb in ActiveBehaviours())
+			foreach (MonoBehaviour mb in ActiveBehaviours().OrderBy(ExecutionOrder))
 			{
 				if (mb.m_Started && mb.isActiveAndEnabled && !mb.m_Destroyed) Invoke(mb, message, null);
 			}
