@@ -94,14 +94,14 @@ namespace Title
 			{
 				// ロードされたアセットバンドルデータのバージョンが古かったら
 				Debug.Log("差分DL");
-				// The stored and server versions are compared as floats, so a string such as
-				// "1.10" parses to 1.1 and counts as lower than "1.9"; a version string that
-				// float.Parse cannot read throws and ends this coroutine.
-				var localVersion = float.Parse(TitleDefine.GetAssetBundleVersion());
-				var serverVersion = float.Parse(loader.CurrentVersion);
+				// The stored and server versions are compared part by part as integers, so a
+				// string such as "1.10" counts as higher than "1.9"; a version part that
+				// int.Parse cannot read throws and ends this coroutine.
+				var localVersion = TitleDefine.GetAssetBundleVersion();
+				var serverVersion = loader.CurrentVersion;
 				// A lost local file forces the same full reset and re-download as a newer server
 				// version.
-				if (serverVersion > localVersion || SingletonMonoBehaviour<AssetLoader>.Instance.HasLostFile)
+				if (CompareVersion(serverVersion, localVersion) > 0 || SingletonMonoBehaviour<AssetLoader>.Instance.HasLostFile)
 				{
 					// ロード済みのバンドルをアンロードする
 					SingletonMonoBehaviour<LoadingWindowManager>.Instance.Open(LoadingWindowManager.OpenType.CONNECTING);
@@ -133,6 +133,20 @@ namespace Title
 				Debug.Log("初回DL");
 				DisplayAssetBundleDownload(OnOpenedDialogFirstTimeDownload);
 			}
+		}
+
+		private static int CompareVersion(string i_a, string i_b)
+		{
+			var a = i_a.Split('.');
+			var b = i_b.Split('.');
+			for (int i = 0; i < Math.Max(a.Length, b.Length); i++)
+			{
+				int x = i < a.Length ? int.Parse(a[i]) : 0;
+				int y = i < b.Length ? int.Parse(b[i]) : 0;
+				if (x != y)
+					return x.CompareTo(y);
+			}
+			return 0;
 		}
 
 		private void DisplayAssetBundleDownload(UnityAction i_openedDialogDownload)
