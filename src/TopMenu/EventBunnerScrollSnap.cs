@@ -114,17 +114,24 @@ namespace TopMenu
 
 			// Skip(1) ignores the first value emitted on subscribe, so only real page changes move
 			// the pager.
+			int lastIndex = cellIndex;
 			this.ObserveEveryValueChanged(sp => sp.cellIndex)
 				.Skip(1)
 				.Subscribe(index =>
 				{
+					// The direction is read from the cell index itself: amount is cleared once the
+					// scroll settles, which may come before this check.
+					bool isBack = (index == lastIndex - 1) || (lastIndex == 0 && index == cells.Count - 1);
+					lastIndex = index;
 					if (pagerList.Count > 1)
 					{
 						int currentIndex = pagerList.FindIndex(pager => pager.sprite.name == pagerOn.name);
 
-						// The lit dot always advances by one and wraps from the last to the first,
-						// whatever the direction of the change.
-						int nextIndex = (currentIndex + 1 > pagerList.Count - 1) ? 0 : currentIndex + 1;
+						// The lit dot moves one step in the direction of the last page change and
+						// wraps at either end.
+						int nextIndex = isBack
+							? ((currentIndex - 1 < 0) ? pagerList.Count - 1 : currentIndex - 1)
+							: ((currentIndex + 1 > pagerList.Count - 1) ? 0 : currentIndex + 1);
 						pagerList[nextIndex].sprite = pagerOn;
 						pagerList[currentIndex].sprite = pagerOff;
 					}
