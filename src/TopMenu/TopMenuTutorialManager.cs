@@ -234,7 +234,7 @@ namespace TopMenu
 		}
 
 		/// <summary>
-		/// The mask blocks input at the end of both branches. Each dialog's callbacks turn it off
+		/// The mask blocks input once the notice dialog opens. Each dialog's callbacks turn it off
 		/// before the next step and back on while a dialog shows.
 		/// </summary>
 		private void OpenNoticeWindow() {
@@ -249,14 +249,13 @@ namespace TopMenu
 				// Set right after opening, so a second visit in the same session skips straight to
 				// releasing the loading state.
 				TopMenuDefine.isDailyInfoRead = true;
+				mask.blocksRaycasts = true;
 			}
 			else
 			{
 				SceneLoadManager.Instance.isLoading = false;
 				CurrentSceneManager.Instance.SetTrigger();
 			}
-
-			mask.blocksRaycasts = true;
 		}
 
 		private void OpenFriendBonusWindow()
@@ -286,6 +285,7 @@ namespace TopMenu
 					dialog.SetAction(() => {
 						mask.blocksRaycasts = true;
 					}, () => {
+						mask.blocksRaycasts = false;
 						SceneLoadManager.Instance.isLoading = false;
 						CurrentSceneManager.Instance.SetTrigger();
 						StartCoroutine(this.CoVerupPopup());
