@@ -111,10 +111,11 @@ public class TouchPointer : MonoBehaviour
         // ボタンを離した瞬間
         this.UpdateAsObservable()
             .Where(_ => !Input.GetMouseButton(0))
+            .Where(_ => m_isButtonDown)
             .Subscribe(_ =>
             {
 
-                // Runs on every frame the button is not held, not only on the release frame.
+                // Runs only on the first frame the button is not held after a press.
                 m_isButtonDown = false;
                 m_particle.Stop();
 
