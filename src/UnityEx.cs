@@ -181,10 +181,10 @@ public static class UnityEx {
 	/// <returns>取得したコンポーネント</returns>
 	/// <param name="gameObject">対象のゲームオブジェクト</param>
 	public static System.Collections.Generic.List<T> GetComponentsInParent<T>(this GameObject gameObject) where T: Component {
-		// Unity's GetComponentsInParent already includes this object, so components on it appear
-		// twice in the result.
+		// Unity's GetComponentsInParent already includes this object, so components already
+		// listed are skipped.
 		System.Collections.Generic.List<T> components = new System.Collections.Generic.List<T>( gameObject.GetComponents<T>() );
-		components.AddRange( new System.Collections.Generic.List<T>( gameObject.GetComponentsInParent<T>() ) );
+		foreach( T c in gameObject.GetComponentsInParent<T>() ){ if( !components.Contains( c ) ){ components.Add( c ); } }
 		return components;
 	}
 
@@ -209,9 +209,9 @@ public static class UnityEx {
 	/// <param name="gameObject">対象のゲームオブジェクト</param>
 	public static System.Collections.Generic.List<T> GetComponentsInChildren<T>(this GameObject gameObject) where T: Component {
 		System.Collections.Generic.List<T> components = new System.Collections.Generic.List<T>( gameObject.GetComponents<T>() );
-		// GetComponentsInChildren already includes this object, so its own components are listed
-		// twice.
-		components.AddRange( new System.Collections.Generic.List<T>( gameObject.GetComponentsInChildren<T>() ) );
+		// GetComponentsInChildren already includes this object, so components already listed
+		// are skipped.
+		foreach( T c in gameObject.GetComponentsInChildren<T>() ){ if( !components.Contains( c ) ){ components.Add( c ); } }
 		return components;
 	}
 	
