@@ -146,6 +146,7 @@ public class UnityStopWatch : MonoBehaviour
             
         private State m_State;
         private long m_Time;
+        private double m_Carry;
         public InnerTimer()
         {
             this.m_State = UnityStopWatch.InnerTimer.State.Stop;
@@ -163,9 +164,12 @@ public class UnityStopWatch : MonoBehaviour
 		public void Update()
 		{
 			if( m_State == State.Play ) {
-				// Each frame's delta is truncated to whole milliseconds, so at a steady 1/60 s the
-				// loss is about 0.67 ms per frame and the total runs slightly slow.
-				m_Time += (long)(Time.deltaTime * UnityStopWatch.Milli);
+				// The sub-millisecond part of each frame's delta is carried into the next frame,
+				// so no time is lost to truncation.
+				double ms = Time.deltaTime * UnityStopWatch.Milli + m_Carry;
+				long whole = (long)ms;
+				m_Carry = ms - whole;
+				m_Time += whole;
 			}
 		}
 
@@ -182,6 +186,7 @@ public class UnityStopWatch : MonoBehaviour
         public void OnReset()
         {
             this.m_Time = 0;
+            this.m_Carry = 0;
         }
 
         public long ElapsedMilliseconds
