@@ -136,7 +136,7 @@ namespace Utage
 								return false;
 						}
 						Adx2Player player = GetStreamAndCreateIfMissing(streamName);
-						return player.IsPlaying();
+						return player.IsPlayingLoop();
 				}
 
 				/// <summary>
