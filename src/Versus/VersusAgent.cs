@@ -76,12 +76,12 @@ namespace Versus
 
             // テクスチャ読込み
             yield return DeckEdit.DeckEditHelper.LoadSpriteAsObservable(spritePath, spriteName)
-                                                .Subscribe(sprite =>
+                                                .TakeUntilDestroy(this).Do(sprite =>
             {
-                // AddTo ties the subscription to this object, so destroying it disposes the
-                // subscription and stops a pending assignment.
+                // TakeUntilDestroy ties the load to this object, so destroying it ends the
+                // wait and stops a pending assignment.
                 m_CharacterImage.sprite = sprite;
-            }).AddTo(this);
+            }).ToYieldInstruction();
         }
 
         /// <summary>
@@ -89,10 +89,10 @@ namespace Versus
         /// </summary>
         private IEnumerator LoadMaterial(string i_Path)
         {
-            yield return DeckEdit.DeckEditHelper.LoadMaterialAsObservable(i_Path).Subscribe(material =>
+            yield return DeckEdit.DeckEditHelper.LoadMaterialAsObservable(i_Path).TakeUntilDestroy(this).Do(material =>
             {
                 m_CharacterImage.material = material; //材質セット
-            }).AddTo(this);
+            }).ToYieldInstruction();
         }
 
         /// <summary>
@@ -100,13 +100,13 @@ namespace Versus
         /// </summary>
         private IEnumerator LoadMaterialAdditive(string i_Path)
         {
-            yield return DeckEdit.DeckEditHelper.LoadMaterialAsObservable(i_Path).Subscribe(material =>
+            yield return DeckEdit.DeckEditHelper.LoadMaterialAsObservable(i_Path).TakeUntilDestroy(this).Do(material =>
             {
                 // A single additive material is shared by both shadow images and the effect image.
                 m_FirstShadowImage.material = material;
                 m_SecondShadowImage.material = material;
                 m_EffectImage.material = material;
-            }).AddTo(this);
+            }).ToYieldInstruction();
         }
 
         #endregion パブリックメソッド

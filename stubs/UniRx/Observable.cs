@@ -125,6 +125,8 @@ namespace UniRx
 
 		public static IObservable<T> TakeUntilDisable<T>(this IObservable<T> source, Component target) { return source.TakeUntil(target.OnDisableAsObservable()); }
 
+		public static IObservable<T> TakeUntilDestroy<T>(this IObservable<T> source, Component target) { return source.TakeUntil(target.OnDestroyAsObservable()); }
+
 		public static IObservable<T> Skip<T>(this IObservable<T> source, int count) { return Rx.Skip(source, count); }
 
 		public static IObservable<T> SkipWhile<T>(this IObservable<T> source, Func<T, bool> predicate) { return Rx.SkipWhile(source, predicate); }
