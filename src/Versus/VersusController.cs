@@ -116,7 +116,7 @@ public class VersusController : MonoBehaviour
 
     /// <summary>
     /// States move CheckAccept, then CheckNoContest, WaitSuccess and Success. FailedMatch only acts
-    /// from the first two. The field starts at CheckAccept as the default value.
+    /// from the first three. The field starts at CheckAccept as the default value.
     /// </summary>
     enum State
     {
@@ -376,8 +376,8 @@ public class VersusController : MonoBehaviour
 
     private void FailedMatch()
     {
-        // This guard makes later calls, and calls from WaitSuccess, do nothing.
-        if (mAcceptState == State.CheckAccept || mAcceptState == State.CheckNoContest)
+        // This guard makes later calls, after Success or Failed, do nothing.
+        if (mAcceptState == State.CheckAccept || mAcceptState == State.CheckNoContest || mAcceptState == State.WaitSuccess)
         {
             mAcceptState = State.Failed;
 
