@@ -63,7 +63,7 @@ public abstract class VoiceManager<T> : MonoBehaviour {
         {
             CriAtomWrapper.Play(src);
         });
-        if (onPlayEnd != null) {
+        if (onPlayEnd != null && atomsrc != null) {
             // Polls the source status each frame and fires the callback once, on the first
             // PlayEnd. The subscription is tied to this object's lifetime.
             this.ObserveEveryValueChanged(x => atomsrc.status)
