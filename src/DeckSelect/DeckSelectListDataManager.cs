@@ -59,9 +59,7 @@ namespace DeckSelect
         /// <returns>デッキデータ</returns>
         public DeckEdit.UserDeckData GetDeckData(int _deckID, DeckEdit.DeckEditDefine.DECK_TYPE deckType = DeckEdit.DeckEditDefine.DECK_TYPE.NORMAL)
         {
-            // The deckType argument is not used here; the NORMAL type is always passed to the
-            // load.
-            var deck = DeckEdit.UserDataManager.Instance.m_UserDeckDataManager.LoadNotOverwrite(_deckID, DeckEdit.DeckEditDefine.DECK_TYPE.NORMAL);
+            var deck = DeckEdit.UserDataManager.Instance.m_UserDeckDataManager.LoadNotOverwrite(_deckID, deckType);
             return deck;
         }
 
