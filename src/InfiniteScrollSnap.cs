@@ -111,9 +111,9 @@ public class InfiniteScrollSnap<T> : ScrollRect where T : Component {
         pageIndex = indx;
 
         if (amount > 0) {
-            cellIndex = cellIndex >= pageMax ? 0 : cellIndex + amount;
+            cellIndex = (cellIndex + amount) % cells.Count;
         } else if (amount < 0) {
-            cellIndex = cellIndex <= 0 ? cells.Count - 1 : cellIndex + amount;
+            cellIndex = ((cellIndex + amount) % cells.Count + cells.Count) % cells.Count;
         }
     }
 
