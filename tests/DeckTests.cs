@@ -155,6 +155,18 @@ public class DeckTests : Stage
 	}
 
 	[Fact]
+	public void J6_CardSetStraightToSeveralCopiesKeepsTheCount()
+	{
+		OpenDeckScreens();
+		// A card not yet in the deck, set at once to three copies (SetPossesionCount adds it).
+		UserDeckDataManager.Instance.Load(DeckEditDefine.INVALID_DECK_ID);
+		UserDeckDataManager.Instance.SetPossesionCount(5, 3);
+		Assert.Equal(3, UserDeckDataManager.Instance.GetTotalCardNum());
+		Assert.Null(Wait(cb => UserDeckDataManager.Instance.Save(cb)));
+		Assert.Equal(3, Decks.Decks[Decks.Decks.Count - 1].Cards.Count(i => i == 5));
+	}
+
+	[Fact]
 	public void J7_FilterAndSortTheCardPool()
 	{
 		OpenDeckScreens();
