@@ -373,7 +373,7 @@ namespace Battle.Server {
 		/// <summary>現在のバトルポイントを取得</summary>
 		public int GetBp( bool isClamp = true ) {
 			int bp		= (int)m_Bp;
-			if( m_UnitAbilityInfo.FindAbilitys( Battle.UnitAbilityInfo.UnitParamType.BpMul ).Count > 0 )	{
+			if( m_UnitAbilityInfo.FindAbilitys( Battle.UnitAbilityInfo.UnitParamType.BpMul ).Exists( a => a.Active ) )	{
 				float temBp	= bp * m_UnitAbilityInfo.GetValueF( Battle.UnitAbilityInfo.UnitParamType.BpMul );
 				// A multiplier must not round a positive BP down to zero. Example: 1 × 0.5
 				// truncates to 0, so it is raised to 1. The product stays a float until after this
