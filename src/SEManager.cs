@@ -90,8 +90,8 @@ public abstract class SEManager<T> : SingletonMonoBehaviour<SEManager<T>> {
 		var atomsrc = this.Order ( cueId, src => CriAtomWrapper.Play(src) );
 		// The callback fires at most once, on the first PlayEnd status it sees, and the
 		// subscription is released with this object. If the ID is unknown, atomsrc is null and
-		// reading its status fails.
-		if( onPlayEnd != null ) {
+		// no callback is registered.
+		if( onPlayEnd != null && atomsrc != null ) {
 			//再生が終了したタイミングを検知
 			this.ObserveEveryValueChanged ( x => atomsrc.status )
 					.Where ( x => { return x == CriAtomSource.Status.PlayEnd; } )
