@@ -112,6 +112,41 @@ public class VersusTests : Stage
 	}
 
 	[Fact]
+	public void J17_ANoContestWhileTheVersusScreenWaitsToStartEndsInTheErrorDialog()
+	{
+		StartAndLogin();
+		GameServer.Connection rival = Rival();
+		Assert.Null(Wait(cb => MatchManager.Instance.Join(BattleType.Ranked, 0, false, cb)));
+		rival.Call("matchMaking.queue", new JObject { { "type", "ranked" }, { "deckId", 0 } });
+		var gameId = (string)RivalEvent("game.created")["id"];
+		Assert.True(RunUntil(() => rivalEvents.Any(e => e.Key == "game.accepted")), "client did not accept");
+		rival.Call("game.accept", new JObject { { "gameId", gameId } });
+		Assert.True(RunUntil(() => GameManager.Instance.GameId == gameId), "game not accepted");
+
+		// The Versus scene: both sides ping and pong until accepted; the cooldown passes, the screen
+		// waits out its time (here long), and then the rival leaves.
+		GameData();
+		SceneManagers();
+		Dialogs();
+		new GameObject("ErrorLogging").AddComponent<General.ErrorLogging>();
+		new GameObject("SoundObject").AddComponent<General.SoundObjectManager>();
+		General.GameDataManager.Instance.BattleMode = General.GameDataManager.eBattleMode.RANK;
+		Versus.VersusController versus = Screen<Versus.VersusController>();
+		Wire(versus, "m_Time", 60f);
+		versus.gameObject.SetActive(true);
+		PlayerLoop.Frame();
+		for (int i = 0; i < 3; i++)
+		{
+			rival.Call("game.ping", new JObject { { "gameId", gameId } });
+			rival.Call("game.pong", new JObject { { "gameId", gameId } });
+		}
+		Assert.True(RunUntil(() => Part<object>(versus, "mAcceptState").ToString() == "WaitSuccess"), "not waiting to start");
+		rival.Call("game.noContest", new JObject { { "gameId", gameId }, { "reason", 1 } });
+		Assert.True(RunUntil(() => General.CommonDialogManager.Instance.DialogOK.IsOpen()), "no error dialog");
+		Assert.Equal("Failed", Part<object>(versus, "mAcceptState").ToString());
+	}
+
+	[Fact]
 	public void J17_RankedCpuFallbackStartsACpuGame()
 	{
 		StartAndLogin();
