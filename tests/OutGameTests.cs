@@ -364,6 +364,28 @@ public class OutGameTests : Stage
 	}
 
 	[Fact]
+	public void J22_MovieSliderReleaseBringsBgmBackAtSliderTimesMaster()
+	{
+		new GameObject("Enviroment").AddComponent<Option.EnviromentManager>();
+		var sound = new GameObject("Sound");
+		sound.transform.SetParent(new GameObject("SoundPanel").transform);
+		Option.SoundVolumeManager volumes = sound.AddComponent<Option.SoundVolumeManager>();
+		var sliders = new Dictionary<string, Slider>();
+		foreach (string name in new[] { "masterVolumeSlider", "bgmVolumeSlider", "seVolumeSlider", "voiceVolumeSlider", "movieVolumeSlider" })
+			Wire(volumes, name, sliders[name] = new GameObject(name).AddComponent<Slider>());
+		foreach (string name in new[] { "okButton", "defaultButton", "closeButton" })
+			Wire(volumes, name, new GameObject(name).AddComponent<Button>());
+		PlayerLoop.Frame();
+		sliders["masterVolumeSlider"].value = 0.5f;
+		sliders["bgmVolumeSlider"].value = 0.8f;
+
+		// Letting go of the movie slider fades the preview out and BGM back in to 0.8 x 0.5.
+		((UnityEngine.EventSystems.IPointerUpHandler)sliders["movieVolumeSlider"].GetComponent<UniRx.Triggers.ObservablePointerUpTrigger>()).OnPointerUp(null);
+		PlayerLoop.Run(30);
+		Assert.Equal(0.4f, CriAtom.GetCategoryVolume("BGM"), 3);
+	}
+
+	[Fact]
 	public void J10_PurchaseAfterIntentEndsUnpaidAndGrantsNothing()
 	{
 		StartAndLogin();
