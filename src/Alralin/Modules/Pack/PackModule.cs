@@ -124,6 +124,7 @@ namespace Alralin.Modules.Pack
 					}
 
 					packTome = results["packs"] as Dortario.MageSDK.Tomes.TomeObject;
+					userPack = null;
 
 					state = ModuleState.Ready;
 				});
