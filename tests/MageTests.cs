@@ -174,6 +174,27 @@ public class MageTests : Stage
 	}
 
 	[Fact]
+	public void J2_AnotherAccountLoggingInLaterIsServedItsOwnData()
+	{
+		StartAndLogin();
+		Assert.Null(Wait(cb => UserDataManager.Instance.LoadDecks(UserDeckType.Normal).SetName(0, "first account", cb)));
+		Assert.Null(Wait(cb => UserDataManager.Instance.Inventory.SetFavourites(new List<int> { 1 }, true, cb)));
+		Assert.True(UserDataManager.Instance.Inventory.LoadCard(1).IsFavourite);
+
+		// Another account logs in on the same run; a screen still reads the player data while it loads.
+		Assert.Null(Wait(cb => AuthManager.Instance.Register("second password", "second", string.Empty, cb)));
+		AuthManager.Instance.Login(GameSettings.UserId, GameSettings.UserPass, e => { });
+		Assert.True(RunUntil(() => !AuthManager.Instance.IsDataReady()), "no new session");
+		Assert.NotNull(UserDataManager.Instance.User);
+		Assert.NotNull(UserDataManager.Instance.Inventory);
+		UserDataManager.Instance.LoadDecks(UserDeckType.Normal);
+		Assert.True(RunUntil(() => AuthManager.Instance.IsDataReady()), "data not ready");
+		Assert.Equal("second", UserDataManager.Instance.User.Name);
+		Assert.False(UserDataManager.Instance.Inventory.LoadCard(1).IsFavourite);
+		Assert.NotEqual("first account", UserDataManager.Instance.LoadDecks(UserDeckType.Normal).Decks[0].Name);
+	}
+
+	[Fact]
 	public void J2_WrongPasswordIsRefused()
 	{
 		PlayTitle(TitleScene(), state => state == Title.eState.CheckUserLoginAfter);
