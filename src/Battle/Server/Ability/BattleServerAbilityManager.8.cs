@@ -1350,7 +1350,7 @@ namespace Battle.Server.Ability
 						tarPlayer = selfPlayer;
 						tarPlayer2 = oppoPlayer;
 						GetCardInfoList(selfPlayer, Ability_TargetType.Trash, tarCardList, true, true);
-						GetCardInfoList(oppoPlayer, Ability_TargetType.Trash, tarCardList, true, true);
+						GetCardInfoList(oppoPlayer, Ability_TargetType.Trash, tarCardList, false, true);
 					}
 					selectNum = GetSelectNum(tarCardList, tarParams[2]);
 					if (tarCardList.Count == 0)
@@ -1376,7 +1376,7 @@ namespace Battle.Server.Ability
 						tarPlayer = selfPlayer;
 						tarPlayer2 = oppoPlayer;
 						GetCardInfoList(tarPlayer, Ability_TargetType.Trash, tarCardList, true, true);
-						GetCardInfoList(tarPlayer2, Ability_TargetType.Trash, tarCardList, true, true);
+						GetCardInfoList(tarPlayer2, Ability_TargetType.Trash, tarCardList, false, true);
 					}
 					ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), tarParams[1], dchk: true), tarCardList);
 					selectNum = GetSelectNum(tarCardList, tarParams[1]);
@@ -1403,7 +1403,7 @@ namespace Battle.Server.Ability
 						tarPlayer = selfPlayer;
 						tarPlayer2 = oppoPlayer;
 						GetCardInfoList(selfPlayer, Ability_TargetType.Hand, tarCardList, true, true);
-						GetCardInfoList(oppoPlayer, Ability_TargetType.Hand, tarCardList, true, true);
+						GetCardInfoList(oppoPlayer, Ability_TargetType.Hand, tarCardList, false, true);
 					}
 					selectNum = GetSelectNum(tarCardList, tarParams[2]);
 					if (tarCardList.Count == 0)
@@ -1457,7 +1457,7 @@ namespace Battle.Server.Ability
 						tarPlayer = selfPlayer;
 						tarPlayer2 = oppoPlayer;
 						GetCardInfoList(tarPlayer, Ability_TargetType.Deck, tarCardListForRndAbility, true, true);
-						GetCardInfoList(tarPlayer2, Ability_TargetType.Deck, tarCardListForRndAbility, true, true);
+						GetCardInfoList(tarPlayer2, Ability_TargetType.Deck, tarCardListForRndAbility, false, true);
 					}
 					// Takes the unit that caused the trigger from the field of
 					// triggerInfo.Player's turn player. Its card index is then used to find copies
@@ -1539,7 +1539,7 @@ namespace Battle.Server.Ability
 						tarPlayer = selfPlayer;
 						tarPlayer2 = oppoPlayer;
 						GetCardInfoList(tarPlayer, Ability_TargetType.Trash, tarCardList, true, true);
-						GetCardInfoList(tarPlayer2, Ability_TargetType.Trash, tarCardList, true, true);
+						GetCardInfoList(tarPlayer2, Ability_TargetType.Trash, tarCardList, false, true);
 					}
 					// The category filter also uses tarParams[1], the same value tested above to
 					// pick the player.
@@ -1596,7 +1596,7 @@ namespace Battle.Server.Ability
 						tarPlayer = selfPlayer;
 						tarPlayer2 = oppoPlayer;
 						GetCardInfoList(tarPlayer, Ability_TargetType.Hand, tarCardList, true, true);
-						GetCardInfoList(tarPlayer2, Ability_TargetType.Hand, tarCardList, true, true);
+						GetCardInfoList(tarPlayer2, Ability_TargetType.Hand, tarCardList, false, true);
 					}
 					GetCardInfoListByRace(tarCardList, tarCardList, (CardRace)tarParams[1], Op.Equal);
 					ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), tarParams[2], dchk: true), tarCardList);
@@ -1624,7 +1624,7 @@ namespace Battle.Server.Ability
 						tarPlayer = selfPlayer;
 						tarPlayer2 = oppoPlayer;
 						GetCardInfoList(tarPlayer, Ability_TargetType.Deck, tarCardList, true, true);
-						GetCardInfoList(tarPlayer2, Ability_TargetType.Deck, tarCardList, true, true);
+						GetCardInfoList(tarPlayer2, Ability_TargetType.Deck, tarCardList, false, true);
 					}
 
 					ReplaceIdList(tarCardList, CreateRandomTable(CreateIndexTable(tarCardList), tarParams[1], dchk: true), tarCardList);
