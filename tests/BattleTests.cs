@@ -373,6 +373,33 @@ public class BattleTests : Stage
 	}
 
 	[Fact]
+	public void CancelledBattle_SendsNoBattleAfterTheCancel()
+	{
+		StartAndLogin();
+		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
+		bool attacked = false;
+		// The player's first attack, then the debug damage takes the CPU to 0 LP before the battle runs.
+		Play(20000, info =>
+		{
+			var me = info.MyPlayer;
+			if (!attacked && me.FieldInfo.UnitList.Any(u => u != null && u.IsAttack))
+			{
+				attacked = true;
+				BattleServer.Instance.Listener.OnServerUnitAttack(me.Index, 60, me.FieldInfo.UnitList.First(u => u != null && u.IsAttack).Index);
+				for (int i = 0; i < 7; i++) BattleServer.Instance.Listener.OnDebugLpDamage(60, info.OpponentPlayer.Index);
+			}
+			else if (attacked) BattleServer.Instance.Listener.OnServerTurnEnd(me.Index, 60, null);
+			else Attack(info);
+		}, true);
+		Assert.True(attacked);
+		var sent = ((List<BaseBattleAction>)typeof(BattleActionManager).GetField("m_List", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+			.GetValue(UnityEngine.Object.FindObjectOfType<BattleActionManager>())).Select(a => a.GetType().Name).ToList();
+		int cancel = sent.IndexOf("BattleActionUnitBattleCancel");
+		Assert.True(cancel >= 0, string.Join(" ", sent.Skip(Math.Max(0, sent.Count - 20))));
+		Assert.DoesNotContain("BattleActionUnitBattle", sent.Skip(cancel));
+	}
+
+	[Fact]
 	public void Surrender_EndsTheBattleLostForTheOneWhoGivesUp()
 	{
 		StartAndLogin();
