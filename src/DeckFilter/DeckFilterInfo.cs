@@ -1,275 +1,289 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using DeckEdit;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace DeckFilter
 {
-    // フィルタで使う情報の基本クラス
-    [Serializable]
-    public class FilterDatas
-    {
-        [SerializeField]
-        private List<FilterData> m_MainFilter = null;
-        [SerializeField]
-        private List<FilterData> m_SubFilter = null;
-        [SerializeField]
-        private List<FilterNameData> m_FilterName = null;
+	public class DeckFilterInfo
+	{
+		private DeckFilterInfo()
+		{
+			m_Filters = new Dictionary<FILTER_TYPE, List<int>>();
+			TemporaryFilters = new Dictionary<FILTER_TYPE, List<int>>();
 
-        /// <summary>
-        /// Builds a new list on each read, so changes to the result never reach the serialized
-        /// list.
-        /// </summary>
-        public List<IFilterData> MainFilter
-        {
-            get
-            {
-                return m_MainFilter.Select(x => x as IFilterData).ToList();
-            }
-        }
+			// 同期ルールInit
+			this.FilterSyncGroup =
+				new FilterSyncGroup(
+					new List<FilterSyncData>
+					{
+						new FilterSyncData(FILTER_TYPE.Rarity, 9),
+						new FilterSyncData(FILTER_TYPE.Version, 2),
+					}
+				);
+		}
 
-        public List<IFilterData> SubFilter
-        {
-            get
-            {
-                return m_SubFilter.Select(x => x as IFilterData).ToList();
-            }
-        }
+		private static DeckFilterInfo m_Instance = null;
+		public static DeckFilterInfo Instance
+		{
+			get
+			{
+				if (m_Instance == null)
+				{
+					m_Instance = new DeckFilterInfo();
+				}
+				return m_Instance;
+			}
+			private set
+			{
+				m_Instance = value;
+			}
+		}
 
-        public List<FilterNameData> FilterName
-        {
-            get
-            {
-                return m_FilterName;
-            }
-        }
-    }
+		#region properties
 
-    // フィルタのデータ
-    [Serializable]
-    public class FilterData : IAccordionElementData, IFilterData
-    {
-        // フィルタタイプ
-        [SerializeField]
-        protected FILTER_TYPE m_Type;
-        // フィルタ名
-        [SerializeField]
-        protected string m_Name;
-        // 要素
-        [SerializeField]
-        protected List<int> m_Elements = null;
+		// フィルターに設定しているID
+		private Dictionary<FILTER_TYPE, List<int>> m_Filters { get; set; }
+		public Dictionary<FILTER_TYPE, List<int>> Filters{ get { return m_Filters; } }
 
-        public FILTER_TYPE FilterType
-        {
-            get
-            {
-                return m_Type;
-            }
-        }
-
-        public string Name
-        {
-            get
-            {
-                return m_Name;
-            }
-        }
-
-        /// <summary>
-        /// Read-only view over the serialized list; the view follows later changes to that list.
-        /// </summary>
-        public System.Collections.ObjectModel.ReadOnlyCollection<int> Ids
-        {
-            get
-            {
-                return m_Elements.AsReadOnly();
-            }
-        }
-    }
-
-    [Serializable]
-    public class FilterNameData
-    {
-        // フィルタタイプ
-        [SerializeField]
-        protected FILTER_TYPE m_Type; 
-        // フィルタ名
-        [SerializeField]
-        protected string m_Name;
-        // 要素
-        [SerializeField]
-        protected List<string> m_Elements = null;
-
-        public FILTER_TYPE FilterType
-        {
-            get
-            {
-                return m_Type;
-            }
-        }
-
-        public string Name
-        {
-            get
-            {
-                return m_Name;
-            }
-        }
-
-        /// <summary>
-        /// Display names per element, read by position through the element number.
-        /// </summary>
-        public System.Collections.ObjectModel.ReadOnlyCollection<string> Elements
-        {
-            get
-            {
-                return m_Elements.AsReadOnly();
-            }
-        }
-    }
-
-    // フィルタの同期情報
-    [Serializable]
-    public class FilterSyncData
-    {
-        // フィルタのタイプ
-        [SerializeField]
-        protected FILTER_TYPE m_FilterType;
-
-        // element
-        [SerializeField]
-        protected int m_ElementId;
-
-        public FilterSyncData(FILTER_TYPE filterType, int elementId)
-        {
-            m_FilterType = filterType;
-            m_ElementId = elementId;
-        }
-
-        // フィルタ
-        public FILTER_TYPE FilterType { get { return m_FilterType; } }
-
-        // idですらない
-        public int ElementId { get { return m_ElementId; } }
-
-        // UI操作するもの
-        public ADeckFilterToggleObject ToggleObj { get; protected set; }
-
-        // UIの操作するオブジェクトの登録
-        public void AddToggleObj(ADeckFilterToggleObject toggleObj)
-        {
-            ToggleObj = toggleObj;
-        }
-    }
+		// オプション申請画面に設定しているID
+		private Dictionary<FILTER_TYPE, List<int>> m_OptionFilters { get; set; }
+		public Dictionary<FILTER_TYPE, List<int>> OptionFilters{ get { return m_OptionFilters; } }
 
 
-    // 同期対象のグループ
-    [Serializable]
-    public class FilterSyncGroup
-    {
-        [SerializeField]
-        protected List<FilterSyncData> m_List = null;
+		// 親フィルター
+		public List<IFilterData> MainElementDatas { get; private set; }
+		// 子フィルター
+		public List<IFilterData> SubElementDatas { get; private set; }
+		// 要素名
+		public List<FilterNameData> ElementNames { get; private set; }
 
-        public FilterSyncGroup()
-        {
-            m_List = new List<FilterSyncData>();
-        }
+		// フィルターのテキスト
+		public string FilterText { get; private set; }
 
-        public FilterSyncGroup(List<FilterSyncData> list)
-        {
-            m_List = list;
-        }
-
-        // 同期グループの情報
-        public List<FilterSyncData> List { get { return m_List; } }
-
-        // 同期が必要なのかどうか
-        public bool IsNeedSync(FILTER_TYPE filterType, int id)
-        {
-            return List.Where(data => data.FilterType == filterType).Where(data => data.ElementId == id).Any();
-        }
-
-        // 同期処理
-        public void Sync(FilterSyncData source, bool isOn)
-        {
-            List.Where(data => data.FilterType != source.FilterType || data.ElementId != source.ElementId).ToList().ForEach(data =>
-            {
-                Debug.Log(string.Format("[{0}/{1}] called from [{2}/{3}] to sync", data.FilterType, data.ElementId, source.FilterType, source.ElementId));
-                data.ToggleObj.Toggle.Set(isOn, true);
-            });
-        }
-
-        public FilterSyncData GetSyncData(FILTER_TYPE filterType, int id)
-        {
-            return List.Where(data => data.FilterType == filterType).Where(data => data.ElementId == id).FirstOrDefault();
-        }
-    }
-
-    /// <summary>
-    /// Sort comparers for one command and direction; DescendingSortFuncs lists which commands to
-    /// apply reversed.
-    /// </summary>
-    public class FuncParam
-    {
-        public FuncParam(SIMPLE_SORT_COMMAND_ALL command, bool isAscending)
-        {
-            Funcs = new List<Func<PosessionCardInfo, PosessionCardInfo, int>>();
-            // 逆順のソートを適用する場合の情報
-            DescendingSortFuncs = new List<SIMPLE_SORT_COMMAND_ALL>();
-            Command = command;
-            IsAscending = isAscending;
-        }
-        public List<Func<PosessionCardInfo, PosessionCardInfo, int>> Funcs { get; private set; }
-        public SIMPLE_SORT_COMMAND_ALL Command { get; private set; }
-        public List<SIMPLE_SORT_COMMAND_ALL> DescendingSortFuncs { get; private set; }
-        public bool IsAscending { get; private set; }
-
-        /// <summary>
-        /// Replaces both lists with the given ones; they are held, not copied.
-        /// </summary>
-        public void SetParam(List<Func<PosessionCardInfo, PosessionCardInfo, int>> funcs, List<SIMPLE_SORT_COMMAND_ALL> ascendReverseFuncs)
-        {
-            Funcs = funcs;
-            DescendingSortFuncs = ascendReverseFuncs;
-        }
-    }
-
-    // ソートする情報を格納する情報にします
-    // 必ずしもアセットに記述するするわけではないので、フィルタとちょっと違う
-    public class SortFuncInfo
-    {
-        public SortFuncInfo()
-        {
-            FuncParams = new List<FuncParam>();
-        }
-
-        private List<FuncParam> FuncParams { get; set; }
-
-        // 情報を拡張させる
-        public void CreateFuncParam(SIMPLE_SORT_COMMAND_ALL command, bool isAscneding)
-        {
-            if (!IsContain(command, isAscneding))
-            {
-                FuncParam param = new FuncParam(command, isAscneding);
-                FuncParams.Add(param);
-            }
-        }
-
-        /// <summary>
-        /// Returns null when the pair was never created.
-        /// </summary>
-        public FuncParam GetParam(SIMPLE_SORT_COMMAND_ALL command, bool isAscneding)
-        {
-            return FuncParams.Where(param => param.Command == command && param.IsAscending == isAscneding).FirstOrDefault();
-        }
+		// 同期ルール
+		public FilterSyncGroup FilterSyncGroup { get; private set; }
+		#endregion properties
 
 
-        // FuncParamが含まれているかどうか
-        public bool IsContain(SIMPLE_SORT_COMMAND_ALL command, bool isAscneding)
-        {
-            return FuncParams.Where(param => param.Command == command && param.IsAscending == isAscneding).Any();
-        }
-    }
+		private Dictionary<FILTER_TYPE, List<int>> TemporaryFilters { get; set; }
+
+		/// <summary>
+		/// 現在のフィルター情報を一時保存
+		/// </summary>
+		public void SaveTemporaryFilters()
+		{
+			TemporaryFilters = new Dictionary<FILTER_TYPE, List<int>>();
+
+			// Each list is copied, so later AddFilter or RemoveFilterByNo calls on m_Filters do
+			// not change the snapshot.
+			m_Filters.ForEach((KeyValuePair<FILTER_TYPE, List<int>> dic) =>
+			{
+				TemporaryFilters.Add(dic.Key, new List<int>(dic.Value));
+			});
+		}
+
+		/// <summary>
+		/// 保存していた一時フィルター情報をフィルターにセット
+		/// </summary>
+		public void ReturnTemporaryFilters()
+		{
+			// Replaces m_Filters with fresh copies of the snapshot; restoring twice from one
+			// snapshot gives the same selection both times.
+			m_Filters = new Dictionary<FILTER_TYPE, List<int>>();
+
+			TemporaryFilters.ForEach((KeyValuePair<FILTER_TYPE, List<int>> dic) =>
+			{
+				m_Filters.Add(dic.Key, new List<int>(dic.Value));
+			});
+		}
+
+		/// <summary>
+		/// 初期フィルターセット
+		/// </summary>
+		public void SetDefaultFilter()
+		{
+			// Requires LoadDataList to have run first. Ids already present are skipped by
+			// _AddFilter, so existing selections are kept, not cleared.
+			var datas = MainElementDatas.Concat(SubElementDatas).ToList();
+
+			datas.ForEach((IFilterData data) =>
+			{
+				data.Ids.ForEach((int id) =>
+				{
+					if (DeckFilterHelper.IsDefaultEnableFilter(data.FilterType, id))
+					{
+						AddFilter(data.FilterType, id);
+					}
+				});
+			});
+		}
+
+		/// <summary>
+		/// 一時保存していたフィルター情報を申請画面のリストにセットする
+		/// </summary>
+		public void SetFilterInOption(Dictionary<FILTER_TYPE, List<int>> filters)
+		{
+			// Stores the caller's dictionary itself, with no copy, so later changes to it show
+			// through OptionFilters.
+			m_OptionFilters = filters;
+		}
+
+		/// <summary>
+		/// フィルターのリストを取得
+		/// </summary>
+		public IEnumerator LoadDataList()
+		{
+			// ↓ロードしなおし対策はしていない
+			if (MainElementDatas != null &&
+				SubElementDatas != null &&
+				ElementNames != null)
+			{
+				yield break;
+			}
+
+			var textElement = Resources.Load(DeckFilterHelper.PATH_FILTER_DATALIST) as TextAsset;
+			// Parsing runs synchronously; the method yields nothing, and a caller can treat it as
+			// a coroutine without waiting a frame.
+			FilterDatas FilterDatas = JsonUtility.FromJson<FilterDatas>(textElement.text);
+
+			MainElementDatas = FilterDatas.MainFilter;
+			SubElementDatas = FilterDatas.SubFilter;
+			ElementNames = FilterDatas.FilterName;
+
+			yield break;
+		}
+
+		public bool IsInputFilterText()
+		{
+			return FilterText != null && FilterText != string.Empty;
+		}
+
+		public void SetFilterText(string text)
+		{
+			FilterText = text;
+
+			Debug.Log("SetFilterText : " + text);
+		}
+
+		#region filter
+
+		/// <summary>
+		/// Both a missing type and an emptied list count as not filtered, since RemoveFilter clears
+		/// the list but leaves the key.
+		/// </summary>
+		public bool IsFiltered(FILTER_TYPE filterType)
+		{
+			List<int> list = GetFilters(filterType);
+
+			if (list == null)
+			{
+				return false;
+			}
+
+			return list.Count > 0;
+		}
+
+		/// <summary>
+		/// Returns the stored list itself, not a copy; null means the type was never added.
+		/// </summary>
+		public List<int> GetFilters(FILTER_TYPE filterType)
+		{
+			if (!m_Filters.ContainsKey(filterType))
+			{
+				return null;
+			}
+
+			return m_Filters[filterType];
+		}
+
+		public void AddFilter(FILTER_TYPE filterType)
+		{
+			if (m_Filters.ContainsKey(filterType) == false)
+			{
+				m_Filters.Add(filterType, new List<int>());
+			}
+
+			// Indexes SubElementDatas by the enum's numeric value, so that list must be ordered to
+			// match FILTER_TYPE.
+			foreach (int filterNo in SubElementDatas[(int)filterType].Ids)
+			{
+				_AddFilter(m_Filters[filterType], filterType, filterNo);
+			}
+		}
+
+		public void AddFilter(FILTER_TYPE filterType, int filterNo)
+		{
+			if (m_Filters.ContainsKey(filterType) == false)
+			{
+				m_Filters.Add(filterType, new List<int>());
+			}
+
+			// 重複待遇なしで追加を試みる
+			_AddFilter(m_Filters[filterType], filterType, filterNo);
+		}
+
+		/// <summary>
+		/// Keeps each list free of duplicates; returns false when filterNo is already present.
+		/// </summary>
+		private static bool _AddFilter(List<int> list, FILTER_TYPE filterType, int filterNo)
+		{
+			if (list.IndexOf(filterNo) == -1)
+			{
+				list.Add(filterNo);
+				Debug.Log("フィルターを追加しました。: FilterType = " + filterType + " / FilterNo = " + filterNo);
+				return true;
+			}
+
+			return false;
+		}
+
+		public void AllClear()
+		{
+			m_Filters.Clear();
+		}
+
+		/// <summary>
+		/// Clears the list but keeps the key, so GetFilters then returns an empty list rather than
+		/// null.
+		/// </summary>
+		public void RemoveFilter(FILTER_TYPE filterType)
+		{
+			if (m_Filters.ContainsKey(filterType) == false)
+			{
+				return;
+			}
+
+			m_Filters[filterType].Clear();
+		}
+
+		public void RemoveFilterByNo(FILTER_TYPE filterType, int filterNo)
+		{
+			if (m_Filters.ContainsKey(filterType) == false)
+			{
+				return;
+			}
+
+			_RemoveFilter(m_Filters[filterType], filterType, filterNo);
+		}
+
+		private bool _RemoveFilter(List<int> list, FILTER_TYPE filterType, int filterNo)
+		{
+			// 存在するなら削除する
+			if (list.IndexOf(filterNo) != -1)
+			{
+				list.Remove(filterNo);
+				return true;
+			}
+
+			return false;
+		}
+
+		public void DBG_LogFilter()
+		{
+		}
+
+		#endregion filter
+	}
 }
