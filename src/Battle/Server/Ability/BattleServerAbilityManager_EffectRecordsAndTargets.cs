@@ -137,11 +137,11 @@ namespace Battle.Server.Ability
         private System.Collections.Generic.List<BattleServerAbilityManager.ExecAbilityEffect> GetEffectTiming(int timing)
         {
             System.Collections.Generic.List<BattleServerAbilityManager.ExecAbilityEffect> list = new System.Collections.Generic.List<BattleServerAbilityManager.ExecAbilityEffect>();
-            foreach (BattleServerAbilityManager.ExecAbilityEffect current in this.mExecAbilityList)
+            foreach (BattleServerAbilityManager.ExecAbilityEffect execEffect in this.mExecAbilityList)
             {
-                if (current.TimingCount == timing)
+                if (execEffect.TimingCount == timing)
                 {
-                    list.Add(current);
+                    list.Add(execEffect);
                 }
             }
             return list;
@@ -159,10 +159,10 @@ namespace Battle.Server.Ability
                     // The newest record decides which timing is popped. For timings [1,1,2,2],
                     // both timing-2 records move to the popped list.
                     System.Collections.Generic.List<BattleServerAbilityManager.ExecAbilityEffect> effectTiming = this.GetEffectTiming(this.mExecAbilityList.Last<BattleServerAbilityManager.ExecAbilityEffect>().TimingCount);
-                    foreach (BattleServerAbilityManager.ExecAbilityEffect current in effectTiming)
+                    foreach (BattleServerAbilityManager.ExecAbilityEffect execEffect in effectTiming)
                     {
-                        this.mExecAbilityList.Remove(current);
-                        this.mExecAbilityPopList.Add(current);
+                        this.mExecAbilityList.Remove(execEffect);
+                        this.mExecAbilityPopList.Add(execEffect);
                     }
                 }
                 // Pending ability death units are discarded on every non-clearing pop, including
@@ -182,18 +182,18 @@ namespace Battle.Server.Ability
         public void CheckExecAbilitySpan(Ability_EffectSpan span)
         {
             System.Collections.Generic.List<BattleServerAbilityManager.ExecAbilityEffect> list = new System.Collections.Generic.List<BattleServerAbilityManager.ExecAbilityEffect>();
-            foreach (BattleServerAbilityManager.ExecAbilityEffect current in this.mExecAbilityList)
+            foreach (BattleServerAbilityManager.ExecAbilityEffect execEffect in this.mExecAbilityList)
             {
-                if (current.Span == span || (current.Span == Ability_EffectSpan.Dummy && span == Ability_EffectSpan.DuelEnd))
+                if (execEffect.Span == span || (execEffect.Span == Ability_EffectSpan.Dummy && span == Ability_EffectSpan.DuelEnd))
                 {
-                    list.Add(current);
+                    list.Add(execEffect);
                 }
             }
             // Records are removed in a second pass because the first loop is still enumerating
             // `mExecAbilityList`.
-            foreach (BattleServerAbilityManager.ExecAbilityEffect current2 in list)
+            foreach (BattleServerAbilityManager.ExecAbilityEffect execEffect in list)
             {
-                this.mExecAbilityList.Remove(current2);
+                this.mExecAbilityList.Remove(execEffect);
             }
         }
         /// <summary>
@@ -220,9 +220,9 @@ namespace Battle.Server.Ability
                 if (execAbilityEffect != null)
                 {
                     System.Collections.Generic.List<BattleServerAbilityManager.ExecAbilityEffect> effectTiming = this.GetEffectTiming(execAbilityEffect.TimingCount);
-                    foreach (BattleServerAbilityManager.ExecAbilityEffect current in effectTiming)
+                    foreach (BattleServerAbilityManager.ExecAbilityEffect execEffect in effectTiming)
                     {
-                        if (current.IsExec(playerId, triggerCardHandle, tarIndex, type))
+                        if (execEffect.IsExec(playerId, triggerCardHandle, tarIndex, type))
                         {
                             return true;
                         }
@@ -243,14 +243,14 @@ namespace Battle.Server.Ability
                 if (execAbilityEffect != null)
                 {
                     System.Collections.Generic.List<BattleServerAbilityManager.ExecAbilityEffect> effectTiming = this.GetEffectTiming(execAbilityEffect.TimingCount);
-                    foreach (BattleServerAbilityManager.ExecAbilityEffect current in effectTiming)
+                    foreach (BattleServerAbilityManager.ExecAbilityEffect execEffect in effectTiming)
                     {
-                        if (current.IsExec(playerId, category))
+                        if (execEffect.IsExec(playerId, category))
                         {
                             // On a match the record's card is saved as the current target card.
                             // This is a side effect of a method that otherwise only answers a
                             // question.
-                            this.m_TargetCard = current.CardInfo;
+                            this.m_TargetCard = execEffect.CardInfo;
                             return true;
                         }
                     }
@@ -264,16 +264,16 @@ namespace Battle.Server.Ability
         /// </summary>
         public bool IsExecAbility(int playerId, CardHandle triggerCardHandle, int abilityId)
         {
-            foreach (BattleServerAbilityManager.ExecAbilityEffect current in this.mExecAbilityList)
+            foreach (BattleServerAbilityManager.ExecAbilityEffect execEffect in this.mExecAbilityList)
             {
-                if (current.IsExec(playerId, triggerCardHandle, abilityId))
+                if (execEffect.IsExec(playerId, triggerCardHandle, abilityId))
                 {
                     return true;
                 }
             }
-            foreach (BattleServerAbilityManager.ExecAbilityEffect current2 in this.mExecAbilityPopList)
+            foreach (BattleServerAbilityManager.ExecAbilityEffect execEffect in this.mExecAbilityPopList)
             {
-                if (current2.IsExec(playerId, triggerCardHandle, abilityId))
+                if (execEffect.IsExec(playerId, triggerCardHandle, abilityId))
                 {
                     return true;
                 }
@@ -307,13 +307,13 @@ namespace Battle.Server.Ability
             }
             if (tarUnitList.Count > 0)
             {
-                foreach (BattleServerAbilityManager.BpActionPackData current in this.m_PackBpList)
+                foreach (BattleServerAbilityManager.BpActionPackData pack in this.m_PackBpList)
                 {
                     // One pack is kept per ability id. Later BP changes from the same ability are
                     // merged into the existing pack instead of creating a second one.
-                    if (current.IsFindAbility(abilityId))
+                    if (pack.IsFindAbility(abilityId))
                     {
-                        current.SetPackData(abilityId, tarUnitList, tarBpList);
+                        pack.SetPackData(abilityId, tarUnitList, tarBpList);
                         return;
                     }
                 }
@@ -326,13 +326,13 @@ namespace Battle.Server.Ability
         /// </summary>
         private void ActionPackBpList(Turn selfPlayer, CardHandle cardHandle)
         {
-            foreach (BattleServerAbilityManager.BpActionPackData current in this.m_PackBpList)
+            foreach (BattleServerAbilityManager.BpActionPackData pack in this.m_PackBpList)
             {
                 this.TarUnitList.Clear();
                 this.TarBpList.Clear();
-                this.TarUnitList.AddRange(current.UnitList);
-                this.TarBpList.AddRange(current.BpList);
-                var action = CreateAction(GetPlayerId(selfPlayer), cardHandle, current.AbilityId, Ability_Efficacy.AddBpTgt, Ability_ActionType.Bp, TarUnitList, false, ServerUnitLabelDefine.SpEffectLabel.Dummy);
+                this.TarUnitList.AddRange(pack.UnitList);
+                this.TarBpList.AddRange(pack.BpList);
+                var action = CreateAction(GetPlayerId(selfPlayer), cardHandle, pack.AbilityId, Ability_Efficacy.AddBpTgt, Ability_ActionType.Bp, TarUnitList, false, ServerUnitLabelDefine.SpEffectLabel.Dummy);
                 if (action != null)
                 {
                     BattleServer.Instance.ActionManagerServer.AddAction(action, false);
@@ -374,11 +374,11 @@ namespace Battle.Server.Ability
             // keeps the first label's efficacy.
             if (this.m_Ability.FieldEfficacy == Ability_FieldEffectType.None)
             {
-                foreach (BattleServerAbilityManager.SpEffectActionPackData current in this.m_PackSpEfectList)
+                foreach (BattleServerAbilityManager.SpEffectActionPackData pack in this.m_PackSpEfectList)
                 {
-                    if (current.Label == label)
+                    if (pack.Label == label)
                     {
-                        spEffectActionPackData = current;
+                        spEffectActionPackData = pack;
                         break;
                     }
                 }
@@ -391,32 +391,32 @@ namespace Battle.Server.Ability
                 {
                     return;
                 }
-                foreach (BattleServerAbilityManager.SpEffectActionPackData current2 in this.m_PackSpEfectList)
+                foreach (BattleServerAbilityManager.SpEffectActionPackData pack in this.m_PackSpEfectList)
                 {
-                    if (current2.BufType == bufType)
+                    if (pack.BufType == bufType)
                     {
-                        spEffectActionPackData = current2;
+                        spEffectActionPackData = pack;
                         break;
                     }
                 }
             }
-            bool flag = false;
+            bool isNewPack = false;
             if (spEffectActionPackData == null)
             {
                 spEffectActionPackData = new BattleServerAbilityManager.SpEffectActionPackData(this.m_Ability.Id, this.m_EfficacyType, label, bufType);
-                flag = true;
+                isNewPack = true;
             }
             // Units are added only when not already present, so a unit hit twice by the same pack
             // appears once in the action.
-            foreach (ServerUnitInfo current3 in tarUnitList)
+            foreach (ServerUnitInfo unit in tarUnitList)
             {
-                if (!spEffectActionPackData.FindUnit(current3))
+                if (!spEffectActionPackData.FindUnit(unit))
                 {
-                    spEffectActionPackData.AddUnit(current3);
+                    spEffectActionPackData.AddUnit(unit);
                 }
             }
             // A new pack is added to the list only after its units have been filled in.
-            if (flag)
+            if (isNewPack)
             {
                 this.m_PackSpEfectList.Add(spEffectActionPackData);
             }
@@ -427,12 +427,12 @@ namespace Battle.Server.Ability
         /// </summary>
         public void ActionPackSpEffectList(Turn selfPlayer, CardHandle cardHandle)
         {
-            foreach (BattleServerAbilityManager.SpEffectActionPackData current in this.m_PackSpEfectList)
+            foreach (BattleServerAbilityManager.SpEffectActionPackData pack in this.m_PackSpEfectList)
             {
                 this.TarUnitList.Clear();
                 this.TarBpList.Clear();
-                this.TarUnitList.AddRange(current.UnitList);
-                var action = CreateAction(GetPlayerId(selfPlayer), cardHandle, current.AbilityId, current.EfficacyType, Ability_ActionType.None, TarUnitList, true, current.Label);
+                this.TarUnitList.AddRange(pack.UnitList);
+                var action = CreateAction(GetPlayerId(selfPlayer), cardHandle, pack.AbilityId, pack.EfficacyType, Ability_ActionType.None, TarUnitList, true, pack.Label);
                 if (action != null)
                 {
                     BattleServer.Instance.ActionManagerServer.AddAction(action, false);
@@ -472,22 +472,22 @@ namespace Battle.Server.Ability
         /// </summary>
         public ServerUnitInfo GetAbilityDeathUnit(Turn turn, int unitIndex)
         {
-            foreach (ServerUnitInfo current in this.m_AbilityDeathList)
+            foreach (ServerUnitInfo unit in this.m_AbilityDeathList)
             {
-                if (current.Turn == turn && current.Index == unitIndex)
+                if (unit.Turn == turn && unit.Index == unitIndex)
                 {
-                    return current;
+                    return unit;
                 }
             }
             return null;
         }
         public ServerUnitInfo GetAbilityDeathUnit(Turn turn, CardHandle cardHandle)
         {
-            foreach (ServerUnitInfo current in this.m_AbilityDeathList)
+            foreach (ServerUnitInfo unit in this.m_AbilityDeathList)
             {
-                if (current.Turn == turn && current.CardHandle == cardHandle)
+                if (unit.Turn == turn && unit.CardHandle == cardHandle)
                 {
-                    return current;
+                    return unit;
                 }
             }
             return null;
