@@ -43,23 +43,23 @@ namespace Terminal
 		public void SetParam(IBattleLog i_Log)
 		{
 			this.m_Date.text = string.Format(TerminalDefine.BATTLE_LOG_DATE_FORMAT, i_Log.Date.ToLocalTime());
-			int num = (int)i_Log.Type;
+			int typeIndex = (int)i_Log.Type;
 			// Type or result values beyond the sprite-name table fall back to index 0 rather than
 			// index out of range.
-			if (num >= TerminalDefine.SPRITE_NAME_BATTLE_LOG_TITLE.Length)
+			if (typeIndex >= TerminalDefine.SPRITE_NAME_BATTLE_LOG_TITLE.Length)
 			{
-				num = 0;
+				typeIndex = 0;
 			}
-			DeckEditHelper.LoadSpriteAsObservable(TerminalDefine.TEXTURE_PATH_PLAYER_FILE, TerminalDefine.SPRITE_NAME_BATTLE_LOG_TITLE[num]).StartAsCoroutine(delegate(Sprite sprite)
+			DeckEditHelper.LoadSpriteAsObservable(TerminalDefine.TEXTURE_PATH_PLAYER_FILE, TerminalDefine.SPRITE_NAME_BATTLE_LOG_TITLE[typeIndex]).StartAsCoroutine(delegate(Sprite sprite)
 			{
 				this.m_Type.sprite = sprite;
 			});
-			int num2 = (int)i_Log.Result;
-			if (num2 >= TerminalDefine.SPRITE_NAME_BATTLE_LOG_RESULT.Length)
+			int resultIndex = (int)i_Log.Result;
+			if (resultIndex >= TerminalDefine.SPRITE_NAME_BATTLE_LOG_RESULT.Length)
 			{
-				num2 = 0;
+				resultIndex = 0;
 			}
-			DeckEditHelper.LoadSpriteAsObservable(TerminalDefine.TEXTURE_PATH_PLAYER_FILE, TerminalDefine.SPRITE_NAME_BATTLE_LOG_RESULT[num2]).StartAsCoroutine(delegate(Sprite sprite)
+			DeckEditHelper.LoadSpriteAsObservable(TerminalDefine.TEXTURE_PATH_PLAYER_FILE, TerminalDefine.SPRITE_NAME_BATTLE_LOG_RESULT[resultIndex]).StartAsCoroutine(delegate(Sprite sprite)
 			{
 				this.m_Result.sprite = sprite;
 			});
