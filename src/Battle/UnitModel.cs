@@ -83,14 +83,14 @@ namespace Battle
 			// Deactivate keeps the same art.
 			System.Action SetEffect = delegate
 			{
-				foreach (KeyValuePair<bool, Material> item in m_UnitMaterial)
+				foreach (KeyValuePair<bool, Material> unitMaterial in m_UnitMaterial)
 				{
-					item.Value.SetTexture(m_UnitMaterial_MainTex, m_CardTexture);
+					unitMaterial.Value.SetTexture(m_UnitMaterial_MainTex, m_CardTexture);
 				}
-				foreach (KeyValuePair<bool, Material> item2 in m_FrameMaterial)
+				foreach (KeyValuePair<bool, Material> frameMaterial in m_FrameMaterial)
 				{
-					item2.Value.SetTexture(m_UnitMaterial_MainTex, LoadUnitFrameMainTexture(m_UnitInfo.CardInfo.IsGold));
-					item2.Value.SetTexture(m_UnitMaterial_EmissionMap, LoadUnitFrameEmissionTexture(m_UnitInfo.CardInfo.BaseCardInfo.Color));
+					frameMaterial.Value.SetTexture(m_UnitMaterial_MainTex, LoadUnitFrameMainTexture(m_UnitInfo.CardInfo.IsGold));
+					frameMaterial.Value.SetTexture(m_UnitMaterial_EmissionMap, LoadUnitFrameEmissionTexture(m_UnitInfo.CardInfo.BaseCardInfo.Color));
 				}
 				if (m_UnitInfo.CardInfo.CardId.IsFoil)
 				{
