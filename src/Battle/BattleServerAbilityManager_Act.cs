@@ -528,7 +528,7 @@ namespace Battle {
             {
                 // The hand holds at most 7 cards, so only the free slots can be filled from the
                 // trash. For example, with 5 cards in hand and parameter 3, this gives 2.
-                int handDrawNum = 7 - GetCardNum(this.m_tarPlayer1, Ability_TargetType.Hand);
+                int handDrawNum = BattleDefine.NumHandCards - GetCardNum(this.m_tarPlayer1, Ability_TargetType.Hand);
                 if (handDrawNum == 0) return false;
                 // Take the smaller of the requested count and the free hand slots.
                 if (efficacy.EfficacyParams[0] < handDrawNum) handDrawNum = efficacy.EfficacyParams[0];
@@ -557,7 +557,7 @@ namespace Battle {
             bool TrashToHandTopOfX(AblInfo ablInfo, CEfficacy efficacy, Ability_EffectSpan span, Ability_Timing timing)
             {
                 // Same 7-card hand cap as Back2HandTrashRandomX.
-                int handDrawNum = 7 - GetCardNum(this.m_tarPlayer1, Ability_TargetType.Hand);
+                int handDrawNum = BattleDefine.NumHandCards - GetCardNum(this.m_tarPlayer1, Ability_TargetType.Hand);
                 if (handDrawNum == 0) return false;
                 if (efficacy.EfficacyParams[0] < handDrawNum) handDrawNum = efficacy.EfficacyParams[0];
 
@@ -579,7 +579,7 @@ namespace Battle {
             /// </summary>
             bool TrashToHandX(AblInfo ablInfo, CEfficacy efficacy, Ability_EffectSpan span, Ability_Timing timing)
             {
-                int handDrawNum = 7 - GetCardNum(this.m_tarPlayer1, Ability_TargetType.Hand);
+                int handDrawNum = BattleDefine.NumHandCards - GetCardNum(this.m_tarPlayer1, Ability_TargetType.Hand);
                 if (handDrawNum == 0) return false;
                 if (efficacy.EfficacyParams[0] < handDrawNum) handDrawNum = efficacy.EfficacyParams[0];
 
@@ -601,7 +601,7 @@ namespace Battle {
             /// </summary>
             bool TrashToHandMonsterRandomX(AblInfo ablInfo, CEfficacy efficacy, Ability_EffectSpan span, Ability_Timing timing)
             {
-                int handDrawNum = 7 - GetCardNum(this.m_tarPlayer1, Ability_TargetType.Hand);
+                int handDrawNum = BattleDefine.NumHandCards - GetCardNum(this.m_tarPlayer1, Ability_TargetType.Hand);
                 if (handDrawNum == 0) return false;
                 if (efficacy.EfficacyParams[0] < handDrawNum) handDrawNum = efficacy.EfficacyParams[0];
 
@@ -630,7 +630,7 @@ namespace Battle {
             /// </summary>
             bool TrashToHandTriggerRandomX(AblInfo ablInfo, CEfficacy efficacy, Ability_EffectSpan span, Ability_Timing timing)
             {
-                int handDrawNum = 7 - GetCardNum(this.m_tarPlayer1, Ability_TargetType.Hand);
+                int handDrawNum = BattleDefine.NumHandCards - GetCardNum(this.m_tarPlayer1, Ability_TargetType.Hand);
                 if (handDrawNum == 0) return false;
                 if (efficacy.EfficacyParams[0] < handDrawNum) handDrawNum = efficacy.EfficacyParams[0];
 
@@ -654,7 +654,7 @@ namespace Battle {
             /// </summary>
             bool TrashToHandInterceptRandomX(AblInfo ablInfo, CEfficacy efficacy, Ability_EffectSpan span, Ability_Timing timing)
             {
-                int handDrawNum = 7 - GetCardNum(this.m_tarPlayer1, Ability_TargetType.Hand);
+                int handDrawNum = BattleDefine.NumHandCards - GetCardNum(this.m_tarPlayer1, Ability_TargetType.Hand);
                 if (handDrawNum == 0) return false;
                 if (efficacy.EfficacyParams[0] < handDrawNum) handDrawNum = efficacy.EfficacyParams[0];
 

@@ -75,7 +75,7 @@ namespace Battle
         /// Seven is the hand limit used here. It goes negative if more cards are held, and it is
         /// separate from the slot count AddCard checks.
         /// </summary>
-        public int DrawableCount { get { return 7 - HandCount; } }
+        public int DrawableCount { get { return BattleDefine.NumHandCards - HandCount; } }
 
         /// <summary>
         /// カード情報読み取り用

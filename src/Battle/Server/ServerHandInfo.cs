@@ -58,7 +58,7 @@ namespace Battle.Server
 		public int Index { get { return m_Index; } }
 
 		/// <summary> ドロー可能枚数を取得 </summary>
-		public int DrawableCount { get { return 7 - m_CardList.Count; } }
+		public int DrawableCount { get { return BattleDefine.NumHandCards - m_CardList.Count; } }
 
 		/// <summary>
 		/// 状態を更新
@@ -85,7 +85,7 @@ namespace Battle.Server
 		/// <returns>追加したカード情報</returns>
 		public ServerCardInfo AddCard( Turn turn , ServerCardInfo card )
 		{
-			if( m_CardList.Count >= 7 )
+			if( m_CardList.Count >= BattleDefine.NumHandCards )
 			{
 				return null;
 			}
@@ -101,7 +101,7 @@ namespace Battle.Server
 		/// AddJoker keeps the index set by CreateJokerCard and gives no new one.
 		/// </summary>
 		public bool AddJoker( ServerJokerCardInfo cardInfo ){
-			if( m_CardList.Count >= 7 ){
+			if( m_CardList.Count >= BattleDefine.NumHandCards ){
 				return false;
 			}
 			m_CardList.Add( cardInfo );

@@ -783,7 +783,7 @@ namespace Battle.Server
 			}
 			else if( m_ActionCount == 0 )
 			{
-				if( m_Player.HandInfo.CardList.Count == 7 && BattleServer.Instance.CPUManager.HandAdjust( this ) )
+				if( m_Player.HandInfo.CardList.Count == BattleDefine.NumHandCards && BattleServer.Instance.CPUManager.HandAdjust( this ) )
 				{
 					return false;
 				}

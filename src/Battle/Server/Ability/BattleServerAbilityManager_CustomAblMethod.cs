@@ -13,7 +13,7 @@ namespace Battle.Server.Ability
             // draw count in param 3. With 5 cards in hand and param 3 = 1, setCount is 1; with 7
             // or more cards in hand the ability does nothing.
             ServerPlayerInfo player = m_tarPlayer1;
-            int setCount = 7 - GetCardNum(player, Ability_TargetType.Hand);
+            int setCount = BattleDefine.NumHandCards - GetCardNum(player, Ability_TargetType.Hand);
             if (setCount == 0) { return false; }
             // The cap only lowers setCount and never raises it, so a param larger than the free
             // space still stops at the hand limit.
@@ -77,7 +77,7 @@ namespace Battle.Server.Ability
             // Same hand-limit rule as the element/race/category draw: 7 minus the current hand
             // size, capped by param 3.
             ServerPlayerInfo player = m_tarPlayer1;
-            int setCount = 7 - GetCardNum(player, Ability_TargetType.Hand);
+            int setCount = BattleDefine.NumHandCards - GetCardNum(player, Ability_TargetType.Hand);
             if (setCount == 0) { return false; }
             if (efficacy.EfficacyParams[3] < setCount) { setCount = efficacy.EfficacyParams[3]; }
             List<ServerCardInfo> cardList = new List<ServerCardInfo>();
@@ -282,7 +282,7 @@ namespace Battle.Server.Ability
         {
             // Same hand-limit rule as the other draws, but here param 2 is the cap.
             ServerPlayerInfo player = m_tarPlayer1;
-            int setCount = 7 - GetCardNum(player, Ability_TargetType.Hand);
+            int setCount = BattleDefine.NumHandCards - GetCardNum(player, Ability_TargetType.Hand);
             if (setCount == 0) { return false; }
             if (efficacy.EfficacyParams[2] < setCount) { setCount = efficacy.EfficacyParams[2]; }
 

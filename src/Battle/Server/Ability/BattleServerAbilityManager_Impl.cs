@@ -845,7 +845,7 @@ namespace Battle.Server.Ability
             ServerPlayerInfo player1 = m_tarPlayer1;
 
             // マックスからの差引数を求める
-            int addNum = 7 - GetCardNum( player1, Ability_TargetType.Hand );
+            int addNum = BattleDefine.NumHandCards - GetCardNum( player1, Ability_TargetType.Hand );
             // Only a hand of exactly 7 stops here. A larger hand gives a negative addNum, which
             // passes this check.
             if( addNum == 0 ){ return false; }
@@ -1017,7 +1017,7 @@ namespace Battle.Server.Ability
             ServerPlayerInfo player1 = m_tarPlayer1;
 
             // マックスからの差引数を求める
-            int returnNum = 7 - GetCardNum( player1, Ability_TargetType.Hand );
+            int returnNum = BattleDefine.NumHandCards - GetCardNum( player1, Ability_TargetType.Hand );
             // The hand is capped at 7, so a full hand bounces nothing.
             if( returnNum == 0 ){ return false; }
 

@@ -21,7 +21,7 @@ namespace Battle.Server.Ability {
 		bool DisCardX_AndTrashToHandYCategory(AblInfo ablInfo, CEfficacy efficacy, Ability_EffectSpan span, Ability_Timing timing) {
 			// The number of cards to move is the room left up to a hand of 7. For example, 4 cards
 			// in hand gives 3 discarded and up to 3 returned from trash.
-			int drawCount = 7 - GetCardNum(m_tarPlayer1, Ability_TargetType.Hand);
+			int drawCount = BattleDefine.NumHandCards - GetCardNum(m_tarPlayer1, Ability_TargetType.Hand);
 			//	ドロー数０は失敗
 			if ( drawCount == 0 ){
 				return false;
@@ -423,7 +423,7 @@ namespace Battle.Server.Ability {
 		//	デッキからコストとカテゴリで絞り込んだカードを手札に加える
 		bool DrawXY_CPZ_CategoryCardsA(AblInfo ablInfo, CEfficacy efficacy, Ability_EffectSpan span, Ability_Timing timing) {
 			ServerPlayerInfo	player			= this.m_tarPlayer1;
-			int drawMax = 7 - GetCardNum(player, Ability_TargetType.Hand);
+			int drawMax = BattleDefine.NumHandCards - GetCardNum(player, Ability_TargetType.Hand);
 			
 			if ( drawMax == 0 ){
 				return false;
