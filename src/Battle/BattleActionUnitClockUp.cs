@@ -72,11 +72,11 @@ namespace Battle
 				{
 					// The window plays only for the player's own units and only while the new
 					// level is below 3.
-					if ( m_Unit.IsSelfUnit && m_Info.UnitInfo.Lv <3 )
+					if ( m_Unit.IsSelfUnit && m_Info.UnitInfo.Lv <BattleDefine.MaxUnitLevel )
 					{
 						ActisWindowController.Instance.Play( ActisWindowController.Timing.ClockUp );
 					}
-					if (m_Info.UnitInfo.Lv < 3)
+					if (m_Info.UnitInfo.Lv < BattleDefine.MaxUnitLevel)
 					{
 						m_Unit.GetComponent<UnitViewController>().PlayLevelUpEffect();
 					}

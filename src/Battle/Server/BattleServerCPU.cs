@@ -758,7 +758,7 @@ namespace Battle.Server
 							if (info.OverrideList.Count > 0)
 							{
 								// Only hand cards below level 3 are used for override.
-								if (info.Lv < 3)
+								if (info.Lv < BattleDefine.MaxUnitLevel)
 								{
 									return Override(info.Index, info.OverrideList[0]);
 								}

@@ -214,7 +214,7 @@ namespace Battle.Server
 				{ continue; }
 
 				// 合成先カードがLv3未満ならば、合成に追加する
-				if ( c.BaseCardInfo.CardId == cardInfo.BaseCardInfo.CardId && c.Lv < 3 )
+				if ( c.BaseCardInfo.CardId == cardInfo.BaseCardInfo.CardId && c.Lv < BattleDefine.MaxUnitLevel )
 				{
 					retList.Add( c.Index );
 				}

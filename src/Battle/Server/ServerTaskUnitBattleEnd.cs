@@ -193,7 +193,7 @@ namespace Battle.Server
             }
             if ((unit2 != null && unit2.IsDead == true) || (unit2 == null && unitHandle2 != CardHandle.None))
             {
-                return unit1.Lv < 3;
+                return unit1.Lv < BattleDefine.MaxUnitLevel;
             }
             return false;
         }

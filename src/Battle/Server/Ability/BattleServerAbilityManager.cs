@@ -1500,7 +1500,7 @@ namespace Battle.Server.Ability
 				if (GetPlayerId(checkInfo.UserPlayerTurn) == OrgPlayerId) {
 					ServerUnitInfo unit = selfField.GetUnit(checkInfo.UserHandle);
 					// Level 3 is the value treated as maximum here.
-					if (unit.Lv == 3) {
+					if (unit.Lv == BattleDefine.MaxUnitLevel) {
 						return true;
 					}
 				}
