@@ -123,7 +123,7 @@ namespace Battle.Server
         bool IsFieldSpace()
 		{
 			// Five units is the field limit for summoning.
-			return m_MyPlayer.FieldInfo.UnitList.Count < 5;
+			return m_MyPlayer.FieldInfo.UnitList.Count < BattleDefine.NumMaxUnit;
 		}
 		bool IsUnitExist()
 		{

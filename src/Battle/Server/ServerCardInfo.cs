@@ -266,7 +266,7 @@ namespace Battle.Server
 
 			// Summoning needs enough CP, fewer than 5 units on the field (the limit UnitDrive
 			// checks too), and a plain monster; evo monsters are played through evolution.
-			m_IsSummons = ( b && player.FieldInfo.UnitList.Count < 5 && m_BaseCardInfo.Category == CardCategory.Monster );
+			m_IsSummons = ( b && player.FieldInfo.UnitList.Count < BattleDefine.NumMaxUnit && m_BaseCardInfo.Category == CardCategory.Monster );
 			m_IsTriggerZoneSet = ( m_BaseCardInfo.Category != CardCategory.Joker && player.TriggerZoneInfo.CanAddTriggerCard() );
 			m_IsDiscard = true;
 			m_IsUse = b;

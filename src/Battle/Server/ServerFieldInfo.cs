@@ -113,7 +113,7 @@ namespace Battle.Server
 			}
 
 			// The field holds at most 5 units, matching the check in ServerCardInfo.StateUpdate.
-			if( m_UnitList.Count >= 5 )
+			if( m_UnitList.Count >= BattleDefine.NumMaxUnit )
 			{
 				return null;
 			}

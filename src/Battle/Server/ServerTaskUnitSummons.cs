@@ -93,7 +93,7 @@ namespace Battle.Server
                 TaskStateChange(TaskState.End);
                 BattleServer.Instance.ActionManagerServer.AddError(ActionInfoError.EErrorType.NonCard, this);
             }
-            else if (m_Player.FieldInfo.UnitList.Count >= 5)
+            else if (m_Player.FieldInfo.UnitList.Count >= BattleDefine.NumMaxUnit)
             {
                 UnityEngine.Debug.Log("ユニット数上限:" + m_CardIndex);
                 TaskStateChange(TaskState.End);
