@@ -118,7 +118,7 @@ namespace Battle.Server
 
         public bool CanAddTriggerCard()
         {
-            return m_CardList.Count < 4;
+            return m_CardList.Count < BattleDefine.MaxTriggerCardNum;
         }
 
         public int GetListIndex(int cardIndex)
