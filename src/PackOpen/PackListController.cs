@@ -85,7 +85,7 @@ namespace PackOpen {
 
 			var mySequence = DOTween.Sequence();
 			// Moves the scroll view 3000 units right over half a second, taking it off screen.
-			mySequence.Append(this.ScrollView.DOLocalMoveX((float)3000  ,0.5f));
+			mySequence.Append(this.ScrollView.DOLocalMoveX(3000  ,0.5f));
 
 			// Waits for the tween so the callback runs only after the slide finishes.
 			while(mySequence.IsPlaying ()){
