@@ -73,7 +73,7 @@ namespace Terminal
 			}
 			// Rounds up so any nonzero count shows at least 1; for example 1 of 300 gives 0.33,
 			// shown as 1.
-			int num = (int)(Math.Ceiling((double)i_Count * 100.0 / (double)i_Base) + 4.9406564584124654E-324);
+			int num = (int)(Math.Ceiling((double)i_Count * 100.0 / (double)i_Base) + double.Epsilon);
 			// Rounding up can reach 100 for an incomplete set, for example 199 of 200 gives 99.5
 			// and then 100, so it is capped at 99, leaving 100 only for count equal to base.
 			this.m_Percent.text = string.Format(TerminalDefine.PERCENT_FORMAT, (num < 100) ? num : 99);
