@@ -29,8 +29,8 @@ namespace Terminal
 
 		public void SetCount(int i_Count)
 		{
-			string arg = TerminalUtility.ValueToCommaString(i_Count);
-			this.m_Count.text = string.Format(TerminalDefine.COUNT_FORMAT_1, arg);
+			string countText = TerminalUtility.ValueToCommaString(i_Count);
+			this.m_Count.text = string.Format(TerminalDefine.COUNT_FORMAT_1, countText);
 		}
 
 		/// <summary>
@@ -38,9 +38,9 @@ namespace Terminal
 		/// </summary>
 		public void SetCount(int i_Count, int i_Base)
 		{
-			string arg = TerminalUtility.ValueToCommaString(i_Count);
-			string arg2 = TerminalUtility.ValueToCommaString(i_Base);
-			this.m_Count.text = string.Format(TerminalDefine.COUNT_FORMAT_2, arg, arg2);
+			string countText = TerminalUtility.ValueToCommaString(i_Count);
+			string baseText = TerminalUtility.ValueToCommaString(i_Base);
+			this.m_Count.text = string.Format(TerminalDefine.COUNT_FORMAT_2, countText, baseText);
 		}
 
 		/// <summary>
@@ -73,10 +73,10 @@ namespace Terminal
 			}
 			// Rounds up so any nonzero count shows at least 1; for example 1 of 300 gives 0.33,
 			// shown as 1.
-			int num = (int)(Math.Ceiling((double)i_Count * 100.0 / (double)i_Base) + double.Epsilon);
+			int percent = (int)(Math.Ceiling((double)i_Count * 100.0 / (double)i_Base) + double.Epsilon);
 			// Rounding up can reach 100 for an incomplete set, for example 199 of 200 gives 99.5
 			// and then 100, so it is capped at 99, leaving 100 only for count equal to base.
-			this.m_Percent.text = string.Format(TerminalDefine.PERCENT_FORMAT, (num < 100) ? num : 99);
+			this.m_Percent.text = string.Format(TerminalDefine.PERCENT_FORMAT, (percent < 100) ? percent : 99);
 		}
 
 		public void SetPercent(int i_Percent)
