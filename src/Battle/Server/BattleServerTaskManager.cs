@@ -63,8 +63,8 @@ namespace Battle.Server
 					}
 				}
 				if ( m_CurrentTask != null && m_CurrentTask.State == ServerTaskBase.TaskState.Leave ) { m_CurrentTask.OnLeave(); }
-				// Only the task read as head this frame is removed, so a task that reaches End elsewhere still waits for
-				// its turn at the head.
+				// Only the task read as head this frame is removed, so a task that reaches End
+				// elsewhere still waits for its turn at the head.
 				if ( m_CurrentTask != null && m_CurrentTask.State == ServerTaskBase.TaskState.End ) { m_TaskList.Remove( m_CurrentTask ); }
 			}
 		}

@@ -1253,8 +1253,7 @@ namespace Battle.Server.Ability
 					ServerPlayerInfo pi = BattleServer.Instance.BattleInfo.GetTurnPlayer(checkInfo.TriggerPlayer);
 					ServerUnitInfo unit = pi.FieldInfo.GetUnit(checkInfo.TriggerCardHandle);
 					int multi = 0;
-					// A missing trigger unit fails. Otherwise its base cost is
-					// compared.
+					// A missing trigger unit fails. Otherwise its base cost is compared.
 					if (unit != null &&
 						CheckType((Op)cond.CondParams[1], unit.CardInfo.BaseCardInfo.Cost, cond.CondParams[0], ref multi) > 0) {
 						return true;
