@@ -316,19 +316,8 @@ public class OutGameTests : Stage
 		// keep them in memory), then the sound panel's sliders, which apply at once, and its Save.
 		env.Push = false;
 		env.PermissionFriendBattle = false;
-		var panel = new GameObject("SoundPanel");
-		var sound = new GameObject("Sound");
-		sound.transform.SetParent(panel.transform);
-		Option.SoundVolumeManager volumes = sound.AddComponent<Option.SoundVolumeManager>();
 		var sliders = new Dictionary<string, Slider>();
-		foreach (string name in new[] { "masterVolumeSlider", "bgmVolumeSlider", "seVolumeSlider", "voiceVolumeSlider", "movieVolumeSlider" })
-		{
-			sliders[name] = new GameObject(name).AddComponent<Slider>();
-			Wire(volumes, name, sliders[name]);
-		}
-		foreach (string name in new[] { "okButton", "defaultButton", "closeButton" })
-			Wire(volumes, name, new GameObject(name).AddComponent<Button>());
-		PlayerLoop.Frame();
+		Option.SoundVolumeManager volumes = SoundPanel(sliders);
 		sliders["masterVolumeSlider"].value = 0.5f;
 		sliders["bgmVolumeSlider"].value = 0.8f;
 		sliders["seVolumeSlider"].value = 0.2f;
@@ -367,15 +356,8 @@ public class OutGameTests : Stage
 	public void J22_MovieSliderReleaseBringsBgmBackAtSliderTimesMaster()
 	{
 		new GameObject("Enviroment").AddComponent<Option.EnviromentManager>();
-		var sound = new GameObject("Sound");
-		sound.transform.SetParent(new GameObject("SoundPanel").transform);
-		Option.SoundVolumeManager volumes = sound.AddComponent<Option.SoundVolumeManager>();
 		var sliders = new Dictionary<string, Slider>();
-		foreach (string name in new[] { "masterVolumeSlider", "bgmVolumeSlider", "seVolumeSlider", "voiceVolumeSlider", "movieVolumeSlider" })
-			Wire(volumes, name, sliders[name] = new GameObject(name).AddComponent<Slider>());
-		foreach (string name in new[] { "okButton", "defaultButton", "closeButton" })
-			Wire(volumes, name, new GameObject(name).AddComponent<Button>());
-		PlayerLoop.Frame();
+		SoundPanel(sliders);
 		sliders["masterVolumeSlider"].value = 0.5f;
 		sliders["bgmVolumeSlider"].value = 0.8f;
 

@@ -512,6 +512,31 @@ public abstract class Stage : IDisposable
 		return friend;
 	}
 
+	/// <summary>The option screen's sound panel: SoundVolumeManager with its five sliders (given back by name) and three buttons.</summary>
+	public static Option.SoundVolumeManager SoundPanel(Dictionary<string, Slider> sliders)
+	{
+		var sound = new GameObject("Sound");
+		sound.transform.SetParent(new GameObject("SoundPanel").transform);
+		Option.SoundVolumeManager volumes = sound.AddComponent<Option.SoundVolumeManager>();
+		foreach (string name in new[] { "masterVolumeSlider", "bgmVolumeSlider", "seVolumeSlider", "voiceVolumeSlider", "movieVolumeSlider" })
+			Wire(volumes, name, sliders[name] = new GameObject(name).AddComponent<Slider>());
+		foreach (string name in new[] { "okButton", "defaultButton", "closeButton" })
+			Wire(volumes, name, new GameObject(name).AddComponent<Button>());
+		PlayerLoop.Frame();
+		return volumes;
+	}
+
+	/// <summary>The Versus scene's controller, over the game data, the boot scene's managers and the dialogs; started by the caller.</summary>
+	public static Versus.VersusController VersusScene()
+	{
+		GameData();
+		SceneManagers();
+		Dialogs();
+		new GameObject("ErrorLogging").AddComponent<General.ErrorLogging>();
+		new GameObject("SoundObject").AddComponent<General.SoundObjectManager>();
+		return Screen<Versus.VersusController>();
+	}
+
 	/// <summary>A prefab asset of its own (not the scene's dialog copies): active, but out of the scene until instantiated.</summary>
 	public static GameObject Asset(Component prefab)
 	{

@@ -125,13 +125,8 @@ public class VersusTests : Stage
 
 		// The Versus scene: both sides ping and pong until accepted; the cooldown passes, the screen
 		// waits out its time (here long), and then the rival leaves.
-		GameData();
-		SceneManagers();
-		Dialogs();
-		new GameObject("ErrorLogging").AddComponent<General.ErrorLogging>();
-		new GameObject("SoundObject").AddComponent<General.SoundObjectManager>();
+		Versus.VersusController versus = VersusScene();
 		General.GameDataManager.Instance.BattleMode = General.GameDataManager.eBattleMode.RANK;
-		Versus.VersusController versus = Screen<Versus.VersusController>();
 		Wire(versus, "m_Time", 60f);
 		versus.gameObject.SetActive(true);
 		PlayerLoop.Frame();
