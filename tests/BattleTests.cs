@@ -11,6 +11,7 @@ using Alralin.Modules.StaticData;
 using Battle;
 using Battle.Dbg;
 using Battle.Server;
+using Battle.Server.Ability;
 using Dortario.Utils.ExtensionMethods;
 using General;
 using UnityEngine;
@@ -444,5 +445,42 @@ public class BattleTests : Stage
 		Assert.Equal(7, battle.OpponentPlayer.Lp);
 		// This side moved first, so the tie is lost.
 		Assert.Equal("RoundLimit Lose", Outcome());
+	}
+
+	/// <summary>The cards that the ability manager lists for player's ability of the target kind and parameters given.</summary>
+	static List<ServerCardInfo> CardTargets(int player, Ability_Target target, params int[] targetParams)
+	{
+		var ability = new AbilityInfo { Target = target };
+		targetParams.CopyTo(ability.TargetParams, 0);
+		BattleServerAbilityManager manager = BattleServer.Instance.AbilityManager;
+		typeof(BattleServerAbilityManager).GetMethod("TargetListUp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null,
+			new[] { typeof(int), typeof(CardHandle), typeof(AbilityInfo), typeof(bool), typeof(bool), typeof(BattleServerAbilityManager.AbilityTriggerInfo), typeof(BattleServerAbilityManager.BtlInfo) }, null)
+			.Invoke(manager, new object[] { player, CardHandle.None, ability, false, true, new BattleServerAbilityManager.AbilityTriggerInfo(), null });
+		return manager.TarCardList.ToList();
+	}
+
+	[Fact]
+	public void TrashPicks_ForSelfTakeSelfsTrash()
+	{
+		StartAndLogin();
+		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
+		List<ServerCardInfo> trash = null, random = null, chosen = null;
+		// The player's first move discards a card; at the next pause self (0) picks from its trash.
+		Play(3000, info =>
+		{
+			var me = info.MyPlayer;
+			if (me.CemeteryInfo.GetCardList().Count == 0) { BattleServer.Instance.Listener.OnServerHandDiscard(me.Index, 60, 0); return; }
+			if (trash == null)
+			{
+				trash = me.CemeteryInfo.GetCardList().ToList();
+				random = CardTargets(me.Index, Ability_Target.RandomChoiceXPlayerTrashY, 0, 1);
+				chosen = CardTargets(me.Index, Ability_Target.ChoiceXPlayerTrash_YCategory_ZCount, 0, (int)trash[0].BaseCardInfo.Category, 1);
+			}
+			BattleServer.Instance.Listener.OnServerTurnEnd(me.Index, 60, null);
+		}, true);
+		Assert.NotNull(trash);
+		Assert.Single(random);
+		Assert.Contains(random[0], trash);
+		Assert.Equal(trash, chosen);
 	}
 }

@@ -1361,7 +1361,7 @@ namespace Battle.Server.Ability
 				case Ability_Target.RandomChoiceXPlayerTrashY:
 					//対象　以下のプレイヤーの捨て札　Y　　対象プレイヤー　Yの捨て札　ランダム　Yの山札をシャッフルしたのち
 					//0：自分	1：相手	2：自分と相手
-					if (tarParams[1] == 0)
+					if (tarParams[0] == 0)
 					{
 						tarPlayer = selfPlayer;
 						GetCardInfoList(tarPlayer, Ability_TargetType.Trash, tarCardList, true, true);
@@ -1524,7 +1524,7 @@ namespace Battle.Server.Ability
 				case Ability_Target.ChoiceXPlayerTrash_YCategory_ZCount:
 					//対象　以下のプレイヤー	Y　の捨て札　Z枚
 					//0：自分	1：相手	2：自分と相手
-					if (tarParams[1] == 0)
+					if (tarParams[0] == 0)
 					{
 						tarPlayer = selfPlayer;
 						GetCardInfoList(tarPlayer, Ability_TargetType.Trash, tarCardList, true, true);
@@ -1541,8 +1541,6 @@ namespace Battle.Server.Ability
 						GetCardInfoList(tarPlayer, Ability_TargetType.Trash, tarCardList, true, true);
 						GetCardInfoList(tarPlayer2, Ability_TargetType.Trash, tarCardList, false, true);
 					}
-					// The category filter also uses tarParams[1], the same value tested above to
-					// pick the player.
 					GetCardInfoListByCategory(tarCardList, tarCardList, (CardCategory)tarParams[1], Op.Equal);
 
 					selectNum = GetSelectNum(tarCardList, tarParams[2]);
