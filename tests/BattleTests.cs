@@ -483,4 +483,28 @@ public class BattleTests : Stage
 		Assert.Contains(random[0], trash);
 		Assert.Equal(trash, chosen);
 	}
+
+	[Fact]
+	public void RandomDeckAndHandPicks_ForSelfTakeSelfsCards()
+	{
+		StartAndLogin();
+		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
+		List<ServerCardInfo> deck = null, hand = null, library = null;
+		// At the player's first pause self (0) picks one card of its deck, and one of its hand of the first card's race.
+		Play(3000, info =>
+		{
+			var self = info.MyPlayer;
+			if (deck == null)
+			{
+				library = self.LibraryInfo.CardIdList.ToList();
+				deck = CardTargets(self.Index, Ability_Target.RandomChoiceXPlayerDeck_YSelect, 0, 1);
+				hand = CardTargets(self.Index, Ability_Target.RandomChoiceXPlayerHand_YRace_ZSelect, 0, (int)self.HandInfo.CardList[0].BaseCardInfo.Race, 1);
+			}
+			BattleServer.Instance.Listener.OnServerTurnEnd(self.Index, 60, null);
+		});
+		Assert.NotNull(deck);
+		Assert.Single(deck);
+		Assert.Contains(deck[0], library);
+		Assert.Single(hand);
+	}
 }

@@ -1579,7 +1579,7 @@ namespace Battle.Server.Ability
 				case Ability_Target.RandomChoiceXPlayerHand_YRace_ZSelect:
 					//対象　ランダム　以下のプレイヤーの手札　Yでシャッフルをしてから　Zの数選択
 					//0：自分	1：相手	2：自分と相手
-					if (tarParams[1] == 0)
+					if (tarParams[0] == 0)
 					{
 						tarPlayer = selfPlayer;
 						GetCardInfoList(tarPlayer, Ability_TargetType.Hand, tarCardList, true, true);
@@ -1607,7 +1607,7 @@ namespace Battle.Server.Ability
 				case Ability_Target.RandomChoiceXPlayerDeck_YSelect:
 					//対象　ランダム　以下のプレイヤーの山札でシャッフルをしてから　Yの数選択
 					//0：自分	1：相手	2：自分と相手
-					if (tarParams[1] == 0)
+					if (tarParams[0] == 0)
 					{
 						tarPlayer = selfPlayer;
 						GetCardInfoList(tarPlayer, Ability_TargetType.Deck, tarCardList, true, true);
