@@ -507,4 +507,33 @@ public class BattleTests : Stage
 		Assert.Contains(deck[0], library);
 		Assert.Single(hand);
 	}
+
+	[Fact]
+	public void CostDamageToTheOpponent_TakesTheTargetsCostOnce()
+	{
+		StartAndLogin();
+		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
+		int cost = -1, damage = -1;
+		// The player summons a unit, then its cost is dealt to the opponent (param 1) by the ability's effect.
+		Play(3000, info =>
+		{
+			var me = info.MyPlayer;
+			ServerUnitInfo unit = me.FieldInfo.UnitList.FirstOrDefault(u => u != null);
+			if (unit == null) { Attack(info); return; }
+			if (cost == -1)
+			{
+				var ability = new AbilityInfo();
+				ability.Efficacy.EfficacyType = Ability_Efficacy.XPlayerDamage_TargetCost;
+				ability.Efficacy.EfficacyParams[0] = 1;
+				int before = info.OpponentPlayer.DamageAll;
+				BattleServer.Instance.AbilityManager.ApplyEfficacy(ability, false, new List<ServerUnitInfo> { unit }, new List<ServerCardInfo>(),
+					new BattleServerAbilityManager.AblInfo { m_UsePlayer = me.Turn });
+				cost = unit.CardInfo.BaseCardInfo.Cost;
+				damage = info.OpponentPlayer.DamageAll - before;
+			}
+			BattleServer.Instance.Listener.OnServerTurnEnd(me.Index, 60, null);
+		}, true);
+		Assert.True(cost > 0);
+		Assert.Equal(cost, damage);
+	}
 }

@@ -369,9 +369,6 @@ namespace Battle.Server.Ability
             {
                 //相手にダメージ
                 m_tarPlayer1 = m_OppoPlayer;
-                // In the opponent branch, Damage is called directly before AddLife also applies
-                // -damage.
-                m_OppoPlayer.Damage(damage);
             }
             else if (efficacy.EfficacyParams[0] == 2)
             {
