@@ -536,4 +536,21 @@ public class BattleTests : Stage
 		Assert.True(cost > 0);
 		Assert.Equal(cost, damage);
 	}
+
+	// The battle client's cards and units, from the snapshots and input the battle gives them.
+
+	[Fact]
+	public void JokerInHand_KeepsTheSnapshotsFlags()
+	{
+		StartAndLogin();
+		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
+		Assert.True(RunUntil(() => BattleServer.Instance.BattleInfo.MyPlayer.HandInfo.CardList.Count > 0), "no hand dealt");
+		// A joker as the server draws it (a token), taken into the client's hand.
+		ServerPlayerInfo me = BattleServer.Instance.BattleInfo.MyPlayer;
+		var hand = new ServerHandInfo();
+		hand.SetCardList(new List<ServerCardInfo> { me.HandInfo.CreateJokerCard(me.Turn, me.JokerInfo.JokerID, me.JokerInfo.CustomID) });
+		CardInfo joker = new HandInfo(hand).CardList[0];
+		Assert.Equal(Alralin.Modules.StaticData.Types.CardCategory.Joker, joker.BaseCardInfo.Category);
+		Assert.True(joker.IsToken);
+	}
 }

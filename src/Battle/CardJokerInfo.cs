@@ -62,7 +62,13 @@ namespace Battle
             SetIsUse(param.IsUse);
             SetEvolutionList(param.EvolutionList);
             SetOverrideList(param.OverrideList);
+            SetIsGold(param.IsGold);
+            SetIsToken(param.IsToken);
+            SetIsExclusion(param.IsExclusion);
             SetConditionOver(param.IsConditionOver);
+            SetIsSeal(param.IsSeal);
+            SetIsActivate(param.IsActivate);
+            SetActivationCount(param.ActivationCount);
 
             m_JokerID = param.JokerID;
             m_JokerCustomID = param.JokerCustomID;
