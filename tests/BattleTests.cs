@@ -553,4 +553,77 @@ public class BattleTests : Stage
 		Assert.Equal(Alralin.Modules.StaticData.Types.CardCategory.Joker, joker.BaseCardInfo.Category);
 		Assert.True(joker.IsToken);
 	}
+
+	/// <summary>
+	/// A unit as its prefab holds it (model, shadow, and the UI prefab its instantiator copies under
+	/// UnitUI), in the battle scene.
+	/// </summary>
+	static Unit MakeUnit()
+	{
+		BattleObjects.Get(EObject.UnitUI).AddComponent(typeof(BattleServer).Assembly.GetType("Battle.SubInfoSpEffectIconController"));
+		var ui = new GameObject("UnitCanvasUI", typeof(RectTransform));
+		foreach (string image in new[] { "icon_summoned", "BattleIcons/icon_buf", "Lv_BP/Lvframe", "SpIcons/icon1", "SpIcons/icon2", "SpIcons/icon3" })
+			Kid(ui, image, typeof(UnityEngine.UI.Image));
+		foreach (string arrow in new[] { "arrow_attack", "arrow_attack (1)", "arrow_attack (2)", "ef_attack", "arrow_pullout", "arrow_pullout (1)", "arrow_pullout (2)" })
+			Kid(ui, "AttackOrPullout/" + arrow);
+		Kid(ui, "AttackOrPullout", typeof(Animator), typeof(UnitUIAttackOrPullout));
+		Kid(ui, "SpIcons", typeof(SubInfoUnitUISpEffectIcons));
+		Kid(ui, "effect_Block", typeof(UnitUIBlockAnimation));
+		Kid(ui, "TargetEffect");
+		ui.AddComponent<UnitInput>();
+		ui.AddComponent<UnitCanvasUIController>();
+		var unit = new GameObject("Unit");
+		unit.SetActive(false);
+		Wire(Kid(unit, "UIInstantiator", typeof(InstantiatorController)).GetComponent<InstantiatorController>(), "prefab", ui);
+		Kid(unit, "Model/UnitModel/Frame");
+		Kid(unit, "Model", typeof(UnitModel));
+		Kid(unit, "Model/UnitShadow", typeof(UnitShadow));
+		unit.AddComponent<UnitViewController>();
+		Unit made = unit.AddComponent<Unit>();
+		unit.SetActive(true);
+		return made;
+	}
+
+	/// <summary>What the battle's own side sends, by name, kept here instead of going to the server.</summary>
+	public class SendRecorder : System.Reflection.DispatchProxy
+	{
+		public readonly List<string> Sent = new List<string>();
+		protected override object Invoke(System.Reflection.MethodInfo method, object[] args) { Sent.Add(method.Name); return null; }
+	}
+
+	[Fact]
+	public void UnitReleasedUpWhileAttackIsLocked_IsNotWithdrawn()
+	{
+		StartAndLogin();
+		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
+		Make<BattleSEManager>("BattleSEManager");
+		Unit unit = MakeUnit();
+		// The own side's field, left asleep: only its side and its sends are used.
+		var field = new GameObject("SelfField");
+		field.SetActive(false);
+		SelfFieldController self = field.AddComponent<SelfFieldController>();
+		Wire(self, "isSelfField", true);
+		// The field that Unit.Initialize finds above the unit.
+		Wire(unit, "m_ContainsField", self);
+		var sender = System.Reflection.DispatchProxy.Create<Alralin.Modules.Game.Network.IEventSender, SendRecorder>();
+		bool released = false;
+		Play(3000, info =>
+		{
+			ServerUnitInfo mine = info.MyPlayer.FieldInfo.UnitList.FirstOrDefault(u => u != null);
+			if (mine == null || released) { Attack(info); return; }
+			released = true;
+			// The tutorial's evolve step locks attacks only; the player's own unit is let go after
+			// a drag up, then after a drag down.
+			FunctionLockController.Instance.UnitAttack = false;
+			BattleContext.Instance.SetProgress(info.ProgressInfo);
+			unit.Info.Convert(mine);
+			unit.SetIsMove(true);
+			BattleServer.Instance.Sender.NetworkSender = sender;
+			unit.OnRelease((int)UnitInput.State.MoveUp);
+			unit.OnRelease((int)UnitInput.State.MoveDown);
+			BattleServer.Instance.Sender.NetworkSender = GameManager.Instance.EventSender;
+		}, true);
+		Assert.True(released);
+		Assert.Equal(new[] { "UnitEvacuation" }, ((SendRecorder)(object)sender).Sent);
+	}
 }

@@ -384,7 +384,7 @@ namespace Battle
 						field.OnAttacked(this.gameObject);
 					}
 					//撤退中
-					else if (SingletonMonoBehaviour<FunctionLockController>.Instance.UnitEvacuation)
+					else if (state == UnitInput.State.MoveDown && SingletonMonoBehaviour<FunctionLockController>.Instance.UnitEvacuation)
 					{
 						field.OnWithdrawalUnit(this.gameObject);
 					}
