@@ -412,7 +412,7 @@ public class DeckEditInputController : SingletonMonoBehaviour<DeckEditInputContr
             var card = raycasthit.gameObject.GetComponent<PossesionCardController>();
             if (card != null)
             {
-                return CardID.Empty;
+                return card.CardId;
             }
         }
 
