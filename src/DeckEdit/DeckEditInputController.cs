@@ -343,7 +343,7 @@ public class DeckEditInputController : SingletonMonoBehaviour<DeckEditInputContr
                 pinchStatus = PINCH_STATUS.WAIT;
                 // Scaling up targets the first finger's position saved when the pinch began.
                 var cardID = GetCardIDOnPointer(m_FirstTouch);
-                Debug.Log("ID :" + cardID.Val + " / " + StaticDataManager.Instance.GetCard((int)cardID.Val).Name);
+                Debug.Log("ID :" + cardID.Val + " / " + StaticDataManager.Instance.GetCard((int)cardID.Val)?.Name);
                 // リサイズ
                 ResizeAndScrollToTarget(type, cardID);
             }
@@ -368,7 +368,7 @@ public class DeckEditInputController : SingletonMonoBehaviour<DeckEditInputContr
                 pinchStatus = PINCH_STATUS.WAIT;
                 // Scaling down targets the current position of the first touch instead.
                 var cardID = GetCardIDOnPointer(touch0.position);
-                Debug.Log("ID :" + cardID.Val + " / " + StaticDataManager.Instance.GetCard((int)cardID.Val).Name);
+                Debug.Log("ID :" + cardID.Val + " / " + StaticDataManager.Instance.GetCard((int)cardID.Val)?.Name);
                 // リサイズ
                 ResizeAndScrollToTarget(type, cardID);
 
