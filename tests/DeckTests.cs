@@ -167,6 +167,28 @@ public class DeckTests : Stage
 	}
 
 	[Fact]
+	public void J6_DeckSelectShowsTheRankHeaderInRankBattlesOnly()
+	{
+		StartAndLogin();
+		SceneManagers();
+		General.GameDataManager game = new GameObject("GameDataManager").AddComponent<General.GameDataManager>();
+		// A rank battle shows the rank-battle title and the player's rank icon in the short frame;
+		// the tutorial shows no header, as its deck select shows no title.
+		foreach (var mode in new[] { General.GameDataManager.eBattleMode.RANK, General.GameDataManager.eBattleMode.TUTORIAL })
+		{
+			game.BattleMode = mode;
+			DeckSelect.DeckSelectPlayerStatusController status = Screen<DeckSelect.DeckSelectPlayerStatusController>();
+			status.gameObject.SetActive(true);
+			PlayerLoop.Run(10);
+			bool rank = mode == General.GameDataManager.eBattleMode.RANK;
+			Assert.Equal(rank, Part<GameObject>(status, "m_Parent").activeSelf);
+			Assert.Equal(rank, Part<GameObject>(status, "m_TabShort").activeSelf);
+			Assert.Equal(!rank, Part<GameObject>(status, "m_TabLong").activeSelf);
+			Assert.Equal(rank ? 1 : 0, Part<GameObject>(status, "m_RankArea").transform.childCount);
+		}
+	}
+
+	[Fact]
 	public void J7_FilterAndSortTheCardPool()
 	{
 		OpenDeckScreens();

@@ -6,7 +6,7 @@ using Alralin.Modules.Managers;
 namespace DeckSelect
 {
     /// <summary>
-    /// Shows the status header for each mode: the rank icon for the tutorial, the event counter for
+    /// Shows the status header for each mode: the rank icon for rank battles, the event counter for
     /// events, and nothing for the others.
     /// </summary>
     public class DeckSelectPlayerStatusController : MonoBehaviour
@@ -36,7 +36,7 @@ namespace DeckSelect
 
         void Start()
         {
-            if (SingletonMonoBehaviour<General.GameDataManager>.Instance.BattleMode == General.GameDataManager.eBattleMode.TUTORIAL)
+            if (SingletonMonoBehaviour<General.GameDataManager>.Instance.BattleMode == General.GameDataManager.eBattleMode.RANK)
             {
                 m_TitleEvent.SetActive(false);
                 m_Num.gameObject.SetActive(false);
