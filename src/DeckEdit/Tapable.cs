@@ -100,8 +100,8 @@ namespace DeckEdit
                         StartTime = Time.time;
                         StartPosition = Input.mousePosition;
 
-                        // A press within CARD_SINGLE_TAP_TIME of the previous release cancels the
-                        // pending single tap, so the pair can count as a double tap.
+                        // A press within CARD_SINGLE_TAP_TIME of the previous valid tap's release
+                        // cancels the pending single tap, so the pair can count as a double tap.
                         bool isDoubleTapTime = (Time.time - LatestTapEndTime) < DeckEditDefine.CARD_SINGLE_TAP_TIME;
                         //DoubleTap時間ならば
                         if (isDoubleTapTime)
@@ -131,13 +131,13 @@ namespace DeckEdit
                                 //他のオブジェクトの上にマウスダウンしてマウスアップした場合のチェック
                                 bool isOverOtherGameObject = !IsEnableRaycast(Input.mousePosition);
                                 
-                                // Updated on every release, including failed taps, so the
-                                // double-tap window always measures from the last release.
-                                LatestTapEndTime = Time.time;
-
                                 //Tapと判定する
                                 if (!isLimitScreenPos && !isLongTapTime && !isOverOtherGameObject)
                                 {
+                                    // Updated only on a valid tap, so the double-tap window
+                                    // measures from the last valid tap's release.
+                                    LatestTapEndTime = Time.time;
+
                                     //SingleTap同フレームのDoubleTap機能
                                     if (!isDoubleTapTime)
                                     {
