@@ -72,6 +72,18 @@ public class SocialTests : Stage
 		Assert.Empty(bob.Call("friend.list", new JObject())["friends"]);
 	}
 
+	[Fact]
+	public void J12_FriendDetailHasTheLastLogin()
+	{
+		StartAndLogin();
+		string bobId;
+		Other("Bob", out bobId);
+		Exception error;
+		var detail = Wait<Alralin.Modules.Data.interfaces.IFriendDetail>(cb => FriendManager.Instance.GetDetailsByUserId(bobId, (e, d) => cb(d, e)), out error);
+		Assert.Null(error);
+		Assert.InRange(DateTime.UtcNow - detail.LastLogin, TimeSpan.Zero, TimeSpan.FromMinutes(5));
+	}
+
 	/// <summary>The Friend screen's search button, then the ID typed into the dialog it opens and its search button.</summary>
 	static Friend.FriendSearchDialog Search(Friend.FriendController friend, string friendId)
 	{

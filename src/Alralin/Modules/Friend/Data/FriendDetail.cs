@@ -39,14 +39,14 @@ namespace Alralin.Modules.Friend.Data {
 		}
 		
 		/// <summary>
-		/// The raw timestamp is kept in a private field; LastLogin is never filled from it here, so
-		/// it keeps its default value.
+		/// Server Unix timestamp; converted to DateTime on each read of LastLogin.
 		/// </summary>
 		[JsonProperty (PropertyName = "lastLoginAt")]
 		double lastLogin;
 		public DateTime LastLogin {
-			get;
-			private set;
+			get {
+				return lastLogin.ConvertFromUnixTimestamp ();
+			}
 		}
 		
 		[JsonProperty (PropertyName = "avatarId")]
