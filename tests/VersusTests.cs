@@ -157,6 +157,37 @@ public class VersusTests : Stage
 	}
 
 	[Fact]
+	public void J17_AJoinAfterACpuResultHearsTheNextGameOnce()
+	{
+		StartAndLogin();
+		GameServer.Connection rival = Rival();
+		bool toCpu = false;
+		int accepted = 0;
+		EventHandler onCpu = (s, e) => toCpu = true;
+		EventHandler onAccepted = (s, e) => accepted++;
+		MatchManager.Instance.GameToCpu += onCpu;
+		MatchManager.Instance.GameAccepted += onAccepted;
+		try
+		{
+			Assert.Null(Wait(cb => MatchManager.Instance.Join(BattleType.Ranked, 0, true, cb)));
+			Assert.True(RunUntil(() => toCpu), "no CPU fallback");
+			Assert.Null(Wait(cb => MatchManager.Instance.Join(BattleType.Ranked, 0, false, cb)));
+			rival.Call("matchMaking.queue", new JObject { { "type", "ranked" }, { "deckId", 0 } });
+			var gameId = (string)RivalEvent("game.created")["id"];
+			Assert.True(RunUntil(() => rivalEvents.Count(e => e.Key == "game.accepted") == 1), "client did not accept");
+			rival.Call("game.accept", new JObject { { "gameId", gameId } });
+			Assert.True(RunUntil(() => accepted > 0), "game not accepted");
+			PlayerLoop.Run(5);
+			Assert.Equal(1, accepted);
+		}
+		finally
+		{
+			MatchManager.Instance.GameToCpu -= onCpu;
+			MatchManager.Instance.GameAccepted -= onAccepted;
+		}
+	}
+
+	[Fact]
 	public void J17_CancelLeavesTheQueueSoNoOneIsMatched()
 	{
 		StartAndLogin();

@@ -210,6 +210,7 @@ namespace Alralin.Modules.Managers
         void PostJoin(MatchingResult result){
             if (result.IsCpu) {
                 IsQueued = false;
+                DeregisterEvents ();
                 if (GameToCpu != null) {
                     GameToCpu (this, EventArgs.Empty);
                 }
