@@ -95,6 +95,34 @@ public class SocialTests : Stage
 	}
 
 	[Fact]
+	public void J12_AFriendFooterClosedBeforeTheReplayAnswerIsLeftAlone()
+	{
+		StartAndLogin();
+		UnityEngine.SceneManagement.SceneManager.LoadScene("TopMenu");
+		PlayerLoop.Frame();
+		// The data set's ranked replay: its player has a replay with a history.
+		var friend = new Alralin.Modules.Data.Mock.MockFriend("u900001", "900001", "Ranker A", "1", "1", DateTime.Now, DateTime.Now);
+		Friend.FriendListNormalFooter footer = Screen<Friend.FriendListNormalFooter>();
+		foreach (string button in new[] { "replayButton", "friendBattleButton" })
+			Part<UnityEngine.UI.Button>(footer, button).gameObject.AddComponent<General.CommonButtonSEListener>();
+		footer.gameObject.SetActive(true);
+		var exceptions = new List<string>();
+		Application.LogCallback onLog = (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+		Application.logMessageReceived += onLog;
+		try
+		{
+			footer.StartCoroutine(footer.Initialize(friend));
+			UnityEngine.Object.Destroy(footer.gameObject);
+			PlayerLoop.Run(10);
+		}
+		finally
+		{
+			Application.logMessageReceived -= onLog;
+		}
+		Assert.Empty(exceptions);
+	}
+
+	[Fact]
 	public void J12_RequestsAreRejectedAndCancelled()
 	{
 		StartAndLogin();

@@ -99,15 +99,15 @@ namespace Friend
             // until the replay answer comes back.
             ReplayManager.Instance.GetReplay(userData.UserId, (replay, ex) =>
             {
-                // A missing replay or one with an empty History leaves the button disabled; the
-                // null check covers the footer being destroyed before the callback runs.
+                // The null check covers the footer being destroyed before the callback runs.
+                if (replayButton == null)
+                {
+                    return;
+                }
+
+                // A missing replay or one with an empty History leaves the button disabled.
                 if (replay == null || replay.History.Count == 0)
                 {
-                    if (replayButton == null)
-                    {
-                        return;
-                    }
-
                     var se = replayButton.GetComponent<CommonButtonSEListener>();
                     if (se != null)
                     {
