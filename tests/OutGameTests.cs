@@ -353,6 +353,28 @@ public class OutGameTests : Stage
 	}
 
 	[Fact]
+	public void J22_FriendSettingsShowAndKeepTheWatchingAndChatSwitches()
+	{
+		var env = new GameObject("Enviroment").AddComponent<Option.EnviromentManager>();
+		PlayerLoop.Frame();
+		env.PermissionWatching = true;
+		Option.FriendSettingController settings = Screen<Option.FriendSettingController>();
+		foreach (string name in new[] { "permitFriendSwitch", "permitWachingSwitch", "permitChatSwitch" })
+		{
+			Wire(Part<SwitchButtonManager>(settings, name), "onButtonSprites", new Sprite[2]);
+			Wire(Part<SwitchButtonManager>(settings, name), "offButtonSprites", new Sprite[2]);
+		}
+		settings.gameObject.SetActive(true);
+		PlayerLoop.Frame();
+		// Watching was on: turned off; chat was off: turned on; then the window is closed.
+		Part<Button>(Part<SwitchButtonManager>(settings, "permitWachingSwitch"), "offButton").onClick.Invoke();
+		Part<Button>(Part<SwitchButtonManager>(settings, "permitChatSwitch"), "onButton").onClick.Invoke();
+		Part<Button>(settings, "closeButton").onClick.Invoke();
+		Assert.False(env.PermissionWatching);
+		Assert.True(env.PermissionChat);
+	}
+
+	[Fact]
 	public void J22_MovieSliderReleaseBringsBgmBackAtSliderTimesMaster()
 	{
 		new GameObject("Enviroment").AddComponent<Option.EnviromentManager>();
