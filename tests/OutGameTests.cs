@@ -518,4 +518,19 @@ public class OutGameTests : Stage
 			UnityEngine.SceneManagement.SceneManager.activeSceneChanged -= onChanged;
 		}
 	}
+
+	[Fact]
+	public void ChildPrefabLocalSpaceKeepsLocalValuesAndWorldSpaceKeepsPlacement()
+	{
+		var prefab = new GameObject("Part");
+		prefab.transform.localPosition = new Vector3(1f, 2f, 0f);
+		var holder = new GameObject("Holder");
+		holder.transform.localPosition = new Vector3(10f, 0f, 0f);
+		var local = new Aspect.Framework.Utilities.ChildPrefabParameter { Prefab = prefab, Space = Aspect.Framework.Utilities.ChildPrefabParameter.SpaceType.LocalSpace, Name = "Local" };
+		var world = new Aspect.Framework.Utilities.ChildPrefabParameter { Prefab = prefab, Space = Aspect.Framework.Utilities.ChildPrefabParameter.SpaceType.WorldSpace, Name = "World" };
+		Wire(holder.AddComponent<Aspect.Framework.Utilities.ChildPrefab>(), "_Parameters", new[] { local, world });
+		PlayerLoop.Frame();
+		Assert.Equal(new Vector3(1f, 2f, 0f), holder.transform.Find("Local").localPosition);
+		Assert.Equal(new Vector3(1f, 2f, 0f), holder.transform.Find("World").position);
+	}
 }

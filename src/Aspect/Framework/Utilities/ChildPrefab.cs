@@ -89,10 +89,10 @@ namespace Aspect.Framework.Utilities
 					switch (param.Space)
 					{
 					case ChildPrefabParameter.SpaceType.LocalSpace:
-						child.transform.SetParent(transform, true);
+						child.transform.SetParent(transform, false);
 						break;
 					case ChildPrefabParameter.SpaceType.WorldSpace:
-						child.transform.SetParent(transform, false);
+						child.transform.SetParent(transform, true);
 						break;
 					}
 
