@@ -533,4 +533,25 @@ public class OutGameTests : Stage
 		Assert.Equal(new Vector3(1f, 2f, 0f), holder.transform.Find("Local").localPosition);
 		Assert.Equal(new Vector3(1f, 2f, 0f), holder.transform.Find("World").position);
 	}
+
+	[Fact]
+	public void MascotLinesAreDrawnFromEveryPriorityOfTheScene()
+	{
+		UnityEngine.SceneManagement.SceneManager.LoadScene("TopMenu");
+		PlayerLoop.Frame();
+		SceneManagers();
+		var data = General.MascotActis.MascotActisDataManager.Instance;
+		bool loaded = false;
+		data.SetDataAsObservable().Subscribe(_ => loaded = true);
+		Assert.True(RunUntil(() => loaded), "mascot data not loaded");
+		var mascot = new GameObject("MascotActis");
+		mascot.AddComponent<General.MascotActis.MascotActisStateManager>();
+		var manager = mascot.AddComponent<General.MascotActis.MascotActisManager>();
+
+		// The top menu's lines have priorities 1, 1 and 2: each draw gives one of them, and the
+		// priority 2 line comes up too.
+		var drawn = Enumerable.Range(0, 30).Select(_ => manager.GetText()).ToList();
+		Assert.All(drawn, line => Assert.Contains(data.GetTexts("topmenu"), t => t.Message == line));
+		Assert.Contains(data.GetTexts("topmenu").Single(t => t.Priority == 2).Message, drawn);
+	}
 }

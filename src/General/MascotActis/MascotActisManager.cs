@@ -130,7 +130,8 @@ namespace General.MascotActis
 
             // 抽選を行う 
             // 抽選された数値に該当するプライオリティのセリフを全て取得する 
-            var priority = RandomExtention.GetRamdomIndex(MascotActisDataManager.Instance.GetWeightTable(texts));
+            var weightTable = MascotActisDataManager.Instance.GetWeightTable(texts);
+            var priority = weightTable.ElementAtOrDefault(RandomExtention.GetRamdomIndex(weightTable));
             // The previous line is excluded so the same line is not drawn twice in a row.
             var priorityMatch = texts.Where(t => t.Priority == priority && t.Message != lastMessage).ToList();
 
