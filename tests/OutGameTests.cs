@@ -212,6 +212,27 @@ public class OutGameTests : Stage
 	}
 
 	[Fact]
+	public void J11_MissionScrollMovesAWholeViewAPageAndReportsThatPage()
+	{
+		// The mission list's scroll view: 120 a cell with its spacing, four cells in its 500 high view.
+		var view = new GameObject("ScrollView", typeof(RectTransform));
+		var scroll = view.AddComponent<General.ScrollRectLock>();
+		scroll.content = new GameObject("Content", typeof(RectTransform)).GetComponent<RectTransform>();
+		scroll.content.sizeDelta = new Vector2(100f, 3000f);
+		view.AddComponent<LayoutElement>().preferredHeight = 500f;
+		var controller = view.AddComponent<General.ScrollLockController>();
+		controller.m_ResizeInfos = new List<General.ScrollLockController.ResizeInfo> { new General.ScrollLockController.ResizeInfo { Cell = new Vector2(0f, 100f), Spacing = new Vector2(0f, 20f) } };
+		PlayerLoop.Frame();
+		int reported = 0;
+		controller.EventScrollEnd = page => reported = page;
+
+		controller.MovePage(3);
+		Assert.True(RunUntil(() => reported != 0), "no scroll end");
+		Assert.Equal(3, reported);
+		Assert.Equal(960f, scroll.content.anchoredPosition.y);
+	}
+
+	[Fact]
 	public void J14_RankingsAreListedAndTheSeasonRewardClaimedOnce()
 	{
 		StartAndLogin();

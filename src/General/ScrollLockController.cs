@@ -165,8 +165,9 @@ namespace General
         public void MovePage(int pageNo, bool isImmediately = false)
         {
             LayoutElement element = GetComponent<LayoutElement>();
-            // Pages count from 1; page 1 is position 0.
-            float pos = (m_SnapCellSize.y) * (pageNo - 1);
+            int itemMax = (int)(element.preferredHeight / m_SnapCellSize.y);
+            // Pages count from 1; page 1 is position 0. A page is the cells the view holds.
+            float pos = (m_SnapCellSize.y * itemMax) * (pageNo - 1);
             
             if (pos >= m_Scroll.content.rect.height - element.preferredHeight)
             {
