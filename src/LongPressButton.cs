@@ -6,8 +6,9 @@ using DeckEdit;
 
 /// <summary>
 /// Pointer-down starts a long-press timer; pointer-up picks between a drag passed to the parent
-/// LongPressScroll, a click, or nothing, then checks for a swipe. After an accepted action,
-/// isPlaying rejects presses for m_TimeForWaitNextAction seconds.
+/// LongPressScroll, a click, or nothing, then checks for a swipe (a dragging scroll checks it at
+/// its end drag instead). After an accepted action, isPlaying rejects presses for
+/// m_TimeForWaitNextAction seconds.
 /// </summary>
 [AddComponentMenu("P31/Utility/LongPress Button")]
 
@@ -159,7 +160,9 @@ public class LongPressButton : MonoBehaviour, IPointerDownHandler, IPointerUpHan
         {
             OnClick();
         }
-        EndPress( eventData.position );
+        // While the scroll drags, its end drag runs the swipe check for the button it holds.
+        if( !scroll.isDrag )
+            EndPress( eventData.position );
     }
 
     public virtual  void OnDrag( Vector2 position ){}

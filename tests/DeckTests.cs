@@ -296,4 +296,28 @@ public class DeckTests : Stage
 		Assert.Null(Wait(cb => UserPossessionCardDataManager.Instance.ClearStatus(cb)));
 		Assert.All(inventory.GetIds(), id => Assert.Equal(CardStatus.Normal, inventory.LoadCard(id).Status));
 	}
+
+	[Fact]
+	public void J7_SwipeAcrossACardInTheScrolledPoolIsReportedOnce()
+	{
+		// A card of the pool under its LongPressScroll; the player drags 80 to the right and lets go.
+		var scroll = new GameObject("CardPool", typeof(RectTransform)).AddComponent<LongPressScroll>();
+		var card = new GameObject("Card", typeof(RectTransform));
+		card.transform.SetParent(scroll.transform, false);
+		var button = card.AddComponent<LongPressButton>();
+		button.RightSwipped = new UnityEngine.Events.UnityEvent();
+		int swipes = 0;
+		button.RightSwipped.AddListener(() => swipes++);
+		PlayerLoop.Frame();
+		var press = new UnityEngine.EventSystems.PointerEventData(null) { position = new Vector2(100f, 100f) };
+		var release = new UnityEngine.EventSystems.PointerEventData(null) { position = new Vector2(180f, 100f) };
+
+		// The event system's order: down, the scroll's drag, then up before the end of the drag.
+		button.OnPointerDown(press);
+		scroll.OnBeginDrag(press);
+		scroll.OnDrag(release);
+		button.OnPointerUp(release);
+		scroll.OnEndDrag(release);
+		Assert.Equal(1, swipes);
+	}
 }
