@@ -324,6 +324,21 @@ public class OutGameTests : Stage
 	}
 
 	[Fact]
+	public void J20_StoryTextureFileIsLoadedOnlyOnceItsTextureIsSet()
+	{
+		SceneManagers();
+		var file = new Utage.StoryAssetFile("bg/room.png", new Utage.AssetFileSetting(Utage.AssetFileType.Texture), null);
+		bool done = false;
+		var runner = new GameObject("Story").AddComponent<Utage.AdvEngine>();
+		runner.StartCoroutine(Wrap(file.CoLoadAsync(0f), () => done = true));
+
+		// Each frame of the bundle load, the file is loaded only with its texture.
+		Assert.True(RunUntil(() => { Assert.True(!file.IsLoadEndOriginal || file.Texture != null); return done; }), "texture not loaded");
+		Assert.True(file.IsLoadEndOriginal);
+		Assert.NotNull(file.Texture);
+	}
+
+	[Fact]
 	public void J22_SettingsAreSavedReadBackAndVolumesApplied()
 	{
 		var env = new GameObject("Enviroment").AddComponent<Option.EnviromentManager>();

@@ -24,10 +24,6 @@ namespace Utage
 		//テクスチャのキャッシュを外部に依存
         public override IEnumerator CoLoadAsync(float timeOutDownload)
         {
-            // Marked as loaded before loading starts. Only Texture and UnityObject files load
-            // anything.
-            IsLoadEndOriginal = true;
-
             //bundleがlower設定のため小文字に入れ替える
             string path = FileName.ToLower();
 
@@ -62,6 +58,9 @@ namespace Utage
                         AssetLoader.Instance.UnloadAssetBundle(assetBundleName);
                     });
             }
+            // Marked as loaded once the asset is set. Only Texture and UnityObject files load
+            // anything.
+            IsLoadEndOriginal = true;
         }
 
 		//! アンロード
