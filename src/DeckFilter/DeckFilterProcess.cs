@@ -68,8 +68,8 @@ namespace DeckFilter
 
 			// ■ 属性フィルター
 			Info.RemoveFilter(FILTER_TYPE.Color);
-			// CardColor.Dummy adds the colour filter with no values, and FilterElement treats an
-			// empty selection by hiding every card.
+			// CardColor.Dummy adds the colour filter with every value of the filter data, "all"
+			// (-1) included, so no card is hidden by colour.
 			if (color == CardColor.Dummy)
 				Info.AddFilter(FILTER_TYPE.Color);
 			else
