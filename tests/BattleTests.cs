@@ -554,36 +554,6 @@ public class BattleTests : Stage
 		Assert.True(joker.IsToken);
 	}
 
-	/// <summary>
-	/// A unit as its prefab holds it (model, shadow, and the UI prefab its instantiator copies under
-	/// UnitUI), in the battle scene.
-	/// </summary>
-	static Unit MakeUnit()
-	{
-		BattleObjects.Get(EObject.UnitUI).AddComponent(typeof(BattleServer).Assembly.GetType("Battle.SubInfoSpEffectIconController"));
-		var ui = new GameObject("UnitCanvasUI", typeof(RectTransform));
-		foreach (string image in new[] { "icon_summoned", "BattleIcons/icon_buf", "Lv_BP/Lvframe", "SpIcons/icon1", "SpIcons/icon2", "SpIcons/icon3" })
-			Kid(ui, image, typeof(UnityEngine.UI.Image));
-		foreach (string arrow in new[] { "arrow_attack", "arrow_attack (1)", "arrow_attack (2)", "ef_attack", "arrow_pullout", "arrow_pullout (1)", "arrow_pullout (2)" })
-			Kid(ui, "AttackOrPullout/" + arrow);
-		Kid(ui, "AttackOrPullout", typeof(Animator), typeof(UnitUIAttackOrPullout));
-		Kid(ui, "SpIcons", typeof(SubInfoUnitUISpEffectIcons));
-		Kid(ui, "effect_Block", typeof(UnitUIBlockAnimation));
-		Kid(ui, "TargetEffect");
-		ui.AddComponent<UnitInput>();
-		ui.AddComponent<UnitCanvasUIController>();
-		var unit = new GameObject("Unit");
-		unit.SetActive(false);
-		Wire(Kid(unit, "UIInstantiator", typeof(InstantiatorController)).GetComponent<InstantiatorController>(), "prefab", ui);
-		Kid(unit, "Model/UnitModel/Frame");
-		Kid(unit, "Model", typeof(UnitModel));
-		Kid(unit, "Model/UnitShadow", typeof(UnitShadow));
-		unit.AddComponent<UnitViewController>();
-		Unit made = unit.AddComponent<Unit>();
-		unit.SetActive(true);
-		return made;
-	}
-
 	/// <summary>What the battle's own side sends, by name, kept here instead of going to the server.</summary>
 	public class SendRecorder : System.Reflection.DispatchProxy
 	{
@@ -597,7 +567,29 @@ public class BattleTests : Stage
 		StartAndLogin();
 		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
 		Make<BattleSEManager>("BattleSEManager");
-		Unit unit = MakeUnit();
+		// A unit as its prefab holds it (model, shadow, and the UI prefab its instantiator copies under
+		// UnitUI), in the battle scene.
+		BattleObjects.Get(EObject.UnitUI).AddComponent(typeof(BattleServer).Assembly.GetType("Battle.SubInfoSpEffectIconController"));
+		var ui = new GameObject("UnitCanvasUI", typeof(RectTransform));
+		foreach (string image in new[] { "icon_summoned", "BattleIcons/icon_buf", "Lv_BP/Lvframe", "SpIcons/icon1", "SpIcons/icon2", "SpIcons/icon3" })
+			Kid(ui, image, typeof(UnityEngine.UI.Image));
+		foreach (string arrow in new[] { "arrow_attack", "arrow_attack (1)", "arrow_attack (2)", "ef_attack", "arrow_pullout", "arrow_pullout (1)", "arrow_pullout (2)" })
+			Kid(ui, "AttackOrPullout/" + arrow);
+		Kid(ui, "AttackOrPullout", typeof(Animator), typeof(UnitUIAttackOrPullout));
+		Kid(ui, "SpIcons", typeof(SubInfoUnitUISpEffectIcons));
+		Kid(ui, "effect_Block", typeof(UnitUIBlockAnimation));
+		Kid(ui, "TargetEffect");
+		ui.AddComponent<UnitInput>();
+		ui.AddComponent<UnitCanvasUIController>();
+		var unitObject = new GameObject("Unit");
+		unitObject.SetActive(false);
+		Wire(Kid(unitObject, "UIInstantiator", typeof(InstantiatorController)).GetComponent<InstantiatorController>(), "prefab", ui);
+		Kid(unitObject, "Model/UnitModel/Frame");
+		Kid(unitObject, "Model", typeof(UnitModel));
+		Kid(unitObject, "Model/UnitShadow", typeof(UnitShadow));
+		unitObject.AddComponent<UnitViewController>();
+		Unit unit = unitObject.AddComponent<Unit>();
+		unitObject.SetActive(true);
 		// The own side's field, left asleep: only its side and its sends are used.
 		var field = new GameObject("SelfField");
 		field.SetActive(false);
