@@ -123,6 +123,31 @@ public class SocialTests : Stage
 	}
 
 	[Fact]
+	public void J12_AFriendFooterShownAgainBeforeTheReplayAnswerStartsNoReplayOfTheFirstFriend()
+	{
+		StartAndLogin();
+		UnityEngine.SceneManagement.SceneManager.LoadScene("TopMenu");
+		PlayerLoop.Frame();
+		SceneManagers();
+		GameData();
+		new GameObject("TouchPointer", typeof(Canvas)).AddComponent<TouchPointer>();
+		Friend.FriendListNormalFooter footer = Screen<Friend.FriendListNormalFooter>();
+		foreach (string button in new[] { "replayButton", "friendBattleButton" })
+			Part<UnityEngine.UI.Button>(footer, button).gameObject.AddComponent<General.CommonButtonSEListener>();
+		footer.gameObject.SetActive(true);
+		// Both players of the data set's ranked replay: the second is shown before the first's answer
+		// comes, and the button is tapped before the second's answer.
+		foreach (string id in new[] { "900001", "900002" })
+		{
+			footer.StartCoroutine(footer.Initialize(new Alralin.Modules.Data.Mock.MockFriend("u" + id, id, "Ranker", "1", "1", DateTime.Now, DateTime.Now)));
+			PlayerLoop.Frame();
+		}
+		Part<UnityEngine.UI.Button>(footer, "replayButton").OnPointerClick(null);
+		PlayerLoop.Run(120);
+		Assert.Null(General.GameDataManager.Instance.SelectReplay);
+	}
+
+	[Fact]
 	public void J12_RequestsAreRejectedAndCancelled()
 	{
 		StartAndLogin();

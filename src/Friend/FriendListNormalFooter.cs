@@ -36,6 +36,7 @@ namespace Friend
         private IDisposable friendBattleButtonAction;
         private IDisposable optionButtonAction;
         private IDisposable penaltyCancelAction;
+        private int replayRequest;
 
         public IEnumerator Initialize(IFriend userData)
         {
@@ -97,10 +98,12 @@ namespace Friend
 
             // The replay button is bound inside the callback, so it stays in its previous state
             // until the replay answer comes back.
+            int request = ++replayRequest;
             ReplayManager.Instance.GetReplay(userData.UserId, (replay, ex) =>
             {
-                // The null check covers the footer being destroyed before the callback runs.
-                if (replayButton == null)
+                // The null check covers the footer being destroyed before the callback runs; an
+                // answer for a friend shown before the last Initialize is dropped.
+                if (replayButton == null || request != replayRequest)
                 {
                     return;
                 }
