@@ -209,6 +209,7 @@ public class BattleTests : Stage
 		resultTask = null;
 		bool mulligan = false;
 		int lastRound = -1;
+		ServerTaskBase blockAnswered = null;
 		for (int i = 0; i < maxFrames; i++)
 		{
 			PlayerLoop.Frame();
@@ -217,6 +218,12 @@ public class BattleTests : Stage
 			string name = top == null ? "-" : top.GetType().Name;
 			if (seen.Count == 0 || seen[seen.Count - 1] != name) seen.Add(name);
 			if (name == "ServerTaskResult") resultTask = top;
+			// The CPU's attack waits on this side's block: no block, as the block window's button answers.
+			if (top is ServerTaskBlockSelectWait && top != blockAnswered && top.State == ServerTaskBase.TaskState.Exec && info.ProgressInfo.Turn != info.MyPlayer.Turn)
+			{
+				blockAnswered = top;
+				BattleServer.Instance.Listener.OnServerUnitBlock(info.MyPlayer.Index, 60, -1);
+			}
 			if (info.ProgressInfo.GameState >= EGamePhase.Result && top == null) break;
 			if (top != null) continue;
 			int me = info.MyPlayer.Index;
