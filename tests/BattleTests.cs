@@ -618,4 +618,32 @@ public class BattleTests : Stage
 		Assert.True(released);
 		Assert.Equal(new[] { "UnitEvacuation" }, ((SendRecorder)(object)sender).Sent);
 	}
+
+	// The ability manager's activate conditions, checked against the battle's own units.
+
+	[Fact]
+	public void TriggerMonsterLevel_GreaterFailsOnAnEqualLevel()
+	{
+		StartAndLogin();
+		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
+		bool? passed = null;
+		// Once the player's unit is summoned, it triggers a check of "level greater than its own level".
+		Play(3000, info =>
+		{
+			var me = info.MyPlayer;
+			ServerUnitInfo unit = me.FieldInfo.UnitList.FirstOrDefault(u => u != null);
+			if (unit == null) { Attack(info); return; }
+			if (passed == null)
+			{
+				var cond = new CCond { CondType = Ability_Condition.TriggerMonsterLevelIsXY };
+				cond.CondParams[0] = unit.Lv;
+				cond.CondParams[1] = (int)BattleServerAbilityManager.Op.Greater;
+				var check = new BattleServerAbilityManager.CheckInfo(Ability_Timing.Summon, Ability_TriggerType.Monster, me.Turn, unit.CardHandle, unit.CardHandle, me.Turn);
+				passed = (bool)typeof(BattleServerAbilityManager).GetMethod("CheckActivateCondition", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+					.Invoke(BattleServer.Instance.AbilityManager, new object[] { check, me, info.OpponentPlayer, cond });
+			}
+			BattleServer.Instance.Listener.OnServerTurnEnd(me.Index, 60, null);
+		}, true);
+		Assert.False(passed);
+	}
 }

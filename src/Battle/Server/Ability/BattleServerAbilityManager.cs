@@ -974,13 +974,6 @@ namespace Battle.Server.Ability
 				if (checkInfo.Trigger == Ability_TriggerType.Monster) {
 					ServerPlayerInfo pi = BattleServer.Instance.BattleInfo.GetTurnPlayer(checkInfo.TriggerPlayer);
 					ServerUnitInfo card = pi.FieldInfo.GetUnit(checkInfo.TriggerCardHandle);
-					// An exact level match passes first, whatever operator is given. Only then is
-					// the operator in CondParams[1] applied.
-					if (card != null) {
-						if (card.Lv == cond.CondParams[0]) {
-							return true;
-						}
-					}
 					int multi = 0;
 					if (card != null) {
 						if (CheckType((Op)cond.CondParams[1], card.Lv, cond.CondParams[0], ref multi) > 0) {
