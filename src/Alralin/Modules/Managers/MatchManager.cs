@@ -166,6 +166,7 @@ namespace Alralin.Modules.Managers
                     if (error != null) {
                         Log.Error (error);
                         IsQueued = false;
+                        DeregisterEvents ();
                         callback (error);
                         return;
                     }
