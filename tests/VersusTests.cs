@@ -215,6 +215,28 @@ public class VersusTests : Stage
 	}
 
 	[Fact]
+	public void J17_ACancelWhileTheSearchWidensForcesNoCpuLater()
+	{
+		StartAndLogin();
+		int forced = 0;
+		EventHandler onForced = (s, e) => forced++;
+		MatchManager.Instance.ForceCPU += onForced;
+		try
+		{
+			Assert.Null(Wait(cb => MatchManager.Instance.Join(BattleType.Ranked, 0, false, cb)));
+			// The server's wait passes and the expand goes out; the player cancels before its answer.
+			Assert.True(RunUntil(() => Part<List<string>>(MatchManager.Instance, "expandGroups").Count == 0), "no expand");
+			Assert.Null(Wait(cb => MatchManager.Instance.Cancel(cb)));
+			PlayerLoop.Run(60 * 30);
+			Assert.Equal(0, forced);
+		}
+		finally
+		{
+			MatchManager.Instance.ForceCPU -= onForced;
+		}
+	}
+
+	[Fact]
 	public void J17_CancelLeavesTheQueueSoNoOneIsMatched()
 	{
 		StartAndLogin();

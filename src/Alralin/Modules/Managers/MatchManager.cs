@@ -266,7 +266,7 @@ namespace Alralin.Modules.Managers
                 return;
             }
             Log.Info ("[MatchManager] Expand the search in " + expandDelay + " s.");
-            expandTimer = new TimerTask(expandDelay);
+            Task timer = expandTimer = new TimerTask(expandDelay);
             expandTimer.Finished += (bool manual) => {
                 if (manual) {
                     return;
@@ -281,8 +281,11 @@ namespace Alralin.Modules.Managers
                     }
                     Log.Info ("[MatchManager] Expanded to group : " + nextGroup[0]);
                     // Reschedules even after an Expand error, so one failed group does not end the
-                    // cycle.
-                    ScheduleExpand();
+                    // cycle, but only while this round's timer is still the current one (Cancel, a
+                    // created game, a game error and a new Join stop or replace it).
+                    if (expandTimer == timer) {
+                        ScheduleExpand();
+                    }
                 });
             };
             expandTimer.Start();
