@@ -237,6 +237,19 @@ public class VersusTests : Stage
 	}
 
 	[Fact]
+	public void J17_ARejoinDuringTheHandshakeCanBeCancelled()
+	{
+		StartAndLogin();
+		GameServer.Connection rival = Rival();
+		Assert.Null(Wait(cb => MatchManager.Instance.Join(BattleType.Ranked, 0, false, cb)));
+		rival.Call("matchMaking.queue", new JObject { { "type", "ranked" }, { "deckId", 0 } });
+		Assert.True(RunUntil(() => rivalEvents.Any(e => e.Key == "game.accepted")), "client did not accept");
+		// The rival does not accept; the client searches again and then leaves.
+		Assert.Null(Wait(cb => MatchManager.Instance.ScheduleRejoin(false, cb)));
+		Assert.Null(Wait(cb => MatchManager.Instance.Cancel(cb)));
+	}
+
+	[Fact]
 	public void J17_CancelLeavesTheQueueSoNoOneIsMatched()
 	{
 		StartAndLogin();

@@ -341,11 +341,15 @@ namespace Alralin.Modules.Managers
         
         /// <summary>
         /// Waits 0.5 s before rejoining with the previous battle type and deck. Unlike Cancel, it
-        /// stops no timers and sends no server cancel.
+        /// stops only the handshake timer (Join stops the others) and sends no server cancel.
         /// </summary>
         public void ScheduleRejoin(bool forceCPU, Action<Exception> callback){
             IsQueued = false;
             DeregisterEvents ();
+            if (handshakeTimer != null) {
+                handshakeTimer.Stop();
+                handshakeTimer = null;
+            }
 
             Task delayRejoin = new TimerTask (0.5f);
             delayRejoin.Finished += (bool manual) => {
