@@ -188,6 +188,68 @@ public class VersusTests : Stage
 	}
 
 	[Fact]
+	public void J17_AJoinAfterAQueueErrorHearsTheNextGameOnce()
+	{
+		StartAndLogin();
+		GameServer.Connection rival = Rival();
+		int accepted = 0;
+		EventHandler onAccepted = (s, e) => accepted++;
+		MatchManager.Instance.GameAccepted += onAccepted;
+		try
+		{
+			// The server refuses a deck that is not there; the caller joins again with its deck.
+			Assert.NotNull(Wait(cb => MatchManager.Instance.Join(BattleType.Ranked, 99, false, cb)));
+			Assert.Null(Wait(cb => MatchManager.Instance.Join(BattleType.Ranked, 0, false, cb)));
+			rival.Call("matchMaking.queue", new JObject { { "type", "ranked" }, { "deckId", 0 } });
+			var gameId = (string)RivalEvent("game.created")["id"];
+			Assert.True(RunUntil(() => rivalEvents.Count(e => e.Key == "game.accepted") == 1), "client did not accept");
+			rival.Call("game.accept", new JObject { { "gameId", gameId } });
+			Assert.True(RunUntil(() => accepted > 0), "game not accepted");
+			PlayerLoop.Run(5);
+			Assert.Equal(1, accepted);
+		}
+		finally
+		{
+			MatchManager.Instance.GameAccepted -= onAccepted;
+		}
+	}
+
+	[Fact]
+	public void J17_ACancelWhileTheSearchWidensForcesNoCpuLater()
+	{
+		StartAndLogin();
+		int forced = 0;
+		EventHandler onForced = (s, e) => forced++;
+		MatchManager.Instance.ForceCPU += onForced;
+		try
+		{
+			Assert.Null(Wait(cb => MatchManager.Instance.Join(BattleType.Ranked, 0, false, cb)));
+			// The server's wait passes and the expand goes out; the player cancels before its answer.
+			Assert.True(RunUntil(() => Part<List<string>>(MatchManager.Instance, "expandGroups").Count == 0), "no expand");
+			Assert.Null(Wait(cb => MatchManager.Instance.Cancel(cb)));
+			PlayerLoop.Run(60 * 30);
+			Assert.Equal(0, forced);
+		}
+		finally
+		{
+			MatchManager.Instance.ForceCPU -= onForced;
+		}
+	}
+
+	[Fact]
+	public void J17_ARejoinDuringTheHandshakeCanBeCancelled()
+	{
+		StartAndLogin();
+		GameServer.Connection rival = Rival();
+		Assert.Null(Wait(cb => MatchManager.Instance.Join(BattleType.Ranked, 0, false, cb)));
+		rival.Call("matchMaking.queue", new JObject { { "type", "ranked" }, { "deckId", 0 } });
+		Assert.True(RunUntil(() => rivalEvents.Any(e => e.Key == "game.accepted")), "client did not accept");
+		// The rival does not accept; the client searches again and then leaves.
+		Assert.Null(Wait(cb => MatchManager.Instance.ScheduleRejoin(false, cb)));
+		Assert.Null(Wait(cb => MatchManager.Instance.Cancel(cb)));
+	}
+
+	[Fact]
 	public void J17_CancelLeavesTheQueueSoNoOneIsMatched()
 	{
 		StartAndLogin();

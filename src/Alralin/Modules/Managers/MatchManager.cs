@@ -166,6 +166,7 @@ namespace Alralin.Modules.Managers
                     if (error != null) {
                         Log.Error (error);
                         IsQueued = false;
+                        DeregisterEvents ();
                         callback (error);
                         return;
                     }
@@ -265,7 +266,7 @@ namespace Alralin.Modules.Managers
                 return;
             }
             Log.Info ("[MatchManager] Expand the search in " + expandDelay + " s.");
-            expandTimer = new TimerTask(expandDelay);
+            Task timer = expandTimer = new TimerTask(expandDelay);
             expandTimer.Finished += (bool manual) => {
                 if (manual) {
                     return;
@@ -280,8 +281,11 @@ namespace Alralin.Modules.Managers
                     }
                     Log.Info ("[MatchManager] Expanded to group : " + nextGroup[0]);
                     // Reschedules even after an Expand error, so one failed group does not end the
-                    // cycle.
-                    ScheduleExpand();
+                    // cycle, but only while this round's timer is still the current one (Cancel, a
+                    // created game, a game error and a new Join stop or replace it).
+                    if (expandTimer == timer) {
+                        ScheduleExpand();
+                    }
                 });
             };
             expandTimer.Start();
@@ -337,11 +341,15 @@ namespace Alralin.Modules.Managers
         
         /// <summary>
         /// Waits 0.5 s before rejoining with the previous battle type and deck. Unlike Cancel, it
-        /// stops no timers and sends no server cancel.
+        /// stops only the handshake timer (Join stops the others) and sends no server cancel.
         /// </summary>
         public void ScheduleRejoin(bool forceCPU, Action<Exception> callback){
             IsQueued = false;
             DeregisterEvents ();
+            if (handshakeTimer != null) {
+                handshakeTimer.Stop();
+                handshakeTimer = null;
+            }
 
             Task delayRejoin = new TimerTask (0.5f);
             delayRejoin.Finished += (bool manual) => {
