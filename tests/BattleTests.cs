@@ -447,16 +447,31 @@ public class BattleTests : Stage
 		Assert.Equal("RoundLimit Lose", Outcome());
 	}
 
-	/// <summary>The cards that the ability manager lists for player's ability of the target kind and parameters given.</summary>
-	static List<ServerCardInfo> CardTargets(int player, Ability_Target target, params int[] targetParams)
+	/// <summary>
+	/// Has the ability manager list the targets of player's ability of the target kind and parameters given,
+	/// on the trigger given, and keep them; returns whether the ability may go ahead.
+	/// </summary>
+	static bool ListUp(int player, BattleServerAbilityManager.AbilityTriggerInfo trigger, Ability_Target target, params int[] targetParams)
 	{
 		var ability = new AbilityInfo { Target = target };
 		targetParams.CopyTo(ability.TargetParams, 0);
-		BattleServerAbilityManager manager = BattleServer.Instance.AbilityManager;
-		typeof(BattleServerAbilityManager).GetMethod("TargetListUp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null,
+		return (bool)typeof(BattleServerAbilityManager).GetMethod("TargetListUp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null,
 			new[] { typeof(int), typeof(CardHandle), typeof(AbilityInfo), typeof(bool), typeof(bool), typeof(BattleServerAbilityManager.AbilityTriggerInfo), typeof(BattleServerAbilityManager.BtlInfo) }, null)
-			.Invoke(manager, new object[] { player, CardHandle.None, ability, false, true, new BattleServerAbilityManager.AbilityTriggerInfo(), null });
-		return manager.TarCardList.ToList();
+			.Invoke(BattleServer.Instance.AbilityManager, new object[] { player, CardHandle.None, ability, false, true, trigger, null });
+	}
+
+	/// <summary>The cards that the ability manager lists for player's ability of the target kind and parameters given.</summary>
+	static List<ServerCardInfo> CardTargets(int player, Ability_Target target, params int[] targetParams)
+	{
+		ListUp(player, new BattleServerAbilityManager.AbilityTriggerInfo(), target, targetParams);
+		return BattleServer.Instance.AbilityManager.TarCardList.ToList();
+	}
+
+	/// <summary>The units that the ability manager lists for player's ability of the target kind and parameters given.</summary>
+	static List<ServerUnitInfo> UnitTargets(int player, Ability_Target target, params int[] targetParams)
+	{
+		ListUp(player, new BattleServerAbilityManager.AbilityTriggerInfo(), target, targetParams);
+		return BattleServer.Instance.AbilityManager.TarUnitList.ToList();
 	}
 
 	[Fact]
@@ -506,6 +521,39 @@ public class BattleTests : Stage
 		Assert.Single(deck);
 		Assert.Contains(deck[0], library);
 		Assert.Single(hand);
+	}
+
+	[Fact]
+	public void ChoicesByOnePlayer_TakeTheOtherPlayersCards()
+	{
+		StartAndLogin();
+		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
+		BattleServer.Instance.BattleInfo.SetCPUInvalidation(true);
+		List<ServerCardInfo> trash = null, oppoHand = null, fromTrash = null, fromHand = null;
+		List<ServerUnitInfo> units = null, fromField = null;
+		// The player discards a card and summons a unit; then self (0) chooses from the opponent's (1) hand,
+		// and the opponent (1) from self's (0) trash and units.
+		Play(3000, info =>
+		{
+			var me = info.MyPlayer;
+			if (me.CemeteryInfo.GetCardList().Count == 0) { BattleServer.Instance.Listener.OnServerHandDiscard(me.Index, 60, 0); return; }
+			if (!me.FieldInfo.UnitList.Any(u => u != null)) { Attack(info); return; }
+			if (trash == null)
+			{
+				trash = me.CemeteryInfo.GetCardList().ToList();
+				oppoHand = info.OpponentPlayer.HandInfo.CardList.ToList();
+				units = me.FieldInfo.UnitList.Where(u => u != null).ToList();
+				fromHand = CardTargets(me.Index, Ability_Target.XPlayerChoiceYPlayerHandZ, 0, 1, 1);
+				fromTrash = CardTargets(me.Index, Ability_Target.XPlayerChoiceYPlayerTrashZ, 1, 0, 1);
+				fromField = UnitTargets(me.Index, Ability_Target.XPlayerChoiceYPlayerFieldMonsterZ, 1, 0, 1);
+			}
+			BattleServer.Instance.Listener.OnServerTurnEnd(me.Index, 60, null);
+		}, true);
+		Assert.NotNull(trash);
+		Assert.NotEmpty(oppoHand);
+		Assert.Equal(oppoHand, fromHand);
+		Assert.Equal(trash, fromTrash);
+		Assert.Equal(units, fromField);
 	}
 
 	[Fact]

@@ -1335,7 +1335,7 @@ namespace Battle.Server.Ability
 				case Ability_Target.XPlayerChoiceYPlayerTrashZ:
 					//選択　対象　以下のプレイヤー	Y　の捨て札　Z
 					//0：自分	1：相手	2：自分と相手
-					if (tarParams[1] == 0)
+					if (tarParams[0] == 0)
 					{
 						tarPlayer = selfPlayer;
 						GetCardInfoList(oppoPlayer, Ability_TargetType.Trash, tarCardList, true, true);
@@ -1388,7 +1388,7 @@ namespace Battle.Server.Ability
 				case Ability_Target.XPlayerChoiceYPlayerHandZ:
 					//対象　以下のプレイヤー	Y　の手札　Z
 					//0：自分	1：相手	2：自分と相手
-					if (tarParams[1] == 0)
+					if (tarParams[0] == 0)
 					{
 						tarPlayer = selfPlayer;
 						GetCardInfoList(oppoPlayer, Ability_TargetType.Hand, tarCardList, true, true);
@@ -1414,7 +1414,7 @@ namespace Battle.Server.Ability
 				case Ability_Target.XPlayerChoiceYPlayerFieldMonsterZ:
 					//対象　以下のプレイヤー	Y　のフィールドの
 					//0：自分	1：相手	2：自分と相手
-					if (tarParams[1] == 0)
+					if (tarParams[0] == 0)
 					{
 						tarPlayer = selfPlayer;
 						GetUnitInfoList(oppoFieldInfo.UnitList, tarUnitList);
