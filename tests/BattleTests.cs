@@ -479,8 +479,10 @@ public class BattleTests : Stage
 	{
 		StartAndLogin();
 		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
-		List<ServerCardInfo> trash = null, random = null, chosen = null;
-		// The player's first move discards a card; at the next pause self (0) picks from its trash.
+		List<ServerCardInfo> trash = null, random = null, chosen = null, trigger = null;
+		int triggerCount = 0;
+		// The player's first move discards a card; at the next pause self (0) picks from its trash, and
+		// the trash card that triggers an ability is taken as its target.
 		Play(3000, info =>
 		{
 			var me = info.MyPlayer;
@@ -490,6 +492,9 @@ public class BattleTests : Stage
 				trash = me.CemeteryInfo.GetCardList().ToList();
 				random = CardTargets(me.Index, Ability_Target.RandomChoiceXPlayerTrashY, 0, 1);
 				chosen = CardTargets(me.Index, Ability_Target.ChoiceXPlayerTrash_YCategory_ZCount, 0, (int)trash[0].BaseCardInfo.Category, 1);
+				ListUp(me.Index, new BattleServerAbilityManager.AbilityTriggerInfo { CardHandle = trash[0].CardHandle }, Ability_Target.TargetCard);
+				trigger = BattleServer.Instance.AbilityManager.TarCardList.ToList();
+				triggerCount = BattleServer.Instance.AbilityManager.m_SelectNum;
 			}
 			BattleServer.Instance.Listener.OnServerTurnEnd(me.Index, 60, null);
 		}, true);
@@ -497,6 +502,8 @@ public class BattleTests : Stage
 		Assert.Single(random);
 		Assert.Contains(random[0], trash);
 		Assert.Equal(trash, chosen);
+		Assert.Equal(new[] { trash[0] }, trigger);
+		Assert.Equal(1, triggerCount);
 	}
 
 	[Fact]

@@ -1133,7 +1133,7 @@ namespace Battle.Server.Ability
                     // 自分の捨て札っぽい
                     GetCardInfoList(selfPlayer, Ability_TargetType.Trash, tarCardList, true, true);
                     GetCardInfoListByHandle(tarCardList, tarCardList, triggerInfo.CardHandle, Op.Equal);
-                    m_SelectNum = GetSelectNum(tarCardList);
+                    selectNum = GetSelectNum(tarCardList);
 					if (tarCardList.Count == 0)
 					{
 						nextCondition = false;
