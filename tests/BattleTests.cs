@@ -531,6 +531,35 @@ public class BattleTests : Stage
 	}
 
 	[Fact]
+	public void TrashPickToFillTheField_TakesOnlyItsFreePlaces()
+	{
+		StartAndLogin();
+		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
+		BattleServer.Instance.BattleInfo.SetCPUInvalidation(true);
+		int round = -1, units = 0;
+		List<ServerCardInfo> picked = null;
+		// Each own turn the player discards a card and summons what it can, until its trash holds more monsters
+		// than its field has free places (of five); then self's trash monsters of any element, race and cost
+		// (0 or more) are picked to fill them.
+		Play(60000, info =>
+		{
+			var me = info.MyPlayer;
+			if (picked == null)
+			{
+				units = me.FieldInfo.UnitList.Count(u => u != null && !u.IsDead);
+				int monsters = me.CemeteryInfo.GetCardList().Count(c => c.BaseCardInfo.Category == Alralin.Modules.StaticData.Types.CardCategory.Monster);
+				if (units > 0 && units < 5 && monsters > 5 - units)
+					picked = CardTargets(me.Index, Ability_Target.RandomChoiceMyTrash_XElement_YRace_ZCostA_FromRestOfField, 0, 0, 0, (int)BattleServerAbilityManager.Op.GrEq);
+				else if (round != info.ProgressInfo.Round && me.HandInfo.CardList.Any(c => c.IsDiscard)) { round = info.ProgressInfo.Round; BattleServer.Instance.Listener.OnServerHandDiscard(me.Index, 60, me.HandInfo.CardList.First(c => c.IsDiscard).Index); return; }
+				else if (me.HandInfo.CardList.Any(c => c.IsSummons)) { BattleServer.Instance.Listener.OnServerUnitDrive(me.Index, 60, me.HandInfo.CardList.First(c => c.IsSummons).Index); return; }
+			}
+			BattleServer.Instance.Listener.OnServerTurnEnd(me.Index, 60, null);
+		}, true);
+		Assert.NotNull(picked);
+		Assert.Equal(5 - units, picked.Count);
+	}
+
+	[Fact]
 	public void ChoicesByOnePlayer_TakeTheOtherPlayersCards()
 	{
 		StartAndLogin();

@@ -1294,7 +1294,7 @@ namespace Battle.Server.Ability
 					//選択　あなたのフィールドの左端から数えて　5体になるまで自分のモンスター
 					List<ServerUnitInfo> unitList2 = new List<ServerUnitInfo>();
 					GetUnitInfoList(selfFieldInfo.UnitList, unitList2);
-					int selectNum3 = 5 - tarCardList.Count;
+					int selectNum3 = 5 - unitList2.Count;
 					GetCardInfoList(selfPlayer, Ability_TargetType.Trash, tarCardList, true, true);
 
 
