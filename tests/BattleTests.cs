@@ -593,6 +593,27 @@ public class BattleTests : Stage
 	}
 
 	[Fact]
+	public void RandomPickOnTheOpponentsField_TakesNoneOfSelfsUnits()
+	{
+		StartAndLogin();
+		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
+		BattleServer.Instance.BattleInfo.SetCPUInvalidation(true);
+		List<ServerUnitInfo> picked = null;
+		// Once the player has summoned a unit, as many of the opponent's (1) units are picked as self has of
+		// that unit's race; the idle CPU has none.
+		Play(3000, info =>
+		{
+			var me = info.MyPlayer;
+			ServerUnitInfo unit = me.FieldInfo.UnitList.FirstOrDefault(u => u != null);
+			if (unit == null) { Attack(info); return; }
+			if (picked == null) picked = UnitTargets(me.Index, Ability_Target.RandomChoiceYPlayerMonster_NumOfMyFieldXRace, (int)unit.CardInfo.BaseCardInfo.Race, 1);
+			BattleServer.Instance.Listener.OnServerTurnEnd(me.Index, 60, null);
+		}, true);
+		Assert.NotNull(picked);
+		Assert.Empty(picked);
+	}
+
+	[Fact]
 	public void CostDamageToTheOpponent_TakesTheTargetsCostOnce()
 	{
 		StartAndLogin();

@@ -1212,10 +1212,11 @@ namespace Battle.Server.Ability
 					//選択　ランダム　Z　以下のプレイヤーのモンスターの体数の数選択
 					//0：自分	1：相手		０：自分の場のみ　1：相手の場のみ	
 					GetUnitListByRace(selfFieldInfo.UnitList, tarUnitList, (CardRace)tarParams[0], Op.Equal);
-					// The count of self's race-X units is taken before further units are appended
-					// to the same list. That count becomes both the random pick count and
+					// The count of self's race-X units is taken, then the list is emptied for the
+					// units of the chosen field. That count becomes both the random pick count and
 					// selectNum.
 					int selectNum2 = tarUnitList.Count;
+					tarUnitList.Clear();
 					if (tarParams[1] == 0)
 					{
 						GetUnitInfoList(selfFieldInfo.UnitList, tarUnitList);
