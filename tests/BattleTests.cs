@@ -614,6 +614,31 @@ public class BattleTests : Stage
 	}
 
 	[Fact]
+	public void DeckPickOfTheTriggerUnitsCard_StopsOnceTheUnitHasLeftTheField()
+	{
+		StartAndLogin();
+		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
+		BattleServer.Instance.BattleInfo.SetCPUInvalidation(true);
+		ServerUnitInfo gone = null;
+		bool? goesAhead = null;
+		// The player summons a unit and withdraws it; then its card is looked for in self's (0) deck, as the
+		// unit that triggered the ability.
+		Play(3000, info =>
+		{
+			var me = info.MyPlayer;
+			ServerUnitInfo unit = me.FieldInfo.UnitList.FirstOrDefault(u => u != null);
+			if (gone == null && unit == null) { Attack(info); return; }
+			if (gone == null) { gone = unit; BattleServer.Instance.Listener.OnServerUnitEvacuation(me.Index, 60, unit.Index); return; }
+			if (goesAhead == null && !me.FieldInfo.UnitList.Contains(gone))
+				goesAhead = ListUp(me.Index, new BattleServerAbilityManager.AbilityTriggerInfo { Player = me.Turn, CardHandle = gone.CardHandle },
+					Ability_Target.RandomChoiceSameTriggerCardY_FromXPlayerDeck, 0, 0, 1);
+			BattleServer.Instance.Listener.OnServerTurnEnd(me.Index, 60, null);
+		}, true);
+		Assert.False(goesAhead);
+		Assert.Empty(BattleServer.Instance.AbilityManager.TarCardList);
+	}
+
+	[Fact]
 	public void CostDamageToTheOpponent_TakesTheTargetsCostOnce()
 	{
 		StartAndLogin();

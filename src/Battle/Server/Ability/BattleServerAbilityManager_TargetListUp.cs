@@ -1464,6 +1464,11 @@ namespace Battle.Server.Ability
 					// triggerInfo.Player's turn player. Its card index is then used to find copies
 					// of the same card.
 					ServerUnitInfo unitInfo = BattleServer.Instance.BattleInfo.GetTurnPlayer(triggerInfo.Player).FieldInfo.GetUnit(triggerInfo.CardHandle);
+					if (unitInfo == null)
+					{
+						nextCondition = false;
+						break;
+					}
 
 					// Only deck cards whose Index equals the trigger unit's card Index are kept,
 					// copied into tarCardList.
