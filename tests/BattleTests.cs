@@ -454,16 +454,31 @@ public class BattleTests : Stage
 		Assert.Equal("RoundLimit Lose", Outcome());
 	}
 
-	/// <summary>The cards that the ability manager lists for player's ability of the target kind and parameters given.</summary>
-	static List<ServerCardInfo> CardTargets(int player, Ability_Target target, params int[] targetParams)
+	/// <summary>
+	/// Has the ability manager list the targets of player's ability of the target kind and parameters given,
+	/// on the trigger given, and keep them; returns whether the ability may go ahead.
+	/// </summary>
+	static bool ListUp(int player, BattleServerAbilityManager.AbilityTriggerInfo trigger, Ability_Target target, params int[] targetParams)
 	{
 		var ability = new AbilityInfo { Target = target };
 		targetParams.CopyTo(ability.TargetParams, 0);
-		BattleServerAbilityManager manager = BattleServer.Instance.AbilityManager;
-		typeof(BattleServerAbilityManager).GetMethod("TargetListUp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null,
+		return (bool)typeof(BattleServerAbilityManager).GetMethod("TargetListUp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null,
 			new[] { typeof(int), typeof(CardHandle), typeof(AbilityInfo), typeof(bool), typeof(bool), typeof(BattleServerAbilityManager.AbilityTriggerInfo), typeof(BattleServerAbilityManager.BtlInfo) }, null)
-			.Invoke(manager, new object[] { player, CardHandle.None, ability, false, true, new BattleServerAbilityManager.AbilityTriggerInfo(), null });
-		return manager.TarCardList.ToList();
+			.Invoke(BattleServer.Instance.AbilityManager, new object[] { player, CardHandle.None, ability, false, true, trigger, null });
+	}
+
+	/// <summary>The cards that the ability manager lists for player's ability of the target kind and parameters given.</summary>
+	static List<ServerCardInfo> CardTargets(int player, Ability_Target target, params int[] targetParams)
+	{
+		ListUp(player, new BattleServerAbilityManager.AbilityTriggerInfo(), target, targetParams);
+		return BattleServer.Instance.AbilityManager.TarCardList.ToList();
+	}
+
+	/// <summary>The units that the ability manager lists for player's ability of the target kind and parameters given.</summary>
+	static List<ServerUnitInfo> UnitTargets(int player, Ability_Target target, params int[] targetParams)
+	{
+		ListUp(player, new BattleServerAbilityManager.AbilityTriggerInfo(), target, targetParams);
+		return BattleServer.Instance.AbilityManager.TarUnitList.ToList();
 	}
 
 	[Fact]
@@ -471,8 +486,10 @@ public class BattleTests : Stage
 	{
 		StartAndLogin();
 		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
-		List<ServerCardInfo> trash = null, random = null, chosen = null;
-		// The player's first move discards a card; at the next pause self (0) picks from its trash.
+		List<ServerCardInfo> trash = null, random = null, chosen = null, trigger = null;
+		int triggerCount = 0;
+		// The player's first move discards a card; at the next pause self (0) picks from its trash, and
+		// the trash card that triggers an ability is taken as its target.
 		Play(3000, info =>
 		{
 			var me = info.MyPlayer;
@@ -482,6 +499,9 @@ public class BattleTests : Stage
 				trash = me.CemeteryInfo.GetCardList().ToList();
 				random = CardTargets(me.Index, Ability_Target.RandomChoiceXPlayerTrashY, 0, 1);
 				chosen = CardTargets(me.Index, Ability_Target.ChoiceXPlayerTrash_YCategory_ZCount, 0, (int)trash[0].BaseCardInfo.Category, 1);
+				ListUp(me.Index, new BattleServerAbilityManager.AbilityTriggerInfo { CardHandle = trash[0].CardHandle }, Ability_Target.TargetCard);
+				trigger = BattleServer.Instance.AbilityManager.TarCardList.ToList();
+				triggerCount = BattleServer.Instance.AbilityManager.m_SelectNum;
 			}
 			BattleServer.Instance.Listener.OnServerTurnEnd(me.Index, 60, null);
 		}, true);
@@ -489,6 +509,8 @@ public class BattleTests : Stage
 		Assert.Single(random);
 		Assert.Contains(random[0], trash);
 		Assert.Equal(trash, chosen);
+		Assert.Equal(new[] { trash[0] }, trigger);
+		Assert.Equal(1, triggerCount);
 	}
 
 	[Fact]
@@ -513,6 +535,114 @@ public class BattleTests : Stage
 		Assert.Single(deck);
 		Assert.Contains(deck[0], library);
 		Assert.Single(hand);
+	}
+
+	[Fact]
+	public void TrashPickToFillTheField_TakesOnlyItsFreePlaces()
+	{
+		StartAndLogin();
+		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
+		BattleServer.Instance.BattleInfo.SetCPUInvalidation(true);
+		int round = -1, units = 0;
+		List<ServerCardInfo> picked = null;
+		// Each own turn the player discards a card and summons what it can, until its trash holds more monsters
+		// than its field has free places (of five); then self's trash monsters of any element, race and cost
+		// (0 or more) are picked to fill them.
+		Play(60000, info =>
+		{
+			var me = info.MyPlayer;
+			if (picked == null)
+			{
+				units = me.FieldInfo.UnitList.Count(u => u != null && !u.IsDead);
+				int monsters = me.CemeteryInfo.GetCardList().Count(c => c.BaseCardInfo.Category == Alralin.Modules.StaticData.Types.CardCategory.Monster);
+				if (units > 0 && units < 5 && monsters > 5 - units)
+					picked = CardTargets(me.Index, Ability_Target.RandomChoiceMyTrash_XElement_YRace_ZCostA_FromRestOfField, 0, 0, 0, (int)BattleServerAbilityManager.Op.GrEq);
+				else if (round != info.ProgressInfo.Round && me.HandInfo.CardList.Any(c => c.IsDiscard)) { round = info.ProgressInfo.Round; BattleServer.Instance.Listener.OnServerHandDiscard(me.Index, 60, me.HandInfo.CardList.First(c => c.IsDiscard).Index); return; }
+				else if (me.HandInfo.CardList.Any(c => c.IsSummons)) { BattleServer.Instance.Listener.OnServerUnitDrive(me.Index, 60, me.HandInfo.CardList.First(c => c.IsSummons).Index); return; }
+			}
+			BattleServer.Instance.Listener.OnServerTurnEnd(me.Index, 60, null);
+		}, true);
+		Assert.NotNull(picked);
+		Assert.Equal(5 - units, picked.Count);
+	}
+
+	[Fact]
+	public void ChoicesByOnePlayer_TakeTheOtherPlayersCards()
+	{
+		StartAndLogin();
+		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
+		BattleServer.Instance.BattleInfo.SetCPUInvalidation(true);
+		List<ServerCardInfo> trash = null, oppoHand = null, fromTrash = null, fromHand = null;
+		List<ServerUnitInfo> units = null, fromField = null;
+		// The player discards a card and summons a unit; then self (0) chooses from the opponent's (1) hand,
+		// and the opponent (1) from self's (0) trash and units.
+		Play(3000, info =>
+		{
+			var me = info.MyPlayer;
+			if (me.CemeteryInfo.GetCardList().Count == 0) { BattleServer.Instance.Listener.OnServerHandDiscard(me.Index, 60, 0); return; }
+			if (!me.FieldInfo.UnitList.Any(u => u != null)) { Attack(info); return; }
+			if (trash == null)
+			{
+				trash = me.CemeteryInfo.GetCardList().ToList();
+				oppoHand = info.OpponentPlayer.HandInfo.CardList.ToList();
+				units = me.FieldInfo.UnitList.Where(u => u != null).ToList();
+				fromHand = CardTargets(me.Index, Ability_Target.XPlayerChoiceYPlayerHandZ, 0, 1, 1);
+				fromTrash = CardTargets(me.Index, Ability_Target.XPlayerChoiceYPlayerTrashZ, 1, 0, 1);
+				fromField = UnitTargets(me.Index, Ability_Target.XPlayerChoiceYPlayerFieldMonsterZ, 1, 0, 1);
+			}
+			BattleServer.Instance.Listener.OnServerTurnEnd(me.Index, 60, null);
+		}, true);
+		Assert.NotNull(trash);
+		Assert.NotEmpty(oppoHand);
+		Assert.Equal(oppoHand, fromHand);
+		Assert.Equal(trash, fromTrash);
+		Assert.Equal(units, fromField);
+	}
+
+	[Fact]
+	public void RandomPickOnTheOpponentsField_TakesNoneOfSelfsUnits()
+	{
+		StartAndLogin();
+		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
+		BattleServer.Instance.BattleInfo.SetCPUInvalidation(true);
+		List<ServerUnitInfo> picked = null;
+		// Once the player has summoned a unit, as many of the opponent's (1) units are picked as self has of
+		// that unit's race; the idle CPU has none.
+		Play(3000, info =>
+		{
+			var me = info.MyPlayer;
+			ServerUnitInfo unit = me.FieldInfo.UnitList.FirstOrDefault(u => u != null);
+			if (unit == null) { Attack(info); return; }
+			if (picked == null) picked = UnitTargets(me.Index, Ability_Target.RandomChoiceYPlayerMonster_NumOfMyFieldXRace, (int)unit.CardInfo.BaseCardInfo.Race, 1);
+			BattleServer.Instance.Listener.OnServerTurnEnd(me.Index, 60, null);
+		}, true);
+		Assert.NotNull(picked);
+		Assert.Empty(picked);
+	}
+
+	[Fact]
+	public void DeckPickOfTheTriggerUnitsCard_StopsOnceTheUnitHasLeftTheField()
+	{
+		StartAndLogin();
+		BattleScene(GameDataManager.eBattleMode.LOCAL_CPU, 1);
+		BattleServer.Instance.BattleInfo.SetCPUInvalidation(true);
+		ServerUnitInfo gone = null;
+		bool? goesAhead = null;
+		// The player summons a unit and withdraws it; then its card is looked for in self's (0) deck, as the
+		// unit that triggered the ability.
+		Play(3000, info =>
+		{
+			var me = info.MyPlayer;
+			ServerUnitInfo unit = me.FieldInfo.UnitList.FirstOrDefault(u => u != null);
+			if (gone == null && unit == null) { Attack(info); return; }
+			if (gone == null) { gone = unit; BattleServer.Instance.Listener.OnServerUnitEvacuation(me.Index, 60, unit.Index); return; }
+			if (goesAhead == null && !me.FieldInfo.UnitList.Contains(gone))
+				goesAhead = ListUp(me.Index, new BattleServerAbilityManager.AbilityTriggerInfo { Player = me.Turn, CardHandle = gone.CardHandle },
+					Ability_Target.RandomChoiceSameTriggerCardY_FromXPlayerDeck, 0, 0, 1);
+			BattleServer.Instance.Listener.OnServerTurnEnd(me.Index, 60, null);
+		}, true);
+		Assert.False(goesAhead);
+		Assert.Empty(BattleServer.Instance.AbilityManager.TarCardList);
 	}
 
 	[Fact]

@@ -1133,7 +1133,7 @@ namespace Battle.Server.Ability
                     // 自分の捨て札っぽい
                     GetCardInfoList(selfPlayer, Ability_TargetType.Trash, tarCardList, true, true);
                     GetCardInfoListByHandle(tarCardList, tarCardList, triggerInfo.CardHandle, Op.Equal);
-                    m_SelectNum = GetSelectNum(tarCardList);
+                    selectNum = GetSelectNum(tarCardList);
 					if (tarCardList.Count == 0)
 					{
 						nextCondition = false;
@@ -1212,10 +1212,11 @@ namespace Battle.Server.Ability
 					//選択　ランダム　Z　以下のプレイヤーのモンスターの体数の数選択
 					//0：自分	1：相手		０：自分の場のみ　1：相手の場のみ	
 					GetUnitListByRace(selfFieldInfo.UnitList, tarUnitList, (CardRace)tarParams[0], Op.Equal);
-					// The count of self's race-X units is taken before further units are appended
-					// to the same list. That count becomes both the random pick count and
+					// The count of self's race-X units is taken, then the list is emptied for the
+					// units of the chosen field. That count becomes both the random pick count and
 					// selectNum.
 					int selectNum2 = tarUnitList.Count;
+					tarUnitList.Clear();
 					if (tarParams[1] == 0)
 					{
 						GetUnitInfoList(selfFieldInfo.UnitList, tarUnitList);
@@ -1294,7 +1295,7 @@ namespace Battle.Server.Ability
 					//選択　あなたのフィールドの左端から数えて　5体になるまで自分のモンスター
 					List<ServerUnitInfo> unitList2 = new List<ServerUnitInfo>();
 					GetUnitInfoList(selfFieldInfo.UnitList, unitList2);
-					int selectNum3 = 5 - tarCardList.Count;
+					int selectNum3 = 5 - unitList2.Count;
 					GetCardInfoList(selfPlayer, Ability_TargetType.Trash, tarCardList, true, true);
 
 
@@ -1335,7 +1336,7 @@ namespace Battle.Server.Ability
 				case Ability_Target.XPlayerChoiceYPlayerTrashZ:
 					//選択　対象　以下のプレイヤー	Y　の捨て札　Z
 					//0：自分	1：相手	2：自分と相手
-					if (tarParams[1] == 0)
+					if (tarParams[0] == 0)
 					{
 						tarPlayer = selfPlayer;
 						GetCardInfoList(oppoPlayer, Ability_TargetType.Trash, tarCardList, true, true);
@@ -1388,7 +1389,7 @@ namespace Battle.Server.Ability
 				case Ability_Target.XPlayerChoiceYPlayerHandZ:
 					//対象　以下のプレイヤー	Y　の手札　Z
 					//0：自分	1：相手	2：自分と相手
-					if (tarParams[1] == 0)
+					if (tarParams[0] == 0)
 					{
 						tarPlayer = selfPlayer;
 						GetCardInfoList(oppoPlayer, Ability_TargetType.Hand, tarCardList, true, true);
@@ -1414,7 +1415,7 @@ namespace Battle.Server.Ability
 				case Ability_Target.XPlayerChoiceYPlayerFieldMonsterZ:
 					//対象　以下のプレイヤー	Y　のフィールドの
 					//0：自分	1：相手	2：自分と相手
-					if (tarParams[1] == 0)
+					if (tarParams[0] == 0)
 					{
 						tarPlayer = selfPlayer;
 						GetUnitInfoList(oppoFieldInfo.UnitList, tarUnitList);
@@ -1463,6 +1464,11 @@ namespace Battle.Server.Ability
 					// triggerInfo.Player's turn player. Its card index is then used to find copies
 					// of the same card.
 					ServerUnitInfo unitInfo = BattleServer.Instance.BattleInfo.GetTurnPlayer(triggerInfo.Player).FieldInfo.GetUnit(triggerInfo.CardHandle);
+					if (unitInfo == null)
+					{
+						nextCondition = false;
+						break;
+					}
 
 					// Only deck cards whose Index equals the trigger unit's card Index are kept,
 					// copied into tarCardList.
