@@ -157,7 +157,7 @@ public class VersusTests : Stage
 	}
 
 	[Fact]
-	public void J17_AJoinAfterACpuResultHearsTheNextGameOnce()
+	public void J17_AJoinAfterACpuResultAndAQueueErrorHearsTheNextGameOnce()
 	{
 		StartAndLogin();
 		GameServer.Connection rival = Rival();
@@ -171,32 +171,6 @@ public class VersusTests : Stage
 		{
 			Assert.Null(Wait(cb => MatchManager.Instance.Join(BattleType.Ranked, 0, true, cb)));
 			Assert.True(RunUntil(() => toCpu), "no CPU fallback");
-			Assert.Null(Wait(cb => MatchManager.Instance.Join(BattleType.Ranked, 0, false, cb)));
-			rival.Call("matchMaking.queue", new JObject { { "type", "ranked" }, { "deckId", 0 } });
-			var gameId = (string)RivalEvent("game.created")["id"];
-			Assert.True(RunUntil(() => rivalEvents.Count(e => e.Key == "game.accepted") == 1), "client did not accept");
-			rival.Call("game.accept", new JObject { { "gameId", gameId } });
-			Assert.True(RunUntil(() => accepted > 0), "game not accepted");
-			PlayerLoop.Run(5);
-			Assert.Equal(1, accepted);
-		}
-		finally
-		{
-			MatchManager.Instance.GameToCpu -= onCpu;
-			MatchManager.Instance.GameAccepted -= onAccepted;
-		}
-	}
-
-	[Fact]
-	public void J17_AJoinAfterAQueueErrorHearsTheNextGameOnce()
-	{
-		StartAndLogin();
-		GameServer.Connection rival = Rival();
-		int accepted = 0;
-		EventHandler onAccepted = (s, e) => accepted++;
-		MatchManager.Instance.GameAccepted += onAccepted;
-		try
-		{
 			// The server refuses a deck that is not there; the caller joins again with its deck.
 			Assert.NotNull(Wait(cb => MatchManager.Instance.Join(BattleType.Ranked, 99, false, cb)));
 			Assert.Null(Wait(cb => MatchManager.Instance.Join(BattleType.Ranked, 0, false, cb)));
@@ -210,6 +184,7 @@ public class VersusTests : Stage
 		}
 		finally
 		{
+			MatchManager.Instance.GameToCpu -= onCpu;
 			MatchManager.Instance.GameAccepted -= onAccepted;
 		}
 	}
